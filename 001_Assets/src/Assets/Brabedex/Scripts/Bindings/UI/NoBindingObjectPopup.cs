@@ -1,0 +1,8 @@
+using Assets.Telriren.UnityUtils.UI.Utils;
+
+namespace Assets.Brabedex.Scripts.Bindings.UI
+{
+  public class NoBindingObjectPopup : HideOnClickOutside
+  {
+  }
+}

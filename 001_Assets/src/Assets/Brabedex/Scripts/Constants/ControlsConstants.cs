@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using Externals.Brabedex.Common.Scripts.Constants;
+using Assets.Telriren.UnityUtils.InputProcessing;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using static Assets.Telriren.UnityUtils.UnityConstants;
+
+namespace Assets.Brabedex.Scripts.Constants
+{
+    public static class ControlsConstants
+    {
+        public static readonly KeyCode[] ExpandTreeNodeKeys = { KeyCode.LeftAlt, KeyCode.RightAlt };
+        public static readonly MouseButton MainButton = MouseButton.ButtonLeft;
+        public static readonly MouseButton CancelItemCreationButton = MouseButton.ButtonRight;
+        public static readonly KeyCode[] CreateImmediateObject = { KeyCode.LeftAlt, KeyCode.RightAlt };
+        public static readonly MouseButton ContextButton = MouseButton.ButtonRight;
+        public static readonly float LongPressTime = 0.5f;
+        public static readonly float MaxClickTime = LongPressTime;
+        public static readonly KeyCode HierarchyUpKey = KeyCode.Escape;
+        public static readonly KeyCombination ExitKey = new KeyCombination(KeyCode.Escape);
+        public static readonly List<KeyCode> ProportionalResizeKeys = new[]{KeyCode.LeftShift, KeyCode.RightShift}.ToList();
+        public static readonly List<KeyCode> DeleteKeys = new[]{KeyCode.Delete, KeyCode.Backspace}.ToList();
+        public static readonly List<KeyCode> DragDuplicateKeys = new[]{KeyCode.LeftAlt, KeyCode.RightAlt}.ToList();
+        public static readonly KeyCode[] LockToAxis = { KeyCode.LeftShift, KeyCode.RightShift };
+        public static readonly KeyCode[] SymmetricalResizeKeys = { KeyCode.LeftAlt, KeyCode.RightAlt };
+        public static readonly List<KeyCode> MultiselectKeys = new[] {KeyCode.LeftShift, KeyCode.RightShift}.ToList();
+        public static readonly List<KeyCode> HierarchyEnableMultiselectKeys = new[] {KeyCode.LeftShift, KeyCode.RightShift, KeyCode.LeftControl, KeyCode.RightControl}.ToList();
+        public static readonly List<KeyCode> HierarchyMultiselectOneByOne = new[] {KeyCode.LeftControl, KeyCode.RightControl}.ToList();
+        public static readonly KeyCode WorkspaceDragKey = KeyCode.Space;
+        public static readonly MouseButton WorkspaceDragButton = MouseButton.ButtonMiddle;
+        public static readonly KeyCode EndEditSoloKey = KeyCode.Escape;
+        public static readonly List<KeyCode> MeasurementKeys = new[]{KeyCode.LeftAlt, KeyCode.RightAlt}.ToList();
+        public static readonly List<KeyCode> LongMoveKeys = new[] { KeyCode.LeftShift, KeyCode.RightShift }.ToList();
+        public static readonly KeyCode YesKey = CommonControlsConstants.YesKey;
+        public static readonly KeyCode CancelKey = CommonControlsConstants.CancelKey;
+        public static readonly KeyCode CreateText = KeyCode.T;
+        public static readonly KeyCode CreateRectangle = KeyCode.R;
+        public static readonly KeyCode CreateArtboard = KeyCode.A;
+        public static readonly KeyCombination CreateSymbol = new KeyCombination(KeyCode.S);
+        public static readonly KeyCombination ItemAction = new KeyCombination(KeyCode.Return, KeyState.None);
+        public static readonly KeyCombination ToggleRecord = new KeyCombination(KeyCode.R);
+        public static readonly KeyCode[] LayerToEnd = new []{KeyCode.LeftAlt, KeyCode.RightAlt};
+        public static readonly MouseButton ContextMenuButton = MouseButton.ButtonRight;
+        public static readonly KeyCode PropertyEndEdit = KeyCode.Return;
+        public static readonly KeyCode BindingForwardPixel = KeyCode.RightBracket;
+        public static readonly KeyCode BindingBackwardPixel = KeyCode.LeftBracket;
+        public static readonly KeyCode[] BindingFastPixelMovement = {KeyCode.LeftShift, KeyCode.RightShift};
+        public static readonly KeyCode[] CancelItemCreationKeys = { KeyCode.Escape, KeyCode.V };
+        public static readonly List<PointerEventData.InputButton> SelectionButtons = new List<PointerEventData.InputButton>{PointerEventData.InputButton.Left, PointerEventData.InputButton.Right};
+        public static readonly KeyCode MirrorExit = KeyCode.Escape;
+        public static readonly KeyCode[] EasingPreset = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha5 };
+        public static readonly KeyCombination ToggleTrasitions = new KeyCombination(KeyCode.Tab, KeyState.None);
+        public static readonly KeyCode[] SnapAnchorKeys = { KeyCode.LeftShift, KeyCode.RightShift };
+        public static readonly KeyCombination Undo = new KeyCombination(KeyCode.Z, false, true, false, false);
+        public static readonly KeyCombination[] Redo = { new KeyCombination(KeyCode.Y, false, true, false, false), new KeyCombination(KeyCode.Z, false, true, true, false)};
+        public static readonly KeyCombination Group = new KeyCombination(KeyCode.G, false, true, false, false);
+        public static readonly KeyCombination Unroup = new KeyCombination(KeyCode.G, false, true, true, false);
+        public static readonly KeyCombination SelectAll = new KeyCombination(KeyCode.A, false, true, false, false);
+        public static readonly KeyCombination Duplicate = new KeyCombination(KeyCode.D, false, true, false, false);
+        public static readonly KeyCombination LayerDown = new KeyCombination(KeyCode.LeftBracket, false, true, false, false);
+        public static readonly KeyCombination LayerUp = new KeyCombination(KeyCode.RightBracket, false, true, false, false);
+        public static readonly KeyCombination LayerDownToEnd = new KeyCombination(KeyCode.LeftBracket, false, true, true, false);
+        public static readonly KeyCombination LayerUpToEnd = new KeyCombination(KeyCode.RightBracket, false, true, true, false);
+        public static readonly KeyCode[] SelectChildItemKeys = { KeyCode.LeftControl, KeyCode.RightControl };
+        public static readonly KeyCombination ZoomIn = new KeyCombination(KeyCode.Equals, false, true, false, false);
+        public static readonly KeyCombination ZoomOut = new KeyCombination(KeyCode.Minus, false, true, false, false);
+        public static readonly KeyCode[] ZoomKeys = { KeyCode.LeftControl, KeyCode.RightControl };
+        public static readonly float ScrollSensitivity = 5.0f;
+        public static readonly KeyCombination FitToScreen = new KeyCombination(KeyCode.Alpha0, false, true, false, false);
+        public static readonly KeyCombination ZoomToDefault = new KeyCombination(KeyCode.Alpha1, false, true, false, false);
+        public static readonly KeyCombination FitToObject = new KeyCombination(KeyCode.Alpha2, false, true, false, false);
+        public static readonly KeyCombination Copy = new KeyCombination(KeyCode.C, false, true, false, false);
+        public static readonly KeyCombination Paste = new KeyCombination(KeyCode.V, false, true, false, false);
+        public static readonly KeyCombination Cut = new KeyCombination(KeyCode.X, false, true, false, false);
+        public static readonly KeyCombination Save = new KeyCombination(KeyCode.S, false, true, false, false);
+        public static readonly KeyCombination SaveAs = new KeyCombination(KeyCode.S, false, true, true, false);
+        public static readonly KeyCombination EndEdit = new KeyCombination(KeyCode.Return, false, true, false, false);
+        public static readonly KeyCombination BoldText = new KeyCombination(KeyCode.B, false, true, false, false);
+        public static readonly KeyCombination ItalicText = new KeyCombination(KeyCode.I, false, true, false, false);
+        public static readonly KeyCombination NewFile = new KeyCombination(KeyCode.N, false, true, false, false);
+        public static readonly KeyCode[] RotateKeys = { KeyCode.LeftControl, KeyCode.RightControl };
+        public static readonly KeyCode[] SkipSnapKeys = { KeyCode.LeftControl, KeyCode.RightControl };
+        public static readonly KeyCombination BreakSymbol = new KeyCombination(KeyCode.B, true, true, false, false);
+        public static readonly KeyCombination OpenSettings = new KeyCombination(KeyCode.O, true, true, true, false);
+    }
+}

@@ -1,0 +1,12 @@
+using Mokus.Utils;
+
+namespace Assets.Brabedex.Scripts.Tweens
+{
+    public class FloatInterpolator : TypeInterpolator<float>
+    {
+        protected override float Lerp(float start, float end, float amount)
+        {
+            return amount.Lerp(start, end);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Brabedex.Scripts.UI.Controls
+{
+    public class TimeScale : ScaleControlBase<TimeScaleItem>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Brabedex.Scripts.UI.Selection
+{
+   public class BlockFocus : MonoBehaviour
+   {
+      
+   }
+}

@@ -1,0 +1,10 @@
+/*
+ * Lets an object hand out the ISelectable that stands for it.
+ */
+namespace Assets.Brabedex.Scripts.UI.Selection
+{
+    public interface ISelectableProvider
+    {
+        ISelectable Selectable { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Brabedex.Testing
+{
+    public class BrabedexRuntimeTester : BrabedexTest
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using System.IO;
+using Externals.Telriren.UnityUtils.UnityExtensions;
+using RavingBots.EdgePadding;
+using UnityEngine;
+
+namespace Assets.Telriren.UnityUtils.Utils
+{
+    public static class BrabedexTextureUtil
+    {
+        private const TextureFormat TextureFormat = UnityEngine.TextureFormat.ARGB32;
+
+        public static Texture2D LoadTexture(string fileName, bool mipmap)
+        {
+            var texture = new Texture2D(2, 2, TextureFormat, mipmap);
+            ReloadTexture(texture, fileName);
+            return texture;
+        }
+
+        public static void ReloadTexture(Texture2D texture, string fileName)
+        {
+            var data = File.ReadAllBytes(fileName);
+
+            texture.LoadImage(data);
+            texture.ApplyPadding(PaddingMode.Simple);
+        }
+
+        public static void SaveToFile(RenderTexture texture, string path)
+        {
+            var imageBytes = texture.ToTexture2D(TextureFormat).EncodeToPNG();
+            File.WriteAllBytes(path, imageBytes);
+        }
+    }
+}

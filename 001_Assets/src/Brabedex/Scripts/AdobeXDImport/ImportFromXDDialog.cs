@@ -1,0 +1,8 @@
+using Brabedex.Scripts.SketchImport.UI;
+
+namespace Brabedex.Scripts.AdobeXDImport
+{
+    public class ImportFromXDDialog: ImportFromSketchDialog
+    {
+    }
+}

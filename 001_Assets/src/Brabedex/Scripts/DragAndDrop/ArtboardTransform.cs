@@ -1,0 +1,23 @@
+using Brabedex.Scripts.Constants;
+using Brabedex.Scripts.UI;
+using Brabedex.Scripts.UI.ActionsParts;
+using Brabedex.Scripts.UI.Components.Items;
+using Brabedex.Scripts.UndoRedo.Actions;
+using Brabedex.Scripts.UndoRedo.Items;
+using Brabedex.Scripts.WorkspaceItems;
+using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.UndoRedo.Items;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using UnityEngine;
+
+namespace Brabedex.Scripts.DragAndDrop
+{
+    public class ArtboardTransform : ItemPropertiesHolderBase
+    {
+        public ArtboardTransform(Artboard item) : base(item)
+        {
+            AddProperties(ItemProperty.X, ItemProperty.Y, ItemProperty.Width, ItemProperty.Height);
+            SaveOldValues();
+        }
+    }
+}

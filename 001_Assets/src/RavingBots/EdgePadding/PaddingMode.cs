@@ -1,0 +1,10 @@
+/*
+ * Chooses between simple and diagonal edge padding.
+ */
+namespace RavingBots.EdgePadding
+{
+    public enum PaddingMode {
+        Simple,
+        Diagonal,
+    }
+}

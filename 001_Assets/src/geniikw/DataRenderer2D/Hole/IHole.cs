@@ -1,0 +1,10 @@
+/*
+ * Exposes hole settings as a HoleInfo value.
+ */
+namespace geniikw.DataRenderer2D.Hole
+{
+    public interface IHole
+    {
+        HoleInfo Hole { get; }
+    }
+}

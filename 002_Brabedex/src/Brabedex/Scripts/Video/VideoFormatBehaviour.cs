@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Brabedex.Scripts.Video
+{
+	public class VideoFormatBehaviour : MonoBehaviour
+	{
+		public string Format;
+	}
+}
