@@ -5,7 +5,7 @@ using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 
 namespace Assets.Brabedex.Testing
 {

@@ -11,7 +11,7 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 using Telriren.Utils;
 
 namespace Assets.Brabedex.Testing
@@ -99,7 +99,7 @@ namespace Assets.Brabedex.Testing
 
             var horizontalList = itemsToDistribute.OrderBy(i => i.ArtboardBounds.xMin).ToList();
 
-            CheckDistance(horizontalList, Axis.x);
+            CheckDistance(horizontalList, Axis.X);
             var newBounds = GetArtboardBounds(itemsToDistribute);
             AssertFuzzyEquals(initialBounds.min, newBounds.min, "Bounds min should not change");
             AssertFuzzyEquals(initialBounds.max, newBounds.max, "Bounds max should not change");
@@ -110,15 +110,15 @@ namespace Assets.Brabedex.Testing
 
             var verticalList = itemsToDistribute.OrderBy(i => i.ArtboardBounds.yMin).ToList();
 
-            CheckDistance(verticalList, Axis.y);
+            CheckDistance(verticalList, Axis.Y);
             
             newBounds = GetArtboardBounds(itemsToDistribute);
             AssertFuzzyEquals(initialBounds.min, newBounds.min, "Bounds min should not change");
             AssertFuzzyEquals(initialBounds.max, newBounds.max, "Bounds max should not change");
 
             await UndoRedo(10);
-            CheckDistance(horizontalList, Axis.x);
-            CheckDistance(verticalList, Axis.y);
+            CheckDistance(horizontalList, Axis.X);
+            CheckDistance(verticalList, Axis.Y);
             
             newBounds = GetArtboardBounds(itemsToDistribute);
             AssertFuzzyEquals(initialBounds.min, newBounds.min, "Bounds min should not change");

@@ -4,7 +4,7 @@ using Assets.Externals.Telriren.UnityUtils.Logging;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Brabedex.Scripts.Texts;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 
 using UnityEngine;
 

@@ -5,7 +5,7 @@ using Assets.Telriren.UnityUtils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 using global::Brabedex.Scripts.CameraControl;
 using global::Brabedex.Scripts.UI;
 using global::Brabedex.Scripts.UI.ArtboardParts;

@@ -2,6 +2,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.UnityTestTools.Mokus;
 using Assets.Brabedex.Scripts.Library;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI;

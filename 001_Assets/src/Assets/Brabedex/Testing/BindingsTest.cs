@@ -80,7 +80,7 @@ namespace Assets.Brabedex.Testing
 			
 			await source.Content.SimulateAreaClick();
 
-			var editor = Properties.Get<DragPropertyView>(v => v.PropertyName == ScrollExtensions.GetScrollAxisName(Axis.Horizontal));
+			var editor = Properties.Get<DragPropertyView>(v => v.PropertyName == ScrollExtensions.GetScrollAxisName(Axis.X));
 			await editor.ComboBox.SimulateAreaClick(); // Open combobox dropdown
 			
 			
@@ -193,7 +193,7 @@ namespace Assets.Brabedex.Testing
 			
 			await Get<AlignButton>(b=>b.AlignHorizontal && b.HorizontalAlignValue.FuzzyEquals(0.0f)).SimulateAreaClick();
 			
-			var item = source.GetBindings(Axis.Horizontal);
+			var item = source.GetBindings(Axis.X);
 			AssertFalse(item.IsEmpty, "Binding should be created");
 
 
@@ -244,7 +244,7 @@ namespace Assets.Brabedex.Testing
 
 			await ResizeItem(target, 300, 300);
 
-			AssertFalse(source.GetBindings(Axis.Horizontal).IsEmpty,"Bindings should be created");
+			AssertFalse(source.GetBindings(Axis.X).IsEmpty,"Bindings should be created");
 		}
 
 		[TestMethod]

@@ -39,7 +39,7 @@ using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Externals.Telriren.UnityUtils.Testing.Util;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using Externals.Telriren.UnityUtils.Utils;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.UI.FileMenu;

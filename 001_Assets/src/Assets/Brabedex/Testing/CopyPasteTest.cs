@@ -28,7 +28,7 @@ namespace Assets.Brabedex.Testing
 	using UnityEngine;
 	using UnityEngine.UI;
 	using UnityEngine.EventSystems;
-	using UnityTestTools.Telriren;
+	using UnityTestTools.Mokus;
 	using WorkspaceItems;
 
 	/// <summary>

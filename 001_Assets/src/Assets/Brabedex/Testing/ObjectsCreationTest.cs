@@ -20,8 +20,8 @@ using Assets.Telriren.UnityUtils;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.UnityTestTools.Telriren;
-using Externals.Telriren.UnityUtils.Testing.Util;
+using Assets.UnityTestTools.Mokus;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

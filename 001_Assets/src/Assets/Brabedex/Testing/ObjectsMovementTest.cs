@@ -13,7 +13,7 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Testing;
 using Assets.Telriren.UnityUtils;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 using UnityEngine;
 
 namespace Assets.Brabedex.Testing {

@@ -4,7 +4,7 @@ using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.UnityTestTools.Telriren;
+using Assets.UnityTestTools.Mokus;
 using Brabedex.Common;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.Testing.Ui.ColorPicker;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;

@@ -665,7 +665,7 @@ namespace Assets.Brabedex.Testing
             await MoveWorkspace(-200, 0);
             RectangleTransitionData data = await CreateScrollTransition(ActionType.ScrollBegin, MovementType.Scroll);
 
-            await SetScroll(data.Artboard1Rectangle, Axis.Vertical, MovementType.Static);
+            await SetScroll(data.Artboard1Rectangle, Axis.Y, MovementType.Static);
             await SelectArtboard(data.Artboard);
             await data.PreviewRectangle.SimulateDrag(0, 100);
             await data.CheckTransitionExecuted();
@@ -687,11 +687,11 @@ namespace Assets.Brabedex.Testing
         {
             await MoveWorkspace(-200, 0);
             Artboard to = SelectedArtboard;
-            Rectangle group = await CreateScrollGroup(Axis.Vertical, movementType);
+            Rectangle group = await CreateScrollGroup(Axis.Y, movementType);
             Artboard toArtboard1 = await DuplicateArtboard(to);
             var toArtboard1Group = (Rectangle)toArtboard1.GetCorrespondingItem(group);
             await SetSelectedArtboard(toArtboard1);
-            await SetScroll(toArtboard1Group, Axis.Vertical, MovementType.Static);
+            await SetScroll(toArtboard1Group, Axis.Y, MovementType.Static);
             await SetSelectedArtboard(to);
 
             Rectangle simpleRectangle = await CreateRectangleWithOffset(new Vector2(60, 0));
@@ -754,7 +754,7 @@ namespace Assets.Brabedex.Testing
         private async Task<RectangleTransitionData> CreateScrollTransition(ActionType scrollEvent, MovementType movementType)
         {
             Artboard fromArtboard = SelectedArtboard;
-            Rectangle group = await CreateScrollGroup(Axis.Vertical, movementType);
+            Rectangle group = await CreateScrollGroup(Axis.Y, movementType);
 
             Artboard toArtboard = await DuplicateArtboard(fromArtboard);
             ArtboardTransition transition = await CreateTransition(group, toArtboard, scrollEvent);

@@ -1,10 +1,8 @@
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.Testing.Ui.ColorPicker;
 using Assets.Brabedex.Scripts.UI.ColorPicker;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Telriren.UnityUtils.Serialization;
 using Assets.UnityTestTools.Mokus;
 using global::Brabedex.Scripts.CameraControl;
 using global::Brabedex.Scripts.UI.ColorPicker;

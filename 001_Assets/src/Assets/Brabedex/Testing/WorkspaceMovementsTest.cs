@@ -29,7 +29,7 @@ namespace Assets.Brabedex.Testing
         {
             var initialPosition = Workspace.ScrollableContainer.ContentPosition;
             var moveOffset = new Vector2(100, 0);
-            await Workspace.Background.SimulateDrag(moveOffset, MouseButton.Center);
+            await Workspace.Background.SimulateDrag(moveOffset, MouseButton.Middle);
             AssertFuzzyEquals(
                 initialPosition + moveOffset,
                 Workspace.ScrollableContainer.ContentPosition,

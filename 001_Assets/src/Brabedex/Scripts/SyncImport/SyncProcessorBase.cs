@@ -1,5 +1,5 @@
 using Assets.Brabedex.Scripts.UI;
-using Telriren2D.Util.Resources;
+using Mokus2D.Util.Resources;
 
 namespace Brabedex.Scripts.SyncImport {
   public abstract class SyncProcessorBase : DisposableBase {

@@ -7,7 +7,6 @@ using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UI;
-using Assets.Telriren.UnityUtils.UI.Controls.Toggle;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Externals.Mokus.UnityUtils.Extensions;
 using UnityEngine;

@@ -78,7 +78,7 @@ namespace Brabedex.Scripts.WorkspaceParts
                 fastZip.ExtractZip(stream, _workspace.MediaManager.ResourcesPath, FastZip.Overwrite.Always,
                     null, null, null, false, true);
                 Debug.Log("Extracting zip file success, loading data");
-                return BrabedexJsonUtil.DeserializeFile<WorkspaceData>(DataFilePath);
+                return BrabedexJsonUtil.DeserializeFile<WorkspaceData>(DataFilePath, true);
             }
             catch (Exception e)
             {
@@ -98,7 +98,7 @@ namespace Brabedex.Scripts.WorkspaceParts
                 var fastZip = new FastZip();
                 fastZip.ExtractZip(file, _workspace.MediaManager.ResourcesPath, null);
                 Debug.Log("Extracting zip file success, loading data");
-                return BrabedexJsonUtil.DeserializeFile<WorkspaceData>(DataFilePath);
+                return BrabedexJsonUtil.DeserializeFile<WorkspaceData>(DataFilePath, true);
             }
             catch (Exception e)
             {

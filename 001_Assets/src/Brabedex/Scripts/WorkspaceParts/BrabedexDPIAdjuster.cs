@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.Constants;
 using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityUtils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Brabedex.Scripts.WorkspaceParts
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Assets.Telriren.UnityTools.Behaviour.Interfaces;
-using Assets.Telriren.UnityTools.DiContainer.Interfaces;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Assets.Telriren.UnityUtils.Debugging.Loggers;
 using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
@@ -18,7 +16,7 @@ namespace Brabedex.Scripts.Video
 {
 	public class TemplateContainer : RectTransformBehaviour, IOnApplicationFocus
 	{
-		private static readonly KeyCombination EditCoords = new KeyCombination(KeyCode.E, control: false, shift: true, alt: true, number: false);
+		private static readonly KeyCombination EditCoords = new KeyCombination(KeyCode.E, control: false, shift: true, alt: true, command: false);
 
 		public readonly List<Homography> Homographies = new List<Homography>();
 

@@ -43,10 +43,10 @@ namespace Assets.Brabedex.Scripts.Bindings
 
 			var rawBounds = item.GetChildrenBoundsIn(item.RectTransform, false);
 			var maxLeft = (-rawBounds.max).Get(axis).Min(0);
-			if(axis == Axis.Horizontal)
+			if(axis == Axis.X)
 				maxLeft += item.Width;
 			var maxRight = (-rawBounds.min).Get(axis).Max(0);
-			if(axis == Axis.Vertical)
+			if(axis == Axis.Y)
 				maxRight -= item.Height;
 			return new BindingBounds(maxLeft, maxRight);
 		}

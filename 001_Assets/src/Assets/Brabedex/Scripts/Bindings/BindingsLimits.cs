@@ -2,6 +2,7 @@ using Mokus2D.Data;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Geometry;
+using Assets.Telriren.UnityUtils.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.Movement;
 

@@ -33,8 +33,8 @@ namespace Assets.Brabedex.Scripts.Bindings
             if (showCombobox)
             {
                 var source = new ObservableList<string>();
-                source.Add(ScrollExtensions.GetScrollAxisName(Axis.Horizontal, item));
-                source.Add(ScrollExtensions.GetScrollAxisName(Axis.Vertical, item));
+                source.Add(ScrollExtensions.GetScrollAxisName(Axis.X, item));
+                source.Add(ScrollExtensions.GetScrollAxisName(Axis.Y, item));
                 _directionCombobox.DataSource = source;
                 _directionCombobox.SelectedItem = ScrollExtensions.GetScrollAxisName(axis, item);
             }

@@ -206,7 +206,7 @@ namespace Assets.Brabedex.Scripts.Bindings
         if (_animationTime <= 0) SetAnimating(false);
       }
 
-      if (IsDragging && !MouseButton.LeftMouseButton.IsPressed())
+      if (IsDragging && !MouseButton.Left.IsPressed())
       {
         EndDrag();
 

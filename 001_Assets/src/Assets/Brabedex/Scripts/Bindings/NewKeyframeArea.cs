@@ -45,7 +45,7 @@ namespace Assets.Brabedex.Scripts.Bindings
 
     public void OnPointerEnter(PointerEventData eventData)
     {
-      if (!MouseButton.LeftMouseButton.IsPressed() && !ControlsUtil.IsDraggingWorkspace)
+      if (!MouseButton.Left.IsPressed() && !ControlsUtil.IsDraggingWorkspace)
         IsTempKeyframeEnabled = true;
     }
 

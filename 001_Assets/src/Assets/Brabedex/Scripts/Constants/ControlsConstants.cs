@@ -4,17 +4,17 @@ using Externals.Brabedex.Common.Scripts.Constants;
 using Assets.Telriren.UnityUtils.InputProcessing;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static Assets.Telriren.UnityUtils.UnityConstants;
+using Assets.Telriren.UnityUtils.UnityConstants;
 
 namespace Assets.Brabedex.Scripts.Constants
 {
     public static class ControlsConstants
     {
         public static readonly KeyCode[] ExpandTreeNodeKeys = { KeyCode.LeftAlt, KeyCode.RightAlt };
-        public static readonly MouseButton MainButton = MouseButton.ButtonLeft;
-        public static readonly MouseButton CancelItemCreationButton = MouseButton.ButtonRight;
+        public static readonly MouseButton MainButton = MouseButton.Left;
+        public static readonly MouseButton CancelItemCreationButton = MouseButton.Right;
         public static readonly KeyCode[] CreateImmediateObject = { KeyCode.LeftAlt, KeyCode.RightAlt };
-        public static readonly MouseButton ContextButton = MouseButton.ButtonRight;
+        public static readonly MouseButton ContextButton = MouseButton.Right;
         public static readonly float LongPressTime = 0.5f;
         public static readonly float MaxClickTime = LongPressTime;
         public static readonly KeyCode HierarchyUpKey = KeyCode.Escape;
@@ -28,7 +28,7 @@ namespace Assets.Brabedex.Scripts.Constants
         public static readonly List<KeyCode> HierarchyEnableMultiselectKeys = new[] {KeyCode.LeftShift, KeyCode.RightShift, KeyCode.LeftControl, KeyCode.RightControl}.ToList();
         public static readonly List<KeyCode> HierarchyMultiselectOneByOne = new[] {KeyCode.LeftControl, KeyCode.RightControl}.ToList();
         public static readonly KeyCode WorkspaceDragKey = KeyCode.Space;
-        public static readonly MouseButton WorkspaceDragButton = MouseButton.ButtonMiddle;
+        public static readonly MouseButton WorkspaceDragButton = MouseButton.Middle;
         public static readonly KeyCode EndEditSoloKey = KeyCode.Escape;
         public static readonly List<KeyCode> MeasurementKeys = new[]{KeyCode.LeftAlt, KeyCode.RightAlt}.ToList();
         public static readonly List<KeyCode> LongMoveKeys = new[] { KeyCode.LeftShift, KeyCode.RightShift }.ToList();
@@ -38,10 +38,10 @@ namespace Assets.Brabedex.Scripts.Constants
         public static readonly KeyCode CreateRectangle = KeyCode.R;
         public static readonly KeyCode CreateArtboard = KeyCode.A;
         public static readonly KeyCombination CreateSymbol = new KeyCombination(KeyCode.S);
-        public static readonly KeyCombination ItemAction = new KeyCombination(KeyCode.Return, KeyState.None);
+        public static readonly KeyCombination ItemAction = new KeyCombination(KeyCode.Return, KeyState.Released);
         public static readonly KeyCombination ToggleRecord = new KeyCombination(KeyCode.R);
         public static readonly KeyCode[] LayerToEnd = new []{KeyCode.LeftAlt, KeyCode.RightAlt};
-        public static readonly MouseButton ContextMenuButton = MouseButton.ButtonRight;
+        public static readonly MouseButton ContextMenuButton = MouseButton.Right;
         public static readonly KeyCode PropertyEndEdit = KeyCode.Return;
         public static readonly KeyCode BindingForwardPixel = KeyCode.RightBracket;
         public static readonly KeyCode BindingBackwardPixel = KeyCode.LeftBracket;
@@ -50,7 +50,7 @@ namespace Assets.Brabedex.Scripts.Constants
         public static readonly List<PointerEventData.InputButton> SelectionButtons = new List<PointerEventData.InputButton>{PointerEventData.InputButton.Left, PointerEventData.InputButton.Right};
         public static readonly KeyCode MirrorExit = KeyCode.Escape;
         public static readonly KeyCode[] EasingPreset = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha5 };
-        public static readonly KeyCombination ToggleTrasitions = new KeyCombination(KeyCode.Tab, KeyState.None);
+        public static readonly KeyCombination ToggleTrasitions = new KeyCombination(KeyCode.Tab, KeyState.Released);
         public static readonly KeyCode[] SnapAnchorKeys = { KeyCode.LeftShift, KeyCode.RightShift };
         public static readonly KeyCombination Undo = new KeyCombination(KeyCode.Z, false, true, false, false);
         public static readonly KeyCombination[] Redo = { new KeyCombination(KeyCode.Y, false, true, false, false), new KeyCombination(KeyCode.Z, false, true, true, false)};

@@ -5,7 +5,7 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Brabedex.Scripts.Constants;
-using Telriren.Interfaces;
+using Mokus.Interfaces;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Controls

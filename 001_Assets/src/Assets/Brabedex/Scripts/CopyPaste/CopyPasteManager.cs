@@ -36,7 +36,7 @@ namespace Assets.Brabedex.Scripts.CopyPaste
 		private static readonly string SessionIdSeparator = "|";
 		private static readonly string ClipboadImageExtension = "png";
 		
-		private readonly string _sessionId = Hierarchy.NameUtil.GetUniqueName();
+		private readonly string _sessionId = Names.NameUtil.GetUniqueName();
 
 		private readonly Workspace _workspace;
 		private object _lastPastedImage;

@@ -11,11 +11,9 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Interfaces;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityUtils = Assets.Telriren.UnityTools.UnityExtensions.UnityUtils;
 
 namespace Assets.Brabedex.Scripts.Focus
 {

@@ -14,7 +14,6 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UIWidgets;
-using Assets.Telriren.UnityUtils.UnityHierarchy;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Externals.Telriren.UnityUtils.Symbols.SymbolComponents.UI.UnityConstants;
 using Brabedex.Scripts.Utils;
@@ -156,7 +155,7 @@ namespace Assets.Brabedex.Scripts.Hierarchy
             {
                 return;
             }
-            _focus = transform.FindWithStyle("Focus", true).gameObject;
+            _focus = transform.FindDeepChild("Focus", true).gameObject;
             _hierarchy = this.GetComponentInParentIncludeInactive<HierarchyView>();
             _inputField = GetComponentInChildren<InputField>(true);
             _inputField.onEndEdit.AddListener(OnInputFieldEndEdit);
@@ -421,7 +420,7 @@ namespace Assets.Brabedex.Scripts.Hierarchy
             {
                 return;
             }
-            if (eventData.button == ControlsConstants.ContextMenuButton)
+            if ((MouseButton) eventData.button == ControlsConstants.ContextMenuButton)
             {
                 WorkspaceItem.Selectable.ContextMenu?.ShowContextMenu(eventData, true);
             }

@@ -74,8 +74,8 @@ public class ItemRuntimePager : Pager, IBeginDragHandler
 		InitialPagePosition = Vector2.zero;
 		if (ScrollTransform != null)
 		{
-			SetToNearestPage(Axis.Horizontal);
-			SetToNearestPage(Axis.Vertical);
+			SetToNearestPage(Axis.X);
+			SetToNearestPage(Axis.Y);
 		}
 	}
 

@@ -8,7 +8,7 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Interfaces;
+using Mokus.Interfaces;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Movement

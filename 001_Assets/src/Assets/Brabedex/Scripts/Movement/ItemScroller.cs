@@ -23,7 +23,7 @@ public class ItemScroller
 	}
 	
 	/// <summary>
-	/// Drag moves the content itself and None moves nothing. Any other type moves the container's
+	/// Drag moves the content itself and Static moves nothing. Any other type moves the container's
 	/// scroll transform, or the children when there is no such container.
 	/// </summary>
 	private RectTransform GetScrollContent(Axis axis)
@@ -34,7 +34,7 @@ public class ItemScroller
 		{
 			return _item.Content;
 		}
-		if (type == MovementType.None)
+		if (type == MovementType.Static)
 		{
 			return null;
 		}

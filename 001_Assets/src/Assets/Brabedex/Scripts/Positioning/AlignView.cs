@@ -77,7 +77,7 @@ namespace Assets.Brabedex.Scripts.Positioning
                 }
                 
                 _group.Clear();
-                _group.AddCornersInTarget(i.RectTransform, i.ParentArtboard.RectTransform);
+                _group.AddTransformedCorners(i.RectTransform, i.ParentArtboard.RectTransform);
                 
                 float offsetX = 0f;
                 if (_alignX != null)

@@ -11,7 +11,6 @@ using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Mokus.Utils;
 using UnityEngine;
-using BoundsRectExtensions = Assets.Telriren.UnityUtils.Geometry.BoundsRectExtensions;
 using RectExtensions = Assets.Telriren.UnityUtils.UnityExtensions.RectExtensions;
 
 namespace Assets.Brabedex.Scripts.Positioning
@@ -52,11 +51,11 @@ namespace Assets.Brabedex.Scripts.Positioning
 
             if (_direction == DistributeDirection.Horizontal)
             {
-                DistributeByAxis(items, worldBounds, Axis.Horizontal, result);
+                DistributeByAxis(items, worldBounds, Axis.X, result);
             }
             else
             {
-                DistributeByAxis(items, worldBounds, Axis.Vertical, result);
+                DistributeByAxis(items, worldBounds, Axis.Y, result);
             }
         }
 

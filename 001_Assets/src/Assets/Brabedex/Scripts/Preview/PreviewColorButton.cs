@@ -1,7 +1,6 @@
 using System;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.Telriren.UnityUtils.Extensions.CollectionExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using SVGImporter;

@@ -10,7 +10,6 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.Telriren.UnityUtils.Extensions.CollectionExtensions.ImmutableCollections.Array;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
@@ -51,7 +50,7 @@ namespace Assets.Brabedex.Scripts.Preview
 		private Sprite _backgroundTransparentSprite;
 		private Color _backgroundColor;
 
-		public static readonly Color TransparentColor = Assets.Telriren.UnityUtils.UnityExtensions.ColorExtensions.Change(Color.white, a: 0);
+		public static readonly Color TransparentColor = Assets.Telriren.UnityUtils.UnityExtensions.ColorExtensions.Change(Color.white, alpha: 0);
 
 		public Color BackgroundColor
 		{

@@ -10,6 +10,7 @@ using global::Brabedex.Scripts.Commands;
 using UnityEngine;
 using MovementType = Assets.Brabedex.Scripts.Movement.MovementType;
 using Workspace = Assets.Brabedex.Scripts.UI.Workspace;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Properties
 {

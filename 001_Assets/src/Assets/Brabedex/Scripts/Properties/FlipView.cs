@@ -43,36 +43,36 @@ namespace Assets.Brabedex.Scripts.Properties
 
 		private void OnSelectionChange()
 		{
-			bool interactable = Workspace.Selection.SelectedItems.Any(s => s.Item.ItemType != ItemType.Label);
+			bool interactable = Workspace.Selection.SelectedItems.Any(s => s.Item.ItemType != ItemType.Text);
 			_horizontalButton.interactable = interactable;
 			_verticalButton.interactable = interactable;
 		}
 
 		private void OnVerticalClick()
 		{
-			Flip(Axis.Vertical);
+			Flip(Axis.Y);
 		}
 
 		private void OnHorizontalClick()
 		{
-			Flip(Axis.Horizontal);
+			Flip(Axis.X);
 		}
 
 		private void Flip(Axis axis)
 		{
 			var holders = new List<ItemPropertiesHolder>();
-			foreach (Item item in _properties.Items.Where(i => i.ItemType != ItemType.Label).Cast<Item>().ToList())
+			foreach (Item item in _properties.Items.Where(i => i.ItemType != ItemType.Text).Cast<Item>().ToList())
 			{
 				var position = new Vector2(item.X, item.Y);
 
 				CommandPropertyValue sizeProperty;
 				var deltaPosition = Vector2.zero;
-				if (axis == Axis.Horizontal)
+				if (axis == Axis.X)
 				{
 					sizeProperty = new CommandPropertyValue(ItemProperty.Width, item.Width, -item.Width);
 					deltaPosition.x += (1f - 2 * item.Anchor.X) * item.Width;
 				}
-				else if (axis == Axis.Vertical)
+				else if (axis == Axis.Y)
 				{
 					sizeProperty = new CommandPropertyValue(ItemProperty.Height, item.Height, -item.Height);
 					deltaPosition.y += (1f - 2 * item.Anchor.Y) * item.Height;

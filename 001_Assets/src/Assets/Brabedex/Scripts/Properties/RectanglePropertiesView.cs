@@ -67,7 +67,7 @@ namespace Assets.Brabedex.Scripts.Properties
 
 		private bool IsDynamic(ItemProperty property)
 		{
-			return (MovementType)Item.GetPropertyValue(property.ToString()) != MovementType.static_noDynamics;
+			return (MovementType)Item.GetPropertyValue(property.ToString()) != MovementType.Static;
 		}
 
 		private void RefreshBindButton()

@@ -36,7 +36,7 @@ namespace Assets.Brabedex.Scripts.Snapping
             var pixel = RectTransform.GetWorldPixelSize();
             RectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, (distance / pixel) + AdditionalWidth);
             RectTransform.transform.position = start;
-            RectTransform.SetLocalEulerAngles(zAngle: dif.Atan2().RadiansToDegrees());
+            RectTransform.SetLocalEulerAngles(z: dif.Atan2().RadiansToDegrees());
         }
     }
 }

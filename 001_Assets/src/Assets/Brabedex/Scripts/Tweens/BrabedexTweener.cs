@@ -6,6 +6,7 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Mokus.Utils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Tweens
 {

@@ -3,6 +3,7 @@ using Mokus.Interfaces;
 using Assets.Telriren.UnityUtils.Utils;
 using Mokus.Utils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Tweens
 {

@@ -24,6 +24,7 @@ using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.WorkspaceParts;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI
 {
@@ -348,6 +349,12 @@ namespace Assets.Brabedex.Scripts.UI
 
             GetComponent<IArtboardItemContainer>()?.OnRemoveOffspring(item);
             DispatchBoundsChanged();
+        }
+
+        public override void Remove(WorkspaceBase workspace)
+        {
+            base.Remove(workspace);
+            workspace?.UnregisterArtboard(this);
         }
 
         public void DispatchPropertyChange(ItemBase item, ItemPropertyData data)

@@ -24,9 +24,8 @@ using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.UI.Layers;
 using Brabedex.Scripts.WorkspaceParts;
 using Telriren.Utils;
-using Telriren2D.Effects;
-using Telriren2D.Effects.Tweening;
-using Telriren2D.Effects.Tweening.Properties;
+using Mokus2D.Effects.Tweening;
+using Mokus2D.Effects.Tweening.Properties;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -418,7 +417,7 @@ namespace Assets.Brabedex.Scripts.UI
                 .OnComplete(() => _pivot = null);
             if (ease)
             {
-                tweenObject.Ease(Telriren2D.Effects.Tween.Easing.Cubic.EaseInOut);
+                tweenObject.Ease(Mokus2D.Effects.Tween.Easing.Cubic.EaseInOut);
             }
             return tweenObject;
         }
@@ -453,7 +452,7 @@ namespace Assets.Brabedex.Scripts.UI
             var tweenObject = _tweener.Start(Content).Tween(TransformProperties.LocalPosition, -bounds.center);
             if (ease)
             {
-                tweenObject.Ease(Telriren2D.Effects.Tween.Easing.Cubic.EaseInOut);
+                tweenObject.Ease(Mokus2D.Effects.Tween.Easing.Cubic.EaseInOut);
             }
         }
 

@@ -58,7 +58,6 @@ using Brabedex.Scripts.UI.ContextMenu;
 using Brabedex.Scripts.UI.Layers;
 using Brabedex.Scripts.WorkspaceParts;
 using Brabedex.Scripts.WorkspaceTransitions;
-using Telriren2D.Effects.Tweening;
 using Assets.Brabedex.Scripts.Utils.Geometry;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;

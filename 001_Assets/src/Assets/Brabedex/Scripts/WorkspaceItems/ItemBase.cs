@@ -27,7 +27,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using TelrirenUnityUtils.UnityUtils.Selection;
 using RectTransformExtensions = Assets.Telriren.UnityUtils.UnityExtensions.RectTransformExtensions;
 using Assets.Telriren.UnityUtils.Threading;
 using Brabedex.Scripts.Serialization;

@@ -106,7 +106,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             Bindings.Data.BindingType bindingType = Bindings.Data.BindingType.Interpolated)
         {
             BindingType = bindingType;
-            IsBindingEnabled = showInUI && BindingType != Bindings.Data.BindingType.None;
+            IsBindingEnabled = showInUI && BindingType != Bindings.Data.BindingType.NoBinding;
             HasDuration = hasDuration;
             Tweener = tweener;
             IsPersistent = isPersistent;

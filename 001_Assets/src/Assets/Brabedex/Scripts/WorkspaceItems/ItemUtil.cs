@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Selection;
-using Assets.Telriren.UnityUtils.Commands;
 using Assets.Telriren.UnityUtils.Extensions;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;

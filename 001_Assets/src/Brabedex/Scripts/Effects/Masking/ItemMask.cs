@@ -10,6 +10,7 @@ using Assets.Telriren.UnityTools.Util;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
+using Assets.Telriren.UnityTools.UnityExtensions;
 
 namespace Brabedex.Scripts.Effects.Masking
 {

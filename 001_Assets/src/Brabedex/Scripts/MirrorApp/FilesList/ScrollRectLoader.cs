@@ -6,9 +6,9 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Containers;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Telriren.Utils;
-using Telriren2D.Effects.Tween.Easing;
-using Telriren2D.Effects.Tweening;
-using Telriren2D.Effects.Tweening.Properties;
+using Mokus2D.Effects.Tween.Easing;
+using Mokus2D.Effects.Tweening;
+using Mokus2D.Effects.Tweening.Properties;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UI;
-using Assets.Telriren.UnityUtils.UI.Interfaces;
 using Brabedex.Scripts.Containers;
 
 namespace Brabedex.Scripts.PreviewApp.ItemsProcessing {

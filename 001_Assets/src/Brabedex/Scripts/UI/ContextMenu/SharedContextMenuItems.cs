@@ -88,7 +88,7 @@ namespace Brabedex.Scripts.UI.ContextMenu
 				return;
 
 			List<ItemBase> pastedItems = command.GetPastedItems()
-				.Where(i => i.ItemType != ItemType.Unknown).ToList();
+				.Where(i => i.ItemType != ItemType.None).ToList();
 
 			Rect bounds = GroupingUtil.CalculateBounds(pastedItems);
 			Vector2 delta = (Vector2) _workspace.SelectedContainer.RectTransform
@@ -105,7 +105,7 @@ namespace Brabedex.Scripts.UI.ContextMenu
 
 		private void GetInsertData(out ItemBase parent, out ItemBase after, out Vector2 position)
 		{
-			if (_workspace.ContextMenu.ClickedItem != null && _workspace.ContextMenu.ClickedItem.ItemType != ItemType.Unknown)
+			if (_workspace.ContextMenu.ClickedItem != null && _workspace.ContextMenu.ClickedItem.ItemType != ItemType.None)
 			{
 				after = _workspace.ContextMenu.ClickedItem;
 				parent = after.Parent;

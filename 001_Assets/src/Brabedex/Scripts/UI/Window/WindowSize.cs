@@ -3,7 +3,6 @@
  * dimension.
  */
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Telriren.O3._Scripts.Utils.UnitySupplements;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;

@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.UI;
 using Brabedex.Scripts.Commands;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
+using Assets.Brabedex.Scripts.Movement;
 
 namespace Assets.Brabedex.Scripts.Bindings.Commands
 {
@@ -21,7 +22,7 @@ namespace Assets.Brabedex.Scripts.Bindings.Commands
 			: base(workspace)
 		{
 			_item = item;
-			_axis = item.Horizontal == Brabedex.Scripts.WorkspaceItems.Perspectives.LockType.Unlocked
+			_axis = item.Horizontal != MovementType.Static
 				? Axis.X
 				: Axis.Y;
 		}

@@ -132,7 +132,7 @@ namespace Assets.Brabedex.Scripts.Bindings.Data {
       int? right = insertIndex != Keyframes.Count ? (int?)Keyframes.Values[insertIndex].ScrollValue : null;
 
       if (left != null && right != null) {
-        return (global::Mokus.Utils.MathExtensions.Abs(left.Value - value) < global::Mokus.Utils.MathExtensions.Abs(right.Value - value) ? left : right).Value;
+        return (global::Assets.Telriren.UnityUtils.UnityExtensions.MathExtensions.Abs(left.Value - value) < global::Assets.Telriren.UnityUtils.UnityExtensions.MathExtensions.Abs(right.Value - value) ? left : right).Value;
       }
 
       return (left ?? right).Value;

@@ -19,7 +19,6 @@ using Externals.Mokus.UnityUtils.Extensions;
 using FullSerializer;
 using Brabedex.Scripts.Serialization.Converters;
 using UnityEngine;
-using ILogger = Assets.Telriren.UnityUtils.Extensions.ILogger;
 
 namespace Assets.Brabedex.Scripts.Serialization.Json
 {
@@ -37,6 +36,7 @@ namespace Assets.Brabedex.Scripts.Serialization.Json
           _serializer = new fsSerializer();
           _serializer.AddConverter(new PropertiesDictionaryConverter());
           _serializer.AddConverter(new ObjectConverter());
+          _serializer.AddConverter(new EasingConverter());
           _serializer.AddProcessor(new TypeAliasProcessor());
           _serializer.AddProcessor(new AssemblyRemoveProcessor());
         }

@@ -12,7 +12,6 @@ using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.UI.Transitions;
 using Assets.Brabedex.Scripts.UI.Transitions.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Telriren.UnityTools.Extensions.Generic;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;

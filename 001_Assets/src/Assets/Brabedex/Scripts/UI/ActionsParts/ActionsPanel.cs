@@ -12,7 +12,6 @@ using Assets.Brabedex.Scripts.UI.Common;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.WorkspaceItems.Container;
-using Assets.Telriren.UnityTools.Symbols;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.Telriren.UnityUtils.Utilities;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;

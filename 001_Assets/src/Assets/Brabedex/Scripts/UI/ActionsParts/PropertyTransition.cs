@@ -10,6 +10,7 @@ using Assets.Brabedex.Scripts.Tweens;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Data;
 using Mokus.Utils;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts
 {

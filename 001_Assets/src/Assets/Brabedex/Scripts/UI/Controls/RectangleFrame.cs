@@ -1,6 +1,7 @@
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UI;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.Controls
 {

@@ -5,6 +5,7 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Mokus.Utils;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.Controls
 {

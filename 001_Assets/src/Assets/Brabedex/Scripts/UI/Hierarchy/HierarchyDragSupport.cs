@@ -1,5 +1,4 @@
 using Assets.Externals.Telriren.UnityUtils.Utils;
-using Assets.Externals.UIWidgets.Scripts.Extensions;
 using Assets.Brabedex.Scripts.Commands;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Hierarchy;
@@ -18,7 +17,7 @@ namespace Assets.Brabedex.Scripts.UI.Hierarchy
 {
     public class HierarchyDragSupport : DragSupport<HierarchyDragData>, IPointerDownHandler, IPointerUpHandler
     {
-        private const MouseButton DragMouseButton = MouseButton.LEFT;
+        private const MouseButton DragMouseButton = MouseButton.Left;
 
         public Workspace Workspace
         {

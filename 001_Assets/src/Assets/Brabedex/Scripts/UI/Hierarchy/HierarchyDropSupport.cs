@@ -7,7 +7,7 @@ using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.Data;
-using Assets.Telriren.UnityTools.UnityExtensions.ActionExtensions;
+using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Mokus.Utils;

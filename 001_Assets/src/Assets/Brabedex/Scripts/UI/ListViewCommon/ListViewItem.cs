@@ -1,5 +1,4 @@
 using Assets.Telriren.UnityTools.Util;
-using Assets.Telriren.UnityUtils.Common;
 using UIWidgets;
 
 namespace Assets.Brabedex.Scripts.UI.ListViewCommon

@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Telriren.UnityUtils.Extensions;
-using Telriren.Interfaces;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
 using UnityEngine;

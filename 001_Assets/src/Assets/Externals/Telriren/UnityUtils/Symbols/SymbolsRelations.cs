@@ -5,7 +5,7 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Telriren.UnityUtils.Extensions;
-using Telriren2D.Collections;
+using Mokus2D.Collections;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols
 {

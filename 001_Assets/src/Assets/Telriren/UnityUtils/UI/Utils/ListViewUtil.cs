@@ -36,7 +36,7 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
             return new Pair<Color>(textColor, backgroundColor);
         }
 
-        public static void ScrollTo<TComponent, TItem>(ListViewCustom<TComponent, TItem> list, Predicate<TItem> predicate)
+        public static void ScrollTo<TComponent, TItem>(this ListViewCustom<TComponent, TItem> list, Predicate<TItem> predicate)
             where TComponent : ListViewItem
         {
             int first = list.DataSource.FindIndex(predicate);

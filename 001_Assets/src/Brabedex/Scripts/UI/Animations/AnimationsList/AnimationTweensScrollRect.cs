@@ -39,8 +39,8 @@ namespace Brabedex.Scripts.UI.Animations.AnimationsList
 			if (_lastMousePosition.HasValue)
 			{
 				var mouseDelta = _lastMousePosition.Value - (Vector2)Input.mousePosition;
-				_childScrollRect.Scroll(mouseDelta.y, Assets.Telriren.UnityUtils.Geometry.Axis.Vertical);
-				this.Scroll(mouseDelta.x, Assets.Telriren.UnityUtils.Geometry.Axis.Horizontal);
+				_childScrollRect.Scroll(mouseDelta.y, Assets.Telriren.UnityUtils.Geometry.Axis.Y);
+				this.Scroll(mouseDelta.x, Assets.Telriren.UnityUtils.Geometry.Axis.X);
 				_lastMousePosition = Input.mousePosition;
 			}
 		}

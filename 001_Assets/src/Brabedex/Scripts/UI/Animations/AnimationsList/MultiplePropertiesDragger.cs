@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.UI.Animations;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 using Mokus.Utils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Brabedex.Scripts.UI.Animations.AnimationsList
 {

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Telriren.Utils;
 using Assets.Telriren.UnityTools.Behaviour;
 using UIWidgets;
-using UIWidgets.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -15,7 +15,6 @@ using Assets.Brabedex.Scripts.Utilities.Extentions;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.Telriren.UnityUtils.Utilities;
 using JetBrains.Annotations;
 using Mokus2D.Collections;
 using Brabedex.Scripts.Containers;

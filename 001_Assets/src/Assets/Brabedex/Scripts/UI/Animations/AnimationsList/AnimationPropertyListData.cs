@@ -6,6 +6,7 @@ using System;
 using UnityEngine.Serialization;
 using UnityEngine;
 using Telriren.Utils;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList
 {

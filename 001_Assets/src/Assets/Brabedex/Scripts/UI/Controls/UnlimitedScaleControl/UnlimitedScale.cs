@@ -13,7 +13,7 @@ namespace Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl
         public ScrollRect ScrollRect { get; private set; }
         public DistanceScaleItem DefaultItem;
 
-        private Mokus2D.Data.OneTimePool<DistanceScaleItem> _scaleItems;
+        private OneTimePool<DistanceScaleItem> _scaleItems;
 
         protected override void Awake()
         {
@@ -21,7 +21,7 @@ namespace Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl
 
             ScrollRect = GetComponentInChildren<ScrollRect>();
             DefaultItem.gameObject.SetActive(false);
-            _scaleItems = new Mokus2D.Data.OneTimePool<DistanceScaleItem>(DefaultItem, ScrollRect.content, null, null);
+            _scaleItems = new OneTimePool<DistanceScaleItem>(DefaultItem, ScrollRect.content, null, null);
             ScrollRect.onValueChanged.AddListener(OnScrollRectChange);
         }
 

@@ -7,7 +7,7 @@ using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.WorkspaceItems.Utils;
-using Telriren2D.Util.Resources;
+using Mokus2D.Util.Resources;
 using UnityEngine;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands

@@ -75,7 +75,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
             var symbol = SymbolData.GetSymbol();
             RemoveFromSketchCache();
 
-            if (_replaceData.Action != ReplaceSymbolAction.None && _replaceCommand == null)
+            if (_replaceData.Action != ReplaceSymbolAction.NoSymbol && _replaceCommand == null)
             {
                 _replaceCommand = new RenameSymbolCommand(
                     Workspace,

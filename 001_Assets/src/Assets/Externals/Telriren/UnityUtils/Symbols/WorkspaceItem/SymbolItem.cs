@@ -18,7 +18,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Events.Listeners;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.Telriren.UnityUtils.UnityExtensions.Components.Mask;
 using Mokus.Utils;
 using UIWidgets;
 using UnityEngine;

@@ -26,7 +26,7 @@ namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views
          thumb.position = position;
          float angle = direction.Atan2().RadiansToDegrees();
         
-         thumb.SetLocalEulerAngles(angle: angle);
+         thumb.SetLocalEulerAngles(z: angle);
       }
       
       public static SymbolTransitionPosition GetRelativePosition(Workspace workspace,

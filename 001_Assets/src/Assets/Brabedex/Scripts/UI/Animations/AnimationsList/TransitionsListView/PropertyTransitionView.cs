@@ -104,7 +104,7 @@ namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListVi
             DefaultTimeHandle.Data = null;
             Handle.Data = null;
             
-            if (data.AnimationType == AnimationType.Property)
+            if (data.AnimationType == AnimationType.Animate)
             {
                 RefreshNormalHandle();
             }

@@ -1,0 +1,10 @@
+namespace Assets.Brabedex.Scripts.Bindings.Data
+{
+    public enum BindingType
+    {
+        NoBinding,
+        Interpolated,
+        Discrete,
+        SelectedArtboard
+    }
+}

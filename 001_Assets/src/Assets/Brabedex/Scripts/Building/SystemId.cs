@@ -1,0 +1,7 @@
+namespace Assets.Brabedex.Scripts.Building
+{
+    public enum SystemId
+    {
+        BrabedexBuiltIn
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Brabedex.Scripts.Movement
+{
+    public enum MovementType
+    {
+        Static,
+        Drag,
+        Scroll,
+        Page
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Brabedex.Scripts.Names
+{
+    public interface INamedItem
+    {
+        string ItemName { get; set; }
+    }
+}

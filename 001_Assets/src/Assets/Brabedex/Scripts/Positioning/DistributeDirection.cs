@@ -1,0 +1,8 @@
+namespace Assets.Brabedex.Scripts.Positioning
+{
+    public enum DistributeDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Brabedex.Scripts.Preview
+{
+    public enum PreviewCursorType
+    {
+        None,
+        Arrow,
+        Touch,
+        Hidden
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Brabedex.Scripts.Preview
+{
+    public enum PreviewState
+    {
+        Hidden,
+        Window,
+        FullScreen
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Brabedex.Scripts.Properties
+{
+    public enum EditorType
+    {
+        Item,
+        Symbol
+    }
+}

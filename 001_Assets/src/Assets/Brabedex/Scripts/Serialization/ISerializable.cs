@@ -1,0 +1,6 @@
+namespace Assets.Brabedex.Scripts.Serialization
+{
+    public interface ISerializable
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Assets.Brabedex.Scripts.Tweens
+{
+    public interface IEasing
+    {
+        float Ease(float ratio);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Assets.Brabedex.Scripts.WorkspaceItems
+{
+    public enum ItemType
+    {
+        None,
+        Artboards,
+        Artboard,
+        Rectangle,
+        Text,
+        Symbol
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Externals.Telriren.UnityUtils.Dialogs
+{
+    public enum ReplaceSymbolAction
+    {
+        NoSymbol,
+        Replace,
+        Delete,
+        Cancel
+    }
+}

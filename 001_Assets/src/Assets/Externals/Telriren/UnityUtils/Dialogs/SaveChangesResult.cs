@@ -1,0 +1,9 @@
+namespace Assets.Externals.Telriren.UnityUtils.Dialogs
+{
+    public enum SaveChangesResult
+    {
+        Save,
+        DontSave,
+        Cancel
+    }
+}

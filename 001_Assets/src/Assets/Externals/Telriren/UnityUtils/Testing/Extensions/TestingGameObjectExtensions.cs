@@ -1,0 +1,136 @@
+using System.Threading.Tasks;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using Externals.Mokus.UnityUtils.Testing.Util;
+using UnityEngine;
+
+namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
+{
+    // Clicks and drags on the objects of a scene, aimed at their screen positions. Offsets are in
+    // screen pixels.
+    public static class TestingGameObjectExtensions
+    {
+        private const float LongClickTime = 1f;
+
+        public static Task SimulateAreaClick(this GameObject gameObject, int clickCount = 1)
+        {
+            return new TestClicker { ClickCount = clickCount }.SimulateClick(gameObject);
+        }
+
+        public static Task SimulateAreaClick(this Component component, int clickCount = 1)
+        {
+            return component.gameObject.SimulateAreaClick(clickCount);
+        }
+
+        public static Task SimulateAreaClick(this Component component, MouseClickType clickType)
+        {
+            return component.gameObject.SimulateAreaClick(clickType == MouseClickType.Double ? 2 : 1);
+        }
+
+        public static Task SimulateAreaDoubleClick(this GameObject gameObject)
+        {
+            return gameObject.SimulateAreaClick(2);
+        }
+
+        public static Task SimulateAreaDoubleClick(this Component component)
+        {
+            return component.gameObject.SimulateAreaClick(2);
+        }
+
+        public static Task SimulateLongAreaClick(this Component component)
+        {
+            return new TestClicker { WaitTime = LongClickTime }.SimulateClick(component);
+        }
+
+        public static Task SimulateDoubleClickWithOffset(this Component component, float x, float y)
+        {
+            return new TestClicker { ClickCount = 2, Offset = new Vector2(x, y) }.SimulateClick(component);
+        }
+
+        // Without an offset the object is moved a step to the right.
+        public static Task SimulateDrag(this Component component, float x = 100, float y = 0,
+            MouseButton button = MouseButton.Left)
+        {
+            return component.SimulateDrag(new Vector2(x, y), button);
+        }
+
+        public static Task SimulateDrag(this Component component, Vector2 offset, MouseButton button = MouseButton.Left)
+        {
+            return component.gameObject.SimulateDrag(offset, button);
+        }
+
+        public static Task SimulateDrag(this GameObject gameObject, Vector2 offset, MouseButton button = MouseButton.Left)
+        {
+            return new TestDragger(gameObject, offset) { Button = button }.Drag();
+        }
+
+        public static Task SimulateDrag(this Component component, Component target, MouseButton button = MouseButton.Left)
+        {
+            return component.gameObject.SimulateDrag(target.gameObject, button);
+        }
+
+        public static async Task SimulateDrag(this GameObject gameObject, GameObject target,
+            MouseButton button = MouseButton.Left)
+        {
+            var dragger = new TestDragger(gameObject) { Button = button };
+            await dragger.StartDrag();
+            await dragger.DragTo(target);
+            await dragger.EndDrag();
+        }
+
+        // Drags the object until its position in its parent is localPosition.
+        public static Task SimulateDragTo(this Component component, Vector2 localPosition)
+        {
+            Transform transform = component.transform;
+            Vector3 target = transform.parent != null ? transform.parent.TransformPoint(localPosition) : (Vector3)localPosition;
+            Vector2 offset = ToScreen(component.gameObject, target) - ToScreen(component.gameObject, transform.position);
+            return component.SimulateDrag(offset);
+        }
+
+        public static Task SimulateDragTo(this Vector2 screenFrom, Vector2 screenTo, MouseButton button = MouseButton.Left)
+        {
+            return new TestDragger(screenFrom, screenTo - screenFrom) { Button = button }.Drag();
+        }
+
+        public static Task SimulateDragToInWorldCoords(this Vector2 worldFrom, Vector2 worldTo)
+        {
+            return worldFrom.CanvasToScreen().SimulateDragTo(worldTo.CanvasToScreen());
+        }
+
+        // The screen position of the centre of the object's rect.
+        public static Vector2 GetClickPosition(this GameObject gameObject)
+        {
+            var rectTransform = gameObject.transform as RectTransform;
+            Vector3 center = rectTransform != null
+                ? rectTransform.TransformPoint(rectTransform.rect.center)
+                : gameObject.transform.position;
+            return ToScreen(gameObject, center);
+        }
+
+        // The screen position of a point given in the object's own space.
+        public static Vector2 GetScreenPosition(this Component component, Vector2 localPosition)
+        {
+            return ToScreen(component.gameObject, component.transform.TransformPoint(localPosition));
+        }
+
+        // A point of the main canvas' world space on the screen.
+        public static Vector2 CanvasToScreen(this Vector2 canvasPosition)
+        {
+            return RectTransformUtility.WorldToScreenPoint(GetCamera(Object.FindObjectOfType<Canvas>()), canvasPosition);
+        }
+
+        private static Vector2 ToScreen(GameObject gameObject, Vector3 worldPosition)
+        {
+            return RectTransformUtility.WorldToScreenPoint(GetCamera(gameObject.GetComponentInParent<Canvas>()), worldPosition);
+        }
+
+        private static Camera GetCamera(Canvas canvas)
+        {
+            if (canvas == null)
+            {
+                return Camera.main;
+            }
+            Canvas root = canvas.rootCanvas;
+            return root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
+        }
+    }
+}

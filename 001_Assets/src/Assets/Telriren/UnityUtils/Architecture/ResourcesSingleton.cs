@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Assets.Telriren.UnityUtils.Architecture
+{
+    public class ResourcesSingleton<T> : MonoBehaviour where T : Component
+    {
+        private static T _instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (_instance != null)
+                {
+                    return _instance;
+                }
+
+                ResourcesPathAttribute path = ResourcesPathAttribute.Of(typeof(T));
+                T instance = Resources.Load<T>(path.Path);
+                if (path.Cache)
+                {
+                    _instance = instance;
+                }
+
+                return instance;
+            }
+        }
+
+        public static T Instantiate()
+        {
+            return Object.Instantiate(Instance);
+        }
+
+        public static T Instantiate(Transform parent)
+        {
+            return Object.Instantiate(Instance, parent, false);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Telriren.UnityUtils.Geometry
+{
+    public enum Axis
+    {
+        X = 0,
+        Y = 1
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Telriren.UnityUtils.Geometry
+{
+    public enum RelativePosition
+    {
+        Left,
+        Right,
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.Telriren.UnityUtils.UnityConstants
+{
+    public enum MouseClickType
+    {
+        Single,
+        Double
+    }
+}

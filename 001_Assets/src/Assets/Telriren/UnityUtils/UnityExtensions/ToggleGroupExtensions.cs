@@ -1,0 +1,13 @@
+using System.Linq;
+using UnityEngine.UI;
+
+namespace Assets.Telriren.UnityUtils.UnityExtensions
+{
+    public static class ToggleGroupExtensions
+    {
+        public static Toggle ActiveToggle(this ToggleGroup group)
+        {
+            return group.ActiveToggles().FirstOrDefault();
+        }
+    }
+}

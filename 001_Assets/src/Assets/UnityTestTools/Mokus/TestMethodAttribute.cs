@@ -1,0 +1,9 @@
+using System;
+
+namespace Assets.UnityTestTools.Mokus
+{
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
+    public class TestMethodAttribute : Attribute
+    {
+    }
+}

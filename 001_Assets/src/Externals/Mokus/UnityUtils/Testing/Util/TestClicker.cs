@@ -1,0 +1,52 @@
+using System.Threading.Tasks;
+using Assets.Externals.Telriren.UnityUtils.Testing;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Externals.Mokus.UnityUtils.Testing.Util
+{
+    // Clicks an object: Offset (screen pixels) from the centre of its rect, with Button, ClickCount
+    // clicks in a row, each held down for WaitTime seconds (a frame when zero).
+    public class TestClicker
+    {
+        public Vector2 Offset { get; set; }
+
+        public MouseButton Button { get; set; } = MouseButton.Left;
+
+        public int ClickCount { get; set; } = 1;
+
+        public float WaitTime { get; set; }
+
+        public Task SimulateClick(Component target)
+        {
+            return SimulateClick(target.gameObject);
+        }
+
+        public async Task SimulateClick(GameObject target)
+        {
+            Vector2 position = target.GetClickPosition() + Offset;
+            for (var click = 1; click <= ClickCount; click++)
+            {
+                PointerEventData data = MouseSimulation.Press(target, position, Button, click);
+                await Hold();
+                MouseSimulation.Release(data, target);
+                await TestBehaviour.NextFrame();
+            }
+            await TestBehaviour.Wait();
+        }
+
+        // Presses the button on the object and leaves it down.
+        public async Task SimulatePress(GameObject target)
+        {
+            MouseSimulation.Press(target, target.GetClickPosition() + Offset, Button, 1);
+            await Hold();
+        }
+
+        private Task Hold()
+        {
+            return WaitTime > 0 ? TestBehaviour.Wait(WaitTime) : TestBehaviour.NextFrame();
+        }
+    }
+}

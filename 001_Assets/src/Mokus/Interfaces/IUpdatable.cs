@@ -1,0 +1,7 @@
+namespace Mokus.Interfaces
+{
+    public interface IUpdatable
+    {
+        void Update(float time);
+    }
+}

@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems.BaseEventData (and AbstractEventData).
+namespace UnityEngine.EventSystems
+{
+    public abstract class AbstractEventData
+    {
+        protected bool m_Used;
+
+        public virtual bool used
+        {
+            get { return m_Used; }
+        }
+
+        public virtual void Use()
+        {
+            m_Used = true;
+        }
+
+        public virtual void Reset()
+        {
+            m_Used = false;
+        }
+    }
+
+    public class BaseEventData : AbstractEventData
+    {
+        private readonly EventSystem _eventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            _eventSystem = eventSystem;
+        }
+
+        public GameObject selectedObject
+        {
+            get { return _eventSystem != null ? _eventSystem.currentSelectedGameObject : null; }
+            set
+            {
+                if (_eventSystem != null)
+                {
+                    _eventSystem.SetSelectedGameObject(value, this);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine: UnityEngine.EventSystems.EventSystem.
+// Keeps the selected object (sending deselect/select events) and gathers raycasts from the
+// enabled raycasters. There is no input module: the host or a test sends pointer events
+// through ExecuteEvents.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : UIBehaviour
+    {
+        private static readonly List<EventSystem> _systems = new List<EventSystem>();
+
+        [NonSerialized]
+        private GameObject _currentSelected;
+        [NonSerialized]
+        private bool _selectionGuard;
+
+        public static EventSystem current
+        {
+            get { return _systems.Count > 0 ? _systems[_systems.Count - 1] : null; }
+        }
+
+        public GameObject currentSelectedGameObject
+        {
+            get { return _currentSelected; }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            _systems.Add(this);
+        }
+
+        protected override void OnDisable()
+        {
+            _systems.Remove(this);
+            base.OnDisable();
+        }
+
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            SetSelectedGameObject(selected, new BaseEventData(this));
+        }
+
+        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+        {
+            if (_selectionGuard)
+            {
+                return;
+            }
+            _selectionGuard = true;
+            if (selected != _currentSelected)
+            {
+                ExecuteEvents.Execute(_currentSelected, pointer, ExecuteEvents.deselectHandler);
+                _currentSelected = selected;
+                ExecuteEvents.Execute(_currentSelected, pointer, ExecuteEvents.selectHandler);
+            }
+            _selectionGuard = false;
+        }
+
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (BaseRaycaster raycaster in BaseRaycaster.All)
+            {
+                if (raycaster != null && raycaster.IsActive())
+                {
+                    raycaster.Raycast(eventData, raycastResults);
+                }
+            }
+            raycastResults.Sort(CompareResults);
+        }
+
+        public bool IsPointerOverGameObject()
+        {
+            var eventData = new PointerEventData(this) { position = Input.mousePosition };
+            var results = new List<RaycastResult>();
+            RaycastAll(eventData, results);
+            return results.Count > 0;
+        }
+
+        // Front-most first: higher priorities and sorting orders, then deeper graphics, then nearer hits.
+        private static int CompareResults(RaycastResult lhs, RaycastResult rhs)
+        {
+            if (lhs.module != rhs.module && lhs.module != null && rhs.module != null)
+            {
+                int priority = rhs.module.sortOrderPriority.CompareTo(lhs.module.sortOrderPriority);
+                if (priority != 0)
+                {
+                    return priority;
+                }
+            }
+            if (lhs.sortingLayer != rhs.sortingLayer)
+            {
+                return rhs.sortingLayer.CompareTo(lhs.sortingLayer);
+            }
+            if (lhs.sortingOrder != rhs.sortingOrder)
+            {
+                return rhs.sortingOrder.CompareTo(lhs.sortingOrder);
+            }
+            if (lhs.depth != rhs.depth)
+            {
+                return rhs.depth.CompareTo(lhs.depth);
+            }
+            if (lhs.distance != rhs.distance)
+            {
+                return lhs.distance.CompareTo(rhs.distance);
+            }
+            return lhs.index.CompareTo(rhs.index);
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in for the Unity engine: UnityEngine.Component, a part attached to a GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject OwnerObject;
+        internal bool Awoken;
+        internal bool LiveEnabled;
+
+        public GameObject gameObject => OwnerObject;
+
+        public Transform transform => OwnerObject?.transform;
+
+        public override string name
+        {
+            get => OwnerObject != null ? OwnerObject.name : base.name;
+            set
+            {
+                if (OwnerObject != null)
+                {
+                    OwnerObject.name = value;
+                }
+                else
+                {
+                    base.name = value;
+                }
+            }
+        }
+
+        public string tag
+        {
+            get => gameObject.tag;
+            set => gameObject.tag = value;
+        }
+
+        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
+
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        public Component GetComponent(string type) => gameObject.GetComponent(type);
+
+        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
+
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
+        public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
+
+        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
+
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
+
+        public Component GetComponentInChildren(Type t) => gameObject.GetComponentInChildren(t);
+
+        public Component GetComponentInChildren(Type t, bool includeInactive) => gameObject.GetComponentInChildren(t, includeInactive);
+
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+
+        public void GetComponentsInChildren<T>(List<T> results) => gameObject.GetComponentsInChildren(results);
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => gameObject.GetComponentsInChildren(includeInactive, result);
+
+        public Component[] GetComponentsInChildren(Type t) => gameObject.GetComponentsInChildren(t);
+
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => gameObject.GetComponentsInChildren(t, includeInactive);
+
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+
+        public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
+
+        public Component GetComponentInParent(Type t) => gameObject.GetComponentInParent(t);
+
+        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
+
+        public T[] GetComponentsInParent<T>(bool includeInactive) => gameObject.GetComponentsInParent<T>(includeInactive);
+
+        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInParent(includeInactive, results);
+
+        public Component[] GetComponentsInParent(Type t) => gameObject.GetComponentsInParent(t);
+
+        public Component[] GetComponentsInParent(Type t, bool includeInactive) => gameObject.GetComponentsInParent(t, includeInactive);
+
+        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
+
+        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
+
+        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
+
+        public void SendMessageUpwards(string methodName) => gameObject.SendMessageUpwards(methodName);
+
+        public void SendMessageUpwards(string methodName, object value) => gameObject.SendMessageUpwards(methodName, value);
+
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, value, options);
+
+        public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
+
+        public void BroadcastMessage(string methodName, object parameter) => gameObject.BroadcastMessage(methodName, parameter);
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, parameter, options);
+
+        // Whether the component counts as enabled for the lifecycle (Behaviours override it).
+        internal virtual bool IsEnabledForLifecycle => true;
+
+        internal override void DestroyNow()
+        {
+            if (IsDestroyed)
+            {
+                return;
+            }
+            if (OwnerObject != null && !OwnerObject.IsDestroyed && this is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                return;
+            }
+            Lifecycle.Teardown(this);
+            OwnerObject?.ComponentList.Remove(this);
+            base.DestroyNow();
+        }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver
+    }
+}

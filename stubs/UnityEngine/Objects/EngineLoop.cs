@@ -1,0 +1,330 @@
+// Stand-in for the Unity engine: the player loop. There is no engine here to drive frames, so a host calls
+//     UnityEngine.EngineLoop.Step(float deltaTime)
+// once per frame. A step: advances Time; runs work posted to the main thread's SynchronizationContext
+// (installed by the first step, as Unity does for async/await); completes finished AsyncOperations;
+// runs Start once for each new script, then Update, the coroutines (null, WaitForSeconds, nested
+// IEnumerator/Coroutine, CustomYieldInstruction, AsyncOperation), Invoke/InvokeRepeating, LateUpdate,
+// the WaitForEndOfFrame coroutines; then destroys the Objects passed to Destroy and ends the input frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        private sealed class InvokeEntry
+        {
+            public MonoBehaviour Owner;
+            public string MethodName;
+            public float Time;
+            public float RepeatRate;
+        }
+
+        private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+        private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
+        private static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
+        private static readonly List<Tuple<Object, float>> PendingDestroys = new List<Tuple<Object, float>>();
+        private static readonly List<AsyncOperation> Operations = new List<AsyncOperation>();
+        private static readonly EngineSynchronizationContext Context = new EngineSynchronizationContext();
+        private static bool _endOfFramePhase;
+
+        // Per-frame hooks for engine parts (canvases, event handling) that the player loop drives.
+        internal static event Action BeforeUpdate;
+        internal static event Action AfterLateUpdate;
+
+        public static SynchronizationContext MainThreadContext => Context;
+
+        // Installs the main-thread SynchronizationContext on the calling thread without stepping.
+        public static void Initialize()
+        {
+            Context.MainThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(Context);
+        }
+
+        public static void Step(float deltaTime)
+        {
+            if (SynchronizationContext.Current != Context)
+            {
+                Initialize();
+            }
+            Time.Advance(deltaTime);
+            Context.RunPending();
+            foreach (AsyncOperation operation in Operations.ToArray())
+            {
+                if (operation.TryComplete())
+                {
+                    Operations.Remove(operation);
+                }
+            }
+            RunStarts();
+            BeforeUpdate?.Invoke();
+            ForEachLive(b => b.Started, "Update");
+            RunInvokes();
+            RunCoroutines(false);
+            ForEachLive(b => b.Started, "LateUpdate");
+            AfterLateUpdate?.Invoke();
+            _endOfFramePhase = true;
+            RunCoroutines(true);
+            _endOfFramePhase = false;
+            ProcessDestroys();
+            Input.EndFrame();
+        }
+
+        // Steps frames of the given length until the condition holds or the frame budget runs out.
+        public static bool StepUntil(Func<bool> condition, float deltaTime, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Step(deltaTime);
+            }
+            return condition();
+        }
+
+        internal static void Register(MonoBehaviour behaviour)
+        {
+            Behaviours.Add(behaviour);
+        }
+
+        internal static void Unregister(MonoBehaviour behaviour)
+        {
+            Behaviours.Remove(behaviour);
+            StopCoroutines(behaviour);
+            CancelInvoke(behaviour, null);
+        }
+
+        private static void RunStarts()
+        {
+            for (int pass = 0; pass < 100; pass++)
+            {
+                MonoBehaviour[] pending = Behaviours.Where(b => !b.Started && b.LiveEnabled && !b.IsDestroyed).ToArray();
+                if (pending.Length == 0)
+                {
+                    return;
+                }
+                foreach (MonoBehaviour behaviour in pending)
+                {
+                    if (!behaviour.Started && behaviour.LiveEnabled && !behaviour.IsDestroyed)
+                    {
+                        behaviour.Started = true;
+                        Lifecycle.RunStart(behaviour);
+                    }
+                }
+            }
+        }
+
+        private static void ForEachLive(Func<MonoBehaviour, bool> filter, string methodName)
+        {
+            foreach (MonoBehaviour behaviour in Behaviours.ToArray())
+            {
+                if (!behaviour.IsDestroyed && behaviour.LiveEnabled && filter(behaviour) && Lifecycle.HasMethod(behaviour, methodName))
+                {
+                    Lifecycle.Call(behaviour, methodName);
+                }
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float delay)
+        {
+            PendingDestroys.Add(Tuple.Create(obj, Time.time + delay));
+        }
+
+        private static void ProcessDestroys()
+        {
+            foreach (Tuple<Object, float> entry in PendingDestroys.ToArray())
+            {
+                if (entry.Item2 <= Time.time)
+                {
+                    PendingDestroys.Remove(entry);
+                    if (!entry.Item1.IsDestroyed)
+                    {
+                        entry.Item1.DestroyNow();
+                    }
+                }
+            }
+        }
+
+        internal static void Track(AsyncOperation operation)
+        {
+            Operations.Add(operation);
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            Coroutine coroutine = new Coroutine(owner, routine);
+            Coroutines.Add(coroutine);
+            Advance(coroutine);
+            return coroutine;
+        }
+
+        // Runs the coroutine until its next wait.
+        private static void Advance(Coroutine coroutine)
+        {
+            coroutine.Waiting = null;
+            while (!coroutine.Done)
+            {
+                IEnumerator top = coroutine.Stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, coroutine.Owner);
+                    Finish(coroutine);
+                    return;
+                }
+                if (coroutine.Done)
+                {
+                    return;
+                }
+                if (!moved)
+                {
+                    coroutine.Stack.Pop();
+                    if (coroutine.Stack.Count == 0)
+                    {
+                        Finish(coroutine);
+                        return;
+                    }
+                    continue;
+                }
+                object current = top.Current;
+                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                {
+                    coroutine.Stack.Push(nested);
+                    continue;
+                }
+                coroutine.Waiting = current;
+                coroutine.WaitFrame = Time.frameCount;
+                if (current is WaitForSeconds wait)
+                {
+                    coroutine.ResumeTime = Time.time + wait.Seconds;
+                }
+                return;
+            }
+        }
+
+        private static void Finish(Coroutine coroutine)
+        {
+            coroutine.Done = true;
+            coroutine.Stack.Clear();
+            Coroutines.Remove(coroutine);
+        }
+
+        private static bool IsReady(Coroutine coroutine, bool endOfFrame)
+        {
+            object waiting = coroutine.Waiting;
+            switch (waiting)
+            {
+                case WaitForEndOfFrame _:
+                    return endOfFrame;
+                case WaitForSeconds _:
+                    return !endOfFrame && Time.time >= coroutine.ResumeTime;
+                case Coroutine other:
+                    return !endOfFrame && other.Done;
+                case AsyncOperation operation:
+                    return !endOfFrame && operation.isDone;
+                case CustomYieldInstruction custom:
+                    return !endOfFrame && !custom.keepWaiting;
+                default:
+                    return !endOfFrame && Time.frameCount > coroutine.WaitFrame;
+            }
+        }
+
+        private static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine coroutine in Coroutines.ToArray())
+            {
+                if (coroutine.Done || coroutine.Owner.IsDestroyed)
+                {
+                    continue;
+                }
+                if (IsReady(coroutine, endOfFrame))
+                {
+                    Advance(coroutine);
+                }
+            }
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            foreach (Coroutine coroutine in Coroutines.Where(c => c.Owner == owner && c.Routine == routine).ToArray())
+            {
+                Finish(coroutine);
+            }
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
+        {
+            if (routine != null && routine.Owner == owner)
+            {
+                Finish(routine);
+            }
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
+        {
+            foreach (Coroutine coroutine in Coroutines.Where(c => c.Owner == owner && c.MethodName == methodName).ToArray())
+            {
+                Finish(coroutine);
+            }
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine coroutine in Coroutines.Where(c => ReferenceEquals(c.Owner, owner)).ToArray())
+            {
+                Finish(coroutine);
+            }
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        {
+            Invokes.Add(new InvokeEntry { Owner = owner, MethodName = methodName, Time = Time.time + time, RepeatRate = repeatRate });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        {
+            Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            return Invokes.Any(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
+        }
+
+        private static void RunInvokes()
+        {
+            foreach (InvokeEntry entry in Invokes.ToArray())
+            {
+                if (entry.Owner.IsDestroyed)
+                {
+                    Invokes.Remove(entry);
+                    continue;
+                }
+                if (entry.Time > Time.time || !Invokes.Contains(entry))
+                {
+                    continue;
+                }
+                if (entry.RepeatRate > 0f)
+                {
+                    entry.Time += entry.RepeatRate;
+                }
+                else
+                {
+                    Invokes.Remove(entry);
+                }
+                Lifecycle.Call(entry.Owner, entry.MethodName);
+            }
+        }
+
+        internal static bool InEndOfFramePhase => _endOfFramePhase;
+    }
+}

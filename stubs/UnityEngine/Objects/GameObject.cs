@@ -1,0 +1,425 @@
+// Stand-in for the Unity engine: UnityEngine.GameObject, an object in the scene holding components.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal static readonly List<GameObject> AllGameObjects = new List<GameObject>();
+
+        internal readonly List<Component> ComponentList = new List<Component>();
+        internal bool DontDestroyOnLoadFlag;
+        private bool _activeSelf = true;
+        private string _tag = "Untagged";
+        private Transform _transform;
+
+        public GameObject()
+            : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+            : this(name, Type.EmptyTypes)
+        {
+        }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            scene = SceneManager.GetActiveScene();
+            bool rect = components.Any(t => typeof(RectTransform).IsAssignableFrom(t));
+            _transform = rect ? new RectTransform() : new Transform();
+            Attach(_transform);
+            AllGameObjects.Add(this);
+            foreach (Type type in components)
+            {
+                if (!typeof(Transform).IsAssignableFrom(type))
+                {
+                    AddComponent(type);
+                }
+            }
+        }
+
+        public Transform transform => _transform;
+
+        public GameObject gameObject => this;
+
+        public bool activeSelf => _activeSelf;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (!_activeSelf || IsDestroyed)
+                {
+                    return false;
+                }
+                Transform parent = _transform.parent;
+                return parent == null || parent.gameObject.activeInHierarchy;
+            }
+        }
+
+        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+        public bool active
+        {
+            get => activeInHierarchy;
+            set => SetActive(value);
+        }
+
+        public string tag
+        {
+            get => _tag;
+            set => _tag = value;
+        }
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public Scene scene { get; internal set; }
+
+        public bool CompareTag(string tag) => _tag == tag;
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value)
+            {
+                return;
+            }
+            _activeSelf = value;
+            Lifecycle.RefreshHierarchy(this);
+        }
+
+        internal void SetActiveSilently(bool value)
+        {
+            _activeSelf = value;
+        }
+
+        private void Attach(Component component)
+        {
+            component.OwnerObject = this;
+            ComponentList.Add(component);
+        }
+
+        // Swaps the plain Transform for a RectTransform, keeping parent, children and local values.
+        private RectTransform PromoteToRectTransform()
+        {
+            Transform old = _transform;
+            RectTransform rect = new RectTransform();
+            rect.OwnerObject = this;
+            old.MoveStateTo(rect);
+            ComponentList[ComponentList.IndexOf(old)] = rect;
+            _transform = rect;
+            old.IsDestroyed = true;
+            return rect;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            if (typeof(RectTransform).IsAssignableFrom(componentType))
+            {
+                return _transform as RectTransform ?? PromoteToRectTransform();
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                return _transform;
+            }
+            if (componentType.IsAbstract || componentType.IsInterface)
+            {
+                Debug.LogError("Cannot add component of type '" + componentType.Name + "': it is abstract.");
+                return null;
+            }
+            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                {
+                    if (required != null && GetComponent(required) == null)
+                    {
+                        AddComponent(required);
+                    }
+                }
+            }
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
+            {
+                Debug.LogWarning("Can't add component '" + componentType.Name + "' because it is already on " + name + ".");
+                return null;
+            }
+            Component component = (Component)Activator.CreateInstance(componentType, true);
+            Attach(component);
+            Lifecycle.Added(component);
+            return component;
+        }
+
+        internal Component AddClonedComponent(Component component)
+        {
+            Attach(component);
+            return component;
+        }
+
+        private IEnumerable<Component> Alive => ComponentList.Where(c => c != null);
+
+        public T GetComponent<T>()
+        {
+            foreach (Component c in Alive)
+            {
+                if (c is T t)
+                {
+                    return t;
+                }
+            }
+            return default;
+        }
+
+        public Component GetComponent(Type type) => Alive.FirstOrDefault(type.IsInstanceOfType);
+
+        public Component GetComponent(string type) => Alive.FirstOrDefault(c => c.GetType().Name == type);
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => Alive.OfType<T>().ToArray();
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(Alive.OfType<T>());
+        }
+
+        public Component[] GetComponents(Type type) => Alive.Where(type.IsInstanceOfType).ToArray();
+
+        private IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                yield break;
+            }
+            yield return this;
+            foreach (Transform child in _transform.ChildList.ToArray())
+            {
+                foreach (GameObject go in child.gameObject.SelfAndDescendants(includeInactive))
+                {
+                    yield return go;
+                }
+            }
+        }
+
+        private IEnumerable<GameObject> SelfAndAncestors(bool includeInactive)
+        {
+            for (Transform t = _transform; t != null; t = t.parent)
+            {
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                {
+                    yield return t.gameObject;
+                }
+            }
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).OfType<T>().FirstOrDefault();
+        }
+
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).FirstOrDefault(type.IsInstanceOfType);
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).OfType<T>().ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInChildren<T>(includeInactive));
+        }
+
+        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).Where(type.IsInstanceOfType).ToArray();
+        }
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).OfType<T>().FirstOrDefault();
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            return SelfAndAncestors(false).SelectMany(g => g.Alive).FirstOrDefault(type.IsInstanceOfType);
+        }
+
+        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).OfType<T>().ToArray();
+        }
+
+        public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponentsInParent<T>(includeInactive));
+        }
+
+        public Component[] GetComponentsInParent(Type type) => GetComponentsInParent(type, false);
+
+        public Component[] GetComponentsInParent(Type type, bool includeInactive)
+        {
+            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).Where(type.IsInstanceOfType).ToArray();
+        }
+
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component component in Alive.ToArray())
+            {
+                received |= Lifecycle.CallMessage(component, methodName, value);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
+
+        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
+
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (GameObject go in SelfAndAncestors(false).ToArray())
+            {
+                foreach (Component component in go.Alive.ToArray())
+                {
+                    received |= Lifecycle.CallMessage(component, methodName, value);
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+
+        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (GameObject go in SelfAndDescendants(false).ToArray())
+            {
+                foreach (Component component in go.Alive.ToArray())
+                {
+                    received |= Lifecycle.CallMessage(component, methodName, parameter);
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                string trimmed = name.TrimStart('/');
+                int slash = trimmed.IndexOf('/');
+                string rootName = slash < 0 ? trimmed : trimmed.Substring(0, slash);
+                foreach (GameObject root in AllGameObjects.Where(g => g._transform.parent == null && g.activeInHierarchy && g.name == rootName))
+                {
+                    if (slash < 0)
+                    {
+                        return root;
+                    }
+                    Transform found = root._transform.Find(trimmed.Substring(slash + 1));
+                    if (found != null && found.gameObject.activeInHierarchy)
+                    {
+                        return found.gameObject;
+                    }
+                }
+                return null;
+            }
+            return AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+
+        public static GameObject FindGameObjectWithTag(string tag) => AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g._tag == tag);
+
+        public static GameObject[] FindGameObjectsWithTag(string tag) => AllGameObjects.Where(g => g.activeInHierarchy && g._tag == tag).ToArray();
+
+        internal override void DestroyNow()
+        {
+            if (IsDestroyed)
+            {
+                return;
+            }
+            List<GameObject> subtree = new List<GameObject>();
+            CollectSubtree(subtree);
+            foreach (GameObject go in subtree)
+            {
+                foreach (Component component in go.ComponentList.ToArray())
+                {
+                    Lifecycle.Disable(component);
+                }
+            }
+            foreach (GameObject go in subtree)
+            {
+                foreach (Component component in go.ComponentList.ToArray())
+                {
+                    Lifecycle.Teardown(component);
+                }
+            }
+            _transform.DetachFromParent();
+            foreach (GameObject go in subtree)
+            {
+                foreach (Component component in go.ComponentList)
+                {
+                    component.IsDestroyed = true;
+                }
+                go.IsDestroyed = true;
+                AllGameObjects.Remove(go);
+            }
+        }
+
+        private void CollectSubtree(List<GameObject> result)
+        {
+            result.Add(this);
+            foreach (Transform child in _transform.ChildList)
+            {
+                child.gameObject.CollectSubtree(result);
+            }
+        }
+    }
+}

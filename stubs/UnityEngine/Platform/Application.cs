@@ -1,0 +1,250 @@
+// Stand-in for the Unity engine: UnityEngine.Application. Its folders lie under Application.RootFolder,
+// which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL records the URL
+// in OpenedUrls instead of opening it; Quit asks wantsToQuit, sends OnApplicationQuit (where CancelQuit
+// stops it), then sets IsQuitRequested and raises quitting.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        private static string _rootFolder = Path.Combine(Path.GetTempPath(), "UnityEngineHost");
+
+        public static event LogCallback logMessageReceived;
+
+        public static event LogCallback logMessageReceivedThreaded;
+
+        public static event Func<bool> wantsToQuit;
+
+        public static event Action quitting;
+
+        public static event Action<bool> focusChanged;
+
+        public static readonly List<string> OpenedUrls = new List<string>();
+
+        public static string RootFolder
+        {
+            get => _rootFolder;
+            set => _rootFolder = value;
+        }
+
+        private static string Folder(string name)
+        {
+            string path = Path.Combine(_rootFolder, name);
+            Directory.CreateDirectory(path);
+            return path.Replace('\\', '/');
+        }
+
+        public static string dataPath => Folder("Data");
+
+        public static string persistentDataPath => Folder("PersistentData");
+
+        public static string temporaryCachePath => Folder("TemporaryCache");
+
+        public static string streamingAssetsPath => Folder(Path.Combine("Data", "StreamingAssets"));
+
+        public static string consoleLogPath => Path.Combine(Folder("Logs"), "Player.log").Replace('\\', '/');
+
+        public static string version { get; set; } = "1.0";
+
+        public static string unityVersion => "2019.4.0f1";
+
+        public static string productName { get; set; } = "Product";
+
+        public static string companyName { get; set; } = "Company";
+
+        public static string identifier { get; set; } = "com.company.product";
+
+        public static string absoluteURL { get; set; } = string.Empty;
+
+        public static RuntimePlatform platform { get; set; } = DetectPlatform();
+
+        public static bool isEditor { get; set; }
+
+        public static bool isPlaying => true;
+
+        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+
+        public static bool isConsolePlatform => false;
+
+        public static bool runInBackground { get; set; }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
+
+        public static bool IsQuitRequested { get; private set; }
+
+        private static bool _quitCancelled;
+
+        private static bool _isFocused = true;
+
+        public static bool isFocused
+        {
+            get => _isFocused;
+            set
+            {
+                if (_isFocused == value)
+                {
+                    return;
+                }
+                _isFocused = value;
+                focusChanged?.Invoke(value);
+                foreach (GameObject go in GameObject.AllGameObjects.ToArray())
+                {
+                    if (go.activeInHierarchy)
+                    {
+                        go.SendMessage("OnApplicationFocus", value, SendMessageOptions.DontRequireReceiver);
+                    }
+                }
+            }
+        }
+
+        private static RuntimePlatform DetectPlatform()
+        {
+            switch (Environment.OSVersion.Platform)
+            {
+                case PlatformID.Win32NT:
+                    return RuntimePlatform.WindowsPlayer;
+                case PlatformID.MacOSX:
+                    return RuntimePlatform.OSXPlayer;
+                default:
+                    return RuntimePlatform.LinuxPlayer;
+            }
+        }
+
+        public static void Quit() => Quit(0);
+
+        public static void Quit(int exitCode)
+        {
+            if (wantsToQuit != null)
+            {
+                foreach (Func<bool> handler in wantsToQuit.GetInvocationList())
+                {
+                    if (!handler())
+                    {
+                        return;
+                    }
+                }
+            }
+            _quitCancelled = false;
+            foreach (GameObject go in GameObject.AllGameObjects.ToArray())
+            {
+                if (go.activeInHierarchy)
+                {
+                    go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+                }
+            }
+            if (_quitCancelled)
+            {
+                return;
+            }
+            IsQuitRequested = true;
+            quitting?.Invoke();
+        }
+
+        // Called from OnApplicationQuit, keeps the application running.
+        [Obsolete("Use Application.wantsToQuit instead")]
+        public static void CancelQuit()
+        {
+            _quitCancelled = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            OpenedUrls.Add(url);
+        }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
+        WebGLPlayer = 17,
+        WSAPlayerX86 = 18,
+        WSAPlayerX64 = 19,
+        WSAPlayerARM = 20
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public enum ThreadPriority
+    {
+        Low = 0,
+        BelowNormal = 1,
+        Normal = 2,
+        High = 4
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans,
+        Arabic,
+        Basque,
+        Belarusian,
+        Bulgarian,
+        Catalan,
+        Chinese,
+        Czech,
+        Danish,
+        Dutch,
+        English,
+        Estonian,
+        Faroese,
+        Finnish,
+        French,
+        German,
+        Greek,
+        Hebrew,
+        Hungarian,
+        Icelandic,
+        Indonesian,
+        Italian,
+        Japanese,
+        Korean,
+        Latvian,
+        Lithuanian,
+        Norwegian,
+        Polish,
+        Portuguese,
+        Romanian,
+        Russian,
+        SerboCroatian,
+        Slovak,
+        Slovenian,
+        Spanish,
+        Swedish,
+        Thai,
+        Turkish,
+        Ukrainian,
+        Vietnamese,
+        ChineseSimplified,
+        ChineseTraditional,
+        Unknown
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine: UnityEngine.Logger, which writes through Debug.
+namespace UnityEngine
+{
+    public class Logger
+    {
+        public bool logEnabled { get; set; } = true;
+
+        public LogType filterLogType { get; set; } = LogType.Log;
+
+        public void Log(LogType logType, object message)
+        {
+            if (!logEnabled || logType > filterLogType && logType != LogType.Exception)
+            {
+                return;
+            }
+            switch (logType)
+            {
+                case LogType.Warning:
+                    Debug.LogWarning(message);
+                    break;
+                case LogType.Error:
+                case LogType.Exception:
+                    Debug.LogError(message);
+                    break;
+                default:
+                    Debug.Log(message);
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine: UnityEngine.Screen. There is no display: a host or test sets the values.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+
+        public static int height { get; set; } = 1080;
+
+        public static float dpi { get; set; } = 96f;
+
+        public static bool fullScreen { get; set; }
+
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
+
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Landscape;
+
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+
+        public static Rect safeArea => new Rect(0f, 0f, width, height);
+
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+        public static Resolution[] resolutions => new[] { currentResolution };
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreenMode = fullscreenMode;
+            fullScreen = fullscreenMode != FullScreenMode.Windowed;
+        }
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+
+        public int height { get; set; }
+
+        public int refreshRate { get; set; }
+
+        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+    }
+
+    public enum FullScreenMode
+    {
+        ExclusiveFullScreen,
+        FullScreenWindow,
+        MaximizedWindow,
+        Windowed
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown,
+        Portrait,
+        PortraitUpsideDown,
+        LandscapeLeft,
+        LandscapeRight,
+        AutoRotation,
+        Landscape = 3
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine: UnityEngine.Shader. There are no shader programs: a shader is its name.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        private static readonly Dictionary<string, int> PropertyIds = new Dictionary<string, int>();
+        private static readonly Dictionary<string, Shader> Shaders = new Dictionary<string, Shader>();
+
+        private Shader()
+        {
+        }
+
+        public static Shader Find(string name)
+        {
+            if (!Shaders.TryGetValue(name, out Shader shader) || shader == null)
+            {
+                shader = new Shader { name = name };
+                Shaders[name] = shader;
+            }
+            return shader;
+        }
+
+        private static readonly HashSet<string> GlobalKeywords = new HashSet<string>();
+
+        public static void EnableKeyword(string keyword) => GlobalKeywords.Add(keyword);
+
+        public static void DisableKeyword(string keyword) => GlobalKeywords.Remove(keyword);
+
+        public static bool IsKeywordEnabled(string keyword) => GlobalKeywords.Contains(keyword);
+
+        public static int PropertyToID(string name)
+        {
+            if (!PropertyIds.TryGetValue(name, out int id))
+            {
+                id = PropertyIds.Count + 1;
+                PropertyIds[name] = id;
+            }
+            return id;
+        }
+
+        internal static string IdToName(int id)
+        {
+            foreach (KeyValuePair<string, int> pair in PropertyIds)
+            {
+                if (pair.Value == id)
+                {
+                    return pair.Key;
+                }
+            }
+            return null;
+        }
+    }
+}

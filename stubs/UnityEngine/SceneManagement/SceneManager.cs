@@ -1,0 +1,214 @@
+// Stand-in for the Unity engine: UnityEngine.SceneManagement. There are no scene files: loading a scene
+// makes an empty one (in Single mode the objects of the other scenes go, except DontDestroyOnLoad ones).
+// LoadSceneAsync completes at the next EngineLoop.Step. Scenes are known by the names and build indices
+// that SceneManager.BuildScenes lists (a host may fill it); any name loads.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        private static readonly List<Scene> Loaded = new List<Scene>();
+        private static Scene _active;
+        private static int _nextHandle = 1;
+
+        // The scenes in the build, by build index.
+        public static readonly List<string> BuildScenes = new List<string>();
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
+        public static event UnityAction<Scene> sceneUnloaded;
+
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        public static int sceneCount => Loaded.Count;
+
+        public static int sceneCountInBuildSettings => BuildScenes.Count;
+
+        public static Scene GetActiveScene()
+        {
+            if (!_active.IsValid())
+            {
+                _active = NewScene("Untitled");
+                Loaded.Add(_active);
+            }
+            return _active;
+        }
+
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!scene.isLoaded)
+            {
+                return false;
+            }
+            Scene previous = _active;
+            _active = scene;
+            activeSceneChanged?.Invoke(previous, scene);
+            return true;
+        }
+
+        public static Scene GetSceneAt(int index) => Loaded[index];
+
+        public static Scene GetSceneByName(string name) => Loaded.FirstOrDefault(s => s.name == name);
+
+        public static Scene GetSceneByBuildIndex(int buildIndex) => Loaded.FirstOrDefault(s => s.buildIndex == buildIndex);
+
+        public static Scene CreateScene(string sceneName)
+        {
+            Scene scene = NewScene(sceneName);
+            Loaded.Add(scene);
+            return scene;
+        }
+
+        private static Scene NewScene(string name)
+        {
+            int index = BuildScenes.IndexOf(name);
+            return new Scene(_nextHandle++, name, index);
+        }
+
+        private static string NameOf(int buildIndex)
+        {
+            return buildIndex >= 0 && buildIndex < BuildScenes.Count ? BuildScenes[buildIndex] : "Scene" + buildIndex;
+        }
+
+        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
+
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => Load(sceneName, mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
+
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            return new SceneOperation(() => Load(sceneName, mode));
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
+
+        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
+
+        public static AsyncOperation UnloadSceneAsync(Scene scene)
+        {
+            return new SceneOperation(() => Unload(scene));
+        }
+
+        private static void Load(string sceneName, LoadSceneMode mode)
+        {
+            Scene scene = NewScene(sceneName);
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (Scene old in Loaded.ToArray())
+                {
+                    Unload(old);
+                }
+            }
+            Loaded.Add(scene);
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject go in GameObject.AllGameObjects.Where(g => g.transform.parent == null))
+                {
+                    go.scene = scene;
+                }
+                Scene previous = _active;
+                _active = scene;
+                activeSceneChanged?.Invoke(previous, scene);
+            }
+            Time.timeSinceLevelLoad = 0f;
+            sceneLoaded?.Invoke(scene, mode);
+        }
+
+        private static void Unload(Scene scene)
+        {
+            if (!Loaded.Remove(scene))
+            {
+                return;
+            }
+            foreach (GameObject go in GameObject.AllGameObjects.Where(g => g.transform.parent == null && g.scene == scene && !g.DontDestroyOnLoadFlag).ToArray())
+            {
+                Object.DestroyImmediate(go);
+            }
+            sceneUnloaded?.Invoke(scene);
+        }
+
+        private sealed class SceneOperation : AsyncOperation
+        {
+            private readonly Action _work;
+
+            public SceneOperation(Action work)
+                : base(() => true)
+            {
+                _work = work;
+            }
+
+            internal override void OnFinishing() => _work();
+        }
+
+        internal static bool IsLoaded(Scene scene) => Loaded.Contains(scene);
+    }
+
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        private readonly int _handle;
+        private readonly string _name;
+        private readonly int _buildIndex;
+
+        internal Scene(int handle, string name, int buildIndex)
+        {
+            _handle = handle;
+            _name = name;
+            _buildIndex = buildIndex;
+        }
+
+        public int handle => _handle;
+
+        public string name => _name;
+
+        public string path => _name == null ? null : "Assets/Scenes/" + _name + ".unity";
+
+        public int buildIndex => _buildIndex;
+
+        public bool isLoaded => SceneManager.IsLoaded(this);
+
+        public bool IsValid() => _handle != 0;
+
+        public int rootCount => GetRootGameObjects().Length;
+
+        public GameObject[] GetRootGameObjects()
+        {
+            Scene self = this;
+            return GameObject.AllGameObjects.Where(g => g.transform.parent == null && g.scene == self).ToArray();
+        }
+
+        public void GetRootGameObjects(List<GameObject> rootGameObjects)
+        {
+            rootGameObjects.Clear();
+            rootGameObjects.AddRange(GetRootGameObjects());
+        }
+
+        public static bool operator ==(Scene lhs, Scene rhs) => lhs._handle == rhs._handle;
+
+        public static bool operator !=(Scene lhs, Scene rhs) => lhs._handle != rhs._handle;
+
+        public bool Equals(Scene other) => _handle == other._handle;
+
+        public override bool Equals(object other) => other is Scene s && Equals(s);
+
+        public override int GetHashCode() => _handle;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine: UnityEngine.UIVertex, a vertex of a UI mesh.
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public Color32 color;
+        public Vector2 uv0;
+        public Vector2 uv1;
+        public Vector2 uv2;
+        public Vector2 uv3;
+    }
+}
