@@ -24,7 +24,7 @@ namespace UnityEngine
             _enabled = value;
         }
 
-        public bool isActiveAndEnabled => _enabled && !IsDestroyed && gameObject != null && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => _enabled && !WasDestroyed && gameObject != null && gameObject.activeInHierarchy;
 
         internal override bool IsEnabledForLifecycle => _enabled;
     }

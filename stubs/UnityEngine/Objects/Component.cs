@@ -88,36 +88,16 @@ namespace UnityEngine
 
         public Component[] GetComponentsInParent(Type t, bool includeInactive) => gameObject.GetComponentsInParent(t, includeInactive);
 
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
-
-        public void SendMessageUpwards(string methodName) => gameObject.SendMessageUpwards(methodName);
-
-        public void SendMessageUpwards(string methodName, object value) => gameObject.SendMessageUpwards(methodName, value);
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, value, options);
-
-        public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
-
-        public void BroadcastMessage(string methodName, object parameter) => gameObject.BroadcastMessage(methodName, parameter);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, parameter, options);
-
         // Whether the component counts as enabled for the lifecycle (Behaviours override it).
         internal virtual bool IsEnabledForLifecycle => true;
 
         internal override void DestroyNow()
         {
-            if (IsDestroyed)
+            if (WasDestroyed)
             {
                 return;
             }
-            if (OwnerObject != null && !OwnerObject.IsDestroyed && this is Transform)
+            if (OwnerObject != null && !OwnerObject.WasDestroyed && this is Transform)
             {
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
@@ -126,11 +106,5 @@ namespace UnityEngine
             OwnerObject?.ComponentList.Remove(this);
             base.DestroyNow();
         }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
     }
 }

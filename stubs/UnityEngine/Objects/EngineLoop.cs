@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the player loop. There is no engine here to drive frames, so a host calls
 //     UnityEngine.EngineLoop.Step(float deltaTime)
-// once per frame. A step: advances Time; runs work posted to the main thread's SynchronizationContext
-// (installed by the first step, as Unity does for async/await); completes finished AsyncOperations;
+// once per frame, on the main thread. A step: advances Time; runs work posted to the main thread's
+// SynchronizationContext (installed, as Unity does for async/await, by the first step or by
+// EngineLoop.Initialize, which a host calls before it starts scripts); completes finished AsyncOperations;
 // runs Start once for each new script, then Update, the coroutines (null, WaitForSeconds, nested
 // IEnumerator/Coroutine, CustomYieldInstruction, AsyncOperation), Invoke/InvokeRepeating, LateUpdate,
 // the WaitForEndOfFrame coroutines; then destroys the Objects passed to Destroy and ends the input frame.
@@ -35,9 +36,8 @@ namespace UnityEngine
         internal static event Action BeforeUpdate;
         internal static event Action AfterLateUpdate;
 
-        public static SynchronizationContext MainThreadContext => Context;
-
-        // Installs the main-thread SynchronizationContext on the calling thread without stepping.
+        // Makes the calling thread the main thread and installs its SynchronizationContext there (Step does
+        // it too). From then on, await continuations on that thread run only inside later steps.
         public static void Initialize()
         {
             Context.MainThread = Thread.CurrentThread;
@@ -103,14 +103,14 @@ namespace UnityEngine
         {
             for (int pass = 0; pass < 100; pass++)
             {
-                MonoBehaviour[] pending = Behaviours.Where(b => !b.Started && b.LiveEnabled && !b.IsDestroyed).ToArray();
+                MonoBehaviour[] pending = Behaviours.Where(b => !b.Started && b.LiveEnabled && !b.WasDestroyed).ToArray();
                 if (pending.Length == 0)
                 {
                     return;
                 }
                 foreach (MonoBehaviour behaviour in pending)
                 {
-                    if (!behaviour.Started && behaviour.LiveEnabled && !behaviour.IsDestroyed)
+                    if (!behaviour.Started && behaviour.LiveEnabled && !behaviour.WasDestroyed)
                     {
                         behaviour.Started = true;
                         Lifecycle.RunStart(behaviour);
@@ -123,7 +123,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in Behaviours.ToArray())
             {
-                if (!behaviour.IsDestroyed && behaviour.LiveEnabled && filter(behaviour) && Lifecycle.HasMethod(behaviour, methodName))
+                if (!behaviour.WasDestroyed && behaviour.LiveEnabled && filter(behaviour) && Lifecycle.HasMethod(behaviour, methodName))
                 {
                     Lifecycle.Call(behaviour, methodName);
                 }
@@ -142,7 +142,7 @@ namespace UnityEngine
                 if (entry.Item2 <= Time.time)
                 {
                     PendingDestroys.Remove(entry);
-                    if (!entry.Item1.IsDestroyed)
+                    if (!entry.Item1.WasDestroyed)
                     {
                         entry.Item1.DestroyNow();
                     }
@@ -242,7 +242,7 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in Coroutines.ToArray())
             {
-                if (coroutine.Done || coroutine.Owner.IsDestroyed)
+                if (coroutine.Done || coroutine.Owner.WasDestroyed)
                 {
                     continue;
                 }
@@ -304,7 +304,7 @@ namespace UnityEngine
         {
             foreach (InvokeEntry entry in Invokes.ToArray())
             {
-                if (entry.Owner.IsDestroyed)
+                if (entry.Owner.WasDestroyed)
                 {
                     Invokes.Remove(entry);
                     continue;

@@ -53,7 +53,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!_activeSelf || IsDestroyed)
+                if (!_activeSelf || WasDestroyed)
                 {
                     return false;
                 }
@@ -113,7 +113,7 @@ namespace UnityEngine
             old.MoveStateTo(rect);
             ComponentList[ComponentList.IndexOf(old)] = rect;
             _transform = rect;
-            old.IsDestroyed = true;
+            old.WasDestroyed = true;
             return rect;
         }
 
@@ -290,62 +290,12 @@ namespace UnityEngine
             return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).Where(type.IsInstanceOfType).ToArray();
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        // Calls the engine message (OnApplicationQuit, OnApplicationFocus ...) on the object's components.
+        internal void SendEngineMessage(string methodName, object value)
         {
-            bool received = false;
             foreach (Component component in Alive.ToArray())
             {
-                received |= Lifecycle.CallMessage(component, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject go in SelfAndAncestors(false).ToArray())
-            {
-                foreach (Component component in go.Alive.ToArray())
-                {
-                    received |= Lifecycle.CallMessage(component, methodName, value);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (GameObject go in SelfAndDescendants(false).ToArray())
-            {
-                foreach (Component component in go.Alive.ToArray())
-                {
-                    received |= Lifecycle.CallMessage(component, methodName, parameter);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+                Lifecycle.CallMessage(component, methodName, value);
             }
         }
 
@@ -381,7 +331,7 @@ namespace UnityEngine
 
         internal override void DestroyNow()
         {
-            if (IsDestroyed)
+            if (WasDestroyed)
             {
                 return;
             }
@@ -406,9 +356,9 @@ namespace UnityEngine
             {
                 foreach (Component component in go.ComponentList)
                 {
-                    component.IsDestroyed = true;
+                    component.WasDestroyed = true;
                 }
-                go.IsDestroyed = true;
+                go.WasDestroyed = true;
                 AllGameObjects.Remove(go);
             }
         }

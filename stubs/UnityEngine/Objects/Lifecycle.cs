@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the engine's calls into scripts (Awake, OnEnable, OnDisable, OnDestroy,
-// Start, Update, messages). Unity finds these methods by name, whatever their access, so does this.
+// Start, Update, engine messages). Unity finds these methods by name, whatever their access, so does this.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -61,7 +61,7 @@ namespace UnityEngine
             }
         }
 
-        // SendMessage: a method of that name taking no parameter or one that accepts the value.
+        // An engine message: a method of that name taking no parameter or one that accepts the value.
         internal static bool CallMessage(Component component, string name, object value)
         {
             for (Type t = component.GetType(); t != null && t != typeof(Object); t = t.BaseType)
@@ -113,7 +113,7 @@ namespace UnityEngine
         // Brings the component's Awake / OnEnable / OnDisable state in line with its GameObject and enabled flag.
         internal static void Refresh(Component component)
         {
-            if (component.IsDestroyed || component.OwnerObject == null)
+            if (component.WasDestroyed || component.OwnerObject == null)
             {
                 return;
             }
@@ -122,7 +122,7 @@ namespace UnityEngine
             {
                 component.Awoken = true;
                 Call(component, "Awake");
-                if (component.IsDestroyed)
+                if (component.WasDestroyed)
                 {
                     return;
                 }
@@ -183,7 +183,7 @@ namespace UnityEngine
         internal static void RunStart(MonoBehaviour behaviour)
         {
             object result = Call(behaviour, "Start");
-            if (result is IEnumerator routine && !behaviour.IsDestroyed)
+            if (result is IEnumerator routine && !behaviour.WasDestroyed)
             {
                 behaviour.StartCoroutine(routine);
             }

@@ -14,7 +14,7 @@ namespace UnityEngine
 
         private int _instanceId;
         private string _name = string.Empty;
-        internal bool IsDestroyed;
+        internal bool WasDestroyed;
 
         public Object()
         {
@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        private static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.IsDestroyed;
+        private static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.WasDestroyed;
 
         private static bool CompareBaseObjects(Object lhs, Object rhs)
         {
@@ -147,7 +147,7 @@ namespace UnityEngine
         // Runs the object's own teardown and marks it destroyed.
         internal virtual void DestroyNow()
         {
-            IsDestroyed = true;
+            WasDestroyed = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);

@@ -78,7 +78,7 @@ namespace UnityEngine
             source.transform.CopyLocalStateTo(clone.transform);
             foreach (Component component in source.ComponentList)
             {
-                if (component is Transform || component.IsDestroyed)
+                if (component is Transform || component.WasDestroyed)
                 {
                     continue;
                 }
@@ -100,6 +100,10 @@ namespace UnityEngine
 
         private static Object CloneAsset(Object original)
         {
+            if (original is Material material)
+            {
+                return new Material(material) { name = original.name + "(Clone)" };
+            }
             Object copy = original.CloneShallow();
             foreach (FieldInfo field in AllFields(original.GetType(), typeof(Object)))
             {

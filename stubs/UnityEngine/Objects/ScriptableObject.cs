@@ -67,7 +67,7 @@ namespace UnityEngine
 
         internal override void DestroyNow()
         {
-            if (IsDestroyed)
+            if (WasDestroyed)
             {
                 return;
             }

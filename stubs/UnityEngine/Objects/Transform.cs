@@ -184,7 +184,7 @@ namespace UnityEngine
 
         internal void CallOnSelf(string methodName)
         {
-            if (IsDestroyed || !gameObject.activeInHierarchy)
+            if (WasDestroyed || !gameObject.activeInHierarchy)
             {
                 return;
             }

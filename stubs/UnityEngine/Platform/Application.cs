@@ -102,7 +102,7 @@ namespace UnityEngine
                 {
                     if (go.activeInHierarchy)
                     {
-                        go.SendMessage("OnApplicationFocus", value, SendMessageOptions.DontRequireReceiver);
+                        go.SendEngineMessage("OnApplicationFocus", value);
                     }
                 }
             }
@@ -140,7 +140,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy)
                 {
-                    go.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
+                    go.SendEngineMessage("OnApplicationQuit", null);
                 }
             }
             if (_quitCancelled)

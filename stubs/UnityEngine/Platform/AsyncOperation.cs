@@ -23,7 +23,9 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
 
-        public float progress => isDone ? 1f : 0f;
+        public float progress => isDone ? 1f : Progress;
+
+        internal virtual float Progress => 0f;
 
         public int priority { get; set; }
 

@@ -124,7 +124,7 @@ namespace UnityEngine
 
         private void DriveRootTransform()
         {
-            if (IsDestroyed || gameObject == null || !isActiveAndEnabled || !isRootCanvas || _renderMode == RenderMode.WorldSpace)
+            if (WasDestroyed || gameObject == null || !isActiveAndEnabled || !isRootCanvas || _renderMode == RenderMode.WorldSpace)
             {
                 return;
             }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Renderer and LineRenderer. They keep their settings; nothing
+// Stand-in for the Unity engine: UnityEngine.Renderer, LineRenderer and SpriteRenderer. They keep their settings; nothing
 // is drawn.
 namespace UnityEngine
 {
@@ -14,6 +14,17 @@ namespace UnityEngine
             get => _material ?? (_material = new Material(Shader.Find("Sprites/Default")));
             set => _material = value;
         }
+
+        public int sortingLayerID { get; set; }
+
+        public int sortingOrder { get; set; }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+
+        public Color color { get; set; } = Color.white;
     }
 
     public sealed class LineRenderer : Renderer

@@ -13,6 +13,7 @@ using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.UnityTestTools.Mokus;
 using Mokus.Utils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Testing
 {

@@ -8,7 +8,6 @@ using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.Common;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Serialization;
-using Assets.Brabedex.Scripts.Serialization.Old;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;

@@ -1,10 +1,5 @@
 using Brabedex.Scripts.Constants;
 using Brabedex.Scripts.UI;
-using Brabedex.Scripts.UI.ActionsParts;
-using Brabedex.Scripts.UI.Components.Items;
-using Brabedex.Scripts.UndoRedo.Actions;
-using Brabedex.Scripts.UndoRedo.Items;
-using Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UndoRedo.Items;
 using Assets.Brabedex.Scripts.WorkspaceItems;

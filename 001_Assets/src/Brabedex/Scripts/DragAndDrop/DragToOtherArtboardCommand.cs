@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using System.Collections.Generic;
-using Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.DragAndDrop;
 using Assets.Brabedex.Scripts.UndoRedo.Items;
 using UnityEngine;

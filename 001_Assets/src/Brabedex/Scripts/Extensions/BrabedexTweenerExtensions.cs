@@ -22,5 +22,10 @@ namespace Brabedex.Scripts.Extensions
         {
             return tweener.Start(EffectConstants.DefaultTime, target);
         }
+
+        public static TweenObject Tween<TObject>(this Tweener tweener, object target, GetSetValue<TObject, float> property, float value, int? tag = null)
+        {
+            return tweener.Start(EffectConstants.DefaultTime, tag, target).Tween(property, value);
+        }
     }
 }

@@ -5,7 +5,6 @@ using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.Serialization.Json;
-using Assets.Brabedex.Scripts.Serialization.Resources;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Data;
@@ -17,7 +16,6 @@ using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.PreviewApp.ItemsProcessing;
 using Brabedex.Scripts.Serialization.Media;
 using Brabedex.Scripts.WorkspaceParts;
-using Brabedex.Scripts.WorkspaceParts.Serialization;
 using UnityEngine;
 
 namespace Brabedex.Scripts.PreviewApp {

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using JetBrains.Annotations;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.Names;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.Serialization.Json;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using Assets.Brabedex.Scripts.Extensions;
+using Brabedex.Scripts.Extensions;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Brabedex.Scripts.Bindings.Data;
-using Assets.Brabedex.Scripts.Extensions;
+using Brabedex.Scripts.Extensions;
 using Assets.Brabedex.Scripts.UI.ListViewCommon;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Util;

@@ -7,7 +7,7 @@ using Assets.Brabedex.Scripts.Bindings.Data;
 using Assets.Brabedex.Scripts.Bindings.Properties;
 using Assets.Brabedex.Scripts.Bindings.Selection;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.Extensions;
+using Brabedex.Scripts.Extensions;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI;

@@ -270,7 +270,7 @@ namespace Assets.Brabedex.Scripts.CopyPaste
 
 		private void RebindResources(ItemBaseData item, Dictionary<string, MediaResource> resourceMapping)
 		{
-			foreach (var itemData in item)
+			foreach (ItemBaseData itemData in item)
 			{
 				var propertyName = ItemProperty.MediaFile.ToString();
 				var file = (string) itemData.PropertyValues.TryGetValue(propertyName);

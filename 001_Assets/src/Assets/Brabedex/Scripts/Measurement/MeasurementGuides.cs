@@ -215,7 +215,7 @@ namespace Assets.Brabedex.Scripts.Measurement
         {
             var worldStart = container.RectTransform.TransformPoint(start);
             var worldEnd = container.RectTransform.TransformPoint(end);
-            line.transform.parent.SetParent(RectTransform, false);
+            line.transform.SetParent(RectTransform, false);
             line.transform.localScale = Vector3.one;
             line.SetPosition(worldStart, worldEnd);
         }

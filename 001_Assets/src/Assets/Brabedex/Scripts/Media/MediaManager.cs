@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.Names;
 using Brabedex.Scripts.Serialization.Media;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Scripts.WorkspaceParts;
@@ -220,12 +220,12 @@ namespace Assets.Brabedex.Scripts.Media
         }
 
         /// <summary>
-        /// The lookup uses the path as given, without FixPath. When nothing is found, an internal
-        /// resource is built and registered, so repeat calls return the same instance.
+        /// The lookup passes the path through FixPath, as the keys do. When nothing is found, an
+        /// internal resource is built and registered, so repeat calls return the same instance.
         /// </summary>
         public MediaResource GetInternalResource(string path)
         {
-            var res = _resourcesByOriginalPath.TryGetValue(path);
+            var res = _resourcesByOriginalPath.TryGetValue(FixPath(path));
             if (res == null)
             {
                 var data = MediaResourceData.InternalResource(path);

@@ -11,7 +11,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Preview;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
-using Assets.Brabedex.Scripts.UI.Zoom;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityTools.Util;

@@ -6,8 +6,9 @@ using Brabedex.Scripts.WorkspaceParts;
 
 namespace Assets.Brabedex.Scripts.Serialization
 {
-    public interface ISerializedItemData : IEnumerable<ISerializedItemData>
+    public interface ISerializedItemData
     {
+        IEnumerator<ISerializedItemData> GetEnumerator();
         List<ISerializedItemData> Children { get; }
         ItemType ItemType { get; }
         bool IsValid(WorkspaceBase workspace);

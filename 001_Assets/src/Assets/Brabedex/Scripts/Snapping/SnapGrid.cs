@@ -1,8 +1,7 @@
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren2D.Util.MathUtils;
-using Telriren2D.Visual.Data;
+using Mokus2D.Util.MathUtils;
 using Telriren.Utils;
 using UnitySystem;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Externals.Mokus.UnityUtils.Extensions;
-using Externals.Mokus.UnityUtils.Performance;
+using Externals.Telriren.UnityUtils.Performance;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
 using PygmyMonkey.FileBrowser;

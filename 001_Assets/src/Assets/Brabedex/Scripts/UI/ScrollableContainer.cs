@@ -116,7 +116,7 @@ namespace Assets.Brabedex.Scripts.UI
 
                     _tweener.Stop(DimTag);
 
-                    var tween = BrabedexTweens.Tween(_tweener, _artboardsGroup, CanvasGroupProperties.Alpha, value ? .4f : 1, DimTag);
+                    var tween = _tweener.Tween(_artboardsGroup, CanvasGroupProperties.Alpha, value ? .4f : 1, DimTag);
 
                     if (!value)
                     {

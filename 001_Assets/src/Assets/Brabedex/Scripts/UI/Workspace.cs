@@ -703,7 +703,7 @@ namespace Assets.Brabedex.Scripts.UI
 			}
 		}
 
-		public void MoveLayer(int direction, bool moveToEnd)
+		public void MoveLayer(int direction, bool moveToEnd = false)
 		{
 			if (Selection.SelectedItems.IsEmpty()) return;
 			var command = direction > 0 ? new ChangeItemsLayerUpCommand(this, moveToEnd) : new ChangeItemLayerDownCommand(this, moveToEnd);

@@ -54,17 +54,17 @@ namespace Assets.Brabedex.Scripts.Utils
             return GetTopSelectedItem(workspace.Selection.SelectedItems.Select(s => s.Item));
         }
         
-        public static ItemBase GetTopSelectedItem(IEnumerable<ItemBase> selectedItems)
+        public static ItemBase GetTopSelectedItem(this IEnumerable<ItemBase> selectedItems)
         {
             return selectedItems.MaxBy(i => i, new ComparisonComparer<ItemBase>(CompareItemsOrder)).Value.Element;
         }
         
-        public static List<ItemBase> GetRootItems(Workspace workspace)
+        public static List<ItemBase> GetRootItems(this Workspace workspace)
         {
             return GetRootItems(workspace.Selection.SelectedItems);
         }
 
-        public static List<ItemBase> GetRootItems(List<ISelectable> items)
+        public static List<ItemBase> GetRootItems(this List<ISelectable> items)
         {
             IOrderedEnumerable<ISelectable> selectableItems = items.OrderBy(s => s.Item.NestingDepth);
             List<ItemBase> rootItems = new List<ItemBase>();
@@ -80,7 +80,7 @@ namespace Assets.Brabedex.Scripts.Utils
             return rootItems;
         }
         
-        public static Rect CalculateBounds(List<ItemBase> rootItems)
+        public static Rect CalculateBounds(this List<ItemBase> rootItems)
         {
             BoundsRect bounds = new BoundsRect();
             foreach (ItemBase item in rootItems)

@@ -8,19 +8,16 @@ using Assets.Brabedex.Scripts.Bindings.Data;
 using Assets.Brabedex.Scripts.CopyPaste;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Media;
-using Assets.Brabedex.Scripts.Memory;
 using Assets.Brabedex.Scripts.Names;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;
-using Assets.Brabedex.Scripts.UI.ContextMenu;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.UI.Sizing;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems.Comparers;
-using Assets.Telriren.Utils;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils;
 using Assets.Telriren.UnityUtils.Architecture;
@@ -30,15 +27,10 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using RectTransformExtensions = Assets.Telriren.UnityUtils.UnityExtensions.RectTransformExtensions;
 using Assets.Telriren.UnityUtils.Threading;
 using Brabedex.Scripts.Serialization;
-using Brabedex.Scripts.UI.Artboards;
 using Brabedex.Scripts.UI.ContextMenu;
 using Brabedex.Scripts.Utils;
-using Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Assets.Brabedex.Scripts.Containers;
-using Assets.Brabedex.Scripts.Extensions;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
-using Assets.Brabedex.Scripts.WorkspaceItems.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Telriren.UnityUtils.Extensions;
@@ -50,7 +42,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Symbol = Assets.Externals.Telriren.UnityUtils.Symbols.Symbol;
 using Brabedex.Scripts.Containers;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.Telriren.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -150,7 +141,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         public virtual bool CanHide => true;
         public virtual bool CanHaveChildren => false;
 
-        [ItemProperty(false, null, true, true, transitionType: BindingType.Discrete)]
+        [ItemProperty(false, null, true, true, bindingType: BindingType.Discrete)]
         public virtual bool Interactable
         {
             get { return _interactable; }
@@ -164,7 +155,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
         }
 
-        [ItemProperty(true, transitionType: BindingType.Interpolated)]
+        [ItemProperty(true, bindingType: BindingType.Interpolated)]
         public virtual float Opacity
         {
             get { return _opacity; }
@@ -215,7 +206,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
         }
 
-        [ItemProperty(true, typeof(PositionComparer), transitionType: BindingType.Interpolated)]
+        [ItemProperty(true, typeof(PositionComparer), bindingType: BindingType.Interpolated)]
         public virtual float X
         {
             get { return LocalPosition.x; }
@@ -226,7 +217,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
         }
 
-        [ItemProperty(true, typeof(PositionComparer), transitionType: BindingType.Interpolated)]
+        [ItemProperty(true, typeof(PositionComparer), bindingType: BindingType.Interpolated)]
         public virtual float Y
         {
             get { return LocalPosition.y; }

@@ -2,7 +2,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Materials;
 using Assets.Brabedex.Scripts.UI.Utility;
 using Assets.Brabedex.Scripts.Utils;
-using Assets.Brabedex.Scripts.Utils.UnityUtil;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UnityExtensions;

@@ -2,7 +2,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Preview;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
-using Assets.Brabedex.Scripts.Utils.UnityExtensions;
 using Mokus2D.Effects.Tweening;
 using System;
 using System.Collections.Generic;
@@ -101,14 +100,18 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             Type comparer = null,
             bool showInUI = true,
             bool isPersistent = true,
-            PropertyTweenerType tweener = PropertyTweenerType.Default,
+            PropertyTweenerType tweenerType = PropertyTweenerType.Default,
             bool hasDuration = true,
-            Bindings.Data.BindingType bindingType = Bindings.Data.BindingType.Interpolated)
+            Bindings.Data.BindingType bindingType = Bindings.Data.BindingType.Interpolated,
+            bool resize = false,
+            bool isShapeStyle = false,
+            bool isEditable = true,
+            bool threadSafe = true)
         {
             BindingType = bindingType;
             IsBindingEnabled = showInUI && BindingType != Bindings.Data.BindingType.NoBinding;
             HasDuration = hasDuration;
-            Tweener = tweener;
+            Tweener = tweenerType;
             IsPersistent = isPersistent;
             ShowInUI = showInUI;
             IsTweenEnabled = isTweenEnabled;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Hierarchy;
-using Assets.Brabedex.Scripts.Texts.Messages;
+using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Telriren.UnityUtils.Extensions;
@@ -31,7 +31,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         /// <summary>
         /// Check whether the specified selectables are all children of the same artboard
         /// </summary>
-        public static bool IsSameArtboard(List<ISelectable> selectables)
+        public static bool IsSameArtboard(this List<ISelectable> selectables)
         {
             if (selectables.IsEmpty())
             {
@@ -43,7 +43,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             return selectables.TrueForAll(s => s.Item.ParentArtboard == parent);
         }
 
-        public static ItemBase GetTopSelected(ItemBase item)
+        public static ItemBase GetTopSelected(this ItemBase item)
         {
             var previous = item;
             var next = item;
@@ -65,12 +65,12 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             nameof(ItemProperty.X), nameof(ItemProperty.Y), nameof(ItemProperty.Rotation) 
         };
 
-        public static bool IsDimensionProperty(ItemPropertyData data)
+        public static bool IsDimensionProperty(this ItemPropertyData data)
         {
             return DimensionProperties.Contains(data.Name);
         }
 
-        public static bool IsPropertiesIdentical(ItemBase a, ItemBase b)
+        public static bool IsPropertiesIdentical(this ItemBase a, ItemBase b)
         {
             return a.Properties.Values.All(p => p.IsEqual(a, b));
         }
@@ -80,7 +80,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             return a.Properties.Values.FirstOrDefault(p => !p.IsEqual(a, b));
         }
 
-        public static bool IsCorrespondingItems(ItemBase a, ItemBase b)
+        public static bool IsCorrespondingItems(this ItemBase a, ItemBase b)
         {
             var isCorresponding = false;
             if (b != null)
@@ -129,10 +129,10 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
                 return string.Empty;
             }
 
-            return Properties.Names.TryGetValue(name) ?? name;
+            return Messages.Properties.Names.TryGetValue(name) ?? name;
         }
 
-        public static int GetItemTreeIndex(ItemBase item)
+        public static int GetItemTreeIndex(this ItemBase item)
         {
             var index = -1;
             GetItemTreeIndex(item, item.Root, ref index);
@@ -179,7 +179,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             newParent.AddChild(child, true);
         }
 
-        public static void RefreshSymbolItem(SymbolItem symbolItem)
+        public static void RefreshSymbolItem(this SymbolItem symbolItem)
         {
             if (symbolItem != null)
             {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Assets.Telriren.UnityTools.UnityExtensions
 {
@@ -8,6 +9,32 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
         {
             var component = gameObject.GetComponent<T>();
             return component != null ? component : gameObject.AddComponent<T>();
+        }
+
+        public static void DestroyAllChildren(this GameObject gameObject)
+        {
+            gameObject.transform.DestroyAllChildren();
+        }
+
+        public static void DestroyAllChildrenImmediate(this GameObject gameObject)
+        {
+            var transform = gameObject.transform;
+            for (int i = transform.childCount - 1; i >= 0; i--)
+            {
+                Object.DestroyImmediate(transform.GetChild(i).gameObject);
+            }
+        }
+
+        // Whether the selected object of the event system is this object or one of its children.
+        public static bool IsChildHasFocus(this GameObject gameObject)
+        {
+            var eventSystem = EventSystem.current;
+            if (eventSystem == null)
+            {
+                return false;
+            }
+            var selected = eventSystem.currentSelectedGameObject;
+            return selected != null && (selected == gameObject || selected.transform.IsChildOf(gameObject.transform));
         }
 
         public static bool HasComponent<T>(this GameObject gameObject)

@@ -66,11 +66,6 @@ namespace Assets.Telriren.UnityUtils.Extensions
             return default(T);
         }
 
-        public static List<T> ToOneItemList<T>(this T item)
-        {
-            return new List<T> { item };
-        }
-
         public static IEnumerable<T> ReverseForEach<T>(this IList<T> list)
         {
             for (int i = list.Count - 1; i >= 0; i--)

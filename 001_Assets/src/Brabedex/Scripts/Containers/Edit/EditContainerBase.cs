@@ -1,14 +1,12 @@
 using Assets.Brabedex.Scripts.Focus;
 using Assets.Brabedex.Scripts.Movement;
 using Assets.Brabedex.Scripts.Preview;
-using Assets.Brabedex.Scripts.Serialization.Properties;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.UI.Text;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Elastics;
 using Assets.Brabedex.Scripts.WorkspaceItems.Groups;
 using Assets.Brabedex.Scripts.WorkspaceItems.Polygons;
 using Assets.Brabedex.Scripts.WorkspaceItems.Texts;

@@ -4,7 +4,6 @@ using Assets.Brabedex.Scripts.Serialization.Json;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Scripts.Serialization;
-using Brabedex.Scripts.Serialization.SourceItems;
 using System.Collections.Generic;
 
 namespace Brabedex.Scripts.Containers.Edit

@@ -3,12 +3,14 @@ using System.Threading.Tasks;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Externals.Brabedex.Common.Scripts.Updates;
 using Externals.Mokus.UnityUtils.Utils;
 using Brabedex.Scripts.Database.Logs;
 using Mokus.Utils;
 using UnityEngine;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Brabedex.Scripts.Database.Updates
 {
@@ -16,6 +18,8 @@ namespace Brabedex.Scripts.Database.Updates
     {
         Workspace _workspace;
         const float MinVersionDiff = 0.0001f;
+
+        public static UpdatesBehaviour Instance => SelfCreatingSingleton<UpdatesBehaviour>.Instance;
 
         protected override void Awake()
         {
@@ -38,7 +42,7 @@ namespace Brabedex.Scripts.Database.Updates
             BrabedexData.Instance.Version = BrabedexConstants.Version;
             BrabedexData.Instance.Save();
 
-            CheckForUpdates();
+            await CheckForUpdates();
         }
 
         protected override async void UpdateApplication(UpdateConfig data)

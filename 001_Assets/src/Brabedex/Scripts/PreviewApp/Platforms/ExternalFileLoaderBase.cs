@@ -1,7 +1,8 @@
+using System;
 using System.IO;
 using System.Numerics;
 using Assets.Telriren.UnityTools.Behaviour;
-using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.Names;
 
 namespace Brabedex.Scripts.PreviewApp.Platforms {
     public class ExternalFileLoaderBase : BehaviourBase {

@@ -17,8 +17,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Brabedex.Scripts.SyncImport.Sketch;
 using Brabedex.Scripts.SyncImport.Processors;
-using Brabedex.Scripts.WorkspaceItems.CopyPaste;
-using Brabedex.Scripts.CopyPaste;
 using System.Threading;
 
 namespace Brabedex.Scripts.SketchImport.UI {

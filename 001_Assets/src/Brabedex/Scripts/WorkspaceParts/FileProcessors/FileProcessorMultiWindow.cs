@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
+using Externals.Mokus.UnityUtils.Utils;
 using UnityEngine;
 
 namespace Brabedex.Scripts.WorkspaceParts.FileProcessors

@@ -6,8 +6,6 @@
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.UndoRedo.Actions;
-using Assets.Brabedex.Scripts.UndoRedo.Actions.Container;
-using Assets.Brabedex.Scripts.UndoRedo.Services;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UI;
 using UnityEngine;

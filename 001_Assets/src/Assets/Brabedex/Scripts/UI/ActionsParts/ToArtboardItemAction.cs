@@ -8,14 +8,11 @@ using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.Tweens;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
-using Assets.Brabedex.Scripts.Utilities.Extentions;
-using Assets.Brabedex.Scripts.WorkspaceItems.ToolboxPanel;
-using Assets.Brabedex.Scripts.WorkspaceItems.ToolboxPanel.ArtboardParts;
 using Assets.Telriren.UnityUtils.Extensions;
 using System.Collections.Generic;
 using UnityEngine;
 using static Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.ArtboardTransition;
-using static Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
+using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 using Application = UnityEngine.Application;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts

@@ -231,7 +231,7 @@ namespace Assets.Brabedex.Scripts.UI.Animations
 
 		private void RefreshProperty(PropertyTransition property)
 		{
-			AnimationPropertyListData listData = Data.FirstOrDefault(d => d.SourceItem.ItemName == property.ItemName && d.PropertyName == property.PropertyName);
+			AnimationPropertyListData listData = Data.FirstOrDefault(d => d.SourceItem?.ItemName == property.ItemName && d.PropertyName == property.PropertyName);
 			if (listData != null)
 			{
 				listData.Refresh(property);

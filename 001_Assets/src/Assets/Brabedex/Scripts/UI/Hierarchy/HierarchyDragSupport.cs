@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.Utils.Debugging;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Telriren.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using System.Linq;

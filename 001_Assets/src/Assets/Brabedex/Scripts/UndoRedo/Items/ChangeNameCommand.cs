@@ -1,6 +1,6 @@
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.Names;
-using Assets.Brabedex.Scripts.Texts.Messages;
+using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Brabedex.Scripts.UI;
 using Brabedex.Scripts.Commands;
 using Assets.Telriren.UnityTools.UnityExtensions;

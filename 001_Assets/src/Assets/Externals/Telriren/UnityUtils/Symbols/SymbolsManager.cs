@@ -6,7 +6,7 @@ using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Brabedex.Scripts.WorkspaceParts;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using UnityEngine;
-using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.Names;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Telriren.UnityUtils.Extensions;
 
@@ -96,6 +96,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols
       this.Symbols.AddRange(data.Symbols);
       foreach (var symbol in data.Symbols)
       {
+        symbol.ChangeEvent += OnSymbolChange;
         _symbolNames[symbol.Name] = symbol;
       }
       Relations.Refresh(data);

@@ -3,6 +3,7 @@ using UnityEngine;
 using Externals.Mokus.UnityUtils.Transformations;
 
 using Assets.Telriren.UnityTools.UnityExtensions;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 
 namespace Brabedex.Scripts.UI.Animations.AnimationsList

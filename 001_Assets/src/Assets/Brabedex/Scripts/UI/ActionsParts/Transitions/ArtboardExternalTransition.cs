@@ -4,7 +4,6 @@
  * and it shows itself through its own view type.
  */
 using Assets.Brabedex;
-using Assets.Brabedex.Scripts.Managers;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
 using Assets.Brabedex.Scripts.WorkspaceItems;

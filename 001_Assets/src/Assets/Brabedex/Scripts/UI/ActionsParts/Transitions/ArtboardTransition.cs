@@ -6,12 +6,10 @@
  * Speed changes raise PropertiesChangeEvent, while duration and property edits raise ChangeEvent.
  * Rebind moves only the target after artboards are copied.
  */
-using Assets.Externals.Telriren.UnityUtils.Utilities;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.Tweens;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
 using Assets.Brabedex.Scripts.UI.Animations;
-using Assets.Brabedex.Scripts.Utilities.Extentions;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
@@ -20,7 +18,7 @@ using Mokus2D.Collections;
 using Brabedex.Scripts.Containers;
 using System;
 using System.Collections.Generic;
-using static Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
+using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions
 {

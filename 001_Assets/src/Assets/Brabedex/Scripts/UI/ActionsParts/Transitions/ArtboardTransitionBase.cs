@@ -4,18 +4,15 @@
  * fixed after construction.
  */
 using Assets.Externals.Telriren.UnityUtils.Symbols;
-using Assets.Externals.Telriren.UnityUtils.Utilities;
-using Assets.Externals.Telriren.UnityUtils.WorkspaceItems;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
 using Assets.Brabedex.Scripts.UI.Animations;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.ToolboxPanel.ArtboardParts;
 using Brabedex.Scripts.Containers;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions
 {
-    public class ArtboardTransitionBase : TransitionBase
+    public abstract class ArtboardTransitionBase : TransitionBase
     {
         public Artboard Source { get; private set; }
         public Artboard Target { get; protected set; }

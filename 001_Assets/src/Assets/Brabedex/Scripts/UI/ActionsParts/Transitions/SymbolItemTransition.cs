@@ -5,7 +5,6 @@
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
-using Assets.Brabedex.Scripts.WorkspaceItems.ToolboxPanel;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions
 {

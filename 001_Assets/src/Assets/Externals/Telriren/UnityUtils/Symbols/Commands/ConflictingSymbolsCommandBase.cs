@@ -5,7 +5,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Utils;
 using Assets.Telriren.UnityUtils.Extensions;
 using Brabedex.Scripts.Commands;
 

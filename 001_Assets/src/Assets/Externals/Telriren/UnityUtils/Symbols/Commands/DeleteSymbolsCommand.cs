@@ -43,7 +43,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
 
             public void Undo(Workspace workspace)
             {
-                var index = _insertAfter == null ? 0 : _parent.Children.IndexOf(_insertAfter);
+                var index = _insertAfter == null ? 0 : _parent.Children.IndexOf(_insertAfter) + 1;
                 _parent.Children.Insert(index, _data);
                 if (_itemParent != null)
                 {

@@ -7,10 +7,9 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
-using Assets.Brabedex.Scripts.UI.Components.Layouts.Composite.Views;
-using Assets.Brabedex.Scripts.UI.Layers;
+using Brabedex.Scripts.UI.Layers;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceParts;
+using Brabedex.Scripts.WorkspaceParts;
 using UnityEngine;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem

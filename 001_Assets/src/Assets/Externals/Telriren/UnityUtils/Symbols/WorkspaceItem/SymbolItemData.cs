@@ -6,14 +6,13 @@ using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceParts;
-using Assets.Brabedex.Scripts.WorkspaceParts.Symbols;
 using Assets.Telriren.UnityUtils.Extensions;
 using FullSerializer;
 using Brabedex.Scripts.Serialization;
 using Brabedex.Scripts.WorkspaceParts;
 using Mokus.UnitySerialization.Values;
 using Mokus.Utils;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem
 {

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
@@ -115,7 +116,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
         // A point of the main canvas' world space on the screen.
         public static Vector2 CanvasToScreen(this Vector2 canvasPosition)
         {
-            return RectTransformUtility.WorldToScreenPoint(GetCamera(Object.FindObjectOfType<Canvas>()), canvasPosition);
+            return RectTransformUtility.WorldToScreenPoint(GetCamera(CanvasUtil.Canvas), canvasPosition);
         }
 
         private static Vector2 ToScreen(GameObject gameObject, Vector3 worldPosition)

@@ -2,7 +2,6 @@ using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.ArtboardItems;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;

@@ -1,7 +1,6 @@
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.ArtboardItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UnityExtensions;

@@ -8,7 +8,6 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI.Controls;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
-using Assets.Telriren.UnityUtils.Utils.Singletones;
 using Brabedex.Scripts.UI.Layers;
 using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;

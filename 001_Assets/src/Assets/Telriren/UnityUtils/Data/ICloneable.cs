@@ -1,0 +1,7 @@
+namespace Assets.Telriren.UnityUtils.Data
+{
+    public interface ICloneable<out T>
+    {
+        T Clone();
+    }
+}

@@ -1,0 +1,39 @@
+using System.Diagnostics;
+using System.Threading.Tasks;
+using Externals.Mokus.UnityUtils.Utils.Processes;
+
+namespace Externals.Mokus.UnityUtils.Utils
+{
+    public static class ProcessUtil
+    {
+        // Starts a program (or, through the shell, a document or address) without waiting for it.
+        public static void Run(string fileName, string arguments, bool useShellExecute)
+        {
+            Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = useShellExecute });
+        }
+
+        // Runs a program to its end and returns what it wrote.
+        public static ProcessRunResult RunDetailed(string fileName, string arguments, bool useShellExecute)
+        {
+            var startInfo = new ProcessStartInfo(fileName, arguments)
+            {
+                UseShellExecute = useShellExecute,
+                RedirectStandardOutput = !useShellExecute,
+                RedirectStandardError = !useShellExecute,
+                CreateNoWindow = true
+            };
+            using (Process process = Process.Start(startInfo))
+            {
+                if (useShellExecute)
+                {
+                    process.WaitForExit();
+                    return new ProcessRunResult(process.ExitCode, null, null);
+                }
+                Task<string> error = process.StandardError.ReadToEndAsync();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return new ProcessRunResult(process.ExitCode, output, error.Result);
+            }
+        }
+    }
+}

@@ -1,0 +1,267 @@
+// Stand-in for the Unity engine: UnityEngine.Networking.UnityWebRequest. It sends real HTTP through
+// System.Net.Http on a worker thread; the operation that SendWebRequest returns completes (and raises
+// `completed`) in the first EngineLoop.Step after the response has been read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+        public const string kHttpVerbPUT = "PUT";
+        public const string kHttpVerbDELETE = "DELETE";
+        public const string kHttpVerbHEAD = "HEAD";
+
+        private static readonly HttpClient Client = new HttpClient();
+
+        private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> _responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
+        private long _downloadedBytes;
+        private long _expectedBytes = -1;
+        private volatile bool _finished;
+
+        public UnityWebRequest()
+        {
+        }
+
+        public UnityWebRequest(string url)
+        {
+            this.url = url;
+        }
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        {
+            this.url = url;
+            this.method = method;
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public string url { get; set; }
+
+        public string method { get; set; } = kHttpVerbGET;
+
+        public int timeout { get; set; }
+
+        public DownloadHandler downloadHandler { get; set; }
+
+        public UploadHandler uploadHandler { get; set; }
+
+        public long responseCode { get; private set; }
+
+        public string error { get; private set; }
+
+        public Result result { get; private set; } = Result.InProgress;
+
+        public bool isNetworkError => result == Result.ConnectionError;
+
+        public bool isHttpError => result == Result.ProtocolError;
+
+        public bool isDone => _finished;
+
+        public ulong downloadedBytes => (ulong)Interlocked.Read(ref _downloadedBytes);
+
+        public float downloadProgress
+        {
+            get
+            {
+                long expected = Interlocked.Read(ref _expectedBytes);
+                return _finished ? 1f : expected > 0 ? Interlocked.Read(ref _downloadedBytes) / (float)expected : 0f;
+            }
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+        }
+
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(postData ?? string.Empty);
+            UnityWebRequest request = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(data));
+            request.uploadHandler.contentType = "application/x-www-form-urlencoded";
+            return request;
+        }
+
+        public static UnityWebRequest Put(string uri, byte[] bodyData)
+        {
+            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
+        }
+
+        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
+
+        public void SetRequestHeader(string name, string value) => _requestHeaders[name] = value;
+
+        public string GetResponseHeader(string name) => _responseHeaders.TryGetValue(name, out string value) ? value : null;
+
+        public Dictionary<string, string> GetResponseHeaders() => new Dictionary<string, string>(_responseHeaders);
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation(this);
+            Task.Run(Send);
+            return operation;
+        }
+
+        public void Abort() => _cancel.Cancel();
+
+        private async Task Send()
+        {
+            try
+            {
+                using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), url))
+                {
+                    if (uploadHandler != null)
+                    {
+                        request.Content = new ByteArrayContent(uploadHandler.data ?? new byte[0]);
+                        if (uploadHandler.contentType != null)
+                        {
+                            request.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
+                        }
+                    }
+                    foreach (KeyValuePair<string, string> header in _requestHeaders)
+                    {
+                        if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value))
+                        {
+                            request.Content?.Headers.Remove(header.Key);
+                            request.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        }
+                    }
+                    if (timeout > 0)
+                    {
+                        _cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+                    }
+                    using (HttpResponseMessage response = await Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, _cancel.Token))
+                    {
+                        responseCode = (long)response.StatusCode;
+                        foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers.Concat(response.Content.Headers))
+                        {
+                            _responseHeaders[header.Key] = string.Join(", ", header.Value);
+                        }
+                        Interlocked.Exchange(ref _expectedBytes, response.Content.Headers.ContentLength ?? -1);
+                        using (Stream stream = await response.Content.ReadAsStreamAsync())
+                        using (MemoryStream body = new MemoryStream())
+                        {
+                            byte[] buffer = new byte[81920];
+                            int read;
+                            while ((read = await stream.ReadAsync(buffer, 0, buffer.Length, _cancel.Token)) > 0)
+                            {
+                                body.Write(buffer, 0, read);
+                                Interlocked.Add(ref _downloadedBytes, read);
+                            }
+                            downloadHandler?.Receive(body.ToArray());
+                        }
+                        if (response.IsSuccessStatusCode)
+                        {
+                            result = Result.Success;
+                        }
+                        else
+                        {
+                            result = Result.ProtocolError;
+                            error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                        }
+                    }
+                }
+            }
+            catch (OperationCanceledException)
+            {
+                result = Result.ConnectionError;
+                error = "Request aborted";
+            }
+            catch (Exception e) when (e is HttpRequestException || e is IOException || e is InvalidOperationException || e is UriFormatException)
+            {
+                result = Result.ConnectionError;
+                error = e.InnerException?.Message ?? e.Message;
+            }
+            finally
+            {
+                _finished = true;
+            }
+        }
+
+        public void Dispose()
+        {
+            _cancel.Dispose();
+        }
+
+        public enum Result
+        {
+            InProgress,
+            Success,
+            ConnectionError,
+            ProtocolError,
+            DataProcessingError
+        }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+            : base(() => request.isDone)
+        {
+            webRequest = request;
+        }
+
+        public UnityWebRequest webRequest { get; }
+
+        internal override float Progress => webRequest.downloadProgress;
+    }
+
+    public abstract class DownloadHandler : IDisposable
+    {
+        private byte[] _data;
+
+        public byte[] data => _data;
+
+        public string text => _data == null ? null : System.Text.Encoding.UTF8.GetString(_data);
+
+        public bool isDone { get; private set; }
+
+        internal void Receive(byte[] body)
+        {
+            _data = body;
+            isDone = true;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+    }
+
+    public abstract class UploadHandler : IDisposable
+    {
+        public byte[] data { get; protected set; }
+
+        public string contentType { get; set; }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data)
+        {
+            this.data = data;
+        }
+    }
+}
