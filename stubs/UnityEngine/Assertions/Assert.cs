@@ -27,56 +27,6 @@ namespace UnityEngine.Assertions
                 Fail("Assertion failed. Value was False", message);
             }
         }
-
-        public static void IsFalse(bool condition) => IsFalse(condition, null);
-
-        public static void IsFalse(bool condition, string message)
-        {
-            if (condition)
-            {
-                Fail("Assertion failed. Value was True", message);
-            }
-        }
-
-        public static void IsNull(object value) => IsNull(value, null);
-
-        public static void IsNull(object value, string message)
-        {
-            if (!(value == null || value is Object o && o == null))
-            {
-                Fail("Assertion failed. Value was not Null", message);
-            }
-        }
-
-        public static void IsNotNull(object value) => IsNotNull(value, null);
-
-        public static void IsNotNull(object value, string message)
-        {
-            if (value == null || value is Object o && o == null)
-            {
-                Fail("Assertion failed. Value was Null", message);
-            }
-        }
-
-        public static void AreEqual<T>(T expected, T actual) => AreEqual(expected, actual, null);
-
-        public static void AreEqual<T>(T expected, T actual, string message)
-        {
-            if (!Equals(expected, actual))
-            {
-                Fail("Assertion failure. Values are not equal.\nExpected: " + expected + " == " + actual, message);
-            }
-        }
-
-        public static void AreNotEqual<T>(T expected, T actual) => AreNotEqual(expected, actual, null);
-
-        public static void AreNotEqual<T>(T expected, T actual, string message)
-        {
-            if (Equals(expected, actual))
-            {
-                Fail("Assertion failure. Values are equal.\nExpected: " + expected + " != " + actual, message);
-            }
-        }
     }
 
     public class AssertionException : Exception

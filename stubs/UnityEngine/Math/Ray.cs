@@ -54,24 +54,5 @@ namespace UnityEngine
             get => _distance;
             set => _distance = value;
         }
-
-        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(_normal, point) + _distance;
-
-        public bool GetSide(Vector3 point) => GetDistanceToPoint(point) > 0f;
-
-        public Vector3 ClosestPointOnPlane(Vector3 point) => point - _normal * GetDistanceToPoint(point);
-
-        public bool Raycast(Ray ray, out float enter)
-        {
-            float along = Vector3.Dot(ray.direction, _normal);
-            float toPlane = -Vector3.Dot(ray.origin, _normal) - _distance;
-            if (Math.Abs(along) < Mathf.Epsilon)
-            {
-                enter = 0f;
-                return false;
-            }
-            enter = toPlane / along;
-            return enter > 0f;
-        }
     }
 }

@@ -15,10 +15,6 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
-        public const string kHttpVerbHEAD = "HEAD";
-
         private static readonly HttpClient Client = new HttpClient();
 
         private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
@@ -97,18 +93,9 @@ namespace UnityEngine.Networking
             return request;
         }
 
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-
         public void SetRequestHeader(string name, string value) => _requestHeaders[name] = value;
 
         public string GetResponseHeader(string name) => _responseHeaders.TryGetValue(name, out string value) ? value : null;
-
-        public Dictionary<string, string> GetResponseHeaders() => new Dictionary<string, string>(_responseHeaders);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -116,8 +103,6 @@ namespace UnityEngine.Networking
             Task.Run(Send);
             return operation;
         }
-
-        public void Abort() => _cancel.Cancel();
 
         private async Task Send()
         {

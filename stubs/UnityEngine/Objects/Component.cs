@@ -36,8 +36,6 @@ namespace UnityEngine
             set => gameObject.tag = value;
         }
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
-
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -77,16 +75,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
 
         public Component GetComponentInParent(Type t) => gameObject.GetComponentInParent(t);
-
-        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive) => gameObject.GetComponentsInParent<T>(includeInactive);
-
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInParent(includeInactive, results);
-
-        public Component[] GetComponentsInParent(Type t) => gameObject.GetComponentsInParent(t);
-
-        public Component[] GetComponentsInParent(Type t, bool includeInactive) => gameObject.GetComponentsInParent(t, includeInactive);
 
         // Whether the component counts as enabled for the lifecycle (Behaviours override it).
         internal virtual bool IsEnabledForLifecycle => true;

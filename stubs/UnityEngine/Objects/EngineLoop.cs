@@ -295,11 +295,6 @@ namespace UnityEngine
             Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return Invokes.Any(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry entry in Invokes.ToArray())
@@ -324,7 +319,5 @@ namespace UnityEngine
                 Lifecycle.Call(entry.Owner, entry.MethodName);
             }
         }
-
-        internal static bool InEndOfFramePhase => _endOfFramePhase;
     }
 }

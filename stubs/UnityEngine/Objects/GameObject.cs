@@ -77,8 +77,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public Scene scene { get; internal set; }
 
         public bool CompareTag(string tag) => _tag == tag;
@@ -270,26 +268,6 @@ namespace UnityEngine
             return SelfAndAncestors(false).SelectMany(g => g.Alive).FirstOrDefault(type.IsInstanceOfType);
         }
 
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).OfType<T>().ToArray();
-        }
-
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInParent<T>(includeInactive));
-        }
-
-        public Component[] GetComponentsInParent(Type type) => GetComponentsInParent(type, false);
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).Where(type.IsInstanceOfType).ToArray();
-        }
-
         // Calls the engine message (OnApplicationQuit, OnApplicationFocus ...) on the object's components.
         internal void SendEngineMessage(string methodName, object value)
         {
@@ -322,12 +300,6 @@ namespace UnityEngine
             }
             return AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => AllGameObjects.FirstOrDefault(g => g.activeInHierarchy && g._tag == tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => AllGameObjects.Where(g => g.activeInHierarchy && g._tag == tag).ToArray();
 
         internal override void DestroyNow()
         {

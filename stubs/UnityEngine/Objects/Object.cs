@@ -27,10 +27,6 @@ namespace UnityEngine
             set => _name = value ?? string.Empty;
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => _instanceId;
-
         public override int GetHashCode() => _instanceId;
 
         public override bool Equals(object other)
@@ -197,19 +193,5 @@ namespace UnityEngine
                 }
             }
         }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -145,7 +145,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            return !field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField), false) || field.IsDefined(typeof(SerializeReference), false));
+            return !field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField), false));
         }
 
         private static void CopyFields(Component source, Component target, Dictionary<object, object> map)

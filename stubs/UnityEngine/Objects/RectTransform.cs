@@ -20,10 +20,6 @@ namespace UnityEngine
             Vertical
         }
 
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
-
         private Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
         private Vector2 _anchorMax = new Vector2(0.5f, 0.5f);
         private Vector2 _anchoredPosition;
@@ -92,17 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(_anchoredPosition.x, _anchoredPosition.y, StoredLocalPosition.z);
-            set
-            {
-                _anchoredPosition = value;
-                StoredLocalPosition = new Vector3(0f, 0f, value.z);
-                hasChanged = true;
-            }
-        }
-
         public Vector2 sizeDelta
         {
             get => _sizeDelta;
@@ -114,36 +99,6 @@ namespace UnityEngine
             get => _pivot;
             set => Change(() => _pivot = value);
         }
-
-        public Vector2 offsetMin
-        {
-            get => _anchoredPosition - Vector2.Scale(_sizeDelta, _pivot);
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                Change(() =>
-                {
-                    _sizeDelta -= offset;
-                    _anchoredPosition += Vector2.Scale(offset, Vector2.one - _pivot);
-                });
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => _anchoredPosition + Vector2.Scale(_sizeDelta, Vector2.one - _pivot);
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                Change(() =>
-                {
-                    _sizeDelta += offset;
-                    _anchoredPosition += Vector2.Scale(offset, _pivot);
-                });
-            }
-        }
-
-        public Object drivenByObject { get; internal set; }
 
         // Applies a change and tells the components of this object and its children when the rect changed.
         private void Change(Action change)
@@ -211,10 +166,6 @@ namespace UnityEngine
             });
         }
 
-        public void ForceUpdateRectTransforms()
-        {
-        }
-
         internal override void CopyLocalStateTo(Transform target)
         {
             base.CopyLocalStateTo(target);
@@ -240,7 +191,5 @@ namespace UnityEngine
                 rectTarget._pivot = _pivot;
             }
         }
-
-        internal static void RaiseReapplyDrivenProperties(RectTransform driven) => reapplyDrivenProperties?.Invoke(driven);
     }
 }

@@ -43,10 +43,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -70,37 +66,5 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !_predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => _predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float _waitUntil;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-            _waitUntil = Time.realtimeSinceStartup + time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting => Time.realtimeSinceStartup < _waitUntil;
-
-        public override void Reset()
-        {
-            _waitUntil = Time.realtimeSinceStartup + waitTime;
-        }
     }
 }

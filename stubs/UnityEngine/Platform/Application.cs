@@ -16,13 +16,9 @@ namespace UnityEngine
 
         public static event LogCallback logMessageReceived;
 
-        public static event LogCallback logMessageReceivedThreaded;
-
         public static event Func<bool> wantsToQuit;
 
         public static event Action quitting;
-
-        public static event Action<bool> focusChanged;
 
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -47,19 +43,7 @@ namespace UnityEngine
 
         public static string streamingAssetsPath => Folder(Path.Combine("Data", "StreamingAssets"));
 
-        public static string consoleLogPath => Path.Combine(Folder("Logs"), "Player.log").Replace('\\', '/');
-
         public static string version { get; set; } = "1.0";
-
-        public static string unityVersion => "2019.4.0f1";
-
-        public static string productName { get; set; } = "Product";
-
-        public static string companyName { get; set; } = "Company";
-
-        public static string identifier { get; set; } = "com.company.product";
-
-        public static string absoluteURL { get; set; } = string.Empty;
 
         public static RuntimePlatform platform { get; set; } = DetectPlatform();
 
@@ -67,19 +51,9 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
-        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
-
-        public static bool isConsolePlatform => false;
-
         public static bool runInBackground { get; set; }
 
         public static int targetFrameRate { get; set; } = -1;
-
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
         public static bool IsQuitRequested { get; private set; }
 
@@ -97,7 +71,6 @@ namespace UnityEngine
                     return;
                 }
                 _isFocused = value;
-                focusChanged?.Invoke(value);
                 foreach (GameObject go in GameObject.AllGameObjects.ToArray())
                 {
                     if (go.activeInHierarchy)
@@ -166,7 +139,6 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
-            logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
         }
     }
 
@@ -184,67 +156,5 @@ namespace UnityEngine
         WSAPlayerX86 = 18,
         WSAPlayerX64 = 19,
         WSAPlayerARM = 20
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
-    }
-
-    public enum ThreadPriority
-    {
-        Low = 0,
-        BelowNormal = 1,
-        Normal = 2,
-        High = 4
-    }
-
-    public enum SystemLanguage
-    {
-        Afrikaans,
-        Arabic,
-        Basque,
-        Belarusian,
-        Bulgarian,
-        Catalan,
-        Chinese,
-        Czech,
-        Danish,
-        Dutch,
-        English,
-        Estonian,
-        Faroese,
-        Finnish,
-        French,
-        German,
-        Greek,
-        Hebrew,
-        Hungarian,
-        Icelandic,
-        Indonesian,
-        Italian,
-        Japanese,
-        Korean,
-        Latvian,
-        Lithuanian,
-        Norwegian,
-        Polish,
-        Portuguese,
-        Romanian,
-        Russian,
-        SerboCroatian,
-        Slovak,
-        Slovenian,
-        Spanish,
-        Swedish,
-        Thai,
-        Turkish,
-        Ukrainian,
-        Vietnamese,
-        ChineseSimplified,
-        ChineseTraditional,
-        Unknown
     }
 }

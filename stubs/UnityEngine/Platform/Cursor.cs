@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public static bool visible { get; set; } = true;
 
-        public static CursorLockMode lockState { get; set; }
-
         // The texture and hotspot last set; a host or test reads them.
         public static Texture2D CurrentTexture { get; private set; }
 
@@ -17,13 +15,6 @@ namespace UnityEngine
             CurrentTexture = texture;
             CurrentHotspot = hotspot;
         }
-    }
-
-    public enum CursorLockMode
-    {
-        None,
-        Locked,
-        Confined
     }
 
     public enum CursorMode

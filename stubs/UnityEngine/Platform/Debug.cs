@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public static bool isDebugBuild { get; set; } = true;
 
-        public static bool developerConsoleVisible { get; set; }
-
         private static void Write(LogType type, object message, Object context)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -25,25 +23,13 @@ namespace UnityEngine
 
         public static void Log(object message, Object context) => Write(LogType.Log, message, context);
 
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args), null);
-
-        public static void LogFormat(Object context, string format, params object[] args) => Write(LogType.Log, string.Format(format, args), context);
-
         public static void LogWarning(object message) => Write(LogType.Warning, message, null);
 
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message, context);
 
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), null);
-
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Write(LogType.Warning, string.Format(format, args), context);
-
         public static void LogError(object message) => Write(LogType.Error, message, null);
 
         public static void LogError(object message, Object context) => Write(LogType.Error, message, context);
-
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args), null);
-
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Write(LogType.Error, string.Format(format, args), context);
 
         public static void LogException(Exception exception) => LogException(exception, null);
 
@@ -56,42 +42,6 @@ namespace UnityEngine
 
         public static void LogAssertion(object message) => Write(LogType.Assert, message, null);
 
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, "Assertion failed", null);
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message, null);
-            }
-        }
-
-        public static void Assert(bool condition, string message)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, message, null);
-            }
-        }
-
-        public static void AssertFormat(bool condition, string format, params object[] args)
-        {
-            if (!condition)
-            {
-                Write(LogType.Assert, string.Format(format, args), null);
-            }
-        }
-
-        public static void Break()
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
@@ -101,18 +51,6 @@ namespace UnityEngine
         }
 
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
     }

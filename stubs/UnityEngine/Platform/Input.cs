@@ -18,26 +18,10 @@ namespace UnityEngine
 
         public static string inputString { get; set; } = string.Empty;
 
-        public static string compositionString { get; set; } = string.Empty;
-
-        public static Vector2 compositionCursorPos { get; set; }
-
-        public static IMECompositionMode imeCompositionMode { get; set; }
-
-        public static bool mousePresent { get; set; } = true;
-
-        public static bool touchSupported { get; set; }
-
-        public static bool multiTouchEnabled { get; set; }
-
         public static int touchCount => touches.Length;
 
         // There is no touch screen: a host or test may set the current touches.
         public static Touch[] touches { get; set; } = new Touch[0];
-
-        public static bool anyKey => Held.Count > 0;
-
-        public static bool anyKeyDown => Down.Count > 0;
 
         public static void SetKey(KeyCode key, bool pressed)
         {
@@ -64,72 +48,24 @@ namespace UnityEngine
             mouseScrollDelta = Vector2.zero;
         }
 
-        public static void ResetInputAxes()
-        {
-            Held.Clear();
-            Down.Clear();
-            Up.Clear();
-            Axes.Clear();
-        }
-
         public static bool GetKey(KeyCode key) => Held.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => Down.Contains(key);
-
-        public static bool GetKeyUp(KeyCode key) => Up.Contains(key);
 
         public static bool GetKey(string name) => GetKey(KeyNames.Parse(name));
 
         public static bool GetKeyDown(string name) => GetKeyDown(KeyNames.Parse(name));
 
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyNames.Parse(name));
-
         public static bool GetMouseButton(int button) => Held.Contains(KeyCode.Mouse0 + button);
 
         public static bool GetMouseButtonDown(int button) => Down.Contains(KeyCode.Mouse0 + button);
 
-        public static bool GetMouseButtonUp(int button) => Up.Contains(KeyCode.Mouse0 + button);
-
         public static float GetAxis(string axisName) => Axes.TryGetValue(axisName, out float value) ? value : 0f;
-
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-
-        public static bool GetButtonDown(string buttonName) => false;
-
-        public static bool GetButtonUp(string buttonName) => false;
-
-        public static Touch GetTouch(int index) => touches[index];
-    }
-
-    public enum IMECompositionMode
-    {
-        Auto,
-        On,
-        Off
-    }
-
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-
         public Vector2 position { get; set; }
-
-        public Vector2 deltaPosition { get; set; }
-
-        public TouchPhase phase { get; set; }
-
-        public int tapCount { get; set; }
     }
 
     // Unity's key names ("a", "left shift", "[1]", "f1", "return" ...) as KeyCodes.

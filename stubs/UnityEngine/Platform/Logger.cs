@@ -3,10 +3,6 @@ namespace UnityEngine
 {
     public class Logger
     {
-        public bool logEnabled { get; set; } = true;
-
-        public LogType filterLogType { get; set; } = LogType.Log;
-
         public void Log(LogType logType, object message)
         {
             if (!logEnabled || logType > filterLogType && logType != LogType.Exception)

@@ -17,12 +17,6 @@ namespace UnityEngine
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
-        public static Rect safeArea => new Rect(0f, 0f, width, height);
-
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-
-        public static Resolution[] resolutions => new[] { currentResolution };
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
@@ -37,17 +31,6 @@ namespace UnityEngine
             fullScreenMode = fullscreenMode;
             fullScreen = fullscreenMode != FullScreenMode.Windowed;
         }
-    }
-
-    public struct Resolution
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-
-        public int refreshRate { get; set; }
-
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public enum FullScreenMode

@@ -61,8 +61,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static string deviceName => Environment.MachineName;
     }
 
     public enum OperatingSystemFamily

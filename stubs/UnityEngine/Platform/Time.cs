@@ -19,14 +19,6 @@ namespace UnityEngine
 
         public static float timeSinceLevelLoad { get; set; }
 
-        public static float smoothDeltaTime => deltaTime;
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float fixedTime => time;
-
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
         public static int frameCount { get; set; }
 
         public static float realtimeSinceStartup => (float)Clock.Elapsed.TotalSeconds;

@@ -15,13 +15,7 @@ namespace UnityEngine
             Cameras.Add(this);
         }
 
-        public static Camera main => Cameras.FirstOrDefault(c => c != null && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
-
-        public static Camera current => null;
-
-        public static Camera[] allCameras => Cameras.Where(c => c != null && c.isActiveAndEnabled).ToArray();
-
-        public static int allCamerasCount => allCameras.Length;
+        public static Camera main => Cameras.FirstOrDefault(c => c != null && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera"));
 
         public bool orthographic { get; set; }
 
@@ -33,21 +27,11 @@ namespace UnityEngine
 
         public float farClipPlane { get; set; } = 1000f;
 
-        public float depth { get; set; }
-
         public int cullingMask { get; set; } = -1;
 
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-
         public RenderTexture targetTexture { get; set; }
-
-        public bool allowHDR { get; set; }
-
-        public bool allowMSAA { get; set; }
-
-        public int targetDisplay { get; set; }
 
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -143,14 +127,5 @@ namespace UnityEngine
             Cameras.Remove(this);
             base.DestroyNow();
         }
-    }
-
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
     }
 }

@@ -55,23 +55,9 @@ namespace UnityEngine
 
         public float referencePixelsPerUnit { get; set; } = 100f;
 
-        public bool pixelPerfect { get; set; }
-
-        public bool overrideSorting { get; set; }
-
-        public bool overridePixelPerfect { get; set; }
-
         public int sortingOrder { get; set; }
 
         public int sortingLayerID { get; set; }
-
-        public string sortingLayerName { get; set; } = "Default";
-
-        public int targetDisplay { get; set; }
-
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
-
-        public int renderOrder => Canvases.IndexOf(this);
 
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
 
@@ -169,8 +155,6 @@ namespace UnityEngine
                 rect.position = new Vector3(width * 0.5f, height * 0.5f, 0f);
             }
         }
-
-        internal static IEnumerable<Canvas> ActiveCanvases => Canvases.Where(c => c != null);
     }
 
     public enum RenderMode
@@ -178,16 +162,5 @@ namespace UnityEngine
         ScreenSpaceOverlay,
         ScreenSpaceCamera,
         WorldSpace
-    }
-
-    [System.Flags]
-    public enum AdditionalCanvasShaderChannels
-    {
-        None = 0,
-        TexCoord1 = 1,
-        TexCoord2 = 2,
-        TexCoord3 = 4,
-        Normal = 8,
-        Tangent = 16
     }
 }

@@ -1,13 +1,8 @@
-// Stand-in for the Unity engine: UnityEngine.CanvasGroup and ICanvasRaycastFilter. Changing a value tells
+// Stand-in for the Unity engine: UnityEngine.CanvasGroup. Changing a value tells
 // the components of the group's object and its children (OnCanvasGroupChanged), as Unity does.
 namespace UnityEngine
 {
-    public interface ICanvasRaycastFilter
-    {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
-    }
-
-    public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
+    public sealed class CanvasGroup : Behaviour
     {
         private float _alpha = 1f;
         private bool _interactable = true;
@@ -60,7 +55,5 @@ namespace UnityEngine
         {
             transform.CallOnSelfAndChildren("OnCanvasGroupChanged");
         }
-
-        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) => blocksRaycasts;
     }
 }

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public Material material { get; set; }
 
-        public int lineHeight => fontSize;
-
         public static Font CreateDynamicFontFromOSFont(string fontname, int size)
         {
             return new Font(fontname) { fontSize = size };

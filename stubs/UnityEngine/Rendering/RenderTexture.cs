@@ -11,23 +11,9 @@ namespace UnityEngine
         {
         }
 
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
-        {
-            base.width = width;
-            base.height = height;
-            this.depth = depth;
-            this.format = format;
-        }
-
         public static RenderTexture active { get; set; }
 
         public int depth { get; set; }
-
-        public RenderTextureFormat format { get; set; }
-
-        public int antiAliasing { get; set; } = 1;
-
-        public bool IsCreated() => _pixels != null;
 
         public bool Create()
         {
@@ -38,14 +24,6 @@ namespace UnityEngine
         public void Release()
         {
             _pixels = null;
-        }
-
-        public void DiscardContents()
-        {
-            if (_pixels != null)
-            {
-                _pixels = new Color32[width * height];
-            }
         }
 
         internal Color32 ReadPixel(int x, int y)
@@ -78,27 +56,9 @@ namespace UnityEngine
             return texture;
         }
 
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-        {
-            RenderTexture texture = new RenderTexture(width, height, depthBuffer, format);
-            texture.Create();
-            return texture;
-        }
-
         public static void ReleaseTemporary(RenderTexture temp)
         {
             temp?.Release();
         }
-    }
-
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
-        RGB565 = 4,
-        ARGBFloat = 11,
-        BGRA32 = 20
     }
 }

@@ -26,10 +26,6 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) => GlobalKeywords.Add(keyword);
 
-        public static void DisableKeyword(string keyword) => GlobalKeywords.Remove(keyword);
-
-        public static bool IsKeywordEnabled(string keyword) => GlobalKeywords.Contains(keyword);
-
         public static int PropertyToID(string name)
         {
             if (!PropertyIds.TryGetValue(name, out int id))

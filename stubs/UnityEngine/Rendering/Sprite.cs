@@ -11,10 +11,6 @@ namespace UnityEngine
 
         public Rect rect { get; private set; }
 
-        public Rect textureRect => rect;
-
-        public Vector2 textureRectOffset => Vector2.zero;
-
         public Vector2 pivot { get; private set; }
 
         public float pixelsPerUnit { get; private set; }

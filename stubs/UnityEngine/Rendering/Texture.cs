@@ -20,24 +20,9 @@ namespace UnityEngine
             set => _height = value;
         }
 
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-
         public TextureWrapMode wrapMode { get; set; }
 
         public int anisoLevel { get; set; } = 1;
-
-        public float mipMapBias { get; set; }
-
-        public Vector2 texelSize => new Vector2(1f / width, 1f / height);
-
-        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
     }
 
     public enum TextureWrapMode

@@ -21,30 +21,10 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
         {
             format = textureFormat;
-            mipmapCount = mipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(width, height)), 2)) : 1;
             Allocate(width, height);
         }
 
         public TextureFormat format { get; private set; }
-
-        public int mipmapCount { get; private set; }
-
-        public bool isReadable => true;
-
-        public static Texture2D whiteTexture => Filled(Color.white);
-
-        public static Texture2D blackTexture => Filled(Color.black);
-
-        private static Texture2D Filled(Color color)
-        {
-            Texture2D texture = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-            Color32 c = color;
-            for (int i = 0; i < texture._pixels.Length; i++)
-            {
-                texture._pixels[i] = c;
-            }
-            return texture;
-        }
 
         private void Allocate(int newWidth, int newHeight)
         {
@@ -92,8 +72,6 @@ namespace UnityEngine
 
         public Color32[] GetPixels32() => (Color32[])_pixels.Clone();
 
-        public Color32[] GetPixels32(int miplevel) => GetPixels32();
-
         public void SetPixels32(Color32[] colors)
         {
             if (colors.Length != _pixels.Length)
@@ -101,50 +79,6 @@ namespace UnityEngine
                 throw new ArgumentException("Array size must be at least width*height");
             }
             Array.Copy(colors, _pixels, colors.Length);
-        }
-
-        public void SetPixels32(Color32[] colors, int miplevel) => SetPixels32(colors);
-
-        public Color[] GetPixels()
-        {
-            Color[] colors = new Color[_pixels.Length];
-            for (int i = 0; i < colors.Length; i++)
-            {
-                colors[i] = _pixels[i];
-            }
-            return colors;
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] colors = new Color[blockWidth * blockHeight];
-            for (int row = 0; row < blockHeight; row++)
-            {
-                for (int column = 0; column < blockWidth; column++)
-                {
-                    colors[row * blockWidth + column] = _pixels[(y + row) * width + x + column];
-                }
-            }
-            return colors;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            for (int i = 0; i < _pixels.Length && i < colors.Length; i++)
-            {
-                _pixels[i] = colors[i];
-            }
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int row = 0; row < blockHeight; row++)
-            {
-                for (int column = 0; column < blockWidth; column++)
-                {
-                    _pixels[(y + row) * width + x + column] = colors[row * blockWidth + column];
-                }
-            }
         }
 
         private int Index(int x, int y)
@@ -162,23 +96,6 @@ namespace UnityEngine
             {
                 _pixels[y * width + x] = color;
             }
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (_pixels.Length == 0)
-            {
-                return Color.clear;
-            }
-            float x = u * width - 0.5f;
-            float y = v * height - 0.5f;
-            int x0 = Mathf.FloorToInt(x);
-            int y0 = Mathf.FloorToInt(y);
-            float fx = x - x0;
-            float fy = y - y0;
-            Color bottom = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
-            Color top = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
-            return Color.LerpUnclamped(bottom, top, fy);
         }
 
         // Reads the active render target. Nothing is rendered here, so the pixels of the block are cleared
@@ -203,27 +120,6 @@ namespace UnityEngine
                     }
                     _pixels[y * width + x] = target != null ? target.ReadPixel((int)source.x + column, (int)source.y + row) : new Color32(0, 0, 0, 255);
                 }
-            }
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            byte[] data = new byte[_pixels.Length * 4];
-            for (int i = 0; i < _pixels.Length; i++)
-            {
-                data[i * 4] = _pixels[i].r;
-                data[i * 4 + 1] = _pixels[i].g;
-                data[i * 4 + 2] = _pixels[i].b;
-                data[i * 4 + 3] = _pixels[i].a;
-            }
-            return data;
-        }
-
-        public void LoadRawTextureData(byte[] data)
-        {
-            for (int i = 0; i < _pixels.Length && i * 4 + 3 < data.Length; i++)
-            {
-                _pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
             }
         }
 

@@ -20,14 +20,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount => Loaded.Count;
-
-        public static int sceneCountInBuildSettings => BuildScenes.Count;
-
         public static Scene GetActiveScene()
         {
             if (!_active.IsValid())
@@ -44,24 +36,11 @@ namespace UnityEngine.SceneManagement
             {
                 return false;
             }
-            Scene previous = _active;
             _active = scene;
-            activeSceneChanged?.Invoke(previous, scene);
             return true;
         }
 
-        public static Scene GetSceneAt(int index) => Loaded[index];
-
         public static Scene GetSceneByName(string name) => Loaded.FirstOrDefault(s => s.name == name);
-
-        public static Scene GetSceneByBuildIndex(int buildIndex) => Loaded.FirstOrDefault(s => s.buildIndex == buildIndex);
-
-        public static Scene CreateScene(string sceneName)
-        {
-            Scene scene = NewScene(sceneName);
-            Loaded.Add(scene);
-            return scene;
-        }
 
         private static Scene NewScene(string name)
         {
@@ -95,8 +74,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
-
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             return new SceneOperation(() => Unload(scene));
@@ -119,9 +96,7 @@ namespace UnityEngine.SceneManagement
                 {
                     go.scene = scene;
                 }
-                Scene previous = _active;
                 _active = scene;
-                activeSceneChanged?.Invoke(previous, scene);
             }
             Time.timeSinceLevelLoad = 0f;
             sceneLoaded?.Invoke(scene, mode);
@@ -137,7 +112,6 @@ namespace UnityEngine.SceneManagement
             {
                 Object.DestroyImmediate(go);
             }
-            sceneUnloaded?.Invoke(scene);
         }
 
         private sealed class SceneOperation : AsyncOperation
@@ -186,8 +160,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded => SceneManager.IsLoaded(this);
 
         public bool IsValid() => _handle != 0;
-
-        public int rootCount => GetRootGameObjects().Length;
 
         public GameObject[] GetRootGameObjects()
         {

@@ -47,11 +47,7 @@ namespace UnityEngine.Video
 
         public RenderTexture targetTexture { get; set; }
 
-        public bool isLooping { get; set; }
-
         public bool isPlaying { get; private set; }
-
-        public bool isPaused { get; private set; }
 
         public float frameRate { get; set; } = 30f;
 

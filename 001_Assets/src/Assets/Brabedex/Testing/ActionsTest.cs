@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Assets.Externals.Telriren.UnityUtils.Configuration;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;

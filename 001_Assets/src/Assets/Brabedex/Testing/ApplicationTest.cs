@@ -1,6 +1,4 @@
 using System.Threading.Tasks;
-using Assets.Externals.Telriren.UnityUtils.Configuration;
-using Assets.Externals.Telriren.UnityUtils.Logging;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Brabedex.Scripts.Texts;

@@ -3,7 +3,7 @@ using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Telriren.UnityUtils.Threading;
 using Assets.UnityTestTools.Mokus;
-using global::Externals.Mokus.UnityUtils.Extensions;
+using global::Externals.Telriren.UnityUtils.Extensions;
 using UnityEngine.Networking;
 
 namespace Assets.Brabedex.Testing

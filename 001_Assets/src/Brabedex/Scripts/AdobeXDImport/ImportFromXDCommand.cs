@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Mokus.Utils;
 using Brabedex.Scripts.SyncImport;
 using Brabedex.Scripts.SyncImport.Data;
-using Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;

@@ -3,7 +3,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Brabedex.Scripts.UI;
 using JetBrains.Annotations;
 using Brabedex.Scripts.UI.ArtboardParts;
-using Telriren2D.Data;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UI;
 using UnityEngine;

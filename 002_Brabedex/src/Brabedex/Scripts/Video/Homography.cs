@@ -153,15 +153,15 @@ namespace Brabedex.Scripts.Video
 			float a21 = mat[3], a22 = mat[4], a23 = mat[5];
 			float a31 = mat[6], a32 = mat[7], a33 = 1f;
 			float di = 1.0f / (a11 * a22 * a33 + a12 * a23 * a31 + a13 * a21 * a32 - a13 * a22 * a31 - a12 * a21 * a33 - a11 * a23 * a32);
-			float b11 = (a22 * a33 - a23 * a32) / di;
-			float b12 = (-a12 * a33 + a13 * a32) / di;
-			float b13 = (a12 * a23 - a13 * a22) / di;
-			float b21 = (-a21 * a33 + a23 * a31) / di;
-			float b22 = (a11 * a33 - a13 * a31) / di;
-			float b23 = (-a11 * a23 + a13 * a21) / di;
-			float b31 = (a21 * a32 - a22 * a31) / di;
-			float b32 = (-a11 * a32 + a12 * a31) / di;
-			float b33 = (a11 * a22 - a12 * a21) / di;
+			float b11 = (a22 * a33 - a23 * a32) * di;
+			float b12 = (-a12 * a33 + a13 * a32) * di;
+			float b13 = (a12 * a23 - a13 * a22) * di;
+			float b21 = (-a21 * a33 + a23 * a31) * di;
+			float b22 = (a11 * a33 - a13 * a31) * di;
+			float b23 = (-a11 * a23 + a13 * a21) * di;
+			float b31 = (a21 * a32 - a22 * a31) * di;
+			float b32 = (-a11 * a32 + a12 * a31) * di;
+			float b33 = (a11 * a22 - a12 * a21) * di;
 			return new[] {b11, b12, b13, b21, b22, b23, b31, b32, b33};
 		}
 

@@ -8,11 +8,10 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Externals.Telriren.UnityUtils.Extensions;
+using Externals.Mokus.UnityUtils.Extensions;
 using Telriren.Utils;
 using Brabedex.Scripts.Bindings.Keyframes;
 using Brabedex.Scripts.Bindings.Properties;
-using Telriren2D.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -251,7 +251,7 @@ namespace Assets.Brabedex.Scripts.CopyPaste
 					absentMedia.Add(System.IO.Path.GetFileName(mediaResourceData.OriginalPath));
 			}
 
-			foreach (var itemData in data.Items)
+			foreach (ItemBaseData itemData in data.Items)
 				RebindResources(itemData, resourceMapping);
 			foreach (var symbol in data.Symbols.Values)
 				RebindResources(symbol.Artboards, resourceMapping);

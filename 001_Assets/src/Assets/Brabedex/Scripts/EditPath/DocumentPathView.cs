@@ -10,7 +10,6 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.WorkspaceParts;
-using Telriren2D.Data;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.EditPath

@@ -1,6 +1,7 @@
 using Assets.Telriren.UnityTools;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityExtensions;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

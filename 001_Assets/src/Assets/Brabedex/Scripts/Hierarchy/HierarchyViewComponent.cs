@@ -420,7 +420,7 @@ namespace Assets.Brabedex.Scripts.Hierarchy
             {
                 return;
             }
-            if ((MouseButton) eventData.button == ControlsConstants.ContextMenuButton)
+            if (eventData.button == ControlsConstants.ContextMenuButton)
             {
                 WorkspaceItem.Selectable.ContextMenu?.ShowContextMenu(eventData, true);
             }

@@ -26,6 +26,11 @@ namespace Assets.Brabedex.Scripts.Serialization
             return new SerializableVector2(value.x, value.y);
         }
 
+        public static implicit operator SerializableVector2(Vector3 value)
+        {
+            return new SerializableVector2(value.x, value.y);
+        }
+
         public override string ToString()
         {
             return ((Vector2) this).ToString();

@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.Measurement;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UI;
-using Telriren2D.Data;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Snapping

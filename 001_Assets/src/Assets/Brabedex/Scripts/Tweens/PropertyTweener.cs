@@ -68,7 +68,9 @@ namespace Assets.Brabedex.Scripts.Tweens
 
         protected virtual void TweenValue()
         {
-            var ratio = ((CurrentTime - StartTime) / (EndTime - StartTime)).Clamp(0f, 1f);
+            // A transition of no length jumps to its end value.
+            var duration = EndTime - StartTime;
+            var ratio = duration > 0 ? ((CurrentTime - StartTime) / duration).Clamp(0f, 1f) : 1f;
             if (Easing != null)
             {
                 ratio = Easing.Ease(ratio);

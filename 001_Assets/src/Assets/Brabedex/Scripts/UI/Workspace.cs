@@ -71,7 +71,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Externals.Telriren.UnityUtils.Performance;
-using Externals.Telriren.UnityUtils.Extensions;
+using Externals.Mokus.UnityUtils.Extensions;
 using Externals.Telriren.UnityUtils.Threading;
 using Brabedex.Scripts;
 using static Assets.Brabedex.Scripts.Constants.BrabedexConstants;

@@ -7,8 +7,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
 {
     /// <summary>
     /// An item's place in the items tree: its parent and children nodes, its selection and focus
-    /// state, and the node that shows it in the hierarchy. The hierarchy lists children topmost
-    /// first, so a tree node stands in the reverse order of the children.
+    /// state, and the node that shows it in the hierarchy.
     /// </summary>
     public class ItemNode
     {
@@ -100,7 +99,16 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
 
         protected virtual void AddToTree(ItemNode item, int index)
         {
-            TreeNode.Nodes.Insert(TreeNode.Nodes.Count - index, item.TreeNode);
+            TreeNode.Nodes.Insert(GetTreeIndex(index), item.TreeNode);
+        }
+
+        /// <summary>
+        /// Where the child added at the index stands among the tree nodes: the hierarchy lists the
+        /// topmost child first
+        /// </summary>
+        protected virtual int GetTreeIndex(int index)
+        {
+            return TreeNode.Nodes.Count - index;
         }
 
         protected virtual void RemoveFromTree(ItemNode item)

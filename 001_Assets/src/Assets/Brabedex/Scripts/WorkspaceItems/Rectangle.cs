@@ -5,6 +5,8 @@ using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;
+using Assets.Telriren.UnityUtils.Geometry;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.Effects.Masking;
 using Brabedex.Scripts.Effects.Shadow;
@@ -58,6 +60,23 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
 
         public SVGContentChanger ContentChanger { get; private set; }
 
+        public ItemScroller Scroller { get; private set; }
+
+        /// <summary>
+        /// Whether its content moves along an axis, so that scroll bindings can be set on it
+        /// </summary>
+        public bool IsBindable => Horizontal != MovementType.Static || Vertical != MovementType.Static;
+
+        /// <summary>
+        /// Whether it is as large as its media (one without media is)
+        /// </summary>
+        public bool IsNativeSize => Media == null || SizeAbs.FuzzyEquals(Media.Size);
+
+        public MovementType GetMovementType(Axis axis)
+        {
+            return axis == Axis.X ? Horizontal : Vertical;
+        }
+
         public override RectTransform Content => _currentContent ?? base.Content;
 
         public RectTransform DefaultContent => base.Content;
@@ -80,6 +99,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             base.Awake();
             RaycastContent = ContentImage;
             ContentChanger = new SVGContentChanger(this);
+            Scroller = new ItemScroller(this);
             _color = ContentImage.color;
             _mask = gameObject.ForceComponent<RectangleMask>();
         }

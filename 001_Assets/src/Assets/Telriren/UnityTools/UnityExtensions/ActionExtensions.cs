@@ -20,6 +20,12 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
             }
         }
 
+        // True when there is no predicate to ask.
+        public static bool IsNullOrTrue<T>(this Predicate<T> predicate, T value)
+        {
+            return predicate == null || predicate(value);
+        }
+
         public static void Dispatch<T1, T2>(this Action<T1, T2> action, T1 value1, T2 value2)
         {
             if (action != null)

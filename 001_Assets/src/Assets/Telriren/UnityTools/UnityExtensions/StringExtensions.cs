@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.IO;
 
 namespace Assets.Telriren.UnityTools.UnityExtensions
 {
@@ -40,11 +39,6 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
         public static string RemoveAtEnd(this string value, string end)
         {
             return value.EndsWith(end) ? value.Substring(0, value.Length - end.Length) : value;
-        }
-
-        public static string FixPathSeparators(this string path)
-        {
-            return path.Replace('\\', Path.DirectorySeparatorChar).Replace('/', Path.DirectorySeparatorChar);
         }
 
         public static float ToFloat(this string value)

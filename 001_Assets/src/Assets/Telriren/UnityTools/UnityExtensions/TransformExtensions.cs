@@ -11,6 +11,12 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
             transform.localPosition = new Vector3(x ?? position.x, y ?? position.y, z ?? position.z);
         }
 
+        public static void SetPosition(this Transform transform, float? x = null, float? y = null, float? z = null)
+        {
+            var position = transform.position;
+            transform.position = new Vector3(x ?? position.x, y ?? position.y, z ?? position.z);
+        }
+
         public static void SetLocalPositionXY(this Transform transform, Vector2 position)
         {
             transform.localPosition = new Vector3(position.x, position.y, transform.localPosition.z);

@@ -74,7 +74,20 @@ namespace Assets.Telriren.UnityUtils.Extensions
             }
         }
 
-        public static void RemoveLast<T>(this List<T> list)
+        public static void ReverseEach<T>(this IList<T> list, Action<T> action)
+        {
+            for (int i = list.Count - 1; i >= 0; i--)
+            {
+                action(list[i]);
+            }
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            return items == null || items.IsEmpty();
+        }
+
+        public static void RemoveLast<T>(this IList<T> list)
         {
             list.RemoveAt(list.Count - 1);
         }
@@ -128,6 +141,13 @@ namespace Assets.Telriren.UnityUtils.Extensions
                 index++;
             }
             return best;
+        }
+
+        // The value under the key, or the default value without one.
+        public static TValue TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            return dictionary.TryGetValue(key, out value) ? value : default(TValue);
         }
 
         public static TValue GetNext<TKey, TValue>(this SortedList<TKey, TValue> list, TKey key)

@@ -25,7 +25,7 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return default(T);
         }
 
-        public static T GetComponentInSibling<T>(this Component component, bool includeInactive = false)
+        public static T GetComponentInSibling<T>(this Component component, bool includeInactive = true)
         {
             var parent = component.transform.parent;
             if (parent == null)

@@ -30,6 +30,17 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             rectTransform.SetSize(size, CoordinateSystem.IgnoreAnchorsAndPivot);
         }
 
+        // The width is local unless isLocal is false: then it is a world (screen) width.
+        public static void SetWidth(this RectTransform rectTransform, float width, CoordinateSystem? coordinateSystem = null, bool isLocal = true)
+        {
+            if (!isLocal)
+            {
+                width /= Math.Abs(rectTransform.lossyScale.x);
+            }
+            var size = rectTransform.GetSize(coordinateSystem);
+            rectTransform.SetSize(new Vector2(width, size.y), coordinateSystem);
+        }
+
         public static void SetHeight(this RectTransform rectTransform, float height, CoordinateSystem? coordinateSystem = null)
         {
             var size = rectTransform.GetSize(coordinateSystem);
@@ -77,7 +88,7 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return rectTransform.TransformPoint(rectTransform.rect.center);
         }
 
-        public static Vector2 GetWorldCorner(this RectTransform rectTransform, RectCorner corner)
+        public static Vector2 GetWorldCorner(this RectTransform rectTransform, RectCorner corner = RectCorner.BottomLeft)
         {
             rectTransform.GetWorldCorners(Corners);
             return Corners[(int)corner];

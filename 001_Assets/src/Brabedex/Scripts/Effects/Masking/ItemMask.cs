@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Brabedex.Scripts.Constants;
-using Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.Services;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Mokus.Utils;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Brabedex.Scripts.WorkspaceItems;
 
 namespace Brabedex.Scripts.SketchImport.ItemProcessors {
 

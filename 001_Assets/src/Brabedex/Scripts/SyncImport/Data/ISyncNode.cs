@@ -5,6 +5,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 
 namespace Brabedex.Scripts.SyncImport.Data
 {

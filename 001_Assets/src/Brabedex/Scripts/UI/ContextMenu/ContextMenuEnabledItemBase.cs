@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UI;
-using Assets.Telriren.UnityUtils.UnityConstants;
 using Externals.Mokus.UnityUtils.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -49,7 +48,7 @@ namespace Brabedex.Scripts.UI.ContextMenu
 
 		public virtual void OnPointerDown(PointerEventData eventData)
 		{
-			if ((MouseButton) eventData.button == ControlsConstants.ContextMenuButton)
+			if (eventData.button == ControlsConstants.ContextMenuButton)
 			{
 				ShowContextMenu(eventData);
 			}

@@ -1,6 +1,5 @@
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine.EventSystems;
 
@@ -12,7 +11,7 @@ namespace Brabedex.Scripts.UI.ContextMenu
 
 		public override void OnPointerDown(PointerEventData eventData)
 		{
-			if ((MouseButton) eventData.button == ControlsConstants.ContextMenuButton)
+			if (eventData.button == ControlsConstants.ContextMenuButton)
 			{
 				ShowContextMenu(eventData, false);
 			}

@@ -9,8 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Brabedex.Scripts.Serialization.Items;
-using Assets.Brabedex.Scripts.UI.Transitions;
-using Assets.Brabedex.Scripts.UI.Transitions.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;

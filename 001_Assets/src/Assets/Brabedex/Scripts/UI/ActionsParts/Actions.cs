@@ -12,8 +12,6 @@ using System;
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.Geometry;
-using Assets.Brabedex.Scripts.UI.Ruler.Extensions;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.UndoRedo.Actions;
 using Assets.Telriren.UnityTools.Behaviour;

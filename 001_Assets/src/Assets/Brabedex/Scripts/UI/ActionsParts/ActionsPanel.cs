@@ -11,12 +11,10 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.UI.Common;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Container;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren2D.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

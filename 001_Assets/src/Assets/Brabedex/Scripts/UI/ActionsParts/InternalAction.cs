@@ -7,9 +7,7 @@ using System.Collections.Generic;
 using Assets.Externals.Telriren.UnityUtils.Symbols.Actions;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.Serialization.Items;
-using Assets.Brabedex.Scripts.UI.Transitions.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Container;
 using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;
 using UnityEngine;
 

@@ -4,13 +4,9 @@
  * start empty and are assigned from outside through SetTransition and SetView.
  */
 using System.Collections.Generic;
-using Assets.Brabedex.Scripts.Base;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
-using Assets.Brabedex.Scripts.UI.Transitions.Lines;
-using Assets.Brabedex.Scripts.Workspaces;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Container;
 using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Telriren.UnityTools.UnityExtensions;

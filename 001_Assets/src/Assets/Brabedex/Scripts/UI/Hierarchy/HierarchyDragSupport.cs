@@ -16,7 +16,7 @@ namespace Assets.Brabedex.Scripts.UI.Hierarchy
 {
     public class HierarchyDragSupport : DragSupport<HierarchyDragData>, IPointerDownHandler, IPointerUpHandler
     {
-        private const MouseButton DragMouseButton = MouseButton.Left;
+        private static readonly MouseButton DragMouseButton = MouseButton.Left;
 
         public Workspace Workspace
         {

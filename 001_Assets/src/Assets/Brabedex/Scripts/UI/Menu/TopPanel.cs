@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Externals.Telriren.UnityUtils.Extensions;
+using Externals.Mokus.UnityUtils.Extensions;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.EditorObjects;
 using Assets.Brabedex.Scripts.Preview;

@@ -7,9 +7,6 @@ using Assets.Brabedex.Scripts.UI.Selection;
 using Brabedex.Scripts.Serialization;
 using Brabedex.Scripts.UI.ActionParts.TransitionHolders;
 using Brabedex.Scripts.UI.ArtboardParts;
-using Brabedex.Scripts.UI.ItemParts;
-using Brabedex.Scripts.UI.PopupParts.Types;
-using Brabedex.Scripts.UI.SidePanelParts;
 using Brabedex.Scripts.UI.Styles;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -20,7 +17,7 @@ namespace Assets.Brabedex.Scripts.UI.ActionsParts.View
    {
       private readonly Artboard _artboard;
       private ArtboardExternalTransition _externalTransition;
-      private Externals.Mokus.UnityUtils.Symbols.Symbol Symbol => _artboard.ParentSymbol;
+      private Externals.Telriren.UnityUtils.Symbols.Symbol Symbol => _artboard.ParentSymbol;
 
       public ArtboardTransitionsList(Artboard artboard)
       {

@@ -1,10 +1,7 @@
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
-using Brabedex.Scripts.UI.ActionParts.ReactionParts;
 using Brabedex.Scripts.UI.ActionParts.TransitionHolders;
-using Brabedex.Scripts.UI.ItemParts;
-using Brabedex.Scripts.UI.SidePanelParts;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.View
 {

@@ -11,7 +11,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
         private readonly Vector2 _position;
         private readonly Item _item;
 
-        public DropItemCommand(Artboard artboard, Vector2 position, Item item) : base(artboard.Workspace)
+        public DropItemCommand(Artboard artboard, Vector2 position, Item item) : base((Workspace) artboard.Workspace)
         {
             _artboard = artboard;
             _position = position;

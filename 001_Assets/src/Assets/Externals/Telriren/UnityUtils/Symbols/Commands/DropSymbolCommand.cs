@@ -11,7 +11,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
         private readonly Vector2 _position;
         private readonly SymbolItem _item;
 
-        public DropSymbolCommand(Artboard artboard, Vector2 position, SymbolItem item) : base(artboard.Workspace)
+        public DropSymbolCommand(Artboard artboard, Vector2 position, SymbolItem item) : base((Workspace) artboard.Workspace)
         {
             _artboard = artboard;
             _position = position;

@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.CopyPaste;
 using Assets.Brabedex.Scripts.CopyPaste.Commands;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 
@@ -15,7 +16,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
         public DuplicateToNewSymbolCommand(Workspace workspace, SymbolData symbolCopy, SymbolData symbolToReplace, ReplaceSymbolAction action, SymbolItem item) : base(workspace, symbolCopy, symbolToReplace, action, item)
         {
             _copy = new DuplicateItemData(Item, new InsertPosition(item.Parent, item.NextSibling), null);
-            _copy.Item.Name = symbolCopy.Name;
+            ((ItemBaseData) _copy.Item).Name = symbolCopy.Name;
         }
 
         protected override void DoExecute()

@@ -120,7 +120,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.List
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            if ((MouseButton) eventData.button == ControlsConstants.ContextButton)  
+            if (eventData.button == ControlsConstants.ContextButton)  
                 _listView.Select(Index);
         }
     }

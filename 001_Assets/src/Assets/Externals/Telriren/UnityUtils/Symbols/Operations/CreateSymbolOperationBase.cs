@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
-using Externals.Telriren.UnityUtils.Extensions;
+using Externals.Mokus.UnityUtils.Extensions;
 using Brabedex.Scripts.Commands;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols.Operations

@@ -49,28 +49,28 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
 
         // Without an offset the object is moved a step to the right.
         public static Task SimulateDrag(this Component component, float x = 100, float y = 0,
-            MouseButton button = MouseButton.Left)
+            MouseButton button = default)
         {
             return component.SimulateDrag(new Vector2(x, y), button);
         }
 
-        public static Task SimulateDrag(this Component component, Vector2 offset, MouseButton button = MouseButton.Left)
+        public static Task SimulateDrag(this Component component, Vector2 offset, MouseButton button = default)
         {
             return component.gameObject.SimulateDrag(offset, button);
         }
 
-        public static Task SimulateDrag(this GameObject gameObject, Vector2 offset, MouseButton button = MouseButton.Left)
+        public static Task SimulateDrag(this GameObject gameObject, Vector2 offset, MouseButton button = default)
         {
             return new TestDragger(gameObject, offset) { Button = button }.Drag();
         }
 
-        public static Task SimulateDrag(this Component component, Component target, MouseButton button = MouseButton.Left)
+        public static Task SimulateDrag(this Component component, Component target, MouseButton button = default)
         {
             return component.gameObject.SimulateDrag(target.gameObject, button);
         }
 
         public static async Task SimulateDrag(this GameObject gameObject, GameObject target,
-            MouseButton button = MouseButton.Left)
+            MouseButton button = default)
         {
             var dragger = new TestDragger(gameObject) { Button = button };
             await dragger.StartDrag();
@@ -87,7 +87,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
             return component.SimulateDrag(offset);
         }
 
-        public static Task SimulateDragTo(this Vector2 screenFrom, Vector2 screenTo, MouseButton button = MouseButton.Left)
+        public static Task SimulateDragTo(this Vector2 screenFrom, Vector2 screenTo, MouseButton button = default)
         {
             return new TestDragger(screenFrom, screenTo - screenFrom) { Button = button }.Drag();
         }
@@ -95,6 +95,12 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
         public static Task SimulateDragToInWorldCoords(this Vector2 worldFrom, Vector2 worldTo)
         {
             return worldFrom.CanvasToScreen().SimulateDragTo(worldTo.CanvasToScreen());
+        }
+
+        public static Task MoveMouseToCenter(this Component component)
+        {
+            MouseSimulation.MoveCursor(component.gameObject.GetClickPosition());
+            return TestBehaviour.Wait();
         }
 
         // The screen position of the centre of the object's rect.

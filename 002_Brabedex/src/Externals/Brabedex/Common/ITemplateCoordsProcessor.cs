@@ -1,0 +1,9 @@
+using Brabedex.Scripts.Video;
+
+namespace Externals.Brabedex.Common
+{
+	public interface ITemplateCoordsProcessor
+	{
+		ITemplateCoords ProcessCoords(TemplateCoords coords);
+	}
+}

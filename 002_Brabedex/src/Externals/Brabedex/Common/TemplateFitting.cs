@@ -1,0 +1,9 @@
+namespace Externals.Brabedex.Common
+{
+	public enum TemplateFitting
+	{
+		NoFit,
+		Fit,
+		TopFit
+	}
+}
