@@ -5,10 +5,6 @@ namespace UnityEngine
     {
         public void Log(LogType logType, object message)
         {
-            if (!logEnabled || logType > filterLogType && logType != LogType.Exception)
-            {
-                return;
-            }
             switch (logType)
             {
                 case LogType.Warning:

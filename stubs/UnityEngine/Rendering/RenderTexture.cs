@@ -7,8 +7,10 @@ namespace UnityEngine
         private Color32[] _pixels;
 
         public RenderTexture(int width, int height, int depth)
-            : this(width, height, depth, RenderTextureFormat.Default)
         {
+            base.width = width;
+            base.height = height;
+            this.depth = depth;
         }
 
         public static RenderTexture active { get; set; }

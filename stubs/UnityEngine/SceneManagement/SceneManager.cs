@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement. There are no scene files: loading a scene
 // makes an empty one (in Single mode the objects of the other scenes go, except DontDestroyOnLoad ones).
-// LoadSceneAsync completes at the next EngineLoop.Step. Scenes are known by the names and build indices
-// that SceneManager.BuildScenes lists (a host may fill it); any name loads.
+// LoadSceneAsync completes at the next EngineLoop.Step. Any name loads; a host that wants a scene's
+// objects makes them in sceneLoaded, which is raised before the operation completes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,8 +16,6 @@ namespace UnityEngine.SceneManagement
         private static int _nextHandle = 1;
 
         // The scenes in the build, by build index.
-        public static readonly List<string> BuildScenes = new List<string>();
-
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene()
@@ -42,30 +40,13 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByName(string name) => Loaded.FirstOrDefault(s => s.name == name);
 
-        private static Scene NewScene(string name)
-        {
-            int index = BuildScenes.IndexOf(name);
-            return new Scene(_nextHandle++, name, index);
-        }
-
-        private static string NameOf(int buildIndex)
-        {
-            return buildIndex >= 0 && buildIndex < BuildScenes.Count ? BuildScenes[buildIndex] : "Scene" + buildIndex;
-        }
+        private static Scene NewScene(string name) => new Scene(_nextHandle++, name);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex), mode);
 
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Load(sceneName, mode);
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single);
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -140,22 +121,15 @@ namespace UnityEngine.SceneManagement
     {
         private readonly int _handle;
         private readonly string _name;
-        private readonly int _buildIndex;
-
-        internal Scene(int handle, string name, int buildIndex)
+        internal Scene(int handle, string name)
         {
             _handle = handle;
             _name = name;
-            _buildIndex = buildIndex;
         }
 
         public int handle => _handle;
 
         public string name => _name;
-
-        public string path => _name == null ? null : "Assets/Scenes/" + _name + ".unity";
-
-        public int buildIndex => _buildIndex;
 
         public bool isLoaded => SceneManager.IsLoaded(this);
 

@@ -74,19 +74,16 @@ namespace UnityEngine.Video
                 _startPending = true;
             }
             isPlaying = true;
-            isPaused = false;
         }
 
         public void Pause()
         {
             isPlaying = false;
-            isPaused = true;
         }
 
         public void Stop()
         {
             isPlaying = false;
-            isPaused = false;
             _time = 0;
             _startPending = false;
         }
@@ -120,15 +117,8 @@ namespace UnityEngine.Video
             _time += Time.deltaTime;
             if (frame >= (long)frameCount)
             {
+                isPlaying = false;
                 loopPointReached?.Invoke(this);
-                if (isLooping)
-                {
-                    _time = 0;
-                }
-                else
-                {
-                    isPlaying = false;
-                }
             }
         }
     }

@@ -1,4 +1,4 @@
-using Assets.Brabedex.Scripts.MouseCursors.Cursors;
+using static Assets.Brabedex.Scripts.MouseCursors.Cursors;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine;

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.MouseCursors.Cursors;
+using Assets.Brabedex.Scripts.MouseCursors;
+using static Assets.Brabedex.Scripts.MouseCursors.Cursors;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.Utils;

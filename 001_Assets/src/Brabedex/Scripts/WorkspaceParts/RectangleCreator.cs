@@ -1,5 +1,6 @@
 using Assets.Brabedex.Scripts.Commands.RectangleCommands;
-using Assets.Brabedex.Scripts.MouseCursors.Cursors;
+using Assets.Brabedex.Scripts.MouseCursors;
+using static Assets.Brabedex.Scripts.MouseCursors.Cursors;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine;

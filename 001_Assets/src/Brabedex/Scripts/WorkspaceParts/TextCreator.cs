@@ -1,4 +1,5 @@
-using Assets.Brabedex.Scripts.MouseCursors.Cursors;
+using Assets.Brabedex.Scripts.MouseCursors;
+using static Assets.Brabedex.Scripts.MouseCursors.Cursors;
 using Assets.Brabedex.Scripts.TextWorkspaceItem.Commands;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine;

@@ -228,7 +228,17 @@ namespace Assets.Brabedex.Scripts.Import
             fileName = MediaManager.FixPath(fileName);
 
             bool isUpdate;
-            var resourceAction = CreateImportResourceAction(workspace, fileName, displayName, out isUpdate);
+            ResourceAction resourceAction;
+            try
+            {
+                resourceAction = CreateImportResourceAction(workspace, fileName, displayName, out isUpdate);
+            }
+            catch (Exception)
+            {
+                // A file that can't be taken as media (e.g. of an unknown type) is reported, not imported.
+                errorFiles.Add(fileName);
+                return null;
+            }
 
             if (isUpdate)
             {

@@ -202,7 +202,7 @@ namespace Assets.Brabedex.Scripts.PSD
         /// <returns>New image item</returns>
         private static ImportFileData CreateRectangleItem(Workspace workspace, GameObject container, string layerFileName, Layer layer)
         {
-            var data = ImportUtil.ImportFile(workspace, container, layerFileName, layer.DisplayName, null);
+            var data = ImportUtil.ImportFile(workspace, container, layerFileName, layer.DisplayName, null, null);
             data.Item.Opacity = GetOpacity(layer);
             data.Item.ItemName = layer.DisplayName;
             var position = new Vector2(layer.Left, -layer.Top);

@@ -34,7 +34,7 @@ namespace Brabedex.Scripts.FigmaImport.Command
         private readonly Artboard _removedArtboard;
 
         public Symbol Symbol => Workspace.Current;
-        public Workspace Workspace => (Workspace) Receiver;
+        public new Workspace Workspace => base.Workspace;
 
         public ImportFromFigmaCommand(Workspace workspace, FigmaFile file, Dictionary<Node, string> images, bool resizeArtboards, float scaleFactor) : base(workspace)
         {
