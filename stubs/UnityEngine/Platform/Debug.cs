@@ -40,6 +40,14 @@ namespace UnityEngine
             Application.RaiseLog(text, exception.StackTrace ?? string.Empty, LogType.Exception);
         }
 
+        public static void Assert(bool condition)
+        {
+            if (!condition)
+            {
+                Write(LogType.Assert, "Assertion failed", null);
+            }
+        }
+
         public static void LogAssertion(object message) => Write(LogType.Assert, message, null);
 
         public static void DrawLine(Vector3 start, Vector3 end)

@@ -9,6 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public delegate void WillRenderCanvases();
@@ -155,6 +156,17 @@ namespace UnityEngine
                 rect.position = new Vector3(width * 0.5f, height * 0.5f, 0f);
             }
         }
+    }
+
+    [System.Flags]
+    public enum AdditionalCanvasShaderChannels
+    {
+        None = 0,
+        TexCoord1 = 1,
+        TexCoord2 = 2,
+        TexCoord3 = 4,
+        Normal = 8,
+        Tangent = 16
     }
 
     public enum RenderMode

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.UI.ScrollRect.
-// Moves its content inside the viewport by drag and scroll, clamped to the content's edges.
-// After a frame in which the content moved or changed size, LateUpdate raises onValueChanged with
-// the normalized position and updates the vertical scrollbar. Screen points are taken as world
+// Moves its content inside the viewport by drag and scroll, clamped to the content's edges; after a
+// drag the content glides on with the drag's velocity, slowing down. After a frame in which the
+// content moved or changed size, LateUpdate raises onValueChanged with the normalized position and
+// updates the vertical scrollbar. Screen points are taken as world
 // points (an overlay canvas).
 using System;
 using UnityEngine.Events;
@@ -24,12 +25,17 @@ namespace UnityEngine.UI
         {
         }
 
+        // The share of the velocity left after one second of gliding.
+        private const float DecelerationRate = 0.135f;
+
         private RectTransform _content;
         private RectTransform _viewport;
         private Scrollbar _verticalScrollbar;
         private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
         [NonSerialized]
         private bool _dragging;
+        [NonSerialized]
+        private Vector2 _velocity;
         [NonSerialized]
         private Vector2 _pointerStartLocal;
         [NonSerialized]
@@ -66,6 +72,17 @@ namespace UnityEngine.UI
         public float scrollSensitivity { get; set; } = 1f;
 
         public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
+
+        public Vector2 velocity
+        {
+            get { return _velocity; }
+            set { _velocity = value; }
+        }
+
+        public virtual void StopMovement()
+        {
+            _velocity = Vector2.zero;
+        }
 
         public Scrollbar verticalScrollbar
         {
@@ -231,6 +248,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
+            _velocity = Vector2.zero;
             _pointerStartLocal = ScreenToViewLocal(eventData.position);
             _contentStartPosition = _content.localPosition;
             _dragging = true;
@@ -303,6 +321,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
+            UpdateVelocity(Time.unscaledDeltaTime);
             if (_content.localPosition == _previousPosition && _content.rect.size == _previousContentSize
                 && viewRect.rect.size == _previousViewSize)
             {
@@ -311,6 +330,43 @@ namespace UnityEngine.UI
             RememberState();
             UpdateVerticalScrollbar();
             _onValueChanged.Invoke(normalizedPosition);
+        }
+
+        // While dragging, the velocity follows the content's movement; afterwards the content glides
+        // on with it, slowing down, and stops on an axis where it reaches an edge.
+        private void UpdateVelocity(float deltaTime)
+        {
+            if (deltaTime <= 0f)
+            {
+                return;
+            }
+            Vector2 position = _content.localPosition;
+            if (_dragging)
+            {
+                Vector2 frameVelocity = (position - (Vector2)_previousPosition) / deltaTime;
+                _velocity = Vector2.Lerp(_velocity, frameVelocity, deltaTime * 10f);
+                return;
+            }
+            if (_velocity == Vector2.zero)
+            {
+                return;
+            }
+            _velocity *= Mathf.Pow(DecelerationRate, deltaTime);
+            if (_velocity.magnitude < 1f)
+            {
+                _velocity = Vector2.zero;
+                return;
+            }
+            Vector2 move = _velocity * deltaTime;
+            MoveContent(move);
+            Vector2 moved = (Vector2)_content.localPosition - position;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (Mathf.Abs(moved[axis] - move[axis]) > 0.001f)
+                {
+                    _velocity[axis] = 0f;
+                }
+            }
         }
 
         private void UpdateVerticalScrollbar()

@@ -40,7 +40,7 @@ using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Externals.Mokus.UnityUtils.Testing.Util;
-using Externals.Telriren.UnityUtils.Utils;
+using Externals.Mokus.UnityUtils.Utils;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.UI.FileMenu;
 using Telriren.Utils;

@@ -20,7 +20,7 @@ namespace Assets.Brabedex.Scripts.Focus
 
         public static ArtboardFocusView Instantiate(Workspace workspace, ArtboardEditContainer container)
         {
-            return (ArtboardFocusView) Instantiate(workspace.FocusViews).Initialize(workspace, container);
+            return (ArtboardFocusView) ResourcesSingleton<ArtboardFocusView>.Instantiate(workspace.FocusViews).Initialize(workspace, container);
         }
 
         public ArtboardName ArtboardName { get; private set; }

@@ -15,7 +15,6 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UIWidgets;
 using Assets.Telriren.UnityUtils.UnityConstants;
-using Assets.Externals.Telriren.UnityUtils.Symbols.SymbolComponents.UI.UnityConstants;
 using Brabedex.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;

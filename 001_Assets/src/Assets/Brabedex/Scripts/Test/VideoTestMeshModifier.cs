@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Externals.Telriren.UnityUtils.Utils;
+using Externals.Mokus.UnityUtils.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -73,6 +73,7 @@ using UnityEngine.UI;
 using Externals.Telriren.UnityUtils.Performance;
 using Externals.Mokus.UnityUtils.Extensions;
 using Externals.Telriren.UnityUtils.Threading;
+using Mokus2D.Effects.Tweening;
 using Brabedex.Scripts;
 using static Assets.Brabedex.Scripts.Constants.BrabedexConstants;
 using static Brabedex.Scripts.Notification.MyNotification.MyNotificationButtons;

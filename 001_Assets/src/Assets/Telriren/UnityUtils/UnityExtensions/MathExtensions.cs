@@ -21,6 +21,12 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return Math.Sign(value);
         }
 
+        // The sign with zero counted as positive.
+        public static float SignNoZero(this float value)
+        {
+            return value < 0 ? -1f : 1f;
+        }
+
         public static float Max(this float a, float b)
         {
             return Math.Max(a, b);

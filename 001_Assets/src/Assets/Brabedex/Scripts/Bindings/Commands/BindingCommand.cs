@@ -5,6 +5,7 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
 using Telriren.Utils;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Bindings.Commands
 {

@@ -1,4 +1,3 @@
-using Assets.Brabedex.Scripts.UI.ItemParts;
 using Assets.Telriren.UnityTools.Behaviour;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.UI.ItemParts;
 using Assets.Telriren.UnityTools.Behaviour;
-using Brabedex.Scripts.UI.InputParts;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.Selection

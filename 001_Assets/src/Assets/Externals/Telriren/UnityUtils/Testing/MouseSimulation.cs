@@ -19,6 +19,13 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
             Input.mousePosition = screenPosition;
         }
 
+        // Moves the cursor over an object: the objects it leaves and the ones it comes over are told.
+        public static void MoveOver(GameObject target, Vector2 screenPosition)
+        {
+            MoveCursor(screenPosition);
+            Hover(new PointerEventData(EventSystem.current) { position = screenPosition }, target);
+        }
+
         // The front-most object that the event system's raycasters find at a screen position.
         public static GameObject ObjectAt(Vector2 screenPosition)
         {

@@ -34,7 +34,7 @@ namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList
 
 		public bool IsSelected
 		{
-			set => _states.State = value ? ButtonState.Pressed : ButtonState.Normal;
+			set => _states.State = value ? ButtonState.Pressed : ButtonState.Default;
 		}
 
 		public override void OnBeginDrag(PointerEventData eventData)

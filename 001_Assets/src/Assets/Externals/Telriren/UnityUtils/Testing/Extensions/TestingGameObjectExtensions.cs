@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
 {
@@ -11,6 +15,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
     public static class TestingGameObjectExtensions
     {
         private const float LongClickTime = 1f;
+        private const float OutsideOffset = 10f;
 
         public static Task SimulateAreaClick(this GameObject gameObject, int clickCount = 1)
         {
@@ -97,6 +102,49 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
             return worldFrom.CanvasToScreen().SimulateDragTo(worldTo.CanvasToScreen());
         }
 
+        // The first T under the component (itself included, inactive ones too) that the predicate accepts.
+        public static T Get<T>(this Component component, Func<T, bool> predicate = null)
+        {
+            return component.GetComponentsInChildren<T>(true).FirstOrDefault(c => predicate == null || predicate(c));
+        }
+
+        public static List<T> GetAll<T>(this Component component, Func<T, bool> predicate)
+        {
+            return component.GetComponentsInChildren<T>(true).Where(predicate).ToList();
+        }
+
+        // The first active T under the component.
+        public static T GetVisible<T>(this Component component)
+        {
+            return component.GetComponentsInChildren<T>(false).FirstOrDefault();
+        }
+
+        // Clicks a little beside the object's rect, on whatever is there.
+        public static async Task ClickOutside(this Component component)
+        {
+            Rect rect = GetScreenRect(component.gameObject);
+            Vector2 position = rect.min - Vector2.one * OutsideOffset;
+            if (position.x < 0 || position.y < 0)
+            {
+                position = rect.max + Vector2.one * OutsideOffset;
+            }
+            GameObject target = MouseSimulation.ObjectAt(position);
+            PointerEventData data = MouseSimulation.Press(target, position, MouseButton.Left, 1);
+            await TestBehaviour.NextFrame();
+            MouseSimulation.Release(data, target);
+            await TestBehaviour.Wait();
+        }
+
+        // Moves the cursor over a point given in the object's own space, or over its centre.
+        public static Task MoveMouseToPosition(this Component component, Vector2? localPosition = null)
+        {
+            Vector2 position = localPosition.HasValue
+                ? component.GetScreenPosition(localPosition.Value)
+                : component.gameObject.GetClickPosition();
+            MouseSimulation.MoveOver(component.gameObject, position);
+            return TestBehaviour.Wait();
+        }
+
         public static Task MoveMouseToCenter(this Component component)
         {
             MouseSimulation.MoveCursor(component.gameObject.GetClickPosition());
@@ -128,6 +176,21 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
         private static Vector2 ToScreen(GameObject gameObject, Vector3 worldPosition)
         {
             return RectTransformUtility.WorldToScreenPoint(GetCamera(gameObject.GetComponentInParent<Canvas>()), worldPosition);
+        }
+
+        private static Rect GetScreenRect(GameObject gameObject)
+        {
+            var corners = new Vector3[4];
+            ((RectTransform)gameObject.transform).GetWorldCorners(corners);
+            Vector2 min = ToScreen(gameObject, corners[0]);
+            Vector2 max = min;
+            foreach (Vector3 corner in corners)
+            {
+                Vector2 point = ToScreen(gameObject, corner);
+                min = Vector2.Min(min, point);
+                max = Vector2.Max(max, point);
+            }
+            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
         }
 
         private static Camera GetCamera(Canvas canvas)

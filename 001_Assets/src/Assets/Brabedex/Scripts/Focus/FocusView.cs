@@ -1,0 +1,178 @@
+/*
+ * The frame of a workspace item: it follows the item's rect, shows while the pointer focuses the
+ * item, and holds the item's Resizer, whose handles show while the item is selected.
+ */
+using System;
+using System.Linq;
+using Assets.Brabedex.Scripts.Transformations;
+using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.UI.Sizing;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Telriren.UnityUtils.UnityExtensions;
+using Brabedex.Scripts.UI.ContextMenu;
+using UnityEngine;
+
+namespace Assets.Brabedex.Scripts.Focus
+{
+    public class FocusView : RectangleBorder
+    {
+        private bool _isTransformVisible;
+        private bool _isEnabled = true;
+        private bool _isFocused;
+        private bool _isFocusMuted;
+        private bool _isEditingBindings;
+
+        public Workspace Workspace { get; private set; }
+        public ItemBase ItemBase { get; private set; }
+        public Resizer Resizer { get; private set; }
+        public bool Interactable { get; set; } = true;
+        public WorkspaceItemContextMenuBase ContextMenu => GetComponent<WorkspaceItemContextMenuBase>();
+
+        public event Action<TransformationRect> TransformStartEvent
+        {
+            add => Resizer.TransformStart += value;
+            remove => Resizer.TransformStart -= value;
+        }
+
+        public event Action<TransformationRect> TransformEndEvent
+        {
+            add => Resizer.TransformEnd += value;
+            remove => Resizer.TransformEnd -= value;
+        }
+
+        public bool IsTransformVisible
+        {
+            get => _isTransformVisible;
+            set
+            {
+                _isTransformVisible = value;
+                Refresh();
+            }
+        }
+
+        public bool IsEnabled
+        {
+            get => _isEnabled;
+            set
+            {
+                _isEnabled = value;
+                SetResizerParent(value);
+                Refresh();
+            }
+        }
+
+        public bool IsFocusMuted
+        {
+            get => _isFocusMuted;
+            set
+            {
+                _isFocusMuted = value;
+                Refresh();
+            }
+        }
+
+        public bool IsEditingBindings
+        {
+            set
+            {
+                _isEditingBindings = value;
+                Refresh();
+            }
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            Initialize();
+        }
+
+        protected override void DoInitialize()
+        {
+            base.DoInitialize();
+            Resizer = GetComponentInChildren<Resizer>(true);
+        }
+
+        protected FocusView Initialize(Workspace workspace, ItemBase item)
+        {
+            Initialize();
+            Workspace = workspace;
+            ItemBase = item;
+            item.Node.FocusChangeEvent += OnFocusChange;
+            Initialize(item.RectTransform);
+            Refresh();
+            return this;
+        }
+
+        public void Focus()
+        {
+            _isFocused = true;
+            Refresh();
+        }
+
+        public void AddToArtboard()
+        {
+            gameObject.SetActive(true);
+            Refresh();
+        }
+
+        public void RemoveFromArtboard()
+        {
+            gameObject.SetActive(false);
+            if (Resizer != null)
+            {
+                Resizer.gameObject.SetActive(false);
+            }
+        }
+
+        public void Destroy()
+        {
+            if (ItemBase != null)
+            {
+                ItemBase.Node.FocusChangeEvent -= OnFocusChange;
+            }
+            if (Resizer != null && Resizer.transform.parent != transform)
+            {
+                Destroy(Resizer.gameObject);
+            }
+            Destroy(gameObject);
+        }
+
+        public bool ContainsMousePointer()
+        {
+            return RectTransform.ContainsCurrentMousePoint()
+                   || Resizer != null && Resizer.gameObject.activeInHierarchy
+                   && Resizer.GetComponentsInChildren<TransformationPoint>().Any(p => p.RectTransform.ContainsCurrentMousePoint());
+        }
+
+        // The handles of an enabled item lie in the workspace's sizing layer, above all items.
+        protected virtual void SetResizerParent(bool isEnabled)
+        {
+            if (Resizer == null || Workspace == null)
+            {
+                return;
+            }
+            Resizer.transform.SetParent(isEnabled ? Workspace.SizingElements : transform, true);
+        }
+
+        private void OnFocusChange(ItemNode node)
+        {
+            _isFocused = node.IsFocused;
+            Refresh();
+        }
+
+        private void Refresh()
+        {
+            foreach (Transform child in transform)
+            {
+                if (Resizer == null || child != Resizer.transform)
+                {
+                    child.gameObject.SetActive(_isEnabled && (_isTransformVisible || _isFocused && !_isFocusMuted));
+                }
+            }
+            if (Resizer != null)
+            {
+                Resizer.gameObject.SetActive(_isEnabled && _isTransformVisible && !_isEditingBindings);
+            }
+        }
+    }
+}

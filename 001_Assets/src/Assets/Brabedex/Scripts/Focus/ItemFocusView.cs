@@ -1,0 +1,29 @@
+/*
+ * The focus view of an item in an artboard: it also carries the item's drag and drop.
+ */
+using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.UI.ArtboardParts;
+using Assets.Telriren.UnityUtils.Architecture;
+
+namespace Assets.Brabedex.Scripts.Focus
+{
+    [ResourcesPath("Prefabs/UI/ItemFocusView")]
+    public class ItemFocusView : FocusView
+    {
+        public static ItemFocusView Instantiate(Workspace workspace, ItemEditContainer container)
+        {
+            return ResourcesSingleton<ItemFocusView>.Instantiate(workspace.FocusViews).Initialize(workspace, container);
+        }
+
+        public ItemEditContainer ItemContainer { get; private set; }
+        public ItemDragAndDropper DragAndDropper { get; private set; }
+
+        private ItemFocusView Initialize(Workspace workspace, ItemEditContainer container)
+        {
+            ItemContainer = container;
+            DragAndDropper = GetComponent<ItemDragAndDropper>();
+            base.Initialize(workspace, container.Item);
+            return this;
+        }
+    }
+}

@@ -1,0 +1,163 @@
+/*
+ * Resizes a RectTransform by its handles (TransformationPoints). A handle's direction says which
+ * sides move: (1, 0) the right side, (-1, 1) the left and top sides; the opposite sides stay in
+ * place. The new size is kept between MinSize and MaxSize.
+ */
+using System;
+using System.Collections.Generic;
+using Assets.Telriren.UnityTools.UnityExtensions;
+using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UnityExtensions;
+using UnityEngine;
+
+namespace Assets.Brabedex.Scripts.Transformations
+{
+    public class TransformationRect : RectTransformBehaviour
+    {
+        private readonly List<TransformationPoint> _points = new List<TransformationPoint>();
+        private GameObject _pointsContainer;
+        private Matrix4x4 _initialWorldToLocal;
+        private Vector2 _initialSize;
+        private Vector3 _initialLocalPoint;
+
+        public RectTransform TransformingObject { get; private set; }
+        public Vector3 InitialObjectPosition { get; private set; }
+        public Vector2 MinSize { get; set; } = Vector2.zero;
+        public Vector2 MaxSize { get; set; } = new Vector2(float.MaxValue, float.MaxValue);
+        public bool IsTransforming { get; private set; }
+
+        public event Action<TransformationRect> TransformStart;
+        public event Action<TransformationRect> TransformEvent;
+        public event Action<TransformationRect> TransformEnd;
+
+        public void Initialize(RectTransform transformingObject, GameObject pointsContainer)
+        {
+            TransformingObject = transformingObject;
+            _pointsContainer = pointsContainer;
+            if (_points.Count == 0)
+            {
+                CreateTransformationPoints();
+            }
+            UpdatePointsPositions();
+        }
+
+        public void SetTransformingObject(RectTransform transformingObject)
+        {
+            TransformingObject = transformingObject;
+            UpdatePointsPositions();
+        }
+
+        public void Update()
+        {
+            if (TransformingObject != null && !IsTransforming)
+            {
+                UpdatePointsPositions();
+            }
+        }
+
+        protected virtual void CreateTransformationPoints()
+        {
+        }
+
+        protected TransformationPoint AddTransformationPointFromChild(string childName, Vector2 direction)
+        {
+            Transform child = _pointsContainer.transform.FindDeepChild(childName, true);
+            if (child == null)
+            {
+                return null;
+            }
+            var point = child.gameObject.ForceComponent<TransformationPoint>();
+            point.Initialize(this, direction);
+            _points.Add(point);
+            return point;
+        }
+
+        public void StartTransformation(Vector2 screenPoint)
+        {
+            IsTransforming = true;
+            InitialObjectPosition = TransformingObject.localPosition;
+            _initialSize = TransformingObject.rect.size;
+            _initialWorldToLocal = TransformingObject.worldToLocalMatrix;
+            _initialLocalPoint = ToInitialLocal(screenPoint);
+            OnTransformationStart();
+            TransformStart?.Invoke(this);
+        }
+
+        public void Transformation(TransformationPoint point, Vector2 screenPoint)
+        {
+            Vector2 delta = ToInitialLocal(screenPoint) - _initialLocalPoint;
+            Vector2 direction = point.Direction;
+            Vector2 size = _initialSize;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (direction[axis] != 0)
+                {
+                    size[axis] = Mathf.Clamp(_initialSize[axis] + delta[axis] * Mathf.Sign(direction[axis]), MinSize[axis], MaxSize[axis]);
+                }
+            }
+            Vector2 change = size - _initialSize;
+            Vector2 pivot = TransformingObject.pivot;
+            var offset = Vector3.zero;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (direction[axis] > 0)
+                {
+                    offset[axis] = pivot[axis] * change[axis];
+                }
+                else if (direction[axis] < 0)
+                {
+                    offset[axis] = -(1 - pivot[axis]) * change[axis];
+                }
+            }
+            Vector3 position = InitialObjectPosition + TransformingObject.localRotation * Vector3.Scale(TransformingObject.localScale, offset);
+            SetSizeAndPosition(size, position);
+            UpdatePointsPositions();
+            DispatchTransform();
+        }
+
+        public void EndTransformation()
+        {
+            IsTransforming = false;
+            UpdatePointsPositions();
+            TransformEnd?.Invoke(this);
+        }
+
+        public void DispatchTransform()
+        {
+            TransformEvent?.Invoke(this);
+        }
+
+        protected virtual void SetSizeAndPosition(Vector2 size, Vector3 localPosition)
+        {
+            TransformingObject.SetSizeWithCurrentAnchors(size);
+            TransformingObject.localPosition = localPosition;
+        }
+
+        protected virtual void OnTransformationStart()
+        {
+        }
+
+        protected virtual void UpdatePointsPositions()
+        {
+            if (TransformingObject == null)
+            {
+                return;
+            }
+            Rect rect = TransformingObject.rect;
+            foreach (var point in _points)
+            {
+                var corner = new Vector2(
+                    rect.xMin + (point.Direction.x + 1) / 2 * rect.width,
+                    rect.yMin + (point.Direction.y + 1) / 2 * rect.height);
+                point.transform.position = TransformingObject.TransformPoint(corner);
+            }
+        }
+
+        private Vector3 ToInitialLocal(Vector2 screenPoint)
+        {
+            Vector3 world;
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(TransformingObject, screenPoint, null, out world);
+            return _initialWorldToLocal.MultiplyPoint3x4(world);
+        }
+    }
+}
