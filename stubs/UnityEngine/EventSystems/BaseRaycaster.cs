@@ -12,11 +12,6 @@ namespace UnityEngine.EventSystems
 
         public abstract Camera eventCamera { get; }
 
-        public virtual int sortOrderPriority
-        {
-            get { return int.MinValue; }
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -72,25 +72,9 @@ namespace UnityEngine.EventSystems
             raycastResults.Sort(CompareResults);
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            var eventData = new PointerEventData(this) { position = Input.mousePosition };
-            var results = new List<RaycastResult>();
-            RaycastAll(eventData, results);
-            return results.Count > 0;
-        }
-
-        // Front-most first: higher priorities and sorting orders, then deeper graphics, then nearer hits.
+        // Front-most first: higher sorting layers and orders, then deeper graphics, then nearer hits.
         private static int CompareResults(RaycastResult lhs, RaycastResult rhs)
         {
-            if (lhs.module != rhs.module && lhs.module != null && rhs.module != null)
-            {
-                int priority = rhs.module.sortOrderPriority.CompareTo(lhs.module.sortOrderPriority);
-                if (priority != 0)
-                {
-                    return priority;
-                }
-            }
             if (lhs.sortingLayer != rhs.sortingLayer)
             {
                 return rhs.sortingLayer.CompareTo(lhs.sortingLayer);

@@ -28,15 +28,5 @@ namespace UnityEngine.EventSystems
         public Vector3 worldNormal;
 
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return module != null && gameObject != null; }
-        }
-
-        public void Clear()
-        {
-            this = default(RaycastResult);
-        }
     }
 }

@@ -35,6 +35,7 @@ namespace UnityEngine
             }
             return m;
         }
+
         public static int Min(int a, int b) => a < b ? a : b;
         public static int Min(params int[] values)
         {
@@ -52,6 +53,7 @@ namespace UnityEngine
             }
             return m;
         }
+
         public static float Max(float a, float b) => a > b ? a : b;
         public static float Max(params float[] values)
         {
@@ -69,6 +71,7 @@ namespace UnityEngine
             }
             return m;
         }
+
         public static int Max(int a, int b) => a > b ? a : b;
         public static int Max(params int[] values)
         {
@@ -86,6 +89,7 @@ namespace UnityEngine
             }
             return m;
         }
+
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Log(float f, float p) => (float)Math.Log(f, p);
         public static float Log(float f) => (float)Math.Log(f);
@@ -153,5 +157,11 @@ namespace UnityEngine
 
         // Critically damped spring, solved with an exponential approximation.
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
+
+        public static float PingPong(float t, float length)
+        {
+            t = Repeat(t, length * 2f);
+            return length - Abs(t - length);
+        }
     }
 }

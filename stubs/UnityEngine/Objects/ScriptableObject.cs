@@ -22,21 +22,6 @@ namespace UnityEngine
             return instance;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                foreach (Type type in assembly.GetTypes())
-                {
-                    if (type.Name == className && typeof(ScriptableObject).IsAssignableFrom(type))
-                    {
-                        return CreateInstance(type);
-                    }
-                }
-            }
-            return null;
-        }
-
         // Awake, then OnEnable, as Unity calls them when an instance is created or loaded.
         internal void Initialize()
         {

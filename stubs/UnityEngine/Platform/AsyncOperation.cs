@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.AsyncOperation and ResourceRequest. An operation that an
+// Stand-in for the Unity engine: UnityEngine.AsyncOperation. An operation that an
 // engine part starts completes at a later EngineLoop.Step (scene loads: the next step); `completed`
 // is raised on the main thread during that step.
 using System;
@@ -8,11 +8,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         private Action<AsyncOperation> _completed;
-        private Func<bool> _isFinished;
-
-        public AsyncOperation()
-        {
-        }
+        private readonly Func<bool> _isFinished;
 
         // An operation that finishes in the first step in which isFinished answers true.
         internal AsyncOperation(Func<bool> isFinished)
@@ -26,8 +22,6 @@ namespace UnityEngine
         public float progress => isDone ? 1f : Progress;
 
         internal virtual float Progress => 0f;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {
@@ -75,16 +69,5 @@ namespace UnityEngine
             _completed = null;
             handlers?.Invoke(this);
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal ResourceRequest(Object asset)
-        {
-            this.asset = asset;
-            Complete();
-        }
-
-        public Object asset { get; }
     }
 }

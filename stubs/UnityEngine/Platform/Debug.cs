@@ -50,15 +50,7 @@ namespace UnityEngine
 
         public static void LogAssertion(object message) => Write(LogType.Assert, message, null);
 
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
         }
     }

@@ -34,7 +34,7 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
 
         // Clears the per-frame state (keys gone down, scroll) at the end of a frame.
-        public static void EndFrame()
+        internal static void EndFrame()
         {
             Down.Clear();
             mouseScrollDelta = Vector2.zero;

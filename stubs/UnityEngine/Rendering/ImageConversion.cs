@@ -46,7 +46,7 @@ namespace UnityEngine
                 }
                 return true;
             }
-            catch (ArgumentException)
+            catch (Exception e) when (e is ArgumentException || e is ExternalException || e is OutOfMemoryException)
             {
                 return false;
             }

@@ -11,7 +11,6 @@ using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.UnityTestTools.Mokus;
-using Telriren.Utils;
 
 namespace Assets.Brabedex.Testing
 {

@@ -11,8 +11,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Exceptions;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
-using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Commands.RectangleCommands;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.CopyPaste.Commands;

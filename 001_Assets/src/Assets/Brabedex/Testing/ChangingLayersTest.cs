@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine.EventSystems;

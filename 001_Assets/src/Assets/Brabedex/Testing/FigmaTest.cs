@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Externals.Mokus.UnityUtils.UnityExtensions;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Brabedex.Scripts.Texts;

@@ -11,7 +11,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.UnityTestTools.Mokus;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 

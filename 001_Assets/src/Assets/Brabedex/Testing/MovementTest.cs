@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Brabedex.Scripts;

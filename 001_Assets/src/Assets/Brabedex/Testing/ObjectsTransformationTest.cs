@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.ColorPicker;
 using Assets.Brabedex.Scripts.Properties;
@@ -15,7 +14,6 @@ using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.UnityTestTools.Mokus;
 using Externals.Mokus.UnityUtils.Testing.Util;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Testing

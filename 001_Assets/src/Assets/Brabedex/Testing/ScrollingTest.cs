@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Movement;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;

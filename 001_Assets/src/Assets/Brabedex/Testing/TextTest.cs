@@ -1,12 +1,10 @@
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.UnityTestTools.Mokus;
-using Brabedex.Common;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

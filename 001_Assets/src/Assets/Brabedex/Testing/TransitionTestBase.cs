@@ -3,7 +3,6 @@ using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;
-using Assets.Brabedex.Scripts.UI.Animations.Editor;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Testing.Util;
 using Assets.Telriren.UnityUtils.Threading;

@@ -11,14 +11,12 @@ using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 
 using Assets.Brabedex.Scripts.Easing;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;
-using Assets.Brabedex.Scripts.UI.ProjectExplorer;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Testing.Util;
 using Assets.Telriren.UnityUtils.Geometry;

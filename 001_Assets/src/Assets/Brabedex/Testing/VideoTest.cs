@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.UnityTestTools.Mokus;
-using global::Externals.Mokus.UnityUtils.UnityExtensions;
 using global::Brabedex.Scripts.Video;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Brabedex.Scripts.UI.ColorPicker;
+using Brabedex.Scripts.UI.ColorPicker;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.UnityTestTools.Mokus;
 using global::Brabedex.Scripts.CameraControl;

@@ -1,11 +1,9 @@
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.UnityTestTools.Mokus;
-using global::Externals.Mokus.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Constants;
 using UnityEngine;
 using static Assets.Brabedex.Scripts.Constants.ControlsConstants;

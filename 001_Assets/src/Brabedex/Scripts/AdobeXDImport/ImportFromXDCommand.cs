@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Brabedex.Scripts.AdobeXDImport.Data;
 using Assets.Brabedex.Scripts.Constants;
-using Mokus.Utils;
 using Brabedex.Scripts.SyncImport;
 using Brabedex.Scripts.SyncImport.Data;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;

@@ -14,7 +14,6 @@ using Assets.Brabedex.Scripts.Texts;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Externals.Mokus.UnityUtils.Utils;
 using Brabedex.Scripts.FigmaImport.Data;
 using UnityEngine;
 using UnityEngine.UI;

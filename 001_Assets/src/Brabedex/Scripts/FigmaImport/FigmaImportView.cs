@@ -12,7 +12,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
-using Assets.Externals.Telriren.UnityUtils.Extensions;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls;

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Brabedex.Scripts.PreviewApp;
-using Assets.Brabedex.Scripts.Texts.Messages;
+using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Externals.Mokus.UnityUtils.Extensions;

@@ -1,6 +1,6 @@
 using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.Effects;
+using Brabedex.Scripts.Effects;
 using Assets.Brabedex.Scripts.Preview;
 using Assets.Brabedex.Scripts.Preview.Serialization;
 using Assets.Brabedex.Scripts.UI;

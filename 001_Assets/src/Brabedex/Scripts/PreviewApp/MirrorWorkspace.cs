@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
-using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.Serialization.Json;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mokus.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Brabedex.Scripts.Utils

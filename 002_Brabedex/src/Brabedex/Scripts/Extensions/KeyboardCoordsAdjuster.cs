@@ -12,7 +12,6 @@ using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
 using Brabedex.Scripts.Video;
-using Telriren.Utils;
 using UnityEngine;
 
 namespace Brabedex.Scripts.Extensions

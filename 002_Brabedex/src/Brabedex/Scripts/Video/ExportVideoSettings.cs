@@ -12,7 +12,6 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Externals.Telriren.UnityUtils.UnityEditor.Utils;
-using Telriren.Utils;
 using UnityEngine;
 
 namespace Brabedex.Scripts.Video

@@ -4,7 +4,6 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using Externals.Brabedex.Common;
 using Externals.Brabedex.Common.Scripts;
 using FullSerializer;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Brabedex.Scripts.Video

@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Bindings

@@ -1,4 +1,3 @@
-using Mokus2D.Data;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Geometry;

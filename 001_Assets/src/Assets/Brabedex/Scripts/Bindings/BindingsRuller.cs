@@ -1,11 +1,9 @@
 using System;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

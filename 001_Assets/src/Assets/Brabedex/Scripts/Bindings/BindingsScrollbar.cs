@@ -4,7 +4,6 @@ using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Bindings

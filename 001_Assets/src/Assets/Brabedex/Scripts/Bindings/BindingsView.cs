@@ -32,7 +32,6 @@ using Brabedex.Scripts.Commands;
 using UIWidgets;
 using Assets.Telriren.UnityUtils.Architecture;
 using Brabedex;
-using Utils;
 
 namespace Assets.Brabedex.Scripts.Bindings
 {

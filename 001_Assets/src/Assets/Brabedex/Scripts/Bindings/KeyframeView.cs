@@ -14,7 +14,6 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Bindings.Keyframes;
 using Brabedex.Scripts.Commands;
 using Brabedex.Scripts.Utils;
-using Telriren.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

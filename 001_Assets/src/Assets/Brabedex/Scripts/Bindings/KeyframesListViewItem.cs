@@ -9,7 +9,6 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Externals.Mokus.UnityUtils.Extensions;
-using Telriren.Utils;
 using Brabedex.Scripts.Bindings.Keyframes;
 using Brabedex.Scripts.Bindings.Properties;
 using UnityEngine;

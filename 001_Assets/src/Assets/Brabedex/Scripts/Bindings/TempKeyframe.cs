@@ -1,7 +1,6 @@
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Bindings.Keyframes;
-using Telriren.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Bindings

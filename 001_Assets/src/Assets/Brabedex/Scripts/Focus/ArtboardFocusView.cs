@@ -6,7 +6,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.UI.ArtboardParts;
-using Telriren.Common.Mathematics;
 using UnityEngine;
 using UnityUtils = Assets.Telriren.UnityUtils.UnityUtils;
 

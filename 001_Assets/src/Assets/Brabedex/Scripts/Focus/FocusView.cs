@@ -5,12 +5,14 @@
 using System;
 using System.Linq;
 using Assets.Brabedex.Scripts.Transformations;
+using Assets.Brabedex.Scripts.Transformations.Rotate;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Sizing;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.UI.ContextMenu;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Assets.Brabedex.Scripts.Focus
 {
@@ -160,18 +162,27 @@ namespace Assets.Brabedex.Scripts.Focus
             Refresh();
         }
 
+        // The frame shows while the item is selected or focused; the transformation handles (the
+        // resizer, the rotaters and the pivot) while it is selected.
         private void Refresh()
         {
-            foreach (Transform child in transform)
+            var frame = GetComponent<Graphic>();
+            if (frame != null)
             {
-                if (Resizer == null || child != Resizer.transform)
-                {
-                    child.gameObject.SetActive(_isEnabled && (_isTransformVisible || _isFocused && !_isFocusMuted));
-                }
+                frame.enabled = _isEnabled && (_isTransformVisible || _isFocused && !_isFocusMuted);
             }
+            bool isTransformActive = _isEnabled && _isTransformVisible && !_isEditingBindings;
             if (Resizer != null)
             {
-                Resizer.gameObject.SetActive(_isEnabled && _isTransformVisible && !_isEditingBindings);
+                Resizer.gameObject.SetActive(isTransformActive);
+            }
+            foreach (var rotater in GetComponentsInChildren<RotaterPoint>(true))
+            {
+                rotater.gameObject.SetActive(isTransformActive);
+            }
+            foreach (var anchor in GetComponentsInChildren<AnchorDragAndDropper>(true))
+            {
+                anchor.gameObject.SetActive(isTransformActive);
             }
         }
     }

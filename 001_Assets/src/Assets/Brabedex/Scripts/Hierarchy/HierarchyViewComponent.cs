@@ -9,7 +9,6 @@ using Assets.Brabedex.Scripts.UI.Hierarchy;
 using Assets.Brabedex.Scripts.UndoRedo.Items;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Brabedex.Scripts.WorkspaceItems.Symbols;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;

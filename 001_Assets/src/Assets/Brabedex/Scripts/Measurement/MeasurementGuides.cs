@@ -8,8 +8,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
-using Mokus2D.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -15,7 +15,6 @@ using Assets.Brabedex.Scripts.Names;
 using Brabedex.Scripts.Serialization.Media;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Scripts.WorkspaceParts;
-using Mokus2D.Util.Resources;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using UnityEngine;

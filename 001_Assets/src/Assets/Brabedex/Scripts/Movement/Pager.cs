@@ -1,5 +1,5 @@
 using Brabedex.Scripts.Movement.Scrolling;
-using Mokus.Utils;
+using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -12,7 +12,6 @@ using Aspose.Imaging.CoreExceptions.ImageFormats;
 using Aspose.Imaging.FileFormats.Psd;
 using Aspose.Imaging.FileFormats.Psd.Layers;
 using Aspose.Imaging.ImageOptions;
-using Mokus.Utils;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Threading;
 using Assets.Telriren.UnityUtils.UnityExtensions;

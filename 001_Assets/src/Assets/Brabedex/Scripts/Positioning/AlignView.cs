@@ -7,7 +7,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using Vector2 = UnityEngine.Vector2;
 
 namespace Assets.Brabedex.Scripts.Positioning

@@ -9,7 +9,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 using RectExtensions = Assets.Telriren.UnityUtils.UnityExtensions.RectExtensions;
 

@@ -8,7 +8,6 @@
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Externals.Telriren.UnityUtils.Utils;

@@ -2,7 +2,6 @@ using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Mokus.Utils;
 
 namespace Assets.Brabedex.Scripts.Preview
 {

@@ -1,4 +1,3 @@
-using Assets.Externals.Telriren.UnityUtils.UnityEditor;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Brabedex.Scripts.Video;
 using Assets.Telriren.UnityTools.UnityExtensions;

@@ -1,5 +1,3 @@
-using Assets.Externals.Telriren.UnityUtils.UnityEditor;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityTools.Util;
@@ -17,7 +15,6 @@ using Assets.Telriren.UnityUtils.UnityUtils;
 using Brabedex.Scripts.CameraControl;
 using Brabedex.Scripts.Constants;
 using Brabedex.Scripts.Video;
-using Mokus.Utils;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

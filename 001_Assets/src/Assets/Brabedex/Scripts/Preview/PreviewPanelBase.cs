@@ -1,6 +1,5 @@
 using Assets.Brabedex.Scripts.Constants;
 using UnityEngine;
-using Mokus.Utils;
 using Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.UI.Sizing;
 using Brabedex.Scripts.WorkspaceParts;

@@ -4,7 +4,6 @@ using Assets.Telriren.UnityUtils.UnityUtils;
 using UIWidgets;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 
 namespace Assets.Brabedex.Scripts.Properties
 {

@@ -6,7 +6,6 @@ using Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Selection;
 using UnityEngine;

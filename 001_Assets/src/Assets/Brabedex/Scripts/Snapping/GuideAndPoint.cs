@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 
 namespace Assets.Brabedex.Scripts.Snapping
 {

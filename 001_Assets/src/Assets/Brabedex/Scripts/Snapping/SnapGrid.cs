@@ -2,7 +2,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Mokus2D.Util.MathUtils;
-using Telriren.Utils;
 using UnitySystem;
 using UnityEngine;
 

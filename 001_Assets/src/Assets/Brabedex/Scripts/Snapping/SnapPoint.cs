@@ -6,7 +6,6 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnitySystem;
 using Brabedex.Scripts.Debugging;
 using Brabedex.Scripts.UI.ArtboardParts;
-using Telriren.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Snapping

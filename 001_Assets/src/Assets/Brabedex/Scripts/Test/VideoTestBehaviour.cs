@@ -1,4 +1,3 @@
-using Assets.Brabedex.Scripts.TreeObjects;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine.UI;

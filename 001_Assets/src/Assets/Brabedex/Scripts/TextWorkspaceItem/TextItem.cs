@@ -124,7 +124,7 @@ namespace Assets.Brabedex.Scripts.TextWorkspaceItem
             }
         }
 
-        [ItemProperty(true, bindingType: BindingType.Interpolated)]
+        [ItemProperty(false, null, true, bindingType: BindingType.Discrete)]
         public int FontSize
         {
             get { return TextComponent.fontSize; }

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
@@ -83,8 +84,12 @@ namespace Assets.Brabedex.Scripts.Transformations
             TransformStart?.Invoke(this);
         }
 
+        // A held symmetrical resize key keeps the centre in place; a held proportional resize key
+        // keeps the proportions of the initial size.
         public void Transformation(TransformationPoint point, Vector2 screenPoint)
         {
+            bool isSymmetrical = ControlsConstants.SymmetricalResizeKeys.IsAnyKey();
+            bool isProportional = ControlsConstants.ProportionalResizeKeys.IsAnyKey();
             Vector2 delta = ToInitialLocal(screenPoint) - _initialLocalPoint;
             Vector2 direction = point.Direction;
             Vector2 size = _initialSize;
@@ -92,21 +97,38 @@ namespace Assets.Brabedex.Scripts.Transformations
             {
                 if (direction[axis] != 0)
                 {
-                    size[axis] = Mathf.Clamp(_initialSize[axis] + delta[axis] * Mathf.Sign(direction[axis]), MinSize[axis], MaxSize[axis]);
+                    float change = delta[axis] * Mathf.Sign(direction[axis]) * (isSymmetrical ? 2 : 1);
+                    size[axis] = Mathf.Clamp(_initialSize[axis] + change, MinSize[axis], MaxSize[axis]);
                 }
             }
-            Vector2 change = size - _initialSize;
+            if (isProportional)
+            {
+                float factor = 0;
+                for (int axis = 0; axis < 2; axis++)
+                {
+                    if (direction[axis] != 0 && _initialSize[axis] != 0)
+                    {
+                        factor = Mathf.Max(factor, size[axis] / _initialSize[axis]);
+                    }
+                }
+                size = _initialSize * factor;
+            }
+            Vector2 sizeChange = size - _initialSize;
             Vector2 pivot = TransformingObject.pivot;
             var offset = Vector3.zero;
             for (int axis = 0; axis < 2; axis++)
             {
-                if (direction[axis] > 0)
+                if (isSymmetrical || direction[axis] == 0)
                 {
-                    offset[axis] = pivot[axis] * change[axis];
+                    offset[axis] = (pivot[axis] - 0.5f) * sizeChange[axis];
                 }
-                else if (direction[axis] < 0)
+                else if (direction[axis] > 0)
                 {
-                    offset[axis] = -(1 - pivot[axis]) * change[axis];
+                    offset[axis] = pivot[axis] * sizeChange[axis];
+                }
+                else
+                {
+                    offset[axis] = -(1 - pivot[axis]) * sizeChange[axis];
                 }
             }
             Vector3 position = InitialObjectPosition + TransformingObject.localRotation * Vector3.Scale(TransformingObject.localScale, offset);

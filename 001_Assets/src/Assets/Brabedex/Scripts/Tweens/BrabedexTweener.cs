@@ -4,7 +4,6 @@ using Mokus2D.Collections;
 using Mokus.Interfaces;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 

@@ -1,4 +1,4 @@
-using Mokus.Utils;
+using Telriren.Utils;
 
 namespace Assets.Brabedex.Scripts.Tweens
 {

@@ -1,4 +1,3 @@
-using Mokus.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Tweens

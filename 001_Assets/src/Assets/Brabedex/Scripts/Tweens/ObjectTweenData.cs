@@ -2,7 +2,6 @@ using System;
 using Assets.Telriren.UnityTools.Util;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Mokus2D.Collections;
-using Mokus.Interfaces;
 using Assets.Telriren.UnityUtils.Extensions;
 
 namespace Assets.Brabedex.Scripts.Tweens

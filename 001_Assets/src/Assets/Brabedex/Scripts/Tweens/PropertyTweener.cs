@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Mokus.Interfaces;
 using Assets.Telriren.UnityUtils.Utils;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 

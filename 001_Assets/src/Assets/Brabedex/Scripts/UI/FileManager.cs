@@ -17,7 +17,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Externals.Mokus.UnityUtils.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
-using Utils;
 
 namespace Assets.Brabedex.Scripts.UI
 {

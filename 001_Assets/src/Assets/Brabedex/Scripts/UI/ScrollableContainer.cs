@@ -19,7 +19,6 @@ using Brabedex.Scripts.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.UI.Layers;
 using Brabedex.Scripts.WorkspaceParts;
-using Telriren.Utils;
 using Mokus2D.Effects.Tweening;
 using Mokus2D.Effects.Tweening.Properties;
 using UnityEngine;

@@ -9,7 +9,6 @@ using Mokus2D.Util.MathUtils;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.Utils

@@ -2,7 +2,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using System.Linq;
 using UnityEngine;
 

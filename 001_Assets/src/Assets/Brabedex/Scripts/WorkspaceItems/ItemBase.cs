@@ -33,7 +33,6 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 using Brabedex.Scripts.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.WorkspaceParts;

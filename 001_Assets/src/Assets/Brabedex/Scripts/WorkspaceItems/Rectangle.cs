@@ -249,7 +249,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
         }
 
-        [ItemProperty(bindingType: BindingType.NoBinding)]
+        [ItemProperty(false, bindingType: BindingType.NoBinding)]
         public bool MaskChildren
         {
             get { return _maskChildren; }

@@ -1,4 +1,4 @@
-using Assets.Brabedex.Scripts.Effects;
+using Brabedex.Scripts.Effects;
 using Mokus2D.Effects.Tweening.Properties;
 using Mokus2D.Effects.Tweening;
 using Assets.Telriren.UnityTools.UnityExtensions;

@@ -4,7 +4,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 
 namespace Assets.Brabedex.Testing.Util
 {

@@ -32,6 +32,11 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
             transform.localPosition += offset;
         }
 
+        public static void AddLocalPosition(this Transform transform, float? x = null, float? y = null, float? z = null)
+        {
+            transform.localPosition += new Vector3(x ?? 0, y ?? 0, z ?? 0);
+        }
+
         public static void SetLocalScale(this Transform transform, float? x = null, float? y = null, float? z = null)
         {
             var scale = transform.localScale;
@@ -51,7 +56,7 @@ namespace Assets.Telriren.UnityTools.UnityExtensions
         }
 
         // A point given in the local space of one transform, in the local space of another.
-        public static Vector3 TransformPoint(Transform from, Transform to, Vector3 position)
+        public static Vector3 TransformPoint(this Transform from, Transform to, Vector3 position)
         {
             return to.InverseTransformPoint(from.TransformPoint(position));
         }

@@ -37,6 +37,11 @@ namespace Assets.Telriren.UnityUtils.Extensions
             return list[(index % count + count) % count];
         }
 
+        public static int IndexOf<T>(this T[] array, T item)
+        {
+            return Array.IndexOf(array, item);
+        }
+
         public static bool Contains<T>(this IList<T> list, T item)
         {
             return list.IndexOf(item) >= 0;
@@ -85,6 +90,12 @@ namespace Assets.Telriren.UnityUtils.Extensions
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
         {
             return items == null || items.IsEmpty();
+        }
+
+        // Removes every element that matches.
+        public static void Remove<T>(this List<T> list, Func<T, bool> predicate)
+        {
+            list.RemoveAll(item => predicate(item));
         }
 
         public static void RemoveLast<T>(this IList<T> list)

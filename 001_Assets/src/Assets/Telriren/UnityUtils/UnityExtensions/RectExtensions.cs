@@ -56,6 +56,12 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return new Vector2(Mathf.Clamp(point.x, rect.xMin, rect.xMax), Mathf.Clamp(point.y, rect.yMin, rect.yMax));
         }
 
+        // The coordinate kept within the extent of the rect along the axis.
+        public static float Clamp(this Rect rect, float value, Axis axis)
+        {
+            return Mathf.Clamp(value, rect.min.Get(axis), rect.max.Get(axis));
+        }
+
         public static bool Contains(this Rect rect, Rect other)
         {
             return other.xMin >= rect.xMin && other.xMax <= rect.xMax && other.yMin >= rect.yMin && other.yMax <= rect.yMax;

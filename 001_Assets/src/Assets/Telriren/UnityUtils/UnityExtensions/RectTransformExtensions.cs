@@ -12,8 +12,13 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return coordinateSystem == CoordinateSystem.IgnoreAnchorsAndPivot ? rectTransform.rect.size : rectTransform.sizeDelta;
         }
 
-        public static void SetSize(this RectTransform rectTransform, Vector2 size, CoordinateSystem? coordinateSystem = null)
+        // Sizes are rounded to whole units unless round is false.
+        public static void SetSize(this RectTransform rectTransform, Vector2 size, CoordinateSystem? coordinateSystem = null, bool round = true)
         {
+            if (round)
+            {
+                size = new Vector2(Mathf.Round(size.x), Mathf.Round(size.y));
+            }
             if (coordinateSystem == CoordinateSystem.IgnoreAnchorsAndPivot)
             {
                 rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, size.x);
@@ -27,24 +32,19 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
 
         public static void SetSizeWithCurrentAnchors(this RectTransform rectTransform, Vector2 size)
         {
-            rectTransform.SetSize(size, CoordinateSystem.IgnoreAnchorsAndPivot);
+            rectTransform.SetSize(size, CoordinateSystem.IgnoreAnchorsAndPivot, false);
         }
 
-        // The width is local unless isLocal is false: then it is a world (screen) width.
-        public static void SetWidth(this RectTransform rectTransform, float width, CoordinateSystem? coordinateSystem = null, bool isLocal = true)
+        public static void SetWidth(this RectTransform rectTransform, float width, CoordinateSystem? coordinateSystem = null, bool round = true)
         {
-            if (!isLocal)
-            {
-                width /= Math.Abs(rectTransform.lossyScale.x);
-            }
             var size = rectTransform.GetSize(coordinateSystem);
-            rectTransform.SetSize(new Vector2(width, size.y), coordinateSystem);
+            rectTransform.SetSize(new Vector2(width, size.y), coordinateSystem, round);
         }
 
-        public static void SetHeight(this RectTransform rectTransform, float height, CoordinateSystem? coordinateSystem = null)
+        public static void SetHeight(this RectTransform rectTransform, float height, CoordinateSystem? coordinateSystem = null, bool round = true)
         {
             var size = rectTransform.GetSize(coordinateSystem);
-            rectTransform.SetSize(new Vector2(size.x, height), coordinateSystem);
+            rectTransform.SetSize(new Vector2(size.x, height), coordinateSystem, round);
         }
 
         // The size of the rect, negative on the axes where the local scale is negative.
@@ -70,6 +70,11 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
                 scale.y = Math.Abs(scale.y) * Mathf.Sign(height.Value);
             }
             rectTransform.localScale = scale;
+        }
+
+        public static void SetSignedSize(this RectTransform rectTransform, Vector2 size)
+        {
+            rectTransform.SetSignedSize(size.x, size.y);
         }
 
         public static Vector2 GetLocalCenterPivotOffset(this RectTransform rectTransform)
@@ -153,10 +158,10 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return rectTransform.GetScreenBounds().size;
         }
 
-        public static Vector2 ScreenPointToLocal(this RectTransform rectTransform, Vector2 screenPoint)
+        public static Vector2 ScreenPointToLocal(this RectTransform rectTransform, Vector2 screenPoint, Camera camera = null)
         {
             Vector2 localPoint;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPoint, GetCamera(rectTransform), out localPoint);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPoint, camera ?? GetCamera(rectTransform), out localPoint);
             return localPoint;
         }
 
@@ -165,9 +170,9 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return RectTransformUtility.WorldToScreenPoint(GetCamera(rectTransform), rectTransform.TransformPoint(localPoint));
         }
 
-        public static Vector2 GetLocalMousePosition(this RectTransform rectTransform)
+        public static Vector2 GetLocalMousePosition(this RectTransform rectTransform, Camera camera = null)
         {
-            return rectTransform.ScreenPointToLocal(Input.mousePosition);
+            return rectTransform.ScreenPointToLocal(Input.mousePosition, camera);
         }
 
         public static bool ContainsScreenPoint(this RectTransform rectTransform, Vector2 screenPoint)

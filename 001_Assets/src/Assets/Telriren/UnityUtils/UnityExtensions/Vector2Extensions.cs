@@ -31,6 +31,16 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return axis == Axis.X ? vector.Add(x: value) : vector.Add(y: value);
         }
 
+        public static Vector2 Max(this Vector2 a, Vector2 b)
+        {
+            return Vector2.Max(a, b);
+        }
+
+        public static Vector2 Min(this Vector2 a, Vector2 b)
+        {
+            return Vector2.Min(a, b);
+        }
+
         public static Vector2 Multiply(this Vector2 a, Vector2 b)
         {
             return new Vector2(a.x * b.x, a.y * b.y);
@@ -39,6 +49,20 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
         public static Vector2 Divide(this Vector2 a, Vector2 b)
         {
             return new Vector2(a.x / b.x, a.y / b.y);
+        }
+
+        // Each axis kept within the bounds that are given.
+        public static Vector2 Clamp(this Vector2 vector, Vector2? min, Vector2? max)
+        {
+            if (min != null)
+            {
+                vector = Vector2.Max(vector, min.Value);
+            }
+            if (max != null)
+            {
+                vector = Vector2.Min(vector, max.Value);
+            }
+            return vector;
         }
 
         public static float DistanceTo(this Vector2 a, Vector2 b)
@@ -97,6 +121,11 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
         public static bool FuzzyEquals(this Vector2 a, Vector2 b, float epsilon = MathExtensions.Epsilon)
         {
             return a.x.FuzzyEquals(b.x, epsilon) && a.y.FuzzyEquals(b.y, epsilon);
+        }
+
+        public static bool FuzzyEquals(this Vector2 a, Vector2 b, Axis axis, float epsilon = MathExtensions.Epsilon)
+        {
+            return a.Get(axis).FuzzyEquals(b.Get(axis), epsilon);
         }
 
         public static bool FuzzyEqualsZero(this Vector2 vector, float epsilon = MathExtensions.Epsilon)

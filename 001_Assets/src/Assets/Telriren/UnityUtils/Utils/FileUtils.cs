@@ -18,6 +18,11 @@ namespace Assets.Telriren.UnityUtils.Utils
             }
         }
 
+        public static void CopyDirectoryRecursively(DirectoryInfo sourceDirectory, DirectoryInfo targetDirectory, bool overwrite)
+        {
+            CopyDirectoryRecursively(sourceDirectory.FullName, targetDirectory.FullName, overwrite);
+        }
+
         // The files matching the pattern in the folder and all its subfolders; folders that can't be read are skipped.
         public static IEnumerable<string> EnumerateFilesRecursively(string rootDirectory, string searchPattern)
         {

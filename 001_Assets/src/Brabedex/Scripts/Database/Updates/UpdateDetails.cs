@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Telriren.UnityUtils.Extensions;
-using Externals.Mokus.UnityUtils.Extensions;
 using Brabedex.Scripts.Utils;
 
 namespace Brabedex.Scripts.Database.Updates

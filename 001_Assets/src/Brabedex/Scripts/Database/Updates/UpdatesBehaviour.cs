@@ -7,8 +7,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Externals.Brabedex.Common.Scripts.Updates;
 using Externals.Mokus.UnityUtils.Utils;
-using Brabedex.Scripts.Database.Logs;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 

@@ -1,5 +1,4 @@
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Brabedex.Scripts.UI.Sizing;
 using Assets.Brabedex.Scripts.Constants;

@@ -10,7 +10,6 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using System;
 using System.Collections.Generic;
-using Assets.Externals.Telriren.UnityUtils.Data;
 using Brabedex.Scripts.Serialization.Media;
 using Assets.Brabedex.Scripts.Services.Requests.Figma.Exceptions;
 using Brabedex.Scripts.FigmaImport.Exceptions;

@@ -1,11 +1,10 @@
 using System;
 using Externals.Telriren.UnityUtils.States;
-using Assets.Brabedex.Scripts.Effects;
+using Brabedex.Scripts.Effects;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Containers;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 using Mokus2D.Effects.Tween.Easing;
 using Mokus2D.Effects.Tweening;
 using Mokus2D.Effects.Tweening.Properties;

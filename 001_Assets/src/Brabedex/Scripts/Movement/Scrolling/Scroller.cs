@@ -3,7 +3,6 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.Geometry;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

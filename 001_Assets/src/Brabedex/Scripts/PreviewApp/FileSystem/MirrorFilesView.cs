@@ -6,7 +6,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UI.ListViewCommon;
 using Assets.Brabedex.Scripts.Utils;
-using Assets.Brabedex.Scripts.Utils.Mirror;
 using Assets.Telriren.UnityTools.Behaviour.Interfaces;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;

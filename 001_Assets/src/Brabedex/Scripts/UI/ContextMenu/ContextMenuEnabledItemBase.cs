@@ -8,7 +8,6 @@ using Assets.Telriren.UnityUtils.UI;
 using Externals.Mokus.UnityUtils.Extensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Utils;
 
 namespace Brabedex.Scripts.UI.ContextMenu
 {

@@ -1,4 +1,4 @@
-using Assets.Brabedex.Scripts.Texts.Messages;
+using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using ContextMenuTexts = Assets.Brabedex.Scripts.Texts.Messages.ContextMenu;
 

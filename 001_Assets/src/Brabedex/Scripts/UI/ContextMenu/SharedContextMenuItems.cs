@@ -5,7 +5,7 @@ using Assets.Brabedex.Scripts.Commands.RectangleCommands;
 using Assets.Brabedex.Scripts.CopyPaste;
 using Assets.Brabedex.Scripts.CopyPaste.Commands;
 using Assets.Brabedex.Scripts.TextWorkspaceItem.Commands;
-using Assets.Brabedex.Scripts.Texts.Messages;
+using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.Utils;

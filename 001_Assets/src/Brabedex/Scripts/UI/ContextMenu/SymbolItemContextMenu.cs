@@ -1,5 +1,5 @@
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
-using Assets.Brabedex.Scripts.Texts.Messages;
+using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using ContextMenuTexts = Assets.Brabedex.Scripts.Texts.Messages.ContextMenu;
 

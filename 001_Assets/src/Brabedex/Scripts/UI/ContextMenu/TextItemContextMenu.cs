@@ -1,5 +1,4 @@
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
-using Assets.Brabedex.Scripts.WorkspaceItems.Text;
 
 namespace Brabedex.Scripts.UI.ContextMenu
 {

@@ -6,7 +6,6 @@ using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Mokus.Utils;
 using Mokus2D.Effects.Tweening;
 using Mokus2D.Effects.Tweening.Properties;
 using Assets.Telriren.UnityUtils.Extensions;

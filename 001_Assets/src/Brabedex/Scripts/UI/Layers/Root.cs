@@ -8,7 +8,7 @@
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Externals.Telriren.UnityUtils.Symbols.Previews;
 using Assets.Brabedex.Scripts.UI;
-using Assets.Brabedex.Scripts.UI.Layers;
+using Brabedex.Scripts.UI.Layers;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;

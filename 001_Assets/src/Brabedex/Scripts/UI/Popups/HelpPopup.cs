@@ -4,7 +4,6 @@
  */
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
-using Assets.Brabedex.Scripts.UI.Menu.PopupMenus;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;

@@ -1,21 +1,25 @@
+using Assets.Telriren.UnityTools.Behaviour;
 using UnityEngine;
 
 namespace Externals.Mokus.UnityUtils.Transformations
 {
-    // Holds an object at the world position it woke up at, whatever its parents do; subclasses choose
-    // which coordinates to hold in SetPosition.
-    public class StaticPosition : MonoBehaviour
+    // Holds an object where it woke up, in the space of Container (or of the world when there is none),
+    // whatever its own parents do; subclasses choose which coordinates to hold in SetPosition.
+    public class StaticPosition : BehaviourBase
     {
         private Vector3 _position;
 
-        private void Awake()
+        protected Transform Container { get; set; }
+
+        protected override void Awake()
         {
-            _position = transform.position;
+            base.Awake();
+            _position = Container != null ? Container.InverseTransformPoint(transform.position) : transform.position;
         }
 
         public virtual void LateUpdate()
         {
-            SetPosition(_position);
+            SetPosition(Container != null ? Container.TransformPoint(_position) : _position);
         }
 
         protected virtual void SetPosition(Vector3 position)

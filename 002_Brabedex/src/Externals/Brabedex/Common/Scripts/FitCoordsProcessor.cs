@@ -2,7 +2,6 @@ using Brabedex.Scripts.Video;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using System;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Externals.Brabedex.Common.Scripts

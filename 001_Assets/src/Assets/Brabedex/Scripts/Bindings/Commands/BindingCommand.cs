@@ -4,7 +4,6 @@ using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Geometry;
-using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Bindings.Commands

@@ -3,7 +3,7 @@ using Assets.Brabedex.Scripts.Tweens;
 using System.Collections.Generic;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
-using Mokus.Utils;
+using Telriren.Utils;
 
 namespace Assets.Brabedex.Scripts.Bindings.Data {
 

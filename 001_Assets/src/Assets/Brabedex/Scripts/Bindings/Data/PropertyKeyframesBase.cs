@@ -5,8 +5,6 @@ using Assets.Brabedex.Scripts.Serialization.Bindings;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
-using Externals.Mokus.UnityUtils.Extensions;
-using Mokus.Utils;
 
 namespace Assets.Brabedex.Scripts.Bindings.Data {
   public abstract class PropertyKeyframesBase {

@@ -1,6 +1,5 @@
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.Bindings.UI

@@ -4,7 +4,6 @@
  */
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UI;
-using Mokus2D.Util.Resources;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.Utils;
 using UIWidgets;
 using UnityEngine;
 

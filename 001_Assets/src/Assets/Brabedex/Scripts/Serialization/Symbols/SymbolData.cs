@@ -25,7 +25,6 @@ using Assets.Telriren.UnityTools;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityTools.Util;
 using Assets.Telriren.UnityUtils.Extensions;
-using Externals.Mokus.UnityUtils.Extensions;
 using FullSerializer;
 using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.Serialization;

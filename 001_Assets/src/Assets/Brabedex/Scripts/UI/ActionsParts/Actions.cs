@@ -158,7 +158,7 @@ namespace Assets.Brabedex.Scripts.UI.ActionsParts
             }
             // If the followed item stops being enabled, the control is hidden and the reference is
             // dropped, so nothing is placed against it.
-            if(!_selectedItem.IsEnabled)
+            if(_selectedItem != null && !_selectedItem.IsEnabled)
             {
                 IsVisible = false;
                 _selectedItem = null;

@@ -3,7 +3,6 @@
  * keyed by string, and how the item is animated.
  */
 using System.Collections.Generic;
-using Assets.Externals.Telriren.UnityUtils.ExScripts;
 using Assets.Brabedex.Scripts.UI.Animations;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;

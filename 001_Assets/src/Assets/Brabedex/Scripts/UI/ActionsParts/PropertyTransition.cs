@@ -9,7 +9,6 @@ using Assets.Brabedex.Scripts.Easing;
 using Assets.Brabedex.Scripts.Tweens;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Data;
-using Mokus.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts

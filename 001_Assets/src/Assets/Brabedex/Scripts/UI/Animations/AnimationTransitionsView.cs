@@ -3,7 +3,6 @@ using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -19,7 +19,6 @@ using UnityEngine.UI;
 
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 namespace Assets.Brabedex.Scripts.UI.Animations
 {
 	public class AnimationsPanel : HideablePanel

@@ -1,6 +1,5 @@
 using Assets.Externals.Telriren.UnityUtils.Symbols.Commands;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
-using Assets.Brabedex.Scripts.Containers;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UI;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.Externals.Telriren.UnityUtils.GameObjects;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
-using Assets.Brabedex.Scripts.Containers;
 using Assets.Brabedex.Scripts.DragAndDrop;
-using Assets.Brabedex.Scripts.Folders;
 using Assets.Brabedex.Scripts.Focus;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Names;
@@ -53,8 +51,8 @@ namespace Assets.Brabedex.Scripts.UI.ArtboardParts
 
         public void Initialize(Symbol symbol, IItemsProcessor itemsProcessor)
         {
-            name = symbol.Name;
             if (symbol == null) { throw new ArgumentException("symbol can not be null"); }
+            name = symbol.Name;
             _symbol = symbol;
             SetNode(new ArtboardsNode());
             _itemsProcessor = itemsProcessor;

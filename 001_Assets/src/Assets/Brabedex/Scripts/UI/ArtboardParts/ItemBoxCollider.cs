@@ -9,7 +9,6 @@ using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.UnityUtils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.ArtboardParts

@@ -9,13 +9,10 @@ using System.Collections.Generic;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.DragAndDrop;
 using Assets.Brabedex.Scripts.Focus;
-using Assets.Brabedex.Scripts.UI.Context;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Brabedex.Scripts.Workspaces;
-using Telriren.UnityUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

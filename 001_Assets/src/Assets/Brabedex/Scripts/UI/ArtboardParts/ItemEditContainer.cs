@@ -18,7 +18,6 @@ using Assets.Brabedex.Scripts.Transformations;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.UI.Sizing;
-using Assets.Brabedex.Scripts.UI.Tags;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Events.Listeners;
@@ -27,7 +26,6 @@ using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.Containers.Edit;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Brabedex.Scripts.UI.ContextMenu;
-using Telriren.UnityUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

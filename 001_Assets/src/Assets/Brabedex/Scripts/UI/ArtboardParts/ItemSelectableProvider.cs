@@ -6,7 +6,6 @@ using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
-using Telriren.UnityUtils;
 
 namespace Assets.Brabedex.Scripts.UI.ArtboardParts
 {

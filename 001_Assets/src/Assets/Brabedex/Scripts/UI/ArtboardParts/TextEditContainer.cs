@@ -8,12 +8,10 @@
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.TextWorkspaceItem.Commands;
-using Assets.Brabedex.Scripts.UI.Notifications;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Telriren.UnityUtils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
-using Mokus.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;

@@ -12,17 +12,17 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
             StartDrag(eventData.pressPosition);
-            DragTo(eventData.position);
+            Drag(eventData.position);
         }
 
         public void OnDrag(PointerEventData eventData)
         {
-            DragTo(eventData.position);
+            Drag(eventData.position);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)
         {
-            DragTo(eventData.position);
+            Drag(eventData.position);
             EndDrag();
         }
     }

@@ -31,7 +31,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
         {
             if (IsDragging && FollowsMouse)
             {
-                DragTo(Input.mousePosition);
+                Drag(Input.mousePosition);
             }
         }
 
@@ -44,14 +44,14 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             StartDragEvent?.Invoke(this);
         }
 
-        protected void DragTo(Vector2 screenPosition)
+        protected virtual void Drag(Vector2 mousePosition)
         {
-            if (!IsDragging || screenPosition == _lastPointer)
+            if (!IsDragging || mousePosition == _lastPointer)
             {
                 return;
             }
-            _lastPointer = screenPosition;
-            Vector2 position = ScreenToContainer(screenPosition) - _pointerOffset;
+            _lastPointer = mousePosition;
+            Vector2 position = ScreenToContainer(mousePosition) - _pointerOffset;
             if (!Horizontal)
             {
                 position.x = InitialDragPosition.x;

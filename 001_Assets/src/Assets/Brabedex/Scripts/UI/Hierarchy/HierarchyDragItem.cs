@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UI.Controls;
-using Brabedex.Scripts.Properties.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using Assets.Brabedex.Scripts.Commands;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Utils;
-using Assets.Brabedex.Scripts.Utils.Debugging;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;

@@ -10,7 +10,6 @@ using Assets.Telriren.UnityTools.Data;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,10 +1,10 @@
 using Assets.Brabedex.Scripts.CopyPaste;
+using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -6,7 +6,6 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.CopyPaste;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.UI.Selection;
-using Assets.Brabedex.Scripts.UI.Windows;
 using Assets.Brabedex.Scripts.UndoRedo.Items;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Brabedex.Scripts.WorkspaceItems;

@@ -83,7 +83,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
         private List<ISelectable> GetItemsIn(Rect area)
         {
             var result = new List<ISelectable>();
-            foreach (Artboard artboard in _workspace.Current.Root)
+            foreach (Artboard artboard in _workspace.Current.Root.Artboards)
             {
                 Rect bounds = artboard.WorldBounds;
                 if (!area.Overlaps(bounds))

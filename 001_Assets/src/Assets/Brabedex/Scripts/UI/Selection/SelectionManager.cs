@@ -154,7 +154,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
             }
             else
             {
-                SelectItems(_workspace.Current.Root.Select(a => a.Selectable).Where(s => s != null).ToList());
+                SelectItems(_workspace.Current.Root.Artboards.Select(a => a.Selectable).Where(s => s != null).ToList());
             }
         }
 

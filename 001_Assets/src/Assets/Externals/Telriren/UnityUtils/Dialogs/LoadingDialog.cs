@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.Threading;
-using Telriren.Utils;
 
 namespace Assets.Externals.Telriren.UnityUtils.Dialogs
 {

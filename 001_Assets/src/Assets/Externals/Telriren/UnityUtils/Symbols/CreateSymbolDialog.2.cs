@@ -2,7 +2,6 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Telriren.UnityUtils.UI.Controls;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
-using Telriren.Utils;
 using System;
 using System.Linq;
 using Assets.Telriren.UnityUtils.UnityExtensions;

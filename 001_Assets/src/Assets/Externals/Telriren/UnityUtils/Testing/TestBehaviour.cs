@@ -164,6 +164,12 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
             AssertTrue(EqualityComparer<T>.Default.Equals(first, second), $"{message}: {first} != {second}");
         }
 
+        // Colours of the items compare through Color, which either colour type converts to.
+        public void AssertEquals(Color first, Color second, string message = null)
+        {
+            AssertTrue(first == second, $"{message}: {first} != {second}");
+        }
+
         public void AssertNotEquals<T>(T first, T second, string message = null)
         {
             AssertTrue(!EqualityComparer<T>.Default.Equals(first, second), $"{message}: {first} == {second}");

@@ -1,5 +1,4 @@
 using System;
-using Telriren.Collections.Extensions;
 using UIWidgets;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnitySystem;

@@ -5,10 +5,8 @@ using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.Animations;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
 using Brabedex.Scripts.Commands.Transitions;
-using Mokus.Interfaces;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Mokus.Utils;
 
 namespace Brabedex.Scripts.UI.Animations.AnimationsList
 {

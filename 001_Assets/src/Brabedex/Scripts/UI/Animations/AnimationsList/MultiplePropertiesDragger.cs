@@ -1,6 +1,5 @@
 using Assets.Brabedex.Scripts.UI.Animations;
 using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
-using Mokus.Utils;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 

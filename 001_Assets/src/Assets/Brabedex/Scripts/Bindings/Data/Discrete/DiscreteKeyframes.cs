@@ -1,6 +1,5 @@
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Externals.Telriren.UnityUtils.Extensions;
 
 namespace Assets.Brabedex.Scripts.Bindings.Data.Discrete
 {

@@ -5,7 +5,6 @@ using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using System;
 using UnityEngine.Serialization;
 using UnityEngine;
-using Telriren.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList

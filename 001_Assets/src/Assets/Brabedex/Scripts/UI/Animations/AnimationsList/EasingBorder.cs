@@ -6,7 +6,6 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI.FixedComponents;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Utils;
-using Telriren.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System;

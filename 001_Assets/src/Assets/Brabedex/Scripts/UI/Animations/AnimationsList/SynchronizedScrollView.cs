@@ -3,7 +3,6 @@
  * positions from outside through SetScrollValue. Awake throws when there is no ListViewBase child.
  */
 using System;
-using Assets.Brabedex.Scripts.ColorsPalette;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using UIWidgets;

@@ -4,7 +4,6 @@ using Assets.Brabedex.Scripts.Properties.Editing;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Assets.Externals.Telriren.UnityUtils.UnityEditor.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using Assets.Brabedex.Scripts.UI.Controls.DistanceScaleControl;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
-using Mokus.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -41,7 +40,7 @@ namespace Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl
        
         private void RefreshItems()
         {
-            var itemWidth = DefaultItem.transform.RectTransform().rect.width;
+            var itemWidth = DefaultItem.transform.ToRectTransform().rect.width;
             var startItemIndex = MathExtensions.Floor(-ScrollRect.content.localPosition.x/itemWidth);
             var lastItemIndex = startItemIndex + MathExtensions.Ceiling(ScrollRect.viewport.rect.width/itemWidth);
             for (var i = startItemIndex; i <= lastItemIndex; i++)

@@ -1,5 +1,6 @@
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI.Controls;
+using Assets.Brabedex.Scripts.UI.Controls.Styles;
 using Assets.Brabedex.Scripts.UI.ListViewCommon;
 
 using UnityEngine;

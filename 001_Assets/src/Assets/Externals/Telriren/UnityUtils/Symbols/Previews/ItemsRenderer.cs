@@ -1,11 +1,9 @@
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
-using Assets.Brabedex.Scripts.UI.Layers;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Externals.Mokus.UnityUtils.Utils;
 using Brabedex.Scripts.CameraControl;
 using Brabedex.Scripts.UI.Layers;
 using UnityEngine;

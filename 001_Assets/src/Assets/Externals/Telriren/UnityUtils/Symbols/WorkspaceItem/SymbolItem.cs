@@ -17,7 +17,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Events.Listeners;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
-using Mokus.Utils;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;

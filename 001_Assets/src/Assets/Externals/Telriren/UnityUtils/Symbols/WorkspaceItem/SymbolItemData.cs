@@ -10,8 +10,6 @@ using Assets.Telriren.UnityUtils.Extensions;
 using FullSerializer;
 using Brabedex.Scripts.Serialization;
 using Brabedex.Scripts.WorkspaceParts;
-using Mokus.UnitySerialization.Values;
-using Mokus.Utils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 
 namespace Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem

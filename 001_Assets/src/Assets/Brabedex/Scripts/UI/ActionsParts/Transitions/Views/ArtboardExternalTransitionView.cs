@@ -1,13 +1,9 @@
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
-using Externals.Mokus.UnityUtils.UnityExtensions;
-using Mokus2D.Data;
-using Mokus2D.Deformations.States;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views

@@ -6,9 +6,6 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
-using Mokus2D.Data;
-using Mokus.Utils;
-using Mokus2D.Deformations.States;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views

@@ -1,12 +1,9 @@
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
-using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Telriren.UnityTools.Util;
 using Assets.Telriren.UnityUtils.UI;
 using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Mokus2D.Data;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views

@@ -9,7 +9,6 @@ using Assets.Telriren.UnityUtils.UI.Controls;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
 using Brabedex.Scripts.UI.Layers;
-using Assets.Externals.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 

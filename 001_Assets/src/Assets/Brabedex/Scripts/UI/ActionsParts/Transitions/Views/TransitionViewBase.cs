@@ -5,7 +5,6 @@ using Assets.Telriren.UnityTools.Util;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Brabedex.Scripts.UI.Styles;
-using Mokus.UI.Selection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -8,7 +8,6 @@ using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnitySystem;
-using Mokus.Utils;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views

@@ -9,7 +9,6 @@ using System;
 using Assets.Brabedex.Scripts.Easing;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ListViewCommon;
-using Assets.Brabedex.Scripts.UI.SelectionTool;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.UI.Animations.AnimationsList;

@@ -1,0 +1,65 @@
+/*
+ * A corner handle of an item's focus view that rotates the item around its pivot; with the lock
+ * to axis key held the angle goes in steps of 45 degrees. The rotation is recorded as one
+ * transformation of the focus view's resizer.
+ */
+using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.Focus;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UnityExtensions;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace Assets.Brabedex.Scripts.Transformations.Rotate
+{
+    public class RotaterPoint : RectTransformBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    {
+        private const float SnapAngle = 45;
+
+        public Vector2 Direction;
+
+        private FocusView _focusView;
+        private Item _item;
+        private float _initialRotation;
+        private float _initialAngle;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            _focusView = GetComponentInParent<FocusView>();
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            _item = (Item) _focusView.ItemBase;
+            _initialRotation = _item.Rotation;
+            _initialAngle = GetPointerAngle(eventData.pressPosition);
+            _focusView.Resizer.StartTransformation(eventData.pressPosition);
+            OnDrag(eventData);
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            float rotation = _initialRotation + GetPointerAngle(eventData.position) - _initialAngle;
+            if (ControlsConstants.LockToAxis.IsAnyKey())
+            {
+                rotation = Mathf.Round(rotation / SnapAngle) * SnapAngle;
+            }
+            _item.Rotation = rotation;
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            _focusView.Resizer.EndTransformation();
+        }
+
+        private float GetPointerAngle(Vector2 screenPoint)
+        {
+            Vector3 world;
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(_item.RectTransform, screenPoint, null, out world);
+            Vector3 offset = world - _item.RectTransform.position;
+            return Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
+        }
+    }
+}
