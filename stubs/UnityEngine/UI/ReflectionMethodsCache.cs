@@ -1,13 +1,13 @@
 // Stand-in for the Unity engine: UnityEngine.UI.ReflectionMethodsCache.
-// Unity finds the physics queries by reflection; there is no 2D physics here, so the query is absent
-// and the raycasters that ask for it find nothing.
+// Unity looks the physics queries up by reflection, as the physics modules may be absent; here the
+// 2D ray query is Physics2D's.
 namespace UnityEngine.UI
 {
     public class ReflectionMethodsCache
     {
         public delegate RaycastHit2D[] GetRayIntersectionAllCallback(Ray r, float f, int i);
 
-        public GetRayIntersectionAllCallback getRayIntersectionAll = null;
+        public GetRayIntersectionAllCallback getRayIntersectionAll = Physics2D.GetRayIntersectionAll;
 
         private static ReflectionMethodsCache _singleton;
 

@@ -2,8 +2,7 @@
 // Moves its content inside the viewport by drag and scroll, clamped to the content's edges; after a
 // drag the content glides on with the drag's velocity, slowing down. After a frame in which the
 // content moved or changed size, LateUpdate raises onValueChanged with the normalized position and
-// updates the vertical scrollbar. Screen points are taken as world
-// points (an overlay canvas).
+// updates the vertical scrollbar. Screen points are taken as world points (an overlay canvas).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -94,7 +93,7 @@ namespace UnityEngine.UI
                     _verticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
                 }
                 _verticalScrollbar = value;
-                if (_verticalScrollbar != null)
+                if (_verticalScrollbar != null && IsActive())
                 {
                     _verticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
                 }
@@ -295,12 +294,21 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
+            if (_verticalScrollbar != null)
+            {
+                _verticalScrollbar.onValueChanged.AddListener(SetVerticalNormalizedPosition);
+            }
             RememberState();
         }
 
         protected override void OnDisable()
         {
+            if (_verticalScrollbar != null)
+            {
+                _verticalScrollbar.onValueChanged.RemoveListener(SetVerticalNormalizedPosition);
+            }
             _dragging = false;
+            _velocity = Vector2.zero;
             base.OnDisable();
         }
 

@@ -1,4 +1,5 @@
 using Assets.Brabedex.Scripts.Bindings.Commands;
+using Assets.Brabedex.Scripts.Movement;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
@@ -28,7 +29,7 @@ namespace Assets.Brabedex.Scripts.Bindings
 
         public void Show(Rectangle item, Axis axis)
         {
-            bool showCombobox = item.Horizontal != Direction.None && item.Vertical != Direction.None;
+            bool showCombobox = item.Horizontal != MovementType.Static && item.Vertical != MovementType.Static;
             _directionCombobox.IsVisible = showCombobox;
             if (showCombobox)
             {

@@ -2,6 +2,7 @@ using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Movement.Scrolling;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Assets.Telriren.UnityTools.UnityExtensions;
 
 namespace Assets.Telriren.UnityUtils.UI.FixedComponents
 {

@@ -11,7 +11,6 @@ namespace Assets.Brabedex.Scripts.Serialization.Json.Converters
 {
   public abstract class RecursiveConverter: VersionConverterBase
   {
-    private readonly List<int> _toRemove = new List<int>();
     protected abstract bool ProcessNode(fsData data);
 
     public override void Process(fsData data)
@@ -42,18 +41,18 @@ namespace Assets.Brabedex.Scripts.Serialization.Json.Converters
 
     private void ProcessList(fsData data)
     {
-      _toRemove.Clear();
+      var toRemove = new List<int>();
       for (var i = 0; i < data.AsList.Count; i++)
       {
         var value = data.AsList[i];
         if (ProcessNode(value))
-          _toRemove.Add(i);
+          toRemove.Add(i);
         else
           ProcessItem(value);
       }
 
       // Removal waits until the scan has finished, so the loop's indices stay valid while it runs.
-      foreach (var idx in _toRemove.ReverseForEach())
+      foreach (var idx in toRemove.ReverseForEach())
       {
         data.AsList.RemoveAt(idx);
       }

@@ -481,7 +481,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem
 			{
 				InternalArtboard.ClearTransitions();
 				RefreshSizeAndOffset();
-				InternalArtboard.Refresh(artboard);
+				InternalArtboard.Refresh(artboard, Workspace.SerializationConfig);
 			}
 		}
 
