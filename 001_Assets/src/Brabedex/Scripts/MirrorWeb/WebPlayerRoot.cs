@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Brabedex.Scripts.PreviewApp;
-using static Assets.Brabedex.Scripts.Texts.Messages;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Externals.Mokus.UnityUtils.Extensions;
@@ -11,6 +10,7 @@ using UnityEngine.UI;
 
 namespace Brabedex.Scripts.MirrorWeb
 {
+	using Mirror = Assets.Brabedex.Scripts.Texts.Messages.Mirror;
 	public class WebPlayerRoot : BehaviourBase
 	{
 		const string DefaultUrl = "default";

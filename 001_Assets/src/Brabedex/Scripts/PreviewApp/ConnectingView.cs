@@ -2,10 +2,10 @@ using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine.UI;
-using Mirror = Assets.Brabedex.Scripts.Texts.Messages.Mirror;
 
 namespace Brabedex.Scripts.PreviewApp
 {
+    using Mirror = Assets.Brabedex.Scripts.Texts.Messages.Mirror;
     public class ConnectingView : RectTransformBehaviour
     {
         #region Fields

@@ -9,10 +9,10 @@ using ICSharpCode.SharpZipLib.Zip;
 using Brabedex.Scripts.MirrorWeb;
 using UnityEngine;
 using UnityEngine.Networking;
-using Mirror = Assets.Brabedex.Scripts.Texts.Messages.Mirror;
 
 namespace Brabedex.Scripts.PreviewApp
 {
+    using Mirror = Assets.Brabedex.Scripts.Texts.Messages.Mirror;
     public class MirrorFileDownloader : BehaviourBase
     {
         private const float BytesInMB = 1048576;

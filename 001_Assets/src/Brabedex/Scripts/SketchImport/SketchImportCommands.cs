@@ -4,11 +4,10 @@ using Assets.Telriren.UnityTools.Data;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityUtils;
-using Brabedex.Scripts.API;
 using Brabedex.Scripts.SyncImport;
 using System.Collections.Generic;
 using UnityEngine;
-using Constants = Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.Constants;
 
 namespace Brabedex.Scripts.SketchImport {
   public class SketchObjectsCache {
@@ -70,7 +69,7 @@ namespace Brabedex.Scripts.SketchImport {
         var origin = (layer.Origin - frame.Postion) / frame.Size;
         item.Anchor = new Vector2(origin.x, 1 - origin.y);
 
-        var localCenter = item.Anchor + (layer.Size / frame.Size).Multiply(Constants.WorkspaceConstants.AxisDirection) / 2;
+        var localCenter = item.Anchor + (layer.Size / frame.Size).Multiply(WorkspaceConstants.AxisDirection) / 2;
 
         ApplyItemTransform(item, layer.UnityOrigin, layer.Rotation, localCenter);
       } else {
@@ -82,7 +81,7 @@ namespace Brabedex.Scripts.SketchImport {
     
 
     private static string GetSketchResourceFullPath(Workspace workspace, string path) {
-      return System.IO.Path.Combine(Constants.DebugConstants.SketchImportFolder, System.IO.Path.GetFileName(path));
+      return System.IO.Path.Combine(DebugConstants.SketchImportFolder, System.IO.Path.GetFileName(path));
     }
 
 

@@ -12,7 +12,6 @@ using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Brabedex.Scripts.SketchImport.Data;
 using Brabedex.Scripts.SyncImport;
 using Brabedex.Scripts.SyncImport.Data;
 using Brabedex.Scripts.SyncImport.Processors;

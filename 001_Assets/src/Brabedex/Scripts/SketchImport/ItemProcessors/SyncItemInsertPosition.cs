@@ -1,6 +1,5 @@
 using Assets.Brabedex.Scripts.CopyPaste;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Brabedex.Scripts.WorkspaceItems.CopyPaste;
 using UnityEngine;
 
 namespace Brabedex.Scripts.SketchImport.ItemProcessors {

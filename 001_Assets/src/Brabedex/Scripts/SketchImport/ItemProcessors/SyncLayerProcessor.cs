@@ -1,5 +1,5 @@
-using Assets.Brabedex.Scripts.Sketch.Api;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Scripts.SyncImport;
 using Brabedex.Scripts.SyncImport.Data;
 using Brabedex.Scripts.SyncImport.Processors;
@@ -30,7 +30,7 @@ namespace Brabedex.Scripts.SketchImport.ItemProcessors {
     }
 
     protected void AddToParent() {
-      if (Item.ItemType == SketchItemType.Artboard) {
+      if (Item.ItemType == ItemType.Artboard) {
         Workspace.Current.Root.AddChild(Item, false);
       } else {
         Parent.Item.AddChild(Item, false);

@@ -1,5 +1,4 @@
 using Assets.Brabedex.Scripts.Serialization;
-using Assets.Brabedex.Scripts.Sketch.Api;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Sizing;
 using Assets.Brabedex.Scripts.WorkspaceItems;
@@ -55,7 +54,7 @@ namespace Brabedex.Scripts.SketchImport.ItemProcessors {
         }
       }
 
-      if (Item.ItemType == SketchItemType.Artboard) {
+      if (Item.ItemType == ItemType.Artboard) {
         Item.Color = Layer.Color ?? Item.ParentSymbol.NewArtboardColor;
       }
 

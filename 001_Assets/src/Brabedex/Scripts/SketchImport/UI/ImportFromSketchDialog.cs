@@ -1,5 +1,4 @@
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
-using Assets.Brabedex.Scripts.SyncImport;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;

@@ -1,7 +1,5 @@
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Brabedex.Scripts.Serialization;
-using Assets.Brabedex.Scripts.Sketch.Api;
-using Assets.Brabedex.Scripts.SyncImport;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UndoRedo;
@@ -10,10 +8,7 @@ using Assets.Telriren.UnityTools.Util;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityUtils;
-using Brabedex.Scripts.API;
-using Brabedex.Scripts.Services.FileSync;
 using Brabedex.Scripts.SyncImport;
-using Brabedex.Scripts.Util;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;

@@ -12,7 +12,7 @@ using Assets.Brabedex.Scripts.UI.Menu;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.InputProcessing;
 
-namespace Brabedex.Scripts.UI.Input
+namespace Brabedex.Scripts.UI.InputParts
 {
 	public class HotkeyStateSwitcher : BehaviourBase
 	{

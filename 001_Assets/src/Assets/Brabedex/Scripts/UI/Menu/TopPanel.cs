@@ -13,7 +13,7 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.UI.FileMenu;
-using Brabedex.Scripts.UI.Input;
+using Brabedex.Scripts.UI.InputParts;
 using Brabedex.Scripts.UI.Layers;
 using UnityEngine;
 using UnityEngine.UI;
