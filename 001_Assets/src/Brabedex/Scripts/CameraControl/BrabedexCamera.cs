@@ -29,7 +29,7 @@ namespace Brabedex.Scripts.CameraControl
         {
             while (_tasks.TryDequeue(out var completionSource))
             {
-                completionSource.SetResult(transform);
+                completionSource.SetResult(true);
             }
             PostRenderEvent.Dispatch();
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Assets.Telriren.UnityUtils.Architecture;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Events.Listeners;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -63,22 +64,20 @@ namespace Assets.Telriren.UnityUtils.UI
             action();
         }
 
-        // The first T on a sibling of this object or among the siblings' children.
+        // The component helpers of ComponentExtensions, callable without "this." in subclasses.
+        protected T GetComponent<T>(string childName)
+        {
+            return ComponentExtensions.GetComponent<T>(this, childName);
+        }
+
+        protected T GetComponentInChildren<T>(string childName, bool includeInactive = false)
+        {
+            return ComponentExtensions.GetComponentInChildren<T>(this, childName, includeInactive);
+        }
+
         protected T GetComponentInSibling<T>(bool includeInactive = true)
         {
-            foreach (Transform sibling in transform.parent)
-            {
-                if (sibling != transform)
-                {
-                    T component = sibling.GetComponentInChildren<T>(includeInactive);
-                    if (component != null)
-                    {
-                        return component;
-                    }
-                }
-            }
-
-            return default(T);
+            return ComponentExtensions.GetComponentInSibling<T>(this, includeInactive);
         }
     }
 }

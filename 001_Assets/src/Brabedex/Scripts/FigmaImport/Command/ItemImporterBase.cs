@@ -1,7 +1,7 @@
 /*
  * Imports a node inside an artboard. The item goes into its parent's item, or into the mask that
  * comes before it among its siblings, and is placed relative to that container's top-left corner.
- * A mask node becomes the container of the siblings that follow it.
+ * A mask node made into a rectangle becomes the container of the siblings that follow it.
  */
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.WorkspaceItems;
@@ -32,9 +32,10 @@ namespace Brabedex.Scripts.FigmaImport.Command
 
         protected override void AddToParent()
         {
-            var container = Node.Mask != null ? Command.GetMask(Parent.Item) : Parent.Item;
-            container.AddChild(Item, false);
-            Item.LocalPosition = Node.GetPosition(Node.Mask ?? Parent.Node).Multiply(WorkspaceConstants.AxisDirection);
+            var mask = Node.Mask != null ? Command.GetMask(Parent.Item) : null;
+            (mask ?? Parent.Item).AddChild(Item, false);
+            var containerNode = mask != null ? Node.Mask : Parent.Node;
+            Item.LocalPosition = Node.GetPosition(containerNode).Multiply(WorkspaceConstants.AxisDirection);
 
             if (Node.isMask && Item is Rectangle rectangle)
             {

@@ -65,9 +65,10 @@ namespace Brabedex.Scripts.FigmaImport.Data
                     }
 
                     var url = images.TryGetValue(id, out var value) ? value : null;
-                    if (url != null)
+                    var file = url == null ? null : await DownloadImage(url, path, cancellation.Token);
+                    if (file != null)
                     {
-                        result.Add(_nodes[id], await DownloadImage(url, path, cancellation.Token));
+                        result.Add(_nodes[id], file);
                     }
 
                     done++;
@@ -86,14 +87,20 @@ namespace Brabedex.Scripts.FigmaImport.Data
             request.AddQueryParameter("format", _format);
             request.AddQueryParameter("scale", _scale.ToString(System.Globalization.CultureInfo.InvariantCulture));
             var response = await Get<FigmaImagesResponse>(request, cancellation);
-            return response.images ?? new Dictionary<string, string>();
+            return response?.images ?? new Dictionary<string, string>();
         }
 
         private async Task<string> DownloadImage(string url, string path, CancellationToken cancellation)
         {
+            var content = await Download(url, cancellation);
+            if (content == null)
+            {
+                return null;
+            }
+
             var extension = "." + _format;
             var downloadFile = Path.Combine(path, _mediaManager.CreateUniqueName(extension));
-            File.WriteAllBytes(downloadFile, await Download(url, cancellation));
+            File.WriteAllBytes(downloadFile, content);
             var resourceFile = _mediaManager.CreateResourcePath(extension);
             File.Move(downloadFile, resourceFile);
             return resourceFile;

@@ -34,6 +34,7 @@ namespace Externals.Brabedex.Common.Scripts
 
 		protected override void DoInitialize() {
 			Homography = GetComponent<Homography>();
+			Homography.Initialize();
 			MeshModifier = GetComponent<TemplateMeshModifier>();
 			Image = GetComponent<Graphic>();
 		}

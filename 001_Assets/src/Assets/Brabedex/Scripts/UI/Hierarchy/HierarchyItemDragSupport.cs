@@ -3,6 +3,7 @@ using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Utils;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.Extensions;
+using Assets.Telriren.UnityUtils.UnityConstants;
 using UIWidgets;
 using UnityEngine;
 using UnityEngine.EventSystems;

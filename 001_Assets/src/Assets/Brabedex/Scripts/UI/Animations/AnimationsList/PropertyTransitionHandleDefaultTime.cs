@@ -9,6 +9,7 @@ using Assets.Brabedex.Scripts.Commands.Transitions;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Telriren.UnityTools.UnityExtensions;
+using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList
 {
