@@ -15,7 +15,8 @@ namespace Brabedex.Scripts.MirrorWeb
 	{
 		const string DefaultUrl = "default";
 
-		const string PrototypeUrlFormat = "https://prototype-player.example/prototypes/{0}.brabedex";
+		// Where the published prototypes are served; a test or a local run points it at this machine.
+		public static string PrototypeUrlFormat = "https://prototype-player.example/prototypes/{0}.brabedex";
 
 		Text _errorText;
 

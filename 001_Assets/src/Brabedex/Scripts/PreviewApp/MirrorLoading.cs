@@ -55,7 +55,8 @@ namespace Brabedex.Scripts.PreviewApp
 
         public void ShowError(string text)
         {
-            LoadingText.gameObject.SetActive(false);
+            LoadingText.text = text;
+            LoadingText.gameObject.SetActive(true);
         }
 
         public void SetProgress(float progress)

@@ -4,7 +4,7 @@ namespace Brabedex.Scripts.Utils
 {
     public static class BrabedexUtil
     {
-        public static string VersionToString(float version)
+        public static string VersionToString(this float version)
         {
             return version.ToString("0.000", BrabedexConstants.VersionFormatInfo);
         }

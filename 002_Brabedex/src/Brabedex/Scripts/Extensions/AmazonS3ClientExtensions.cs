@@ -30,8 +30,8 @@ namespace Brabedex.Scripts.Extensions
             };
             if (isPublic)
             {
-                // Public uploads also send an x-amz-acl header of public-read.
-                request.Headers["x-amz-acl"] = "public-read";
+                // Public uploads are readable by anyone (x-amz-acl: public-read).
+                request.CannedACL = S3CannedACL.PublicRead;
             }
             Debug.Log(string.Format("Uploading file {0} to S3 size: {1}",Path.GetFileName(fileName), stream.Length));
             request.StreamTransferProgress += OnProgress;

@@ -18,6 +18,7 @@ using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Assets.Telriren.UnityUtils.Utils;
+using Brabedex.Scripts.Constants;
 using Brabedex.Scripts.Extensions;
 using Externals.Telriren.UnityUtils.Utils;
 using Brabedex.Scripts.UI.Layers;
@@ -33,8 +34,12 @@ namespace Brabedex.Scripts.MirrorWeb.Publish
 		/// <summary>
 		/// The placeholders are the device id, then the artboard width and height as integers.
 		/// </summary>
-		const string TargetURLFormat = "https://player.example/preview/?id={0}&width={1}&height={2}";
+		public static string TargetURLFormat = "https://player.example/preview/?id={0}&width={1}&height={2}";
 		const string BucketName = "prototype-bucket";
+		/// <summary>
+		/// The storage service the prototypes are uploaded to; a test points it at a local replacement.
+		/// </summary>
+		public static string StorageServiceURL = "https://s3.us-east-1.amazonaws.com";
 
 		LoadingBar _loading;
 		Root _root;
@@ -101,7 +106,7 @@ namespace Brabedex.Scripts.MirrorWeb.Publish
 
 				var file = await SaveFile();
 
-				var s3Client = new AmazonS3Client("YOUR_AWS_ACCESS_KEY_ID", "YOUR_AWS_SECRET_ACCESS_KEY", RegionEndpoint.USEast1);
+				var s3Client = new AmazonS3Client(AmazonAPIKeys.KeyID, AmazonAPIKeys.Secret, new AmazonS3Config { ServiceURL = StorageServiceURL, ForcePathStyle = true, AuthenticationRegion = RegionEndpoint.USEast1.SystemName });
 
 				// The key is the prototypes folder plus this device's id, with the project file
 				// extension. Every share from the same device therefore writes to the same key,

@@ -15,7 +15,7 @@ namespace Brabedex.Scripts.Database.Common
                 if (_client == null)
                 {
                     _credentials = new CognitoAWSCredentials(DatabaseConstants.IdentityPoolId, DatabaseConstants.CognitoPoolRegion);
-                    _client = new AmazonDynamoDBClient(_credentials, DatabaseConstants.DynamoRegion);
+                    _client = new AmazonDynamoDBClient(_credentials, new AmazonDynamoDBConfig { ServiceURL = DatabaseConstants.DynamoServiceUrl, AuthenticationRegion = DatabaseConstants.DynamoRegion.SystemName });
                 }
 
                 

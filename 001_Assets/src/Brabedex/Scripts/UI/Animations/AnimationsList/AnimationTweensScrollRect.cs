@@ -15,7 +15,7 @@ namespace Brabedex.Scripts.UI.Animations.AnimationsList
 		protected override void Awake()
 		{
 			base.Awake();
-			_childScrollRect = GetComponentInChildren<ScrollRect>("VerticalScrollRect");
+			_childScrollRect = this.GetComponentInChildren<ScrollRect>("VerticalScrollRect");
 			_panel = GetComponentInParent<AnimationsPanel>();
 			onValueChanged.AddListener(OnValueChanged);
 		}
