@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Brabedex.Tests.FigmaImport
 {
+    [Collection("Figma sign-in")]
     public class DeepLinkHandlerTests : EngineHost
     {
         [Fact]

@@ -815,7 +815,7 @@ namespace Assets.Brabedex.Testing
             }
         }
 
-        protected async Task SetScroll(Rectangle rectangle, Axis axis, MovementType type)
+        protected async Task SetScroll(Rectangle rectangle, Axis axis, MovementType type = MovementType.Scroll)
         {
             await SelectItem(rectangle);
             string propertyName = axis == Axis.X ? "DragHorizontalProperty" : "DragVerticalProperty";
@@ -823,7 +823,7 @@ namespace Assets.Brabedex.Testing
             await Wait();
         }
 
-        protected async Task<List<Rectangle>> CreateRectanglesCircle(int count, float offset)
+        protected async Task<List<Rectangle>> CreateRectanglesCircle(int count, float offset = 80)
         {
             var result = new List<Rectangle>();
             var i = 0;
@@ -1050,7 +1050,7 @@ namespace Assets.Brabedex.Testing
             await Wait();
         }
 
-        protected async Task<Rectangle> CreateScrollGroup(Axis axis, MovementType movementType)
+        protected async Task<Rectangle> CreateScrollGroup(Axis axis, MovementType movementType = MovementType.Scroll)
         {
             Rectangle rectangle = await CreateRectangleWithAltClick();
             using (new TestsKeyPress(KeyCode.LeftAlt))
@@ -1060,7 +1060,7 @@ namespace Assets.Brabedex.Testing
             return await PutInScrollGroup(rectangle, axis, movementType);
         }
 
-        protected async Task<Rectangle> PutInScrollGroup(Rectangle rectangle, Axis axis, MovementType movementType)
+        protected async Task<Rectangle> PutInScrollGroup(Rectangle rectangle, Axis axis, MovementType movementType = MovementType.Scroll)
         {
             Rectangle group = await GroupSelectedByKeypress();
             using (new TestsKeyPress(KeyCode.LeftAlt))

@@ -435,10 +435,10 @@ namespace Assets.Brabedex.Testing
             await SelectArtboard(SelectedArtboard);
             await Duplicate();
             await Duplicate();
-            var rectangles = Workspace.Current.Root.Where(i => i is Rectangle).ToList();
+            var rectangles = Workspace.Current.Root.Where<ItemBase>(i => i is Rectangle).ToList();
             await MultiselectItems(rectangles, 2);
             await CreateSymbol("a", false);
-            var symbols = Workspace.Current.Root.Where(i => i is SymbolItem).ToList();
+            var symbols = Workspace.Current.Root.Where<ItemBase>(i => i is SymbolItem).ToList();
             AssertEquals(symbols.Count, 3, "Should be 3 symbol instances");
         }
 

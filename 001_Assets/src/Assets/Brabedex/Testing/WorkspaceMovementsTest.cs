@@ -91,7 +91,7 @@ namespace Assets.Brabedex.Testing
                 await CreateArtboard();
             }
             
-            await PressKey(FitToScreen);
+            await PressKey(Scripts.Constants.ControlsConstants.FitToScreen);
             await TestBehaviour.WaitHalfSecond();
             
             for (var i = 0; i < 10; i++)

@@ -103,6 +103,7 @@ namespace Brabedex.Scripts.Video
         protected override void OnCancel()
         {
             _saveTask?.Cancel();
+            _saveTask = null;
             _templateRenderer.CancelRendering();
             base.OnCancel();
         }
@@ -136,15 +137,22 @@ namespace Brabedex.Scripts.Video
                 }
 
                 ShowMessage(Messages.Dialogs.CreatingXFile.FormatThis(format.ToUpper()));
-                _saveTask = _root.Workspace.FileManager.SaveVideoFile(source, format, fileName, NatCorderCapture.GetBitRate(Settings.Size));
-                if (_saveTask != null)
+                var saveTask = _root.Workspace.FileManager.SaveVideoFile(source, format, fileName, NatCorderCapture.GetBitRate(Settings.Size));
+                _saveTask = saveTask;
+                if (saveTask != null)
                 {
-                    await _saveTask.Run();
+                    await saveTask.Run();
                 }
 
                 if (source != _file)
                 {
                     File.Delete(source);
+                }
+
+                if (_saveTask != saveTask)
+                {
+                    // Cancelled while saving.
+                    return;
                 }
 
                 _savedFile = fileName;

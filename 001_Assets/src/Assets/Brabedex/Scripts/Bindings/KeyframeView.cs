@@ -5,6 +5,7 @@ using Assets.Brabedex.Scripts.Bindings.Data;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.Controls;
+using Assets.Brabedex.Scripts.UI.Controls.Styles;
 using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Assets.Telriren.UnityUtils.Architecture;

@@ -181,7 +181,7 @@ namespace Assets.Brabedex.Scripts.Properties
             _lastCommand = null;
         }
 
-        public void ChangeValue(CommandPropertyValue value, bool commitCommand)
+        public void ChangeValue(CommandPropertyValue value, bool commitCommand = true)
         {
             ChangeValues(new[] {value}, commitCommand, true);
         }

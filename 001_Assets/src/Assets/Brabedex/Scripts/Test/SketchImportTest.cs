@@ -16,6 +16,7 @@ namespace Assets.Brabedex.Scripts.Test
             base.Awake();
 
             _workspace = GetComponent<Workspace>();
+            _workspace.NewProjectEvent += OnNewProject;
         }
 
         void OnNewProject()

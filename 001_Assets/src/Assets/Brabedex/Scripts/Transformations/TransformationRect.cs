@@ -23,8 +23,8 @@ namespace Assets.Brabedex.Scripts.Transformations
 
         public RectTransform TransformingObject { get; private set; }
         public Vector3 InitialObjectPosition { get; private set; }
-        public Vector2 MinSize { get; set; } = Vector2.zero;
-        public Vector2 MaxSize { get; set; } = new Vector2(float.MaxValue, float.MaxValue);
+        public Vector2? MinSize { get; set; }
+        public Vector2? MaxSize { get; set; }
         public bool IsTransforming { get; private set; }
 
         public event Action<TransformationRect> TransformStart;
@@ -98,7 +98,7 @@ namespace Assets.Brabedex.Scripts.Transformations
                 if (direction[axis] != 0)
                 {
                     float change = delta[axis] * Mathf.Sign(direction[axis]) * (isSymmetrical ? 2 : 1);
-                    size[axis] = Mathf.Clamp(_initialSize[axis] + change, MinSize[axis], MaxSize[axis]);
+                    size[axis] = Mathf.Clamp(_initialSize[axis] + change, MinSize?[axis] ?? 0, MaxSize?[axis] ?? float.MaxValue);
                 }
             }
             if (isProportional)

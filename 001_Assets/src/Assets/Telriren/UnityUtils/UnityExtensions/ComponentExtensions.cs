@@ -87,6 +87,13 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             }
         }
 
+        // Sends the event to the component's own object.
+        public static void Execute<T>(this Component component, BaseEventData eventData, ExecuteEvents.EventFunction<T> handler)
+            where T : IEventSystemHandler
+        {
+            ExecuteEvents.Execute(component.gameObject, eventData, handler);
+        }
+
         // Sends the event to the parent object only.
         public static void ExecuteParent<T>(this Component component, BaseEventData eventData, ExecuteEvents.EventFunction<T> handler)
             where T : IEventSystemHandler

@@ -1,3 +1,4 @@
+using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using UnityEngine.EventSystems;
 
@@ -53,7 +54,7 @@ namespace Brabedex.Scripts.Bindings.Properties
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            Item.Workspace.Selection.Select(Item.Selectable);
+            ((Workspace) Item.Workspace).Selection.Select(Item.Selectable);
         }
     }
 }

@@ -1,17 +1,18 @@
 /*
- * Moves a RectTransform with the pointer: StartDrag keeps the offset between the pointer and the
- * object, and while dragging the object follows the pointer in its parent's plane, on the axes
- * that are allowed. By default it follows the mouse every frame until EndDrag.
+ * Moves a RectTransform with the pointer: StartDrag keeps the object's start and the press point,
+ * and while dragging the object follows the pointer in its parent's plane, on the axes that are
+ * allowed. By default it follows the mouse every frame until EndDrag.
  */
 using System;
 using Assets.Telriren.UnityUtils.UI;
+using Brabedex.Scripts.Movement.Scrolling;
 using UnityEngine;
 
 namespace Assets.Brabedex.Scripts.UI.DragAndDrop
 {
-    public abstract class DragAndDropperBase : RectTransformBehaviour
+    public abstract class DragAndDropperBase : RectTransformBehaviour, IDragger
     {
-        private Vector2 _pointerOffset;
+        private Vector2 _pressPoint;
         private Vector2 _lastPointer;
 
         public event Action<DragAndDropperBase> StartDragEvent;
@@ -22,7 +23,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
         public virtual bool Horizontal { get; set; } = true;
         public virtual bool Vertical { get; set; } = true;
 
-        protected Vector3 InitialDragPosition { get; private set; }
+        protected Vector3 InitialDragPosition { get; set; }
         protected virtual RectTransform DraggingTransform => RectTransform;
         protected RectTransform DragingContainer => (RectTransform) DraggingTransform.parent;
         protected virtual bool FollowsMouse => true;
@@ -38,7 +39,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
         protected virtual void StartDrag(Vector2 pressPosition)
         {
             InitialDragPosition = DraggingTransform.localPosition;
-            _pointerOffset = ScreenToContainer(pressPosition) - (Vector2) InitialDragPosition;
+            _pressPoint = ScreenToContainer(pressPosition);
             _lastPointer = pressPosition;
             IsDragging = true;
             StartDragEvent?.Invoke(this);
@@ -51,7 +52,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
                 return;
             }
             _lastPointer = mousePosition;
-            Vector2 position = ScreenToContainer(mousePosition) - _pointerOffset;
+            Vector2 position = (Vector2) InitialDragPosition + ScreenToContainer(mousePosition) - _pressPoint;
             if (!Horizontal)
             {
                 position.x = InitialDragPosition.x;
@@ -82,6 +83,12 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             }
             IsDragging = false;
             OnEndDrag();
+        }
+
+        // Stops following the pointer without ending the drag, as when the drag is handed on.
+        public void CancelDrag()
+        {
+            IsDragging = false;
         }
 
         protected virtual void OnEndDrag()

@@ -14,6 +14,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
     {
         bool IsSelected { get; set; }
         bool IsEnabled { get; set; }
+        bool IsEditingBindings { set; }
         bool IsFullCoverSelect { get; }
         ItemBase Item { get; }
         bool StealChildFocus { get; }
