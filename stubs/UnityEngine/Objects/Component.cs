@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public Component GetComponent(string type) => gameObject.GetComponent(type);
 
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);

@@ -177,12 +177,6 @@ namespace UnityEngine
 
         public Component GetComponent(string type) => Alive.FirstOrDefault(c => c.GetType().Name == type);
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => Alive.OfType<T>().ToArray();
 
         public void GetComponents<T>(List<T> results)

@@ -45,6 +45,9 @@ namespace UnityEngine
 
         public static string version { get; set; } = "1.0";
 
+        // The address of the page that hosts the web player; a host sets it (empty elsewhere).
+        public static string absoluteURL { get; set; } = string.Empty;
+
         public static RuntimePlatform platform { get; set; } = DetectPlatform();
 
         public static bool isEditor { get; set; }

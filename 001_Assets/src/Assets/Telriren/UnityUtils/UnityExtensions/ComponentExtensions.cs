@@ -5,8 +5,20 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
 {
     public static class ComponentExtensions
     {
-        // The component of the descendant with the name (a path with '/' is looked up from the component).
+        // The component of the descendant with the name (a path with '/' is looked up from the component);
+        // a missing descendant is an error.
         public static T GetComponent<T>(this Component component, string childName)
+        {
+            var child = FindDescendant(component.transform, childName);
+            if (child == null)
+            {
+                throw new System.ArgumentException("No child " + childName + " in " + component.name);
+            }
+            return child.GetComponent<T>();
+        }
+
+        // As GetComponent(childName), but the default value where there is no such descendant.
+        public static T TryGetComponent<T>(this Component component, string childName)
         {
             var child = FindDescendant(component.transform, childName);
             return child == null ? default(T) : child.GetComponent<T>();

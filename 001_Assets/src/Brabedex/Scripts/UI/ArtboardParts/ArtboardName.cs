@@ -109,6 +109,11 @@ namespace Brabedex.Scripts.UI.ArtboardParts
 			get { return _focusView.Container.ContextMenu; }
 		}
 
+		public bool IsEditingBindings
+		{
+			set { _focusView.IsEditingBindings = value; }
+		}
+
 		public bool IsDimmed
 		{
 			get { return Workspace.IsEditingBindings && Workspace.SelectedArtboard != Artboard; }
