@@ -184,6 +184,14 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
         }
 
+        /// <summary>
+        /// The shadow's view, made when the shadow is first enabled
+        /// </summary>
+        public RectangleShadow GetShadow()
+        {
+            return _shadow;
+        }
+
         [ItemProperty(bindingType: BindingType.Interpolated, isShapeStyle: true)]
         public float ShadowX
         {

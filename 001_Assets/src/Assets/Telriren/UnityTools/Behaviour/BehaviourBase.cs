@@ -39,6 +39,14 @@ namespace Assets.Telriren.UnityTools.Behaviour
             return NextFrameCaller.Instance.NextFrame();
         }
 
+        protected async Task Frames(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                await NextFrame();
+            }
+        }
+
         protected async void CallLater(Action action)
         {
             await NextFrame();
