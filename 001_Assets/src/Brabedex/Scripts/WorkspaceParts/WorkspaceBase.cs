@@ -7,6 +7,8 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Telriren.UnityTools.Behaviour;
+using Assets.Telriren.UnityUtils.Architecture;
+using Assets.Telriren.UnityUtils.Threading;
 using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.Serialization;
 using UnityEngine;
@@ -33,6 +35,7 @@ namespace Brabedex.Scripts.WorkspaceParts
         {
             base.Awake();
             BrabedexJsonUtil.Initialize();
+            SelfCreatingSingleton<MainThread>.EnsureInitialized();
             MediaManager = new MediaManager(this);
             BasicFileManager = new BasicFileManager(this);
             Symbols = new SymbolsManager();
