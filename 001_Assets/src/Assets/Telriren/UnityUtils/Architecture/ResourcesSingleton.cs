@@ -17,7 +17,13 @@ namespace Assets.Telriren.UnityUtils.Architecture
 
                 ResourcesPathAttribute path = ResourcesPathAttribute.Of(typeof(T));
                 T instance = Resources.Load<T>(path.Path);
-                if (path.Cache)
+                if (instance == null)
+                {
+                    // Nothing at the path (the asset is missing): a blank placeholder stands in.
+                    instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    _instance = instance;
+                }
+                else if (path.Cache)
                 {
                     _instance = instance;
                 }

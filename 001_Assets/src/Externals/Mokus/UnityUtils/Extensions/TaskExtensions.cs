@@ -6,8 +6,7 @@ namespace Externals.Mokus.UnityUtils.Extensions
 {
     public static class TaskExtensions
     {
-        // Awaits the task and logs what it throws instead of passing it on; a failed task gives
-        // the default result.
+        // Awaits the task and logs what it throws, then passes it on to a caller that catches it.
         public static async Task LogExceptions(this Task task)
         {
             try
@@ -17,9 +16,11 @@ namespace Externals.Mokus.UnityUtils.Extensions
             catch (Exception e)
             {
                 Debug.LogException(e);
+                throw;
             }
         }
 
+        // Awaits the task and logs what it throws; a failed task gives the default result.
         public static async Task<T> LogExceptions<T>(this Task<T> task)
         {
             try
