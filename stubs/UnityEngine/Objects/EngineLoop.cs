@@ -5,7 +5,7 @@
 // EngineLoop.Initialize, which a host calls before it starts scripts); completes finished AsyncOperations;
 // runs Start once for each new script, then Update, the coroutines (null, WaitForSeconds, nested
 // IEnumerator/Coroutine, CustomYieldInstruction, AsyncOperation), Invoke/InvokeRepeating, LateUpdate,
-// the WaitForEndOfFrame coroutines; then destroys the Objects passed to Destroy and ends the input frame.
+// renders the enabled cameras, the WaitForEndOfFrame coroutines; then destroys the Objects passed to Destroy and ends the input frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,6 +66,13 @@ namespace UnityEngine
             RunCoroutines(false);
             ForEachLive(b => b.Started, "LateUpdate");
             AfterLateUpdate?.Invoke();
+            foreach (Camera camera in Camera.Cameras.ToArray())
+            {
+                if (camera != null && camera.isActiveAndEnabled)
+                {
+                    camera.Render();
+                }
+            }
             _endOfFramePhase = true;
             RunCoroutines(true);
             _endOfFramePhase = false;

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Camera. It projects between world, viewport and screen
-// (Screen's size, or the target texture's); Render draws nothing.
+// (Screen's size, or the target texture's); Render draws nothing but calls the camera scripts' OnPreRender
+// and OnPostRender, and each EngineLoop step renders the enabled cameras after LateUpdate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,8 +69,22 @@ namespace UnityEngine
             }
         }
 
+        // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame.
         public void Render()
         {
+            SendToScripts("OnPreRender");
+            SendToScripts("OnPostRender");
+        }
+
+        private void SendToScripts(string message)
+        {
+            foreach (MonoBehaviour script in gameObject.GetComponents<MonoBehaviour>())
+            {
+                if (script.isActiveAndEnabled)
+                {
+                    Lifecycle.Call(script, message);
+                }
+            }
         }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
