@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Threading.Tasks;
 using Externals.Mokus.UnityUtils.Utils.Processes;
 
 namespace Externals.Mokus.UnityUtils.Utils
@@ -12,13 +11,12 @@ namespace Externals.Mokus.UnityUtils.Utils
             Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = useShellExecute });
         }
 
-        // Runs a program to its end and returns what it wrote.
+        // Runs a program to its end and returns what it wrote to its error stream.
         public static ProcessRunResult RunDetailed(string fileName, string arguments, bool useShellExecute)
         {
             var startInfo = new ProcessStartInfo(fileName, arguments)
             {
                 UseShellExecute = useShellExecute,
-                RedirectStandardOutput = !useShellExecute,
                 RedirectStandardError = !useShellExecute,
                 CreateNoWindow = true
             };
@@ -27,12 +25,11 @@ namespace Externals.Mokus.UnityUtils.Utils
                 if (useShellExecute)
                 {
                     process.WaitForExit();
-                    return new ProcessRunResult(process.ExitCode, null, null);
+                    return new ProcessRunResult(null);
                 }
-                Task<string> error = process.StandardError.ReadToEndAsync();
-                string output = process.StandardOutput.ReadToEnd();
+                string error = process.StandardError.ReadToEnd();
                 process.WaitForExit();
-                return new ProcessRunResult(process.ExitCode, output, error.Result);
+                return new ProcessRunResult(error);
             }
         }
     }
