@@ -5,14 +5,6 @@ namespace Aspose.Imaging
 {
     public struct Color
     {
-        public Color(byte r, byte g, byte b, byte a)
-        {
-            R = r;
-            G = g;
-            B = b;
-            A = a;
-        }
-
         public byte R { get; }
         public byte G { get; }
         public byte B { get; }

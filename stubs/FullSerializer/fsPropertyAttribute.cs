@@ -10,14 +10,5 @@ namespace FullSerializer
     {
         public string Name;
         public Type Converter;
-
-        public fsPropertyAttribute()
-        {
-        }
-
-        public fsPropertyAttribute(string name)
-        {
-            Name = name;
-        }
     }
 }

@@ -14,11 +14,6 @@ namespace UnityEngine.EventSystems
         {
             m_Used = true;
         }
-
-        public virtual void Reset()
-        {
-            m_Used = false;
-        }
     }
 
     public class BaseEventData : AbstractEventData

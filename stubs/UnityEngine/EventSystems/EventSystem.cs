@@ -40,11 +40,7 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            SetSelectedGameObject(selected, new BaseEventData(this));
-        }
-
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
-        {
+            BaseEventData pointer = new BaseEventData(this);
             if (_selectionGuard)
             {
                 return;

@@ -52,23 +52,11 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IScrollHandler> scrollHandler { get; } =
             (handler, data) => handler.OnScroll(ValidateEventData<PointerEventData>(data));
 
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } =
-            (handler, data) => handler.OnUpdateSelected(data);
-
         public static EventFunction<ISelectHandler> selectHandler { get; } =
             (handler, data) => handler.OnSelect(data);
 
         public static EventFunction<IDeselectHandler> deselectHandler { get; } =
             (handler, data) => handler.OnDeselect(data);
-
-        public static EventFunction<IMoveHandler> moveHandler { get; } =
-            (handler, data) => handler.OnMove(ValidateEventData<AxisEventData>(data));
-
-        public static EventFunction<ISubmitHandler> submitHandler { get; } =
-            (handler, data) => handler.OnSubmit(data);
-
-        public static EventFunction<ICancelHandler> cancelHandler { get; } =
-            (handler, data) => handler.OnCancel(data);
 
         private static List<T> GetHandlers<T>(GameObject target) where T : IEventSystemHandler
         {

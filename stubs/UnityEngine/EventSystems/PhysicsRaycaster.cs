@@ -26,11 +26,9 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public LayerMask eventMask { get; set; } = -1;
-
         public int finalEventMask
         {
-            get { return eventCamera != null ? eventCamera.cullingMask & eventMask : -1; }
+            get { return eventCamera != null ? eventCamera.cullingMask : -1; }
         }
 
         protected void ComputeRayAndDistance(PointerEventData eventData, ref Ray ray, ref float distanceToClipPlane)

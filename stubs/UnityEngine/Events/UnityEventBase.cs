@@ -32,10 +32,5 @@ namespace UnityEngine.Events
         {
             return _listeners.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            _listeners.Clear();
-        }
     }
 }

@@ -28,25 +28,9 @@ namespace UnityEngine
             _height = size.y;
         }
 
-        public Rect(Rect source)
-        {
-            _xMin = source._xMin;
-            _yMin = source._yMin;
-            _width = source._width;
-            _height = source._height;
-        }
-
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
 
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-
-        public void Set(float x, float y, float width, float height)
-        {
-            _xMin = x;
-            _yMin = y;
-            _width = width;
-            _height = height;
-        }
 
         public float x
         {
@@ -164,17 +148,6 @@ namespace UnityEngine
         public bool Contains(Vector3 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse)
-            {
-                return Contains(point);
-            }
-            bool xAxis = width < 0f && point.x <= xMin && point.x > xMax || width >= 0f && point.x >= xMin && point.x < xMax;
-            bool yAxis = height < 0f && point.y <= yMin && point.y > yMax || height >= 0f && point.y >= yMin && point.y < yMax;
-            return xAxis && yAxis;
         }
 
         private static Rect OrderMinMax(Rect rect)

@@ -14,37 +14,19 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
         private static readonly HttpClient Client = new HttpClient();
 
-        private readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>();
         private readonly Dictionary<string, string> _responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private long _downloadedBytes;
         private long _expectedBytes = -1;
         private volatile bool _finished;
 
-        public UnityWebRequest()
-        {
-        }
-
-        public UnityWebRequest(string url)
-        {
-            this.url = url;
-        }
-
-        public UnityWebRequest(string url, string method)
-        {
-            this.url = url;
-            this.method = method;
-        }
-
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler)
         {
             this.url = url;
             this.method = method;
             this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
         }
 
         public string url { get; set; }
@@ -55,17 +37,11 @@ namespace UnityEngine.Networking
 
         public DownloadHandler downloadHandler { get; set; }
 
-        public UploadHandler uploadHandler { get; set; }
-
         public long responseCode { get; private set; }
 
         public string error { get; private set; }
 
         public Result result { get; private set; } = Result.InProgress;
-
-        public bool isNetworkError => result == Result.ConnectionError;
-
-        public bool isHttpError => result == Result.ProtocolError;
 
         public bool isDone => _finished;
 
@@ -82,18 +58,8 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer());
         }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(postData ?? string.Empty);
-            UnityWebRequest request = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(data));
-            request.uploadHandler.contentType = "application/x-www-form-urlencoded";
-            return request;
-        }
-
-        public void SetRequestHeader(string name, string value) => _requestHeaders[name] = value;
 
         public string GetResponseHeader(string name) => _responseHeaders.TryGetValue(name, out string value) ? value : null;
 
@@ -110,22 +76,6 @@ namespace UnityEngine.Networking
             {
                 using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method), url))
                 {
-                    if (uploadHandler != null)
-                    {
-                        request.Content = new ByteArrayContent(uploadHandler.data ?? new byte[0]);
-                        if (uploadHandler.contentType != null)
-                        {
-                            request.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
-                        }
-                    }
-                    foreach (KeyValuePair<string, string> header in _requestHeaders)
-                    {
-                        if (!request.Headers.TryAddWithoutValidation(header.Key, header.Value))
-                        {
-                            request.Content?.Headers.Remove(header.Key);
-                            request.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
-                        }
-                    }
                     if (timeout > 0)
                     {
                         _cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
@@ -188,8 +138,7 @@ namespace UnityEngine.Networking
             InProgress,
             Success,
             ConnectionError,
-            ProtocolError,
-            DataProcessingError
+            ProtocolError
         }
     }
 
@@ -229,24 +178,5 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-    }
-
-    public abstract class UploadHandler : IDisposable
-    {
-        public byte[] data { get; protected set; }
-
-        public string contentType { get; set; }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            this.data = data;
-        }
     }
 }

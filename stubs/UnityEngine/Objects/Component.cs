@@ -36,25 +36,15 @@ namespace UnityEngine
             set => gameObject.tag = value;
         }
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
 
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
-
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
-
-        public Component GetComponentInChildren(Type t) => gameObject.GetComponentInChildren(t);
-
-        public Component GetComponentInChildren(Type t, bool includeInactive) => gameObject.GetComponentInChildren(t, includeInactive);
 
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 
@@ -64,15 +54,8 @@ namespace UnityEngine
 
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => gameObject.GetComponentsInChildren(includeInactive, result);
 
-        public Component[] GetComponentsInChildren(Type t) => gameObject.GetComponentsInChildren(t);
-
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => gameObject.GetComponentsInChildren(t, includeInactive);
-
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
-        public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
-
-        public Component GetComponentInParent(Type t) => gameObject.GetComponentInParent(t);
 
         // Whether the component counts as enabled for the lifecycle (Behaviours override it).
         internal virtual bool IsEnabledForLifecycle => true;

@@ -3,9 +3,9 @@
 // once per frame, on the main thread. A step: advances Time; runs work posted to the main thread's
 // SynchronizationContext (installed, as Unity does for async/await, by the first step or by
 // EngineLoop.Initialize, which a host calls before it starts scripts); completes finished AsyncOperations;
-// runs Start once for each new script, then Update, the coroutines (null, WaitForSeconds, nested
-// IEnumerator/Coroutine, CustomYieldInstruction, AsyncOperation), Invoke/InvokeRepeating, LateUpdate,
-// renders the enabled cameras, the WaitForEndOfFrame coroutines; then destroys the Objects passed to Destroy and ends the input frame.
+// runs Start once for each new script, then Update, the coroutines (null, nested IEnumerator/Coroutine,
+// AsyncOperation), LateUpdate, renders the enabled cameras; then destroys the Objects passed to Destroy
+// and ends the input frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,21 +16,11 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        private sealed class InvokeEntry
-        {
-            public MonoBehaviour Owner;
-            public string MethodName;
-            public float Time;
-            public float RepeatRate;
-        }
-
         private static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
         private static readonly List<Tuple<Object, float>> PendingDestroys = new List<Tuple<Object, float>>();
         private static readonly List<AsyncOperation> Operations = new List<AsyncOperation>();
         private static readonly EngineSynchronizationContext Context = new EngineSynchronizationContext();
-        private static bool _endOfFramePhase;
 
         // Per-frame hooks for engine parts (canvases, event handling) that the player loop drives.
         internal static event Action BeforeUpdate;
@@ -62,8 +52,7 @@ namespace UnityEngine
             RunStarts();
             BeforeUpdate?.Invoke();
             ForEachLive(b => b.Started, "Update");
-            RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             ForEachLive(b => b.Started, "LateUpdate");
             AfterLateUpdate?.Invoke();
             foreach (Camera camera in Camera.Cameras.ToArray())
@@ -73,9 +62,6 @@ namespace UnityEngine
                     camera.Render();
                 }
             }
-            _endOfFramePhase = true;
-            RunCoroutines(true);
-            _endOfFramePhase = false;
             ProcessDestroys();
             Input.EndFrame();
         }
@@ -103,7 +89,6 @@ namespace UnityEngine
         {
             Behaviours.Remove(behaviour);
             StopCoroutines(behaviour);
-            CancelInvoke(behaviour, null);
         }
 
         private static void RunStarts()
@@ -203,17 +188,13 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     coroutine.Stack.Push(nested);
                     continue;
                 }
                 coroutine.Waiting = current;
                 coroutine.WaitFrame = Time.frameCount;
-                if (current is WaitForSeconds wait)
-                {
-                    coroutine.ResumeTime = Time.time + wait.Seconds;
-                }
                 return;
             }
         }
@@ -225,27 +206,21 @@ namespace UnityEngine
             Coroutines.Remove(coroutine);
         }
 
-        private static bool IsReady(Coroutine coroutine, bool endOfFrame)
+        private static bool IsReady(Coroutine coroutine)
         {
             object waiting = coroutine.Waiting;
             switch (waiting)
             {
-                case WaitForEndOfFrame _:
-                    return endOfFrame;
-                case WaitForSeconds _:
-                    return !endOfFrame && Time.time >= coroutine.ResumeTime;
                 case Coroutine other:
-                    return !endOfFrame && other.Done;
+                    return other.Done;
                 case AsyncOperation operation:
-                    return !endOfFrame && operation.isDone;
-                case CustomYieldInstruction custom:
-                    return !endOfFrame && !custom.keepWaiting;
+                    return operation.isDone;
                 default:
-                    return !endOfFrame && Time.frameCount > coroutine.WaitFrame;
+                    return Time.frameCount > coroutine.WaitFrame;
             }
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (Coroutine coroutine in Coroutines.ToArray())
             {
@@ -253,34 +228,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (IsReady(coroutine, endOfFrame))
+                if (IsReady(coroutine))
                 {
                     Advance(coroutine);
                 }
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine coroutine in Coroutines.Where(c => c.Owner == owner && c.Routine == routine).ToArray())
-            {
-                Finish(coroutine);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.Owner == owner)
-            {
-                Finish(routine);
-            }
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine coroutine in Coroutines.Where(c => c.Owner == owner && c.MethodName == methodName).ToArray())
-            {
-                Finish(coroutine);
             }
         }
 
@@ -289,41 +240,6 @@ namespace UnityEngine
             foreach (Coroutine coroutine in Coroutines.Where(c => ReferenceEquals(c.Owner, owner)).ToArray())
             {
                 Finish(coroutine);
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(new InvokeEntry { Owner = owner, MethodName = methodName, Time = Time.time + time, RepeatRate = repeatRate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
-        {
-            Invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (methodName == null || i.MethodName == methodName));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (InvokeEntry entry in Invokes.ToArray())
-            {
-                if (entry.Owner.WasDestroyed)
-                {
-                    Invokes.Remove(entry);
-                    continue;
-                }
-                if (entry.Time > Time.time || !Invokes.Contains(entry))
-                {
-                    continue;
-                }
-                if (entry.RepeatRate > 0f)
-                {
-                    entry.Time += entry.RepeatRate;
-                }
-                else
-                {
-                    Invokes.Remove(entry);
-                }
-                Lifecycle.Call(entry.Owner, entry.MethodName);
             }
         }
     }

@@ -175,8 +175,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Alive.FirstOrDefault(type.IsInstanceOfType);
 
-        public Component GetComponent(string type) => Alive.FirstOrDefault(c => c.GetType().Name == type);
-
         public T[] GetComponents<T>() => Alive.OfType<T>().ToArray();
 
         public void GetComponents<T>(List<T> results)
@@ -184,8 +182,6 @@ namespace UnityEngine
             results.Clear();
             results.AddRange(Alive.OfType<T>());
         }
-
-        public Component[] GetComponents(Type type) => Alive.Where(type.IsInstanceOfType).ToArray();
 
         private IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
         {
@@ -221,13 +217,6 @@ namespace UnityEngine
             return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).OfType<T>().FirstOrDefault();
         }
 
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).FirstOrDefault(type.IsInstanceOfType);
-        }
-
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -243,23 +232,11 @@ namespace UnityEngine
             results.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
-        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return SelfAndDescendants(includeInactive).SelectMany(g => g.Alive).Where(type.IsInstanceOfType).ToArray();
-        }
-
         public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
 
         public T GetComponentInParent<T>(bool includeInactive)
         {
             return SelfAndAncestors(includeInactive).SelectMany(g => g.Alive).OfType<T>().FirstOrDefault();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return SelfAndAncestors(false).SelectMany(g => g.Alive).FirstOrDefault(type.IsInstanceOfType);
         }
 
         // Calls the engine message (OnApplicationQuit, OnApplicationFocus ...) on the object's components.

@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) => ObjectCloner.Clone(original, null, false, null);
 
-        public static Object Instantiate(Object original, Transform parent) => ObjectCloner.Clone(original, parent, false, null);
-
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
             return ObjectCloner.Clone(original, parent, instantiateInWorldSpace, null);
@@ -150,17 +148,11 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
 
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
         public static Object FindObjectOfType(Type type, bool includeInactive) => FindObjects(type, includeInactive).FirstOrDefault();
 
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjects(typeof(T), false).Cast<T>().ToArray();
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type) => FindObjects(type, false).ToArray();
-
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => FindObjects(type, includeInactive).ToArray();
 
         private static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
         {

@@ -6,14 +6,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
         public enum Axis
         {
             Horizontal,
@@ -142,28 +134,6 @@ namespace UnityEngine
             Vector2 delta = _sizeDelta;
             delta[i] = size - ParentRect.size[i] * (_anchorMax[i] - _anchorMin[i]);
             sizeDelta = delta;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 min = _anchorMin;
-            Vector2 max = _anchorMax;
-            Vector2 delta = _sizeDelta;
-            Vector2 position = _anchoredPosition;
-            min[axis] = anchor;
-            max[axis] = anchor;
-            delta[axis] = size;
-            position[axis] = end ? -inset - size * (1f - _pivot[axis]) : inset + size * _pivot[axis];
-            Change(() =>
-            {
-                _anchorMin = min;
-                _anchorMax = max;
-                _sizeDelta = delta;
-                _anchoredPosition = position;
-            });
         }
 
         internal override void CopyLocalStateTo(Transform target)

@@ -252,14 +252,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(_parent == null ? 0 : _parent.ChildList.Count);
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in ChildList.ToArray())
-            {
-                child.SetParent(null);
-            }
-        }
-
         public Transform Find(string n)
         {
             Transform current = this;
@@ -299,11 +291,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 position) => localToWorldMatrix.MultiplyPoint3x4(position);
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         public Vector3 InverseTransformPoint(Vector3 position) => worldToLocalMatrix.MultiplyPoint3x4(position);
-
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 
         public Vector3 TransformVector(Vector3 vector) => localToWorldMatrix.MultiplyVector(vector);
 

@@ -1,26 +1,17 @@
 // Stand-in for the Unity engine: UnityEngine.Application. Its folders lie under Application.RootFolder,
 // which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL records the URL
-// in OpenedUrls instead of opening it; Quit asks wantsToQuit, sends OnApplicationQuit (where CancelQuit
-// stops it), then sets IsQuitRequested and raises quitting.
+// opens nothing; Quit asks wantsToQuit and sends OnApplicationQuit, and ends nothing (so CancelQuit
+// has nothing to stop).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
         private static string _rootFolder = Path.Combine(Path.GetTempPath(), "UnityEngineHost");
 
-        public static event LogCallback logMessageReceived;
-
         public static event Func<bool> wantsToQuit;
-
-        public static event Action quitting;
-
-        public static readonly List<string> OpenedUrls = new List<string>();
 
         public static string RootFolder
         {
@@ -54,13 +45,7 @@ namespace UnityEngine
 
         public static bool isPlaying => true;
 
-        public static bool runInBackground { get; set; }
-
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool IsQuitRequested { get; private set; }
-
-        private static bool _quitCancelled;
 
         private static bool _isFocused = true;
 
@@ -111,7 +96,6 @@ namespace UnityEngine
                     }
                 }
             }
-            _quitCancelled = false;
             foreach (GameObject go in GameObject.AllGameObjects.ToArray())
             {
                 if (go.activeInHierarchy)
@@ -119,29 +103,15 @@ namespace UnityEngine
                     go.SendEngineMessage("OnApplicationQuit", null);
                 }
             }
-            if (_quitCancelled)
-            {
-                return;
-            }
-            IsQuitRequested = true;
-            quitting?.Invoke();
         }
 
-        // Called from OnApplicationQuit, keeps the application running.
         [Obsolete("Use Application.wantsToQuit instead")]
         public static void CancelQuit()
         {
-            _quitCancelled = true;
         }
 
         public static void OpenURL(string url)
         {
-            OpenedUrls.Add(url);
-        }
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
         }
     }
 
@@ -151,13 +121,7 @@ namespace UnityEngine
         OSXPlayer = 1,
         WindowsPlayer = 2,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
         LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
-        WSAPlayerX86 = 18,
-        WSAPlayerX64 = 19,
-        WSAPlayerARM = 20
+        LinuxEditor = 16
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public static bool fullScreen { get; set; }
 
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
-
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Landscape;
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
@@ -28,17 +26,13 @@ namespace UnityEngine
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreenMode = fullscreenMode;
             fullScreen = fullscreenMode != FullScreenMode.Windowed;
         }
     }
 
     public enum FullScreenMode
     {
-        ExclusiveFullScreen,
-        FullScreenWindow,
-        MaximizedWindow,
-        Windowed
+        Windowed = 3
     }
 
     public enum ScreenOrientation

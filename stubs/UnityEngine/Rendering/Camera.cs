@@ -46,8 +46,6 @@ namespace UnityEngine
             set => rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight);
         }
 
-        public int pixelWidth => (int)pixelRect.width;
-
         public int pixelHeight => (int)pixelRect.height;
 
         public float aspect => pixelRect.height == 0f ? 1f : pixelRect.width / pixelRect.height;

@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Canvas. A root canvas drives its RectTransform as Unity does:
 // in ScreenSpaceOverlay (or ScreenSpaceCamera without a camera) it covers the screen in pixel units
 // (world position = screen pixels); in ScreenSpaceCamera it stands planeDistance in front of its camera,
-// filling the view. This is refreshed when the canvas is enabled, each EngineLoop.Step and by
-// ForceUpdateCanvases, which also raises willRenderCanvases (as the engine does before each frame's
-// rendering, after LateUpdate). Nothing is drawn.
+// filling the view. This is refreshed when the canvas is enabled and twice each EngineLoop.Step (before
+// Update and after LateUpdate). Nothing is drawn.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,8 +11,6 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public delegate void WillRenderCanvases();
-
         private static readonly List<Canvas> Canvases = new List<Canvas>();
         private float _scaleFactor = 1f;
         private RenderMode _renderMode = RenderMode.ScreenSpaceOverlay;
@@ -21,14 +18,8 @@ namespace UnityEngine
         static Canvas()
         {
             EngineLoop.BeforeUpdate += UpdateRootCanvases;
-            EngineLoop.AfterLateUpdate += () =>
-            {
-                UpdateRootCanvases();
-                willRenderCanvases?.Invoke();
-            };
+            EngineLoop.AfterLateUpdate += UpdateRootCanvases;
         }
-
-        public static event WillRenderCanvases willRenderCanvases;
 
         public RenderMode renderMode
         {
@@ -80,12 +71,6 @@ namespace UnityEngine
         }
 
         public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
-
-        public static void ForceUpdateCanvases()
-        {
-            UpdateRootCanvases();
-            willRenderCanvases?.Invoke();
-        }
 
         private static void UpdateRootCanvases()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Font and the text enums (FontStyle, TextAnchor, wrap modes).
+// Stand-in for the Unity engine: UnityEngine.Font and the text enums (FontStyle, TextAnchor).
 // No glyphs are rasterized: a font is its names and size; glyph metrics are measured through System.Drawing.
 using System.Drawing.Text;
 using System.Linq;
@@ -30,11 +30,6 @@ namespace UnityEngine
             return new Font(fontname) { fontSize = size };
         }
 
-        public static Font CreateDynamicFontFromOSFont(string[] fontnames, int size)
-        {
-            return new Font(fontnames.FirstOrDefault() ?? string.Empty) { fontNames = fontnames, fontSize = size };
-        }
-
         public static string[] GetOSInstalledFontNames()
         {
             using (InstalledFontCollection fonts = new InstalledFontCollection())
@@ -59,10 +54,6 @@ namespace UnityEngine
                 float ascent = size * family.GetCellAscent(System.Drawing.FontStyle.Regular) / family.GetEmHeight(System.Drawing.FontStyle.Regular);
                 info = new CharacterInfo
                 {
-                    index = ch,
-                    size = size,
-                    minX = Mathf.FloorToInt(bounds.Left),
-                    maxX = Mathf.CeilToInt(bounds.Right),
                     minY = Mathf.FloorToInt(ascent - bounds.Bottom),
                     maxY = Mathf.CeilToInt(ascent - bounds.Top)
                 };
@@ -88,18 +79,9 @@ namespace UnityEngine
 
     public struct CharacterInfo
     {
-        public int index;
-        public int size;
-
-        public int minX { get; set; }
-
-        public int maxX { get; set; }
-
         public int minY { get; set; }
 
         public int maxY { get; set; }
-
-        public int glyphWidth => maxX - minX;
 
         public int glyphHeight => maxY - minY;
     }
@@ -123,17 +105,5 @@ namespace UnityEngine
         LowerLeft,
         LowerCenter,
         LowerRight
-    }
-
-    public enum HorizontalWrapMode
-    {
-        Wrap,
-        Overflow
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate,
-        Overflow
     }
 }

@@ -9,11 +9,6 @@ namespace UnityEngine
             CopyTexture(source, dest);
         }
 
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-            CopyTexture(source, dest);
-        }
-
         public static void CopyTexture(Texture src, Texture dst)
         {
             if (src == null || dst == null)

@@ -1,19 +1,16 @@
-// Stand-in for the Unity engine: UnityEngine.ImageConversion (Texture2D.LoadImage, EncodeToPNG, EncodeToJPG).
+// Stand-in for the Unity engine: UnityEngine.ImageConversion (Texture2D.LoadImage, EncodeToPNG).
 // Decoding and encoding hand on to System.Drawing.
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
     public static class ImageConversion
     {
-        public static bool LoadImage(this Texture2D tex, byte[] data) => LoadImage(tex, data, false);
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
+        public static bool LoadImage(this Texture2D tex, byte[] data)
         {
             if (data == null || data.Length == 0)
             {
@@ -52,18 +49,7 @@ namespace UnityEngine
             }
         }
 
-        public static byte[] EncodeToPNG(this Texture2D tex) => Encode(tex, ImageFormat.Png, null);
-
-        public static byte[] EncodeToJPG(this Texture2D tex) => EncodeToJPG(tex, 75);
-
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-        {
-            EncoderParameters parameters = new EncoderParameters(1);
-            parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)Mathf.Clamp(quality, 1, 100));
-            return Encode(tex, ImageFormat.Jpeg, parameters);
-        }
-
-        private static byte[] Encode(Texture2D tex, ImageFormat format, EncoderParameters parameters)
+        public static byte[] EncodeToPNG(this Texture2D tex)
         {
             int w = tex.width;
             int h = tex.height;
@@ -89,15 +75,7 @@ namespace UnityEngine
                 bitmap.UnlockBits(locked);
                 using (MemoryStream stream = new MemoryStream())
                 {
-                    if (parameters != null)
-                    {
-                        ImageCodecInfo codec = ImageCodecInfo.GetImageEncoders().First(e => e.FormatID == format.Guid);
-                        bitmap.Save(stream, codec, parameters);
-                    }
-                    else
-                    {
-                        bitmap.Save(stream, format);
-                    }
+                    bitmap.Save(stream, ImageFormat.Png);
                     return stream.ToArray();
                 }
             }

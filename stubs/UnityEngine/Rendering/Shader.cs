@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, int> PropertyIds = new Dictionary<string, int>();
         private static readonly Dictionary<string, Shader> Shaders = new Dictionary<string, Shader>();
 
         private Shader()
@@ -25,27 +24,5 @@ namespace UnityEngine
         private static readonly HashSet<string> GlobalKeywords = new HashSet<string>();
 
         public static void EnableKeyword(string keyword) => GlobalKeywords.Add(keyword);
-
-        public static int PropertyToID(string name)
-        {
-            if (!PropertyIds.TryGetValue(name, out int id))
-            {
-                id = PropertyIds.Count + 1;
-                PropertyIds[name] = id;
-            }
-            return id;
-        }
-
-        internal static string IdToName(int id)
-        {
-            foreach (KeyValuePair<string, int> pair in PropertyIds)
-            {
-                if (pair.Value == id)
-                {
-                    return pair.Key;
-                }
-            }
-            return null;
-        }
     }
 }

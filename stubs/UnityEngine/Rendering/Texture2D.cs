@@ -36,26 +36,13 @@ namespace UnityEngine
         public override int width
         {
             get => base.width;
-            set => throw new NotSupportedException("Texture2D.width can't be set; use Resize.");
+            set => throw new NotSupportedException("Texture2D.width can't be set.");
         }
 
         public override int height
         {
             get => base.height;
-            set => throw new NotSupportedException("Texture2D.height can't be set; use Resize.");
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            Allocate(width, height);
-            return true;
+            set => throw new NotSupportedException("Texture2D.height can't be set.");
         }
 
         public void Apply()
@@ -63,10 +50,6 @@ namespace UnityEngine
         }
 
         public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
         }
 

@@ -42,12 +42,6 @@ namespace UnityEngine.SceneManagement
 
         private static Scene NewScene(string name) => new Scene(_nextHandle++, name);
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Load(sceneName, mode);
-
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             return new SceneOperation(() => Load(sceneName, mode));
@@ -79,7 +73,6 @@ namespace UnityEngine.SceneManagement
                 }
                 _active = scene;
             }
-            Time.timeSinceLevelLoad = 0f;
             sceneLoaded?.Invoke(scene, mode);
         }
 
@@ -139,12 +132,6 @@ namespace UnityEngine.SceneManagement
         {
             Scene self = this;
             return GameObject.AllGameObjects.Where(g => g.transform.parent == null && g.scene == self).ToArray();
-        }
-
-        public void GetRootGameObjects(List<GameObject> rootGameObjects)
-        {
-            rootGameObjects.Clear();
-            rootGameObjects.AddRange(GetRootGameObjects());
         }
 
         public static bool operator ==(Scene lhs, Scene rhs) => lhs._handle == rhs._handle;

@@ -72,12 +72,6 @@ namespace UnityEngine.UI
 
         public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
 
-        public Vector2 velocity
-        {
-            get { return _velocity; }
-            set { _velocity = value; }
-        }
-
         public virtual void StopMovement()
         {
             _velocity = Vector2.zero;

@@ -13,7 +13,7 @@ namespace Telriren.Utils
 
         public static float Lerp(float from, float to, float ratio)
         {
-            return from + (to - from) * ratio;
+            return ratio.Lerp(from, to);
         }
 
         // Where value lies between from (0) and to (1).
@@ -39,7 +39,7 @@ namespace Telriren.Utils
         // The nearest multiple of step.
         public static float Round(float value, float step)
         {
-            return Mathf.Round(value / step) * step;
+            return value.Round(step);
         }
 
         // The nearest point at or below value on the grid of step that passes through origin.

@@ -8,9 +8,7 @@ namespace Assets.Brabedex.Scripts.Serialization
 {
     public interface ISerializedItemData
     {
-        IEnumerator<ISerializedItemData> GetEnumerator();
         List<ISerializedItemData> Children { get; }
-        ItemType ItemType { get; }
         bool IsValid(WorkspaceBase workspace);
         ISerializable Paste(Symbol symbol, ItemBase parentItem, int? index, DeserializationConfig config);
         void RestoreProperties(ItemBase target, DeserializationConfig config);

@@ -56,8 +56,6 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
 
         public override EditorType[] Editors => EditorTypes;
 
-        public override bool CanHaveChildren => true;
-
         public SVGContentChanger ContentChanger { get; private set; }
 
         public ItemScroller Scroller { get; private set; }

@@ -118,11 +118,6 @@ namespace Assets.Telriren.UnityUtils.Extensions
             return items.SelectBest(selector, Comparer<TValue>.Default, -1);
         }
 
-        public static ElementIndexValue<T, TValue>? MinBy<T, TValue>(this IEnumerable<T> items, Func<T, TValue> selector, IComparer<TValue> comparer)
-        {
-            return items.SelectBest(selector, comparer, -1);
-        }
-
         public static ElementIndexValue<T, TValue> MaxBy<T, TValue>(this List<T> list, Func<T, TValue> selector)
         {
             return list.SelectBest(selector, Comparer<TValue>.Default, 1).Value;

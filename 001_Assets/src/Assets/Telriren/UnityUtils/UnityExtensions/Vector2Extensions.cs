@@ -123,11 +123,6 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return a.x.FuzzyEquals(b.x, epsilon) && a.y.FuzzyEquals(b.y, epsilon);
         }
 
-        public static bool FuzzyEquals(this Vector2 a, Vector2 b, Axis axis, float epsilon = MathExtensions.Epsilon)
-        {
-            return a.Get(axis).FuzzyEquals(b.Get(axis), epsilon);
-        }
-
         public static bool FuzzyEqualsZero(this Vector2 vector, float epsilon = MathExtensions.Epsilon)
         {
             return vector.x.FuzzyEqualsZero(epsilon) && vector.y.FuzzyEqualsZero(epsilon);

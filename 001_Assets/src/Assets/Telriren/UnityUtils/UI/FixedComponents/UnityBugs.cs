@@ -1,3 +1,4 @@
+using Assets.Telriren.UnityTools.UnityExtensions;
 using UnityEngine;
 
 namespace Assets.Telriren.UnityUtils.UI.FixedComponents
@@ -9,8 +10,7 @@ namespace Assets.Telriren.UnityUtils.UI.FixedComponents
         // the engine refresh it.
         public static void FixGameObjectPosition(GameObject gameObject)
         {
-            Transform transform = gameObject.transform;
-            transform.localPosition = transform.localPosition;
+            gameObject.FixGameObjectPosition();
         }
     }
 }

@@ -1,3 +1,4 @@
+using Assets.Telriren.UnityUtils.UnityUtils;
 using UnityEngine;
 
 namespace Assets.Telriren.UnityUtils.UI.Utils
@@ -5,8 +6,6 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
     // Hides itself when a mouse button goes down outside of it.
     public class HideOnClickOutside : RectTransformBehaviour
     {
-        private const int MouseButtonsCount = 3;
-
         // The frame of the last hiding: the click that hid the object must not show it again.
         protected int HideFrame { get; private set; } = -1;
 
@@ -18,23 +17,10 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
 
         private void Update()
         {
-            if (IsAnyMouseButtonDown() && !UIUtil.RaycastMousePointer(gameObject))
+            if (InputUtil.AnyMouseButtonDown() && !UIUtil.RaycastMousePointer(gameObject))
             {
                 Hide();
             }
-        }
-
-        private static bool IsAnyMouseButtonDown()
-        {
-            for (int button = 0; button < MouseButtonsCount; button++)
-            {
-                if (Input.GetMouseButtonDown(button))
-                {
-                    return true;
-                }
-            }
-
-            return false;
         }
     }
 }
