@@ -12,6 +12,7 @@ namespace UnityEngine
 
         internal readonly List<Component> ComponentList = new List<Component>();
         internal bool DontDestroyOnLoadFlag;
+        internal bool IsAsset;
         private bool _activeSelf = true;
         private string _tag = "Untagged";
         private Transform _transform;
@@ -29,7 +30,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            scene = SceneManager.GetActiveScene();
+            scene = SceneManager.SceneOfNewObjects;
             bool rect = components.Any(t => typeof(RectTransform).IsAssignableFrom(t));
             _transform = rect ? new RectTransform() : new Transform();
             Attach(_transform);
@@ -53,7 +54,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!_activeSelf || WasDestroyed)
+                if (!_activeSelf || WasDestroyed || IsAsset)
                 {
                     return false;
                 }
@@ -94,6 +95,17 @@ namespace UnityEngine
         internal void SetActiveSilently(bool value)
         {
             _activeSelf = value;
+        }
+
+        // Resources.Add: the object and its children leave the scenes as a prefab asset, active as saved.
+        internal void MakeAsset()
+        {
+            _transform.DetachFromParent();
+            List<GameObject> subtree = new List<GameObject>();
+            CollectSubtree(subtree);
+            subtree.ForEach(go => AllGameObjects.Remove(go));
+            IsAsset = true;
+            _activeSelf = true;
         }
 
         private void Attach(Component component)

@@ -110,10 +110,13 @@ namespace UnityEngine
             Refresh(component);
         }
 
+        // While a scene's objects are made (SceneManager), no script wakes; the scene wakes them after.
+        internal static bool Deferred;
+
         // Brings the component's Awake / OnEnable / OnDisable state in line with its GameObject and enabled flag.
         internal static void Refresh(Component component)
         {
-            if (component.WasDestroyed || component.OwnerObject == null)
+            if (Deferred || component.WasDestroyed || component.OwnerObject == null)
             {
                 return;
             }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Application. Its folders lie under Application.RootFolder,
 // which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL records the URL
-// opens nothing; Quit asks wantsToQuit and sends OnApplicationQuit, and ends nothing (so CancelQuit
-// has nothing to stop).
+// opens nothing; Quit asks wantsToQuit, sends OnApplicationQuit and raises quitting, and ends nothing
+// itself: a host that runs the frames stops on quitting (so CancelQuit has nothing to stop).
 using System;
 using System.IO;
 
@@ -12,6 +12,8 @@ namespace UnityEngine
         private static string _rootFolder = Path.Combine(Path.GetTempPath(), "UnityEngineHost");
 
         public static event Func<bool> wantsToQuit;
+
+        public static event Action quitting;
 
         public static string RootFolder
         {
@@ -103,6 +105,7 @@ namespace UnityEngine
                     go.SendEngineMessage("OnApplicationQuit", null);
                 }
             }
+            quitting?.Invoke();
         }
 
         [Obsolete("Use Application.wantsToQuit instead")]

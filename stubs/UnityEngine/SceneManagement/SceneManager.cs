@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement. There are no scene files: loading a scene
 // makes an empty one (in Single mode the objects of the other scenes go, except DontDestroyOnLoad ones).
 // LoadSceneAsync completes at the next EngineLoop.Step. Any name loads; a host that wants a scene's
-// objects makes them in sceneLoaded, which is raised before the operation completes.
+// objects makes them in sceneLoaded, which is raised before the operation completes; the objects made
+// then belong to the scene being loaded, additive or not, and their scripts wake once the handler
+// returns, root by root in the order made, so that in Awake the whole scene stands, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +15,7 @@ namespace UnityEngine.SceneManagement
     {
         private static readonly List<Scene> Loaded = new List<Scene>();
         private static Scene _active;
+        private static Scene _loading;
         private static int _nextHandle = 1;
 
         // The scenes in the build, by build index.
@@ -73,8 +76,25 @@ namespace UnityEngine.SceneManagement
                 }
                 _active = scene;
             }
-            sceneLoaded?.Invoke(scene, mode);
+            _loading = scene;
+            Lifecycle.Deferred = true;
+            try
+            {
+                sceneLoaded?.Invoke(scene, mode);
+            }
+            finally
+            {
+                _loading = default;
+                Lifecycle.Deferred = false;
+            }
+            foreach (GameObject root in scene.GetRootGameObjects())
+            {
+                Lifecycle.RefreshHierarchy(root);
+            }
         }
+
+        // The scene that a new GameObject belongs to.
+        internal static Scene SceneOfNewObjects => _loading.IsValid() ? _loading : GetActiveScene();
 
         private static void Unload(Scene scene)
         {

@@ -19,8 +19,8 @@ namespace Assets.Telriren.UnityUtils.Architecture
                 T instance = Resources.Load<T>(path.Path);
                 if (instance == null)
                 {
-                    // Nothing at the path (the asset is missing): a blank placeholder stands in.
-                    instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                    // Nothing at the path (the asset is missing): a blank placeholder stands in, a UI object as every prefab here.
+                    instance = new GameObject(typeof(T).Name, typeof(RectTransform)).AddComponent<T>();
                     _instance = instance;
                 }
                 else if (path.Cache)

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using Brabedex.Player.Scenes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Brabedex.Player
+{
+    /// <summary>
+    /// The example host: does the engine's part for one of the three programs on the engine stand-in and no
+    /// more. It builds the objects of each scene as the program loads it, gives Resources the assets that the
+    /// code loads, passes its command line on, steps the frames and prints what the program shows.
+    ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
+    ///   mono Player.exe mirror                                                  the Mirror app
+    ///   mono Player.exe web "http://host/page?id=..."                           the web player
+    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before.
+    /// </summary>
+    internal static class Program
+    {
+        private const float FrameTime = 1f / 30f;
+
+        private static int Main(string[] args)
+        {
+            string firstScene;
+            Func<string> shows;
+            switch (args.FirstOrDefault())
+            {
+                case "mirror":
+                    firstScene = Scenes.Scenes.MirrorFiles;
+                    shows = MirrorScenes.Shows;
+                    break;
+                case "web":
+                    Application.absoluteURL = args.ElementAtOrDefault(1) ?? string.Empty;
+                    firstScene = Scenes.Scenes.WebPlayer;
+                    shows = WebPlayerScene.Shows;
+                    break;
+                default:
+                    firstScene = Scenes.Scenes.MainStartup;
+                    shows = EditorScenes.Shows;
+                    break;
+            }
+            var frames = int.TryParse(Environment.GetEnvironmentVariable("PLAYER_FRAMES"), out var count) ? count : 600;
+            var quit = false;
+            Application.quitting += () => quit = true;
+            Scenes.Scenes.Install();
+            EngineLoop.Initialize();
+            SceneManager.LoadSceneAsync(firstScene, LoadSceneMode.Single);
+            string shown = null;
+            for (var frame = 0; frame < frames && !quit; frame++)
+            {
+                EngineLoop.Step(FrameTime);
+                var now = shows();
+                if (now != shown)
+                {
+                    Console.WriteLine($"[frame {frame}] {now}");
+                    shown = now;
+                }
+            }
+            Console.WriteLine(quit ? "The program quit." : $"Stopped after {frames} frames.");
+            return 0;
+        }
+    }
+}
