@@ -34,7 +34,7 @@ namespace Brabedex.Player.Scenes
                 return;
             }
             _installed = true;
-            EditorAssets.Register();
+            EditorScenes.RegisterAssets();
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 if (Builders.TryGetValue(scene.name, out var build))
