@@ -1,53 +1,22 @@
-using Assets.Brabedex.Scripts.Bindings;
-using Assets.Brabedex.Scripts.Bindings.Properties;
 using Assets.Brabedex.Scripts.Bindings.UI;
 using Assets.Brabedex.Scripts.Easing;
-using Assets.Brabedex.Scripts.Focus;
-using Assets.Brabedex.Scripts.Import;
+using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Library;
-using Assets.Brabedex.Scripts.Measurement;
-using Assets.Brabedex.Scripts.Preview;
-using Assets.Brabedex.Scripts.Properties.Editing;
 using Assets.Brabedex.Scripts.Properties.Media;
-using Assets.Brabedex.Scripts.Snapping;
 using Assets.Brabedex.Scripts.UI;
-using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
-using Assets.Brabedex.Scripts.UI.Animations;
-using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
-using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;
-using Assets.Brabedex.Scripts.UI.Animations.Properties;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
-using Assets.Brabedex.Scripts.UI.Controls.TextControls;
-using Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl;
-using Assets.Brabedex.Scripts.UI.ExternalEvents;
 using Assets.Brabedex.Scripts.UI.Hierarchy;
-using Assets.Brabedex.Scripts.UI.Menu;
 using Assets.Brabedex.Scripts.UI.Popups;
-using Assets.Brabedex.Scripts.UI.Scrolling;
-using Assets.Brabedex.Scripts.UI.Selection;
-using Assets.Brabedex.Scripts.WorkspaceTransitions;
-using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Telriren.UnityUtils.UI;
-using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
-using Brabedex.Scripts.AdobeXDImport;
-using Brabedex.Scripts.CameraControl;
-using Brabedex.Scripts.Database.Updates;
-using Brabedex.Scripts.FigmaImport;
+using Brabedex.Scripts.Library.List;
 using Brabedex.Scripts.Mirror;
-using Brabedex.Scripts.MirrorWeb.Publish;
 using Brabedex.Scripts.Notification;
 using Brabedex.Scripts.Properties.Media;
-using Brabedex.Scripts.Settings;
-using Brabedex.Scripts.SketchImport;
-using Brabedex.Scripts.SketchImport.UI;
-using Brabedex.Scripts.UI.FileMenu;
 using Brabedex.Scripts.UI.Popups;
-using Brabedex.Scripts.Video;
-using Brabedex.Scripts.WorkspaceParts;
 using SVGImporter;
 using UIWidgets;
 using geniikw.DataRenderer2D;
@@ -58,84 +27,267 @@ namespace Brabedex.Player.Scenes
 {
     public static partial class EditorScenes
     {
+        private const float RowHeight = 24;
+        private const float PanelWidth = 240;
+
         private static void RegisterSideAssets()
         {
         }
 
+        // The left panel: its tabs show the layers, the symbols library or the assets.
         private static void BuildHierarchyView(GameObject ui)
         {
-        var hierarchyView = ui.Child("HierarchyView", typeof(HierarchyView));
-        hierarchyView.Child("TreeView", typeof(TreeView));
-        var hierarchyDropSupport = hierarchyView.Child("HierarchyDropSupport", typeof(HierarchyDropSupport), typeof(TreeView));
-        hierarchyDropSupport.Child("DropTarget", typeof(Image));
+            var panel = ui.Child("HierarchyAndLibrary", typeof(Image), typeof(HierarchyAndLibrary));
+            Docked(panel, 0, PanelWidth);
+            var tabs = Row(panel.Child("Tabs", typeof(ToggleGroup)), RowHeight).GetComponent<ToggleGroup>();
+            Tab(tabs, "DocumentToggle", 0, true);
+            Tab(tabs, "LibraryToggle", 1, false);
+            Tab(tabs, "ResourcesToggle", 2, false);
+
+            var hierarchyView = Below(panel.Child("HierarchyView", typeof(HierarchyView)), RowHeight);
+            var tree = hierarchyView.Child("TreeView", typeof(TreeView), typeof(HierarchyDropSupport), typeof(HierarchyDragSupport)).Stretched();
+            var content = ScrollList(tree, typeof(ScrollRectManualScroller));
+            var row = Row(content.Child("HierarchyViewComponent", typeof(Image), typeof(HierarchyViewComponent), typeof(HierarchyNodeDropSupport), typeof(HierarchyItemDragSupport)), RowHeight);
+            row.Child("Selection", typeof(Image)).Stretched();
+            row.Child("Focus", typeof(Image)).Stretched();
+            row.Child("Toggle", typeof(Image), typeof(Button)).Sized(16, 16).At(-110, 0);
+            row.Child("ItemIcon", typeof(Image), typeof(LayoutElement), typeof(HierarchyIcon)).Sized(16, 16).At(-90, 0)
+                .Serialized<HierarchyIcon>("_symbol", BlankSprite())
+                .Serialized<HierarchyIcon>("_text", BlankSprite());
+            // The name is edited after a double click; until then the row takes the pointer.
+            var name = TextInput(row, "Text", typeof(CanvasGroup), typeof(LayoutElement), typeof(HierarchyText));
+            name.GetComponent<LayoutElement>().preferredWidth = 150;
+            name.GetComponent<CanvasGroup>().interactable = false;
+            name.GetComponent<CanvasGroup>().blocksRaycasts = false;
+            HierarchyToggle(row, "LockToggle", 90);
+            HierarchyToggle(row, "HiddenToggle", 110);
+            Row(content.Child("DropTarget", typeof(Image)), 2);
+
+            var dragView = hierarchyView.Child("HierarchyDragView", typeof(HierarchyDragView));
+            dragView.Child("HierarchyDragItem", typeof(Image), typeof(HierarchyDragItem)).Sized(200, RowHeight).Child("Text", typeof(Text));
+
+            var assets = Below(panel.Child("AssetsView", typeof(AssetsView)), RowHeight);
+            var assetRow = Row(ScrollList(assets).Child("AssetsViewComponent", typeof(Image), typeof(AssetsViewComponent), typeof(AssetsItemContextMenu), typeof(AssetDragSupport)), RowHeight);
+            assetRow.Child("Text", typeof(Text));
         }
 
+        // The library, a tab of the left panel built by BuildHierarchyView.
         private static void BuildLibraryView(GameObject ui)
         {
-        var libraryView = ui.Child("LibraryView", typeof(LibraryView));
-        libraryView.Child("SymbolsListView", typeof(SymbolsListView));
+            var panel = ui.transform.Find("HierarchyAndLibrary").gameObject;
+            var libraryView = Below(panel.Child("LibraryView", typeof(LibraryView)), RowHeight);
+            var list = libraryView.Child("SymbolsListView", typeof(SymbolsListView)).Stretched();
+            var row = Row(ScrollList(list).Child("SymbolListViewItem", typeof(Image), typeof(SymbolListViewItem), typeof(SymbolContextMenu)), RowHeight);
+            row.Child("Icon", typeof(Image), typeof(ButtonIcon), typeof(SymbolListViewItemEventsForwarder)).Sized(16, 16)
+                .Serialized<ButtonIcon>("_sprites", BlankSprites(6));
+            TextInput(row, "Name");
         }
 
         private static void BuildSymbolPopup(GameObject ui)
         {
-        var symbolPopup = ui.Child("SymbolPopup", typeof(SymbolPopup));
-        symbolPopup.Child("SymbolPopupArtboards", typeof(SymbolPopupArtboards));
+            var symbolPopup = ui.Child("SymbolPopup", typeof(SymbolPopup));
+            var artboards = symbolPopup.Child("SymbolPopupArtboards", typeof(SymbolPopupArtboards)).Stretched();
+            var artboard = artboards.Child("SymbolPopupArtboardView", typeof(SymbolPopupArtboardView));
+            artboard.Child("ArtboardName", typeof(Text));
+            artboard.Child("Artboard").Stretched();
+            artboard.Child("TargetSelection", typeof(Image)).Stretched();
         }
 
         private static void BuildNotificationPanel(GameObject ui)
         {
-        var notificationPanel = ui.Child("NotificationPanel", typeof(NotificationPanel));
-        var notificationView = notificationPanel.Child("NotificationView", typeof(NotificationView), typeof(CanvasGroup));
-        notificationView.Child("Text", typeof(Text));
+            var notificationPanel = ui.Child("NotificationPanel", typeof(NotificationPanel)).Sized(400, 30);
+            var notificationView = notificationPanel.Child("NotificationView", typeof(Image), typeof(CanvasGroup), typeof(NotificationView)).Stretched().Inactive();
+            notificationView.Child("Text", typeof(Text)).Stretched();
         }
 
+        // The popups over the workspace; PopupsView wakes them all and hides them when it starts.
         private static void BuildPopupsView(GameObject ui)
         {
-        var popupsView = ui.Child("PopupsView", typeof(PopupsView));
-        var easingPopup = popupsView.Child("EasingPopup", typeof(EasingPopup));
-        easingPopup.Child("CurveControlEnd", typeof(CurveControl));
-        easingPopup.Child("CurveControlStart", typeof(CurveControl));
-        easingPopup.Child("CurveContainer");
-        easingPopup.Child("EasingPopupCurve", typeof(EasingPopupCurve), typeof(UILine));
-        easingPopup.Child("ToggleGroup", typeof(ToggleGroup));
-        var shareView = popupsView.Child("ShareView", typeof(ShareView));
-        shareView.Child("ShareOnlineButton", typeof(Button));
-        popupsView.Child("NoBindingObjectPopup", typeof(NoBindingObjectPopup));
-        popupsView.Child("ColorPicker", typeof(ColorPicker));
-        var chooseMediaFilePopup = popupsView.Child("ChooseMediaFilePopup", typeof(ChooseMediaFilePopup));
-        chooseMediaFilePopup.Child("ChooseButton", typeof(Button));
-        chooseMediaFilePopup.Child("RemoveButton", typeof(Button));
-        var imageContainer = chooseMediaFilePopup.Child("ImageContainer", typeof(ProportionalImageContainer));
-        imageContainer.Child("Image", typeof(Image));
-        imageContainer.Child("SVGImage", typeof(SVGImage));
-        chooseMediaFilePopup.Child("ChooseImageLabel", typeof(Text));
-        chooseMediaFilePopup.Child("ClearTintButton", typeof(Button));
-        chooseMediaFilePopup.Child("ImageEnabledToggle", typeof(Toggle));
-        var transitionActionsPop = popupsView.Child("TransitionActionsPopup", typeof(TransitionActionsPopup));
-        var actionItem = transitionActionsPop.Child("ActionItem", typeof(PopupActionItem));
-        actionItem.Child("Text", typeof(Text));
-        actionItem.Child("Button", typeof(Button));
-        var externalActionPopupI = transitionActionsPop.Child("ExternalActionPopupItem", typeof(ExternalActionPopupItem));
-        externalActionPopupI.Child("NameInputField", typeof(InputField));
-        externalActionPopupI.Child("Text", typeof(Text));
-        externalActionPopupI.Child("Button", typeof(Button));
-        var internalActionPopupI = transitionActionsPop.Child("InternalActionPopupItem", typeof(InternalActionPopupItem));
-        var buttonComboBox = internalActionPopupI.Child("ButtonComboBox", typeof(ButtonComboBox));
-        buttonComboBox.Child("Button", typeof(Button));
-        buttonComboBox.Child("Combobox", typeof(Combobox));
-        internalActionPopupI.Child("Text", typeof(Text));
-        internalActionPopupI.Child("Button", typeof(Button));
-        var helpPopup = popupsView.Child("HelpPopup", typeof(HelpPopup));
-        helpPopup.Child("TutorialsButton", typeof(Button));
-        var supportButton = helpPopup.Child("SupportButton", typeof(ButtonParts), typeof(Button));
-        supportButton.Child("Text", typeof(Text));
+            var popupsView = ui.Child("PopupsView", typeof(PopupsView)).Stretched();
+
+            var easingPopup = popupsView.Child("EasingPopup", typeof(Image), typeof(EasingPopup)).Sized(300, 200);
+            var curveContainer = easingPopup.Child("CurveContainer").Sized(100, 100);
+            curveContainer.Child("CurveStart");
+            curveContainer.Child("CurveEnd");
+            curveContainer.Child("CurveControlStart", typeof(Image), typeof(CurveControl)).Sized(8, 8);
+            curveContainer.Child("CurveControlEnd", typeof(Image), typeof(CurveControl)).Sized(8, 8);
+            var curve = curveContainer.Child("EasingPopupCurve", typeof(UILine), typeof(EasingPopupCurve)).Stretched().GetComponent<UILine>();
+            curve.line.Push(new Point());
+            curve.line.Push(new Point());
+            var presets = easingPopup.Child("ToggleGroup", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            presets.allowSwitchOff = true;
+            foreach (EasingPreset preset in System.Enum.GetValues(typeof(EasingPreset)))
+            {
+                var toggle = Toggle(presets.gameObject, preset + "Toggle", typeof(EasingToggle));
+                toggle.GetComponent<EasingToggle>().Preset = preset;
+                toggle.GetComponent<Toggle>().group = presets;
+                toggle.Child("Label", typeof(Text));
+            }
+
+            var shareView = popupsView.Child("ShareView", typeof(Image), typeof(ShareView)).Sized(300, 150);
+            TextButton(shareView, "AndroidButton");
+            TextButton(shareView, "IOSButton");
+            TextButton(shareView, "ShareOnlineButton");
+
+            popupsView.Child("NoBindingObjectPopup", typeof(Image), typeof(NoBindingObjectPopup)).Sized(300, 60);
+            popupsView.Child("ColorPicker", typeof(Image), typeof(ColorPicker)).Sized(250, 300);
+
+            var chooseMedia = popupsView.Child("ChooseMediaFilePopup", typeof(Image), typeof(ChooseMediaFilePopup)).Sized(250, 300);
+            var imageContainer = chooseMedia.Child("ImageContainer", typeof(Image), typeof(Button), typeof(ProportionalImageContainer)).Sized(200, 200);
+            imageContainer.Child("Image", typeof(Image));
+            imageContainer.Child("SVGImage", typeof(SVGImage));
+            chooseMedia.Child("ChooseImageLabel", typeof(Text));
+            TextButton(chooseMedia, "ChooseButton");
+            TextButton(chooseMedia, "RemoveButton");
+            TextButton(chooseMedia, "ClearTintButton");
+            Toggle(chooseMedia, "ImageEnabledToggle").Child("Label", typeof(Text));
+
+            var transitionActions = popupsView.Child("TransitionActionsPopup", typeof(Image), typeof(TransitionActionsPopup)).Sized(250, 100);
+            ActionItem(transitionActions, "ActionItem", typeof(PopupActionItem));
+            var external = ActionItem(transitionActions, "ExternalActionPopupItem", typeof(ExternalActionPopupItem));
+            TextInput(external, "NameInputField");
+            var internalItem = ActionItem(transitionActions, "InternalActionPopupItem", typeof(InternalActionPopupItem));
+            ButtonComboBox(internalItem, "ButtonComboBox");
+
+            var helpPopup = popupsView.Child("HelpPopup", typeof(Image), typeof(HelpPopup)).Sized(200, 80);
+            TextButton(helpPopup, "TutorialsButton");
+            TextButton(helpPopup, "SupportButton", typeof(ButtonParts));
         }
 
+        // The menu stretches over the UI, so that a screen point places its page; only the page takes the pointer.
         private static void BuildWorkspaceContextMenu(GameObject ui)
         {
-        var workspaceContextMenu = ui.Child("WorkspaceContextMenu", typeof(WorkspaceContextMenu));
-        var contextMenuPage = workspaceContextMenu.Child("ContextMenuPage", typeof(ContextMenuPage));
-        contextMenuPage.Child("Separator");
+            var workspaceContextMenu = ui.Child("WorkspaceContextMenu", typeof(WorkspaceContextMenu)).Stretched();
+            var page = workspaceContextMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage)).Sized(200, 0);
+            page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
+            TextButton(page, "ContextMenuItem", typeof(ContextMenuItem));
+            page.Child("Separator", typeof(Image)).Sized(200, 1);
+        }
+
+        // A panel along the whole height of the UI, its left edge at x.
+        private static GameObject Docked(GameObject panel, float x, float width)
+        {
+            var rect = (RectTransform)panel.transform;
+            rect.anchorMin = new Vector2(x, 0);
+            rect.anchorMax = new Vector2(x, 1);
+            rect.pivot = new Vector2(x, 0.5f);
+            rect.sizeDelta = new Vector2(width, 0);
+            return panel;
+        }
+
+        // Stretched over its parent below a header of the given height.
+        private static GameObject Below(GameObject gameObject, float top)
+        {
+            var rect = (RectTransform)gameObject.Stretched().transform;
+            rect.sizeDelta = new Vector2(0, -top);
+            rect.anchoredPosition = new Vector2(0, -top / 2);
+            return gameObject;
+        }
+
+        // Across the top of its parent, as a list lays out its rows from there down.
+        private static GameObject Row(GameObject gameObject, float height)
+        {
+            var rect = (RectTransform)gameObject.transform;
+            rect.anchorMin = new Vector2(0, 1);
+            rect.anchorMax = new Vector2(1, 1);
+            rect.pivot = new Vector2(0.5f, 1);
+            rect.sizeDelta = new Vector2(0, height);
+            return gameObject;
+        }
+
+        // A list view's scroll area; its content holds the row template that the caller adds.
+        private static GameObject ScrollList(GameObject list, params System.Type[] scrollComponents)
+        {
+            var scroll = list.Child("ScrollRect", typeof(Image), typeof(ScrollRect)).Stretched().With(scrollComponents);
+            var viewport = scroll.Child("Viewport", typeof(RectMask2D)).Stretched();
+            var content = Row(viewport.Child("Content"), 0);
+            var scrollRect = scroll.GetComponent<ScrollRect>();
+            scrollRect.horizontal = false;
+            scrollRect.viewport = (RectTransform)viewport.transform;
+            scrollRect.content = (RectTransform)content.transform;
+            return content;
+        }
+
+        private static void Tab(ToggleGroup tabs, string name, int index, bool isOn)
+        {
+            var toggle = Toggle(tabs.gameObject, name).GetComponent<Toggle>();
+            var rect = (RectTransform)toggle.transform;
+            rect.anchorMin = rect.anchorMax = new Vector2(0, 0.5f);
+            rect.anchoredPosition = new Vector2(rect.sizeDelta.x * (index + 0.5f), 0);
+            toggle.gameObject.Child("Label", typeof(Text));
+            toggle.isOn = isOn;
+            toggle.group = tabs;
+        }
+
+        private static GameObject Toggle(GameObject parent, string name, params System.Type[] components)
+        {
+            var toggleObject = parent.Child(name, typeof(Toggle)).Sized(80, 20).With(components);
+            var toggle = toggleObject.GetComponent<Toggle>();
+            toggle.targetGraphic = toggleObject.Child("Background", typeof(Image)).Stretched().GetComponent<Image>();
+            toggle.graphic = toggleObject.Child("Checkmark", typeof(Image)).Stretched().GetComponent<Image>();
+            return toggleObject;
+        }
+
+        // The lock or visibility toggle of a layer row.
+        private static void HierarchyToggle(GameObject row, string name, float x)
+        {
+            Toggle(row, name, typeof(HierarchyToggle)).Sized(16, 16).At(x, 0);
+        }
+
+        private static GameObject At(this GameObject gameObject, float x, float y)
+        {
+            ((RectTransform)gameObject.transform).anchoredPosition = new Vector2(x, y);
+            return gameObject;
+        }
+
+        private static GameObject TextButton(GameObject parent, string name, params System.Type[] components)
+        {
+            var button = parent.Child(name, typeof(Image), typeof(Button)).Sized(120, 20).With(components);
+            button.Child("Text", typeof(Text)).Stretched();
+            return button;
+        }
+
+        private static GameObject TextInput(GameObject parent, string name, params System.Type[] components)
+        {
+            var input = parent.Child(name, typeof(InputField)).Sized(150, 20).With(components);
+            input.GetComponent<InputField>().textComponent = input.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
+            return input;
+        }
+
+        // A row of the transition's actions popup: its text, then its delete button.
+        private static GameObject ActionItem(GameObject popup, string name, System.Type component)
+        {
+            var item = popup.Child(name, component).Sized(250, RowHeight);
+            item.Child("Text", typeof(Text));
+            item.Child("Button", typeof(Image), typeof(Button)).Sized(16, 16);
+            return item;
+        }
+
+        // A button that opens the drop-down list of a Combobox.
+        private static void ButtonComboBox(GameObject parent, string name)
+        {
+            var comboBox = parent.Child(name, typeof(ButtonComboBox)).Sized(150, 20);
+            var button = TextButton(comboBox, "Button");
+            var combobox = comboBox.Child("Combobox", typeof(Combobox));
+            combobox.GetComponent<Combobox>().ToggleButton = button.GetComponent<Button>();
+            var list = combobox.Child("ListView", typeof(Image), typeof(ListView)).Sized(150, 100);
+            ScrollList(list).Child("Item", typeof(Image), typeof(ListViewStringComponent)).Sized(150, 20).Child("Text", typeof(Text));
+        }
+
+        private static Sprite BlankSprite()
+        {
+            var texture = new Texture2D(16, 16);
+            return Sprite.Create(texture, new Rect(0, 0, 16, 16), new Vector2(0.5f, 0.5f));
+        }
+
+        private static Sprite[] BlankSprites(int count)
+        {
+            var sprites = new Sprite[count];
+            for (var i = 0; i < count; i++)
+            {
+                sprites[i] = BlankSprite();
+            }
+            return sprites;
         }
     }
 }
