@@ -1,12 +1,46 @@
+using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.Media.SVG;
+using Assets.Brabedex.Scripts.TextWorkspaceItem;
+using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
+using SVGImporter;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Brabedex.Player.Scenes
 {
     public static partial class EditorScenes
     {
-        // The workspace items' prefabs, which the Mirror app and the web player load too.
+        // The workspace items' prefabs and the settings they read, which the Mirror app and the web player
+        // load too. The shader is a name only: nothing is drawn.
         private static void RegisterItemAssets()
         {
+            SceneBuilder.Prefab("Prefabs/Config/BrabedexConfig", "BrabedexConfig", null, typeof(BrabedexConfig))
+                .Serialized<BrabedexConfig>(nameof(BrabedexConfig.RectanglesShader), Shader.Find("Brabedex/RoundedRectangle"));
+            SceneBuilder.Prefab("Prefabs/UI/Artboard/Artboard", "Artboard", artboard =>
+            {
+                ItemContent(artboard);
+                artboard.Child("TargetSelection", typeof(Image)).Stretched().Inactive();
+            }, typeof(Image), typeof(Artboard));
+            SceneBuilder.Prefab("Prefabs/WorkspaceItems/Rectangle", "Rectangle", ItemContent, typeof(Image), typeof(Rectangle));
+            SceneBuilder.Prefab("Prefabs/WorkspaceItems/TextItem", "TextItem", text =>
+            {
+                var input = text.Child("TextItemInputField", typeof(TextItemInputField)).Stretched();
+                input.GetComponent<InputField>().textComponent = input.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
+            }, typeof(TextItem));
+            SceneBuilder.Prefab("Prefabs/WorkspaceItems/SymbolItem", "SymbolItem", symbol =>
+            {
+                var preview = symbol.Child("SymbolItemArtboardPreview", typeof(Image), typeof(RectMask2D), typeof(SymbolItemArtboardPreview)).Stretched();
+                ItemContent(preview);
+            }, typeof(Image), typeof(SymbolItem));
+            SceneBuilder.Prefab("Prefabs/WorkspaceItems/SVGContent", "SVGContent", null, typeof(SVGImage), typeof(SVGContent));
+        }
+
+        private static void ItemContent(GameObject item)
+        {
+            item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
+            item.Child("Children").Stretched();
         }
     }
 }

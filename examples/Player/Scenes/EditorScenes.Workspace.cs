@@ -51,6 +51,17 @@ using Brabedex.Scripts.WorkspaceParts;
 using SVGImporter;
 using UIWidgets;
 using geniikw.DataRenderer2D;
+using Assets.Brabedex.Scripts.EditPath;
+using Assets.Brabedex.Scripts.UI.ArtboardParts;
+using Assets.Telriren.UnityUtils.UI.Controls;
+using Assets.Brabedex.Scripts.UI.Common;
+using Assets.Brabedex.Scripts.UI.Sizing;
+using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views.Lines;
+using Assets.Brabedex.Scripts.UI.ArtboardParts;
+using Brabedex.Scripts.Effects.Shadow;
+using Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines;
+using Brabedex.Scripts.UI.ArtboardParts;
+using Brabedex.Scripts.UI.Styles;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,30 +71,85 @@ namespace Brabedex.Player.Scenes
     {
         private static void RegisterWorkspaceAssets()
         {
+            SceneBuilder.Prefab("Prefabs/UI/Artboard/ArtboardContainer", "ArtboardContainer", null, typeof(CanvasGroup), typeof(ArtboardViewContainer), typeof(ArtboardDragger));
+            SceneBuilder.Prefab("Prefabs/UI/ItemFocusView", "ItemFocusView", Resizer, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
+            SceneBuilder.Prefab("Prefabs/UI/ArtboardFocusView", "ArtboardFocusView", focus =>
+            {
+                var name = focus.Child("ArtboardName", typeof(Image), typeof(InputField), typeof(ArtboardName));
+                name.GetComponent<InputField>().textComponent = name.Child("Text", typeof(Text)).GetComponent<Text>();
+                name.Child("Icon", typeof(Image));
+                name.Child("HomeIcon", typeof(Image));
+                Resizer(focus);
+            }, typeof(Image), typeof(ArtboardFocusView));
+            SceneBuilder.Prefab("Prefabs/Snapping/SnapLine", "SnapLine", null, typeof(Image), typeof(SnapLine));
+            SceneBuilder.Prefab("Prefabs/Lines/MeasureLine", "MeasureLine", null, typeof(Image), typeof(MeasureLine));
+            SceneBuilder.Prefab("Prefabs/Lines/DashedLine", "DashedLine", null, typeof(Image), typeof(DashedLine));
+            SceneBuilder.Prefab("Prefabs/Common/Spacer", "Spacer", null, typeof(Spacer));
+            SceneBuilder.Prefab("Prefabs/UI/RectangleFrame", "RectangleFrame", null, typeof(Image), typeof(RectangleFrame));
+            SceneBuilder.Prefab("Prefabs/Effects/Shadow", "Shadow", null, typeof(Image), typeof(RectangleShadow));
+            SceneBuilder.Prefab("Prefabs/UI/Actions/ArtboardTransitionView", "ArtboardTransitionView", view =>
+            {
+                view.Child("TransitionLine", typeof(UILine), typeof(TransitionLine));
+                view.Child("ArrowIn", typeof(Image));
+                view.Child("ChildrenLines");
+            }, typeof(ArtboardTransitionView));
+            SceneBuilder.Prefab("Prefabs/UI/Actions/InternalTransitionView", "InternalTransitionView", view =>
+            {
+                view.Child("TransitionLine", typeof(UILine), typeof(TransitionLine));
+                view.Child("InternalTransitionThumb", typeof(Image), typeof(PlaceholderColors), typeof(InternalTransitionThumb));
+                view.Child("ArrowIn", typeof(Image));
+            }, typeof(InternalTransitionView));
+            SceneBuilder.Prefab("Prefabs/UI/Actions/ArtboardExternalTransitionView", "ArtboardExternalTransitionView", view => view.Child("ChildrenLines"), typeof(ArtboardExternalTransitionView));
+            SceneBuilder.Prefab("Prefabs/UI/Actions/ItemToTransitionLine", "ItemToTransitionLine", line =>
+            {
+                line.Child("GraphicColors", typeof(Image), typeof(GraphicColors));
+                line.Child("ArrowOut", typeof(Image));
+            }, typeof(UILine), typeof(ItemToTransitionLine));
+        }
+
+        // The transformation handles of a focus view: the four sides and the four corners.
+        private static void Resizer(GameObject focus)
+        {
+            var resizer = focus.Child("Resizer", typeof(Resizer)).Stretched();
+            foreach (var handle in new[] { "Left", "Right", "Bottom", "Top", "LeftBottom", "RightBottom", "LeftTop", "RightTop" })
+            {
+                resizer.Child(handle, typeof(Image)).Sized(8, 8);
+            }
         }
 
         private static void BuildWorkspace(GameObject ui)
         {
-        var workspace = ui.Child("Workspace", typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(SymbolsContoller), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport));
-        workspace.Child("MouseDragger", typeof(MouseDragger));
-        workspace.Child("WorkspaceBackground", typeof(WorkspaceBackground), typeof(Image));
-        var scrollableContainer = workspace.Child("ScrollableContainer", typeof(ScrollableContainer), typeof(InvertibleScrollRect));
-        scrollableContainer.Child("MouseDragger", typeof(MouseDragger));
-        scrollableContainer.Child("ArtboardsContainer", typeof(ArtboardsContainer));
-        scrollableContainer.Child("Content");
-        workspace.Child("GuideLines", typeof(GuideLines), typeof(MeasurementGuides));
-        workspace.Child("MeasurementGuides", typeof(MeasurementGuides));
-        workspace.Child("TransitionsContainerView", typeof(TransitionsContainerView), typeof(CanvasGroup));
-        workspace.Child("CreateExternalActionView", typeof(CreateExternalActionView));
-        var actions = workspace.Child("Actions", typeof(Actions), typeof(CanvasGroup));
-        var actionsPanel = actions.Child("ActionsPanel", typeof(ActionsPanel), typeof(CanvasGroup));
-        var actionToggle = actionsPanel.Child("ActionToggle", typeof(ActionToggle), typeof(Toggle));
-        actionToggle.Child("Text", typeof(Text));
-        actionsPanel.Child("Spacer");
-        actionsPanel.Child("SeparatorContainer");
-        actions.Child("ActionsIcon");
-        workspace.Child("FocusViews");
-        workspace.Child("SizingElements");
+            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport)).Stretched();
+            workspace.Child("MouseDragger", typeof(MouseDragger)).Stretched();
+            workspace.Child("WorkspaceBackground", typeof(Image), typeof(WorkspaceBackground)).Stretched();
+            var scrollableContainer = workspace.Child("ScrollableContainer", typeof(InvertibleScrollRect), typeof(ScrollableContainer)).Stretched();
+            scrollableContainer.Child("MouseDragger", typeof(MouseDragger)).Stretched();
+            var content = scrollableContainer.Child("Content", typeof(Canvas), typeof(GraphicRaycaster));
+            content.Child("ArtboardsContainer", typeof(CanvasGroup), typeof(ArtboardsContainer));
+            content.Child("Foreground");
+            workspace.Child("ArtboardSelection", typeof(ArtboardSelection));
+            var measurement = workspace.Child("MeasurementGuides", typeof(MeasurementGuides)).Stretched();
+            measurement.Child("HorizontalText", typeof(Text));
+            measurement.Child("VerticalText", typeof(Text));
+            workspace.Child("GuideLines", typeof(GuideLines)).Stretched();
+            workspace.Child("TransitionsContainerView", typeof(CanvasGroup), typeof(TransitionsContainerView)).Stretched();
+            workspace.Child("CreateExternalActionView", typeof(CreateExternalActionView));
+            var actions = workspace.Child("Actions", typeof(CanvasGroup), typeof(Actions));
+            var actionsPanel = actions.Child("ActionsPanel", typeof(CanvasGroup), typeof(ActionsPanel));
+            actionsPanel.Child("ActionToggle", typeof(Toggle), typeof(ActionToggle)).Child("Text", typeof(Text));
+            actionsPanel.Child("Spacer");
+            actionsPanel.Child("SeparatorContainer");
+            actions.Child("ActionsIcon");
+            workspace.Child("FocusViews").Stretched();
+            workspace.Child("SizingElements").Stretched();
+        }
+
+        private static void BuildDocumentPath(GameObject ui)
+        {
+            var path = ui.Child("DocumentPathView", typeof(DocumentPathView));
+            var part = path.Child("DocumentPathPart", typeof(Image), typeof(Toggle), typeof(ToggleParts), typeof(DocumentPathPart));
+            part.Child("Label", typeof(Text));
+            part.Child("Separator", typeof(Image));
         }
     }
 }

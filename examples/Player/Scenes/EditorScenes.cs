@@ -1,4 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Assets.Brabedex.Scripts.UI;
+using Assets.Externals.Telriren.UnityUtils.Dialogs;
+using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Externals.Telriren.UnityUtils.Symbols.Previews;
 using Brabedex.Scripts.CameraControl;
 using Brabedex.Scripts.Payment;
@@ -48,8 +53,9 @@ namespace Brabedex.Player.Scenes
             var root = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(BackgroundFPSSwitcher), typeof(Root));
             var ui = root.Child("UI").Stretched();
             BuildWorkspace(ui);
-            BuildTopPanel(ui);
+            BuildDocumentPath(ui);
             BuildPreviewPanel(ui);
+            BuildTopPanel(ui);
             BuildAnimationsPanel(ui);
             BuildBindingsView(ui);
             BuildHierarchyView(ui);
@@ -59,16 +65,31 @@ namespace Brabedex.Player.Scenes
             BuildPopupsView(ui);
             BuildWorkspaceContextMenu(ui);
             ui.Child("DragArea").Stretched();
-            root.Child("Top").Stretched();
+            root.Child("Top").Stretched().Child("Arrow", typeof(Image), typeof(Arrow));
             root.Child("TopAnimations").Stretched();
             BuildModalDialogs(root.Child("Dialogs").Stretched());
             root.Child("TempObjectsContainer").Stretched();
             root.Child("BlockingOverlay", typeof(Image)).Stretched();
             SceneBuilder.Root("Main Camera", typeof(Camera), typeof(BrabedexCamera)).tag = "MainCamera";
-            SceneBuilder.Root("Renderers", typeof(SymbolPreviewRenderer), typeof(ItemsRenderer));
+            var renderers = SceneBuilder.Root("Renderers", typeof(ItemsRenderer), typeof(SymbolPreviewRenderer));
+            renderers.Child("ItemsRendererCamera", typeof(Camera), typeof(ItemsRendererCamera));
+            renderers.Child("ItemsRendererCanvas", typeof(Canvas), typeof(CanvasScaler));
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
-        public static string Shows() => string.Empty;
+        // The splash while it shows; then the document's artboards with their sizes, the selected one
+        // marked, and the dialog open.
+        public static string Shows()
+        {
+            var workspace = Object.FindObjectOfType<Workspace>();
+            if (workspace == null || workspace.Current == null)
+            {
+                var splash = Object.FindObjectOfType<SplashView>();
+                return splash != null && splash.IsVisible ? "Splash" : string.Empty;
+            }
+            var artboards = ((IEnumerable<Artboard>)workspace.Current.Root).Select(a => $"{(a == workspace.SelectedArtboard ? "*" : "")}{a.ItemName} {a.Width}x{a.Height}");
+            var dialogs = workspace.Dialogs.GetComponentsInChildren<DialogBase>().Where(d => d.IsVisible).Select(d => d.name);
+            return $"Document: {string.Join(", ", artboards)}" + (dialogs.Any() ? $"; dialog: {string.Join(", ", dialogs)}" : string.Empty);
+        }
     }
 }
