@@ -184,14 +184,14 @@ namespace Brabedex.Player.Scenes
             return gameObject;
         }
 
-        // Across the top of its parent, as a list lays out its rows from there down.
+        // Across the top of its parent, as a list lays out its rows from there down; its position is its centre.
         private static GameObject Row(GameObject gameObject, float height)
         {
             var rect = (RectTransform)gameObject.transform;
             rect.anchorMin = new Vector2(0, 1);
             rect.anchorMax = new Vector2(1, 1);
-            rect.pivot = new Vector2(0.5f, 1);
             rect.sizeDelta = new Vector2(0, height);
+            rect.anchoredPosition = new Vector2(0, -height / 2);
             return gameObject;
         }
 
@@ -200,7 +200,9 @@ namespace Brabedex.Player.Scenes
         {
             var scroll = list.Child("ScrollRect", typeof(Image), typeof(ScrollRect)).Stretched().With(scrollComponents);
             var viewport = scroll.Child("Viewport", typeof(RectMask2D)).Stretched();
+            // The content grows down from the top as rows are added.
             var content = Row(viewport.Child("Content"), 0);
+            ((RectTransform)content.transform).pivot = new Vector2(0.5f, 1);
             var scrollRect = scroll.GetComponent<ScrollRect>();
             scrollRect.horizontal = false;
             scrollRect.viewport = (RectTransform)viewport.transform;
