@@ -10,13 +10,11 @@ namespace Assets.Brabedex.Testing
 	using Assets.Brabedex.Scripts.Media;
 	using Assets.Brabedex.Scripts.UI;
 	using Assets.Brabedex.Scripts.WorkspaceItems;
-	using Brabedex.Common;
 	using Telriren.UnityUtils.Extensions;
 	using Assets.Brabedex.Scripts.Constants;
 	using Assets.Brabedex.Scripts.Texts;
 	using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 	using Assets.Brabedex.Scripts.CopyPaste;
-	using Assets.Brabedex.Scripts.SerializableItems;
 	using Assets.Brabedex.Scripts.UI.Selection;
 	using Assets.Brabedex.Scripts.UI.ActionsParts;
 	using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
@@ -29,7 +27,6 @@ namespace Assets.Brabedex.Testing
 	using UnityEngine.UI;
 	using UnityEngine.EventSystems;
 	using UnityTestTools.Mokus;
-	using WorkspaceItems;
 
 	/// <summary>
 	/// Tests Copying/pasting/duplicating

@@ -17,6 +17,7 @@ namespace Assets.Brabedex.Scripts.Constants
         public static readonly bool IsAdobeXDImportEnabled = false;
         public static string SketchImportFolder = "D:\\Mega\\TelrirenGames\\Brabedex\\SketchExport";
         public static string FigmaUrl = null;
+        public static readonly string VideoUrl = null;
         public static bool DebugTextRasterization = false;
         public static readonly bool IsTestingSketchImport = false;
     }

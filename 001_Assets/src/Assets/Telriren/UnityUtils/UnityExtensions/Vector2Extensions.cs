@@ -108,6 +108,33 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return new Vector2((float)Math.Floor(vector.x), (float)Math.Floor(vector.y));
         }
 
+        public static Vector2 Abs(this Vector2 vector)
+        {
+            return new Vector2(Math.Abs(vector.x), Math.Abs(vector.y));
+        }
+
+        // Two values from 0 to 1 in one float, 12 bits each, as a vertex channel carries them to a shader.
+        private const float PackSteps = 4095f;
+        private const float PackBase = PackSteps + 1;
+
+        public static float Pack(this Vector2 vector)
+        {
+            return (float)Math.Round(vector.x * PackSteps) * PackBase + (float)Math.Round(vector.y * PackSteps);
+        }
+
+        public static Vector2 Unpack(this float packed)
+        {
+            var x = (float)Math.Floor(packed / PackBase);
+            return new Vector2(x / PackSteps, (packed - x * PackBase) / PackSteps);
+        }
+
+        public static Color Unpack(this Vector2 packed)
+        {
+            Vector2 rg = packed.x.Unpack();
+            Vector2 ba = packed.y.Unpack();
+            return new Color(rg.x, rg.y, ba.x, ba.y);
+        }
+
         public static float MaxXY(this Vector2 vector)
         {
             return Math.Max(vector.x, vector.y);
