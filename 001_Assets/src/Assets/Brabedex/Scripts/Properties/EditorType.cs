@@ -2,7 +2,9 @@ namespace Assets.Brabedex.Scripts.Properties
 {
     public enum EditorType
     {
+        Artboard,
         Item,
-        Symbol
+        Symbol,
+        Text
     }
 }

@@ -22,7 +22,7 @@ namespace Assets.Brabedex.Scripts.TextWorkspaceItem
     [ResourcesPath("Prefabs/WorkspaceItems/TextItem")]
     public class TextItem : Item
     {
-        private static readonly EditorType[] EditorTypes = { EditorType.Item };
+        private static readonly EditorType[] EditorTypes = { EditorType.Item, EditorType.Text };
 
         private string _font;
         private float _letterSpacing;

@@ -42,7 +42,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         {
             var result = new List<int>();
 
-            while (item.ItemType != ItemType.Artboards)
+            while (item.ItemType != ItemType.None)
             {
                 result.Insert(0, item.Index);
                 item = item.Parent;

@@ -3,7 +3,6 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
     public enum ItemType
     {
         None,
-        Artboards,
         Artboard,
         Rectangle,
         Text,

@@ -105,7 +105,8 @@ namespace Brabedex.Scripts.UI.ContextMenu
 
 		private void GetInsertData(out ItemBase parent, out ItemBase after, out Vector2 position)
 		{
-			if (_workspace.ContextMenu.ClickedItem != null && _workspace.ContextMenu.ClickedItem.ItemType != ItemType.None)
+			if (_workspace.ContextMenu.ClickedItem != null && _workspace.ContextMenu.ClickedItem.ItemType != ItemType.None
+			    && _workspace.ContextMenu.ClickedItem.ItemType != ItemType.Artboard)
 			{
 				after = _workspace.ContextMenu.ClickedItem;
 				parent = after.Parent;

@@ -40,7 +40,7 @@ namespace Assets.Brabedex.Scripts.Serialization.Items
 		private Dictionary<string, ArtboardData> _artboards = new Dictionary<string, ArtboardData>();
 
 		public override ItemType ItemType {
-			get { return ItemType.Artboards; }
+			get { return ItemType.None; }
 		}
 
 		public void Initialize(IItemsProcessor processor)

@@ -31,7 +31,7 @@ namespace Assets.Brabedex.Scripts.UI.ArtboardParts
         public override Symbol ParentSymbol { get { return _symbol; } }
         public override EditorType[] Editors { get { return null; } }
         public override SerializableColor Color { get; set; }
-        public override ItemType ItemType { get { return ItemType.Artboards; } }
+        public override ItemType ItemType { get { return ItemType.None; } }
         public int Count { get { return _artboards.Count; } }
         public override RectTransform ChildrenContainer { get { return RectTransform; } }
         public override Artboard ParentArtboard { get { return null; } }
