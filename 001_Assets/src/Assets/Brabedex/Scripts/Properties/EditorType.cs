@@ -5,6 +5,7 @@ namespace Assets.Brabedex.Scripts.Properties
         Artboard,
         Item,
         Symbol,
-        Text
+        Text,
+        Rectangle
     }
 }

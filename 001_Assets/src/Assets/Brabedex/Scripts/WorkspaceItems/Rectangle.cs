@@ -29,7 +29,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         {
         }
 
-        private static readonly EditorType[] EditorTypes = { EditorType.Item };
+        private static readonly EditorType[] EditorTypes = { EditorType.Item, EditorType.Rectangle };
 
         private SerializableColor _color;
         private bool _maskChildren;
