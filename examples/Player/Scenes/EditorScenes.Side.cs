@@ -2,6 +2,10 @@ using Assets.Brabedex.Scripts.Bindings.UI;
 using Assets.Brabedex.Scripts.Easing;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Library;
+using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.SearchList;
+using Assets.Brabedex.Scripts.Properties;
+using Assets.Brabedex.Scripts.Properties.Editing;
+using Assets.Brabedex.Scripts.Properties.Symbol;
 using Assets.Brabedex.Scripts.Properties.Media;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
@@ -9,13 +13,16 @@ using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.UI.Hierarchy;
 using Assets.Brabedex.Scripts.UI.Popups;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Brabedex.Scripts.Library.List;
 using Brabedex.Scripts.Mirror;
 using Brabedex.Scripts.Notification;
 using Brabedex.Scripts.Properties.Media;
+using Brabedex.Scripts.UI.ColorPicker;
 using Brabedex.Scripts.UI.Popups;
 using SVGImporter;
 using UIWidgets;
@@ -130,7 +137,8 @@ namespace Brabedex.Player.Scenes
             TextButton(shareView, "ShareOnlineButton");
 
             popupsView.Child("NoBindingObjectPopup", typeof(Image), typeof(NoBindingObjectPopup)).Sized(300, 60);
-            popupsView.Child("ColorPicker", typeof(Image), typeof(ColorPicker)).Sized(250, 300);
+            var colorPicker = popupsView.Child("ColorPicker", typeof(Image), typeof(ColorPicker), typeof(ColorPickerPipette)).Sized(250, 300);
+            TextButton(colorPicker, "PipetteButton");
 
             var chooseMedia = popupsView.Child("ChooseMediaFilePopup", typeof(Image), typeof(ChooseMediaFilePopup)).Sized(250, 300);
             var imageContainer = chooseMedia.Child("ImageContainer", typeof(Image), typeof(Button), typeof(ProportionalImageContainer)).Sized(200, 200);
@@ -162,6 +170,115 @@ namespace Brabedex.Player.Scenes
             page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
             TextButton(page, "ContextMenuItem", typeof(ContextMenuItem));
             page.Child("Separator", typeof(Image)).Sized(200, 1);
+        }
+
+        // The properties panel, on the right of the UI: one editor view for each kind of item, shown while the
+        // selected items are of that kind, with an editor for each property.
+        private static void BuildPropertiesView(GameObject ui)
+        {
+            var panel = ui.Child("PropertiesPanel", typeof(Image));
+            Docked(panel, 1, PanelWidth);
+            var properties = panel.Child("PropertiesView", typeof(PropertiesView)).Stretched();
+
+            var artboard = EditorView(properties, "ArtboardEditorView", EditorType.Artboard, typeof(ArtboardEditorView));
+            FloatProperty(artboard, "WidthProperty", ItemProperty.Width, typeof(ArtboardSizeEditorView));
+            FloatProperty(artboard, "HeightProperty", ItemProperty.Height, typeof(ArtboardSizeEditorView));
+            BoolProperty(artboard, "ProportionLock", ItemProperty.IsProportionsLocked, typeof(ProportionLock));
+            ColorProperty(artboard);
+            var home = Property(artboard, "DefaultProperty", ItemProperty.IsHome, typeof(ArtboardHomeEditorView));
+            Toggle(home, "Toggle", typeof(CanvasGroup));
+
+            var item = EditorView(properties, "ItemEditorView", EditorType.Item, typeof(EditorView));
+            FloatProperty(item, "XProperty", ItemProperty.X, typeof(FloatEditorView));
+            FloatProperty(item, "YProperty", ItemProperty.Y, typeof(FloatEditorView));
+            FloatProperty(item, "WidthProperty", ItemProperty.Width, typeof(ProportionalFloatEditor));
+            FloatProperty(item, "HeightProperty", ItemProperty.Height, typeof(ProportionalFloatEditor));
+            BoolProperty(item, "ProportionLock", ItemProperty.IsProportionsLocked, typeof(ProportionLock));
+            var rotation = FloatProperty(item, "RotationProperty", ItemProperty.Rotation, typeof(RotationEditorView));
+            TextButton(rotation, "MinusButton");
+            TextButton(rotation, "PlusButton");
+            FloatProperty(item, "OpacityProperty", ItemProperty.Opacity, typeof(FloatEditorView));
+
+            var rectangle = EditorView(properties, "RectanglePropertiesView", EditorType.Rectangle, typeof(RectanglePropertiesView));
+            ColorProperty(rectangle);
+            var media = Property(rectangle, "MediaProperty", ItemProperty.MediaFile, typeof(MediaPropertyView));
+            var mediaImage = media.Child("ImageContainer", typeof(ProportionalImageContainer)).Sized(40, 40);
+            mediaImage.Child("Image", typeof(Image));
+            mediaImage.Child("SVGImage", typeof(SVGImage));
+            media.Child("Panel", typeof(Image), typeof(Button), typeof(CanvasGroup), typeof(PointerEventsDispatcher), typeof(SelectableWithIcon)).Stretched();
+            FloatProperty(rectangle, "RadiusProperty", ItemProperty.Radius, typeof(FloatEditorView));
+            BoolProperty(rectangle, "StrokeProperty", ItemProperty.IsStrokeEnabled, typeof(BoolEditorView));
+            FloatProperty(rectangle, "StrokeWidthProperty", ItemProperty.StrokeWidth, typeof(FloatEditorView));
+            ButtonComboBox(Property(rectangle, "DragHorizontalProperty", ItemProperty.Horizontal, typeof(DragPropertyView)), "DragComboBox", typeof(DragComboBox));
+            ButtonComboBox(Property(rectangle, "DragVerticalProperty", ItemProperty.Vertical, typeof(DragPropertyView)), "DragComboBox", typeof(DragComboBox));
+            TextButton(rectangle, "BindButton");
+            TextButton(rectangle, "AdjustSizeButton");
+            TextButton(rectangle, "FitToContentButton");
+
+            var text = EditorView(properties, "TextItemPropertiesView", EditorType.Text, typeof(TextItemPropertiesView));
+            var font = Property(text, "FontProperty", ItemProperty.Font, typeof(FontEditorView));
+            TextButton(font, "FontButton", typeof(ButtonParts));
+            var search = font.Child("SearchListView", typeof(SearchListView)).Inactive();
+            TextInput(search, "SearchInputField");
+            var fonts = search.Child("ListView", typeof(Image), typeof(ListView)).Sized(200, 200);
+            Row(ScrollList(fonts).Child("Item", typeof(Image), typeof(ListViewStringComponent)), RowHeight).Child("Text", typeof(Text));
+            font.Serialized<FontEditorView>("_searchList", search.GetComponent<SearchListView>());
+            FloatProperty(text, "FontSizeProperty", ItemProperty.FontSize, typeof(FloatEditorView));
+            var align = Property(text, "AlignProperty", ItemProperty.Align, typeof(AlignPropertyView), typeof(ToggleGroup));
+            foreach (var name in new[] { "LeftToggle", "MiddleToggle", "RightToggle" })
+            {
+                Toggle(align, name).GetComponent<Toggle>().group = align.GetComponent<ToggleGroup>();
+            }
+            var fontStyle = Property(text, "FontStyleProperty", ItemProperty.FontStyle, typeof(FontStylePropertyView));
+            Toggle(fontStyle, "BoldToggle");
+            Toggle(fontStyle, "ItalicToggle");
+            ColorProperty(text);
+            TextButton(text, "AdjustSizeButton");
+
+            var symbol = EditorView(properties, "SymbolEditorView", EditorType.Symbol, typeof(EditorView));
+            var symbolName = Property(symbol, "SymbolNameProperty", ItemProperty.SymbolName, typeof(ShowStringPropertyEditor));
+            symbolName.transform.Find("Label").SetAsLastSibling();
+            ButtonComboBox(Property(symbol, "SelectedArtboardProperty", ItemProperty.SelectedArtboardReference, typeof(SelectedArtboardPropertyView)), "ArtboardComboBox");
+            BoolProperty(symbol, "InteractableProperty", ItemProperty.Interactable, typeof(SymbolInteractableEditor));
+        }
+
+        private static GameObject EditorView(GameObject properties, string name, EditorType type, System.Type view)
+        {
+            var editorView = properties.Child(name, view).Stretched();
+            editorView.GetComponent<EditorView>().EditorType = type;
+            return editorView;
+        }
+
+        // An editor of one property, with its label.
+        private static GameObject Property(GameObject view, string name, ItemProperty property, params System.Type[] components)
+        {
+            var editor = Row(view.Child(name), RowHeight).With(components);
+            editor.GetComponent<EditorPropertyBase>().PropertyName = property.ToString();
+            editor.Child("Label", typeof(Text)).Sized(80, 20).At(-70, 0);
+            return editor;
+        }
+
+        // A number's editor: its stepper, and the label dragged to change it.
+        private static GameObject FloatProperty(GameObject view, string name, ItemProperty property, System.Type editor)
+        {
+            var floatEditor = Property(view, name, property, editor);
+            var stepper = floatEditor.Child("NumericStepper", typeof(NumericStepper)).Sized(100, 20).At(50, 0);
+            TextInput(stepper, "InputField");
+            stepper.Child("UpButton", typeof(Image), typeof(Button)).Sized(10, 10);
+            stepper.Child("DownButton", typeof(Image), typeof(Button)).Sized(10, 10);
+            floatEditor.Child("DragValueChanger", typeof(Image), typeof(DragValueChanger)).Sized(80, 20).At(-70, 0);
+            return floatEditor;
+        }
+
+        private static void BoolProperty(GameObject view, string name, ItemProperty property, System.Type editor)
+        {
+            Toggle(Property(view, name, property, editor), "Toggle").At(50, 0);
+        }
+
+        private static void ColorProperty(GameObject view)
+        {
+            var color = Property(view, "ColorProperty", ItemProperty.Color, typeof(Button), typeof(CanvasGroup), typeof(ColorPropertyView), typeof(SelectableWithIcon));
+            color.Child("Image", typeof(Image), typeof(PointerEventsDispatcher)).Sized(40, 20).At(50, 0);
         }
 
         // A panel along the whole height of the UI, its left edge at x.
@@ -266,9 +383,9 @@ namespace Brabedex.Player.Scenes
         }
 
         // A button that opens the drop-down list of a Combobox.
-        private static void ButtonComboBox(GameObject parent, string name)
+        private static void ButtonComboBox(GameObject parent, string name, System.Type type = null)
         {
-            var comboBox = parent.Child(name, typeof(ButtonComboBox)).Sized(150, 20);
+            var comboBox = parent.Child(name, type ?? typeof(ButtonComboBox)).Sized(150, 20);
             var button = TextButton(comboBox, "Button");
             var combobox = comboBox.Child("Combobox", typeof(Combobox));
             combobox.GetComponent<Combobox>().ToggleButton = button.GetComponent<Button>();
