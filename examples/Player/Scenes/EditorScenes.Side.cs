@@ -216,12 +216,13 @@ namespace Brabedex.Player.Scenes
             TextButton(rectangle, "FitToContentButton");
 
             var text = EditorView(properties, "TextItemPropertiesView", EditorType.Text, typeof(TextItemPropertiesView));
-            var font = Property(text, "FontProperty", ItemProperty.Font, typeof(FontEditorView));
-            TextButton(font, "FontButton", typeof(ButtonParts));
-            var search = font.Child("SearchListView", typeof(SearchListView)).Inactive();
+            // The fonts' search list wakes before the font's editor, which hides it until the font button is pressed.
+            var search = text.Child("SearchListView", typeof(SearchListView));
             TextInput(search, "SearchInputField");
             var fonts = search.Child("ListView", typeof(Image), typeof(ListView)).Sized(200, 200);
             Row(ScrollList(fonts).Child("Item", typeof(Image), typeof(ListViewStringComponent)), RowHeight).Child("Text", typeof(Text));
+            var font = Property(text, "FontProperty", ItemProperty.Font, typeof(FontEditorView));
+            TextButton(font, "FontButton", typeof(ButtonParts));
             font.Serialized<FontEditorView>("_searchList", search.GetComponent<SearchListView>());
             FloatProperty(text, "FontSizeProperty", ItemProperty.FontSize, typeof(FloatEditorView));
             var align = Property(text, "AlignProperty", ItemProperty.Align, typeof(AlignPropertyView), typeof(ToggleGroup));
