@@ -31,12 +31,26 @@ namespace Brabedex.Player.Scenes
             {
                 File.WriteAllBytes(licence, new byte[0]);
             }
+            foreach (var cursor in Cursors)
+            {
+                Resources.Add("Cursors/" + cursor, new Texture2D(32, 32) { name = cursor });
+            }
             RegisterItemAssets();
             RegisterWorkspaceAssets();
             RegisterPanelsAssets();
             RegisterSideAssets();
             RegisterDialogsAssets();
         }
+
+        // The cursor images under Resources/Cursors: blank, as nothing is drawn.
+        private static readonly string[] Cursors =
+        {
+            "DragValue", "LockCursor", "RotateCursor", "MoveHandCursor", "Pipette", "PreviewArrowCursor", "PreviewArrowCursorPressed",
+            "PreviewTouchCursor", "PreviewTouchCursorPressed", "ResizeHandleIconDiagRightWhite", "ResizeHandleIconDiagLeftWhite",
+            "ResizeHandleIconVertWhite", "ResizeHandleIconHorWhite", "RotateHandleIconTopWhite", "RotateHandleIconBottomWhite",
+            "RotateHandleIconLeftWhite", "RotateHandleIconRightWhite", "RotateHandleIconBottomRightWhite", "RotateHandleIconTopRightWhite",
+            "RotateHandleIconBottomLeftWhite", "RotateHandleIconTopLeftWhite", "CreateRectangleCursor", "CreateTextCursor", "HandCursor"
+        };
 
         public static void BuildMainStartup()
         {
@@ -60,6 +74,7 @@ namespace Brabedex.Player.Scenes
             BuildBindingsView(ui);
             BuildHierarchyView(ui);
             BuildLibraryView(ui);
+            BuildPropertiesView(ui);
             BuildSymbolPopup(ui);
             BuildNotificationPanel(ui);
             BuildPopupsView(ui);

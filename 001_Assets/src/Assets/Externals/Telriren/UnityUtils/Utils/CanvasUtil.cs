@@ -1,12 +1,25 @@
+using System.Linq;
 using UnityEngine;
 
 namespace Assets.Externals.Telriren.UnityUtils.Utils
 {
-    // The application's main canvas, set by the scene's start, and conversions between the screen and
-    // the canvas' world space.
+    // The application's main canvas, set by the scene's start (once that scene is gone, the root canvas of
+    // the scene that follows it), and conversions between the screen and the canvas' world space.
     public static class CanvasUtil
     {
-        public static Canvas Canvas { get; private set; }
+        private static Canvas _canvas;
+
+        public static Canvas Canvas
+        {
+            get
+            {
+                if (_canvas == null)
+                {
+                    _canvas = Object.FindObjectsOfType<Canvas>().FirstOrDefault(c => c.isRootCanvas);
+                }
+                return _canvas;
+            }
+        }
 
         // The world size of one canvas unit.
         public static float PixelSize
@@ -21,7 +34,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Utils
 
         public static void Initialize(Canvas canvas)
         {
-            Canvas = canvas;
+            _canvas = canvas;
         }
 
         public static Vector2 ScreenToCanvas(Vector2 screenPosition)
