@@ -197,9 +197,9 @@ namespace Brabedex.Scripts.FigmaImport
                     SetError(Messages.Figma.Errors.UnknownErrorXWhileImportingFromFigma.FormatThis(e.GetHttpCode()));
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                SetError(Messages.Figma.Errors.UnknownErrorXWhileImportingFromFigma);
+                SetError(Messages.Figma.Errors.UnknownErrorXWhileImportingFromFigma.FormatThis(e.Message));
                 // Rethrown after showing the error so that OnImportClick can log it.
                 throw;
             }

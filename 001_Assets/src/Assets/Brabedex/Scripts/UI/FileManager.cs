@@ -250,7 +250,7 @@ namespace Assets.Brabedex.Scripts.UI
             }
             catch (Exception)
             {
-                Workspace.NewProject();
+                ClearFile(null);
                 var name = Path.GetFileName(file);
                 Workspace.Dialogs.ErrorDialog.Show(Messages.FileManager.Errors.FileXCannotBeOpened.FormatThis(name));
             }
@@ -288,6 +288,7 @@ namespace Assets.Brabedex.Scripts.UI
             if (result == SaveChangesResult.Save)
             {
                 await Save();
+                return !HasChangesInCurrentFile;
             }
 
             return result != SaveChangesResult.Cancel;

@@ -45,7 +45,7 @@ namespace Brabedex.Scripts.Database.Updates
         public Task Show(UpdateDetails data)
         {
             DoShow();
-            _completion = new TaskCompletionSource<bool>();
+            _completion = _completion ?? new TaskCompletionSource<bool>();
             _data = data;
             var realVersion = _data.Next == null ? BrabedexConstants.Version : _data.Version;
             _titleText.text = Messages.Updates.UpdateX.FormatThis(realVersion.VersionToString());

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using Externals.Mokus.UnityUtils.Threading;
@@ -5,8 +6,9 @@ using Debug = UnityEngine.Debug;
 
 namespace Externals.Mokus.UnityUtils.Utils.Processes
 {
-    // An external program run as a cancelable task; what it writes goes to the log. Tools that report
-    // their progress on the error stream are run with LogErrorToOutput, which logs that stream as output.
+    // An external program run as a cancelable task; what it writes goes to the log, and a non-zero exit code
+    // that no cancel caused fails the task. Tools that report their progress on the error stream are run
+    // with LogErrorToOutput, which logs that stream as output.
     public class CancelableProcess : ICancelableTask
     {
         private readonly ProcessStartInfo _startInfo;
@@ -31,7 +33,17 @@ namespace Externals.Mokus.UnityUtils.Utils.Processes
             _process = new Process { StartInfo = _startInfo, EnableRaisingEvents = true };
             _process.OutputDataReceived += (sender, e) => Log(e.Data, false);
             _process.ErrorDataReceived += (sender, e) => Log(e.Data, !LogErrorToOutput);
-            _process.Exited += (sender, e) => completion.TrySetResult(_process.ExitCode == 0);
+            _process.Exited += (sender, e) =>
+            {
+                if (_process.ExitCode == 0 || _isCancelled)
+                {
+                    completion.TrySetResult(!_isCancelled);
+                }
+                else
+                {
+                    completion.TrySetException(new Exception($"{_startInfo.FileName} exited with code {_process.ExitCode}"));
+                }
+            };
             _process.Start();
             if (_startInfo.RedirectStandardOutput)
             {
