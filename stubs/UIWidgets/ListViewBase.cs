@@ -1,7 +1,9 @@
 // Stands in for the New UI Widgets package (not to be had): ListViewBase, the selection of a list
 // view by index. Select and Deselect raise OnSelect/OnDeselect (with the item's component, when it
 // is shown) and OnSelectObject/OnDeselectObject. Without Multiple, selecting an index first
-// deselects the others. SelectedIndex is the last selected index, or -1; setting -1 deselects all.
+// deselects the others. An index that is no row of the list's data (as an unused row component
+// left from longer data still holds) is not selected. SelectedIndex is the last selected index, or
+// -1; setting -1 deselects all.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -108,7 +110,7 @@ namespace UIWidgets
 
         public void Select(int index)
         {
-            if (IsSelected(index))
+            if (IsSelected(index) || !HasItem(index))
             {
                 return;
             }
@@ -148,6 +150,8 @@ namespace UIWidgets
         }
 
         protected abstract ListViewItem GetItemComponent(int index);
+
+        protected abstract bool HasItem(int index);
 
         protected abstract void SelectionChanged(int index);
     }

@@ -5,7 +5,8 @@
 // one after another (down, or across for a horizontal-only ScrollRect). It follows every change of
 // the DataSource; while the list is inactive the update waits until it is enabled. Clicking an
 // item selects it (with Multiple, a click on a selected item deselects it); the pointer
-// highlights an item. The selection follows its items when the data changes.
+// highlights an item. The selection follows its items when the data changes; an item that is gone
+// leaves it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -211,6 +212,11 @@ namespace UIWidgets
             return index >= 0 && index < _components.Count && _components[index].gameObject.activeSelf
                 ? _components[index]
                 : null;
+        }
+
+        protected override bool HasItem(int index)
+        {
+            return index >= 0 && index < DataSource.Count;
         }
 
         protected override void SelectionChanged(int index)

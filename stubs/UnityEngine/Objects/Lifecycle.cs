@@ -11,12 +11,12 @@ namespace UnityEngine
     {
         private const BindingFlags InstanceMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        private static readonly Dictionary<Tuple<Type, string>, MethodInfo> Methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
+        private static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> Methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
 
-        // The parameterless method of that name, on the type or its base classes.
-        internal static MethodInfo FindMethod(Type type, string name)
+        // The method of that name with that many parameters (none by default), on the type or its base classes.
+        internal static MethodInfo FindMethod(Type type, string name, int parameterCount = 0)
         {
-            Tuple<Type, string> key = Tuple.Create(type, name);
+            Tuple<Type, string, int> key = Tuple.Create(type, name, parameterCount);
             if (Methods.TryGetValue(key, out MethodInfo cached))
             {
                 return cached;
@@ -26,7 +26,7 @@ namespace UnityEngine
             {
                 foreach (MethodInfo method in t.GetMethods(InstanceMembers))
                 {
-                    if (method.Name == name && method.GetParameters().Length == 0 && !method.IsGenericMethodDefinition)
+                    if (method.Name == name && method.GetParameters().Length == parameterCount && !method.IsGenericMethodDefinition)
                     {
                         found = method;
                         break;
@@ -43,16 +43,16 @@ namespace UnityEngine
 
         internal static bool HasMethod(Component component, string name) => FindMethod(component.GetType(), name) != null;
 
-        internal static object Call(Component component, string name)
+        internal static object Call(Component component, string name, params object[] arguments)
         {
-            MethodInfo method = FindMethod(component.GetType(), name);
+            MethodInfo method = FindMethod(component.GetType(), name, arguments.Length);
             if (method == null)
             {
                 return null;
             }
             try
             {
-                return method.Invoke(component, null);
+                return method.Invoke(component, arguments);
             }
             catch (TargetInvocationException e)
             {

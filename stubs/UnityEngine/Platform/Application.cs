@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Application. Its folders lie under Application.RootFolder,
-// which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL records the URL
-// opens nothing; Quit asks wantsToQuit, sends OnApplicationQuit and raises quitting, and ends nothing
-// itself: a host that runs the frames stops on quitting (so CancelQuit has nothing to stop).
+// which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL opens nothing but
+// keeps the last address in LastOpenedURL, for a host to follow; Quit asks wantsToQuit, sends
+// OnApplicationQuit and raises quitting, and ends nothing itself: a host that runs the frames stops on
+// quitting (so CancelQuit has nothing to stop).
 using System;
 using System.IO;
 
@@ -113,8 +114,12 @@ namespace UnityEngine
         {
         }
 
+        // The address that OpenURL was given last (null before any).
+        public static string LastOpenedURL { get; private set; }
+
         public static void OpenURL(string url)
         {
+            LastOpenedURL = url;
         }
     }
 

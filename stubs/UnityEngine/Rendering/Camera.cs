@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Camera. It projects between world, viewport and screen
-// (Screen's size, or the target texture's); Render draws nothing but calls the camera scripts' OnPreRender
-// and OnPostRender, and each EngineLoop step renders the enabled cameras after LateUpdate.
+// (Screen's size, or the target texture's); Render draws nothing but calls the camera scripts' OnPreRender,
+// OnPostRender and OnRenderImage, and each EngineLoop step renders the enabled cameras after LateUpdate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +33,8 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
         public RenderTexture targetTexture { get; set; }
+
+        private RenderTexture _renderedImage;
 
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -67,20 +69,27 @@ namespace UnityEngine
             }
         }
 
-        // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame.
+        // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame, then
+        // OnRenderImage with the rendered image (a texture of the target's size that the camera holds, left as
+        // it is) as source and the target texture as destination.
         public void Render()
         {
             SendToScripts("OnPreRender");
             SendToScripts("OnPostRender");
+            if (_renderedImage == null || _renderedImage.width != (int)TargetWidth || _renderedImage.height != (int)TargetHeight)
+            {
+                _renderedImage = new RenderTexture((int)TargetWidth, (int)TargetHeight, 24);
+            }
+            SendToScripts("OnRenderImage", _renderedImage, targetTexture);
         }
 
-        private void SendToScripts(string message)
+        private void SendToScripts(string message, params object[] arguments)
         {
             foreach (MonoBehaviour script in gameObject.GetComponents<MonoBehaviour>())
             {
                 if (script.isActiveAndEnabled)
                 {
-                    Lifecycle.Call(script, message);
+                    Lifecycle.Call(script, message, arguments);
                 }
             }
         }

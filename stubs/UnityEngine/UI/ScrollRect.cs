@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine: UnityEngine.UI.ScrollRect.
 // Moves its content inside the viewport by drag and scroll, clamped to the content's edges; after a
-// drag the content glides on with the drag's velocity, slowing down. After a frame in which the
-// content moved or changed size, LateUpdate raises onValueChanged with the normalized position and
-// updates the vertical scrollbar. Screen points are taken as world points (an overlay canvas).
+// drag the content glides on with the drag's velocity, slowing down. With movementType Elastic (the
+// default) a drag moves the content past its edges too, and content past them while no drag holds it
+// springs back within about elasticity seconds. After a frame in which the content moved or changed
+// size, LateUpdate raises onValueChanged with the normalized position and updates the vertical
+// scrollbar. Screen points are taken as world points (an overlay canvas).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,6 +19,12 @@ namespace UnityEngine.UI
             Permanent,
             AutoHide,
             AutoHideAndExpandViewport
+        }
+
+        public enum MovementType
+        {
+            Elastic,
+            Clamped
         }
 
         [Serializable]
@@ -69,6 +77,10 @@ namespace UnityEngine.UI
         public bool vertical { get; set; } = true;
 
         public float scrollSensitivity { get; set; } = 1f;
+
+        public MovementType movementType { get; set; } = MovementType.Elastic;
+
+        public float elasticity { get; set; } = 0.1f;
 
         public ScrollbarVisibility verticalScrollbarVisibility { get; set; }
 
@@ -208,7 +220,7 @@ namespace UnityEngine.UI
             return offset;
         }
 
-        private void MoveContent(Vector2 move)
+        private void MoveContent(Vector2 move, bool pastEdges = false)
         {
             if (!horizontal)
             {
@@ -218,7 +230,7 @@ namespace UnityEngine.UI
             {
                 move.y = 0f;
             }
-            Vector2 clamped = move + GetClampOffset(move);
+            Vector2 clamped = pastEdges ? move : move + GetClampOffset(move);
             if (!horizontal)
             {
                 clamped.x = 0f;
@@ -254,7 +266,7 @@ namespace UnityEngine.UI
                 return;
             }
             Vector2 target = _contentStartPosition + (ScreenToViewLocal(eventData.position) - _pointerStartLocal);
-            MoveContent(target - (Vector2)_content.localPosition);
+            MoveContent(target - (Vector2)_content.localPosition, movementType == MovementType.Elastic);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)
@@ -349,6 +361,10 @@ namespace UnityEngine.UI
                 _velocity = Vector2.Lerp(_velocity, frameVelocity, deltaTime * 10f);
                 return;
             }
+            if (movementType == MovementType.Elastic && SpringBack(deltaTime))
+            {
+                return;
+            }
             if (_velocity == Vector2.zero)
             {
                 return;
@@ -369,6 +385,32 @@ namespace UnityEngine.UI
                     _velocity[axis] = 0f;
                 }
             }
+        }
+
+        // Content past its edges moves back, the overshoot falling to a hundredth in elasticity seconds.
+        private bool SpringBack(float deltaTime)
+        {
+            Vector2 offset = GetClampOffset(Vector2.zero);
+            if (!horizontal)
+            {
+                offset.x = 0f;
+            }
+            if (!vertical)
+            {
+                offset.y = 0f;
+            }
+            if (offset == Vector2.zero)
+            {
+                return false;
+            }
+            _velocity = Vector2.zero;
+            float left = elasticity > 0f ? Mathf.Pow(0.01f, deltaTime / elasticity) : 0f;
+            if (offset.magnitude * left < 0.1f)
+            {
+                left = 0f;
+            }
+            _content.localPosition += (Vector3)(offset * (1f - left));
+            return true;
         }
 
         private void UpdateVerticalScrollbar()
