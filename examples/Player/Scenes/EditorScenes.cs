@@ -22,6 +22,9 @@ namespace Brabedex.Player.Scenes
     /// </summary>
     public static partial class EditorScenes
     {
+        // The build ships ffmpeg in StreamingAssets; here the machine's own is copied there.
+        private const string MachineFFMpeg = "/usr/bin/ffmpeg";
+
         // The prefabs and settings assets that the editor's code loads through Resources, and the files of
         // StreamingAssets. The licence file is not to be had: an empty one stands in, so it stays refused.
         public static void RegisterAssets()
@@ -30,6 +33,11 @@ namespace Brabedex.Player.Scenes
             if (!File.Exists(licence))
             {
                 File.WriteAllBytes(licence, new byte[0]);
+            }
+            if (!File.Exists(CaptureConstants.FFMpegPath) && File.Exists(MachineFFMpeg))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(CaptureConstants.FFMpegPath));
+                File.Copy(MachineFFMpeg, CaptureConstants.FFMpegPath);
             }
             foreach (var cursor in Cursors)
             {
