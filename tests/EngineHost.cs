@@ -1,17 +1,22 @@
 using System;
 using System.IO;
+using Brabedex.Scripts.Database.Common;
+using Brabedex.Scripts.MirrorWeb.Publish;
 using UnityEngine;
 
 namespace Brabedex.Tests
 {
     /// <summary>
-    /// The engine's part for the tests: the program's folders lie under a new temporary folder.
+    /// The engine's part for the tests: the program's folders lie under a new temporary folder, and the
+    /// outside services are looked for on this machine, where a test that needs one starts it.
     /// </summary>
     public abstract class EngineHost
     {
         static EngineHost()
         {
             Application.RootFolder = Path.Combine(Path.GetTempPath(), "BrabedexTests-" + Guid.NewGuid().ToString("N"));
+            DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
+            PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Linq;
 using Brabedex.Player.Scenes;
+using Brabedex.Scripts.Database.Common;
+using Brabedex.Scripts.FigmaImport;
+using Brabedex.Scripts.FigmaImport.Data;
+using Brabedex.Scripts.MirrorWeb.Publish;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,7 +17,9 @@ namespace Brabedex.Player
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
     ///   mono Player.exe web "http://host/page?id=..."                           the web player
-    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before.
+    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before. The outside
+    /// services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on 4568, and
+    /// Figma's web API on 4569.
     /// </summary>
     internal static class Program
     {
@@ -39,6 +45,10 @@ namespace Brabedex.Player
                     shows = EditorScenes.Shows;
                     break;
             }
+            DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
+            PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
+            FigmaDataProviderBase.BaseUrl = "http://127.0.0.1:4569/v1/";
+            FigmaConstants.TokenBaseUrl = "http://127.0.0.1:4569/api/oauth/token";
             var frames = int.TryParse(Environment.GetEnvironmentVariable("PLAYER_FRAMES"), out var count) ? count : 600;
             var quit = false;
             Application.quitting += () => quit = true;
