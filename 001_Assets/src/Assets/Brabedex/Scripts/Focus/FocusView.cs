@@ -1,6 +1,7 @@
 /*
  * The frame of a workspace item: it follows the item's rect, shows while the pointer focuses the
- * item, and holds the item's Resizer, whose handles show while the item is selected.
+ * item, carries the item's context menu, and holds the item's Resizer, whose handles show while the
+ * item is selected.
  */
 using System;
 using System.Linq;
@@ -99,6 +100,11 @@ namespace Assets.Brabedex.Scripts.Focus
             Initialize();
             Workspace = workspace;
             ItemBase = item;
+            if (item.ContextMenuType != null && ContextMenu == null)
+            {
+                gameObject.AddComponent(item.ContextMenuType);
+            }
+            SetResizerParent(_isEnabled);
             item.Node.FocusChangeEvent += OnFocusChange;
             Initialize(item.RectTransform);
             Refresh();

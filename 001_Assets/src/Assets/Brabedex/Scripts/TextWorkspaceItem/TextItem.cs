@@ -1,3 +1,5 @@
+using System;
+using Brabedex.Scripts.UI.ContextMenu;
 using Assets.Brabedex.Scripts.Bindings.Data;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.Serialization;
@@ -40,6 +42,8 @@ namespace Assets.Brabedex.Scripts.TextWorkspaceItem
         public override ItemType ItemType => ItemType.Text;
 
         public override EditorType[] Editors => EditorTypes;
+
+        public override Type ContextMenuType => typeof(TextItemContextMenu);
 
         public TextItemInputField Input { get; private set; }
 

@@ -1,3 +1,5 @@
+using System;
+using Brabedex.Scripts.UI.ContextMenu;
 using Assets.Brabedex.Scripts.Bindings.Data;
 using Assets.Brabedex.Scripts.Movement;
 using Assets.Brabedex.Scripts.Properties;
@@ -55,6 +57,8 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         public override ItemType ItemType => ItemType.Rectangle;
 
         public override EditorType[] Editors => EditorTypes;
+
+        public override Type ContextMenuType => typeof(RectangleContextMenu);
 
         public SVGContentChanger ContentChanger { get; private set; }
 
