@@ -1,58 +1,22 @@
-using Assets.Brabedex.Scripts.Bindings;
-using Assets.Brabedex.Scripts.Bindings.Properties;
-using Assets.Brabedex.Scripts.Bindings.UI;
-using Assets.Brabedex.Scripts.Easing;
-using Assets.Brabedex.Scripts.Focus;
-using Assets.Brabedex.Scripts.Import;
-using Assets.Brabedex.Scripts.Library;
-using Assets.Brabedex.Scripts.Measurement;
-using Assets.Brabedex.Scripts.Preview;
-using Assets.Brabedex.Scripts.Properties.Editing;
-using Assets.Brabedex.Scripts.Properties.Media;
-using Assets.Brabedex.Scripts.Snapping;
-using Assets.Brabedex.Scripts.UI;
-using Assets.Brabedex.Scripts.UI.ActionsParts;
-using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
-using Assets.Brabedex.Scripts.UI.Animations;
-using Assets.Brabedex.Scripts.UI.Animations.AnimationsList;
-using Assets.Brabedex.Scripts.UI.Animations.AnimationsList.TransitionsListView;
-using Assets.Brabedex.Scripts.UI.Animations.Properties;
 using Assets.Brabedex.Scripts.UI.Controls;
-using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.UI.Controls.TextControls;
-using Assets.Brabedex.Scripts.UI.Controls.UnlimitedScaleControl;
-using Assets.Brabedex.Scripts.UI.ExternalEvents;
-using Assets.Brabedex.Scripts.UI.Hierarchy;
-using Assets.Brabedex.Scripts.UI.Menu;
-using Assets.Brabedex.Scripts.UI.Popups;
-using Assets.Brabedex.Scripts.UI.Scrolling;
-using Assets.Brabedex.Scripts.UI.Selection;
-using Assets.Brabedex.Scripts.WorkspaceTransitions;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
-using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Controls.Numeric;
 using Brabedex.Scripts.AdobeXDImport;
 using Brabedex.Scripts.CameraControl;
 using Brabedex.Scripts.Database.Updates;
 using Brabedex.Scripts.FigmaImport;
-using Brabedex.Scripts.Mirror;
 using Brabedex.Scripts.MirrorWeb.Publish;
-using Brabedex.Scripts.Notification;
-using Brabedex.Scripts.Properties.Media;
 using Brabedex.Scripts.Settings;
-using Brabedex.Scripts.SketchImport;
 using Brabedex.Scripts.SketchImport.UI;
-using Brabedex.Scripts.UI.FileMenu;
-using Brabedex.Scripts.UI.Popups;
 using Brabedex.Scripts.Video;
-using Brabedex.Scripts.WorkspaceParts;
-using SVGImporter;
+using Externals.Brabedex.Common.Scripts;
 using UIWidgets;
-using geniikw.DataRenderer2D;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 namespace Brabedex.Player.Scenes
 {
@@ -62,110 +26,225 @@ namespace Brabedex.Player.Scenes
         {
         }
 
+        // The modal dialogs: ModalDialogs shows one of its children at a time. A dialog's message Text comes
+        // before its buttons, whose labels are named Text too: TextDialog takes the first Text of that name.
         private static void BuildModalDialogs(GameObject dialogsLayer)
         {
-        var modalDialogs = dialogsLayer.Child("ModalDialogs", typeof(ModalDialogs));
-        var importFromSketchDial = modalDialogs.Child("ImportFromSketchDialog", typeof(ImportFromSketchDialog));
-        importFromSketchDial.Child("ViewStack", typeof(ViewStack));
-        var cancelButton = importFromSketchDial.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton.Child("Text", typeof(Text));
-        var importFromXDDialog = modalDialogs.Child("ImportFromXDDialog", typeof(ImportFromXDDialog));
-        importFromXDDialog.Child("ViewStack", typeof(ViewStack));
-        var cancelButton2 = importFromXDDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton2.Child("Text", typeof(Text));
-        var settingsDialog = modalDialogs.Child("SettingsDialog", typeof(SettingsDialog));
-        settingsDialog.Child("InterfaceScale", typeof(InputField));
-        settingsDialog.Child("MaxVideoResolution", typeof(InputField));
-        var cancelButton3 = settingsDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton3.Child("Text", typeof(Text));
-        var createSymbolDialog = modalDialogs.Child("CreateSymbolDialog", typeof(CreateSymbolDialog));
-        createSymbolDialog.Child("CreateButton", typeof(Button));
-        createSymbolDialog.Child("InputField", typeof(InputField));
-        var cancelButton4 = createSymbolDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton4.Child("Text", typeof(Text));
-        var yesNoDialog = modalDialogs.Child("YesNoDialog", typeof(YesNoDialog));
-        var yesButton = yesNoDialog.Child("YesButton", typeof(ButtonParts), typeof(Button));
-        yesButton.Child("Text", typeof(Text));
-        yesNoDialog.Child("Text", typeof(Text));
-        var cancelButton5 = yesNoDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton5.Child("Text", typeof(Text));
-        var errorDialog = modalDialogs.Child("ErrorDialog", typeof(ErrorDialog));
-        errorDialog.Child("Text", typeof(Text));
-        var cancelButton6 = errorDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton6.Child("Text", typeof(Text));
-        var replaceSymbolDialog = modalDialogs.Child("ReplaceSymbolDialog", typeof(ReplaceSymbolDialog), typeof(ToggleGroup));
-        var yesButton2 = replaceSymbolDialog.Child("YesButton", typeof(ButtonParts), typeof(Button));
-        yesButton2.Child("Text", typeof(Text));
-        replaceSymbolDialog.Child("Text", typeof(Text));
-        var cancelButton7 = replaceSymbolDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton7.Child("Text", typeof(Text));
-        var conflictingSymbolsDi = modalDialogs.Child("ConflictingSymbolsDialog", typeof(ConflictingSymbolsDialog));
-        var replaceToggle = conflictingSymbolsDi.Child("ReplaceToggle", typeof(ToggleParts), typeof(Toggle));
-        replaceToggle.Child("Text", typeof(Text));
-        var keepToggle = conflictingSymbolsDi.Child("KeepToggle", typeof(ToggleParts), typeof(Toggle));
-        keepToggle.Child("Text", typeof(Text));
-        var renameToggle = conflictingSymbolsDi.Child("RenameToggle", typeof(ToggleParts), typeof(Toggle));
-        renameToggle.Child("Text", typeof(Text));
-        var yesButton3 = conflictingSymbolsDi.Child("YesButton", typeof(ButtonParts), typeof(Button));
-        yesButton3.Child("Text", typeof(Text));
-        conflictingSymbolsDi.Child("Text", typeof(Text));
-        var cancelButton8 = conflictingSymbolsDi.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton8.Child("Text", typeof(Text));
-        var saveChangesDialog = modalDialogs.Child("SaveChangesDialog", typeof(SaveChangesDialog));
-        var dontSaveButton = saveChangesDialog.Child("DontSaveButton", typeof(ButtonParts), typeof(Button));
-        dontSaveButton.Child("Text", typeof(Text));
-        var yesButton4 = saveChangesDialog.Child("YesButton", typeof(ButtonParts), typeof(Button));
-        yesButton4.Child("Text", typeof(Text));
-        saveChangesDialog.Child("Text", typeof(Text));
-        var cancelButton9 = saveChangesDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton9.Child("Text", typeof(Text));
-        var loadingDialog = modalDialogs.Child("LoadingDialog", typeof(LoadingDialog));
-        loadingDialog.Child("Text", typeof(Text));
-        var cancelButton10 = loadingDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton10.Child("Text", typeof(Text));
-        var importFromFigmaDialo = modalDialogs.Child("ImportFromFigmaDialog", typeof(ImportFromFigmaDialog));
-        var figmaImportView = importFromFigmaDialo.Child("FigmaImportView", typeof(FigmaImportView));
-        figmaImportView.Child("ErrorText", typeof(Text));
-        var scaleFactorCombobox = figmaImportView.Child("ScaleFactorCombobox", typeof(ButtonComboBox));
-        scaleFactorCombobox.Child("Button", typeof(Button));
-        scaleFactorCombobox.Child("Combobox", typeof(Combobox));
-        figmaImportView.Child("SignOutButton", typeof(Button));
-        figmaImportView.Child("CancelButton", typeof(Button));
-        figmaImportView.Child("ImportButton", typeof(Button));
-        figmaImportView.Child("PasteButton", typeof(Button));
-        figmaImportView.Child("FileUrlInputField", typeof(InputField));
-        var loadingBar = figmaImportView.Child("LoadingBar", typeof(LoadingBar));
-        loadingBar.Child("InfiniteThumb");
-        figmaImportView.Child("ResizeArtboardsToggle", typeof(Toggle));
-        figmaImportView.Child("MessageText", typeof(Text));
-        var figmaBrowserAuthenti = importFromFigmaDialo.Child("FigmaBrowserAuthenticator", typeof(FigmaBrowserAuthenticator));
-        figmaBrowserAuthenti.Child("AuthenticateButton", typeof(Button));
-        figmaBrowserAuthenti.Child("MessageLabel", typeof(ErrorText), typeof(Text));
-        figmaBrowserAuthenti.Child("CancelButton", typeof(Button));
-        var cancelButton11 = importFromFigmaDialo.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton11.Child("Text", typeof(Text));
-        var updateInstalledDialo = modalDialogs.Child("UpdateInstalledDialog", typeof(UpdateInstalledDialog));
-        updateInstalledDialo.Child("UpdateDetailsText", typeof(Text));
-        updateInstalledDialo.Child("TitleText", typeof(Text));
-        updateInstalledDialo.Child("PreviousButton", typeof(Button));
-        updateInstalledDialo.Child("NextButton", typeof(Button));
-        var cancelButton12 = updateInstalledDialo.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton12.Child("Text", typeof(Text));
-        var publishOnlineDialog = modalDialogs.Child("PublishOnlineDialog", typeof(PublishOnlineDialog));
-        publishOnlineDialog.Child("ShareButton", typeof(Button));
-        publishOnlineDialog.Child("PrototypeUploaded");
-        publishOnlineDialog.Child("UploadView");
-        var cancelButton13 = publishOnlineDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton13.Child("Text", typeof(Text));
-        var exportVideoDialog = modalDialogs.Child("ExportVideoDialog", typeof(ExportVideoDialog), typeof(ExportVideoTemplateSelector), typeof(TemplateRenderer));
-        exportVideoDialog.Child("Settings", typeof(ExportVideoSettings), typeof(ActiveToggleGroup));
-        exportVideoDialog.Child("SaveButton", typeof(Button));
-        exportVideoDialog.Child("Message", typeof(Text));
-        exportVideoDialog.Child("ErrorMessage", typeof(Text));
-        var loadingBar2 = exportVideoDialog.Child("LoadingBar", typeof(LoadingBar));
-        loadingBar2.Child("InfiniteThumb");
-        var cancelButton14 = exportVideoDialog.Child("CancelButton", typeof(ButtonParts), typeof(Button));
-        cancelButton14.Child("Text", typeof(Text));
+            var modalDialogs = dialogsLayer.Child("ModalDialogs", typeof(ModalDialogs)).Stretched();
+
+            var createSymbol = modalDialogs.Child("CreateSymbolDialog", typeof(Image), typeof(CreateSymbolDialog));
+            createSymbol.Child("Title", typeof(Text)).GetComponent<Text>().text = "Create Symbol";
+            DialogInput(createSymbol, "InputField");
+            DialogButton(createSymbol, "CreateButton", "Create");
+            DialogPartsButton(createSymbol, "CancelButton");
+
+            var yesNo = modalDialogs.Child("YesNoDialog", typeof(Image), typeof(YesNoDialog));
+            yesNo.Child("Text", typeof(Text));
+            DialogPartsButton(yesNo, "YesButton");
+            DialogPartsButton(yesNo, "CancelButton");
+
+            var error = modalDialogs.Child("ErrorDialog", typeof(Image), typeof(ErrorDialog));
+            error.Child("Text", typeof(Text));
+            DialogPartsButton(error, "CancelButton");
+
+            var replaceSymbol = modalDialogs.Child("ReplaceSymbolDialog", typeof(Image), typeof(ToggleGroup), typeof(ReplaceSymbolDialog));
+            replaceSymbol.Child("Text", typeof(Text));
+            DialogToggle(replaceSymbol, "ReplaceToggle", typeof(ToggleParts));
+            DialogToggle(replaceSymbol, "DeleteToggle", typeof(ToggleParts));
+            DialogPartsButton(replaceSymbol, "YesButton");
+            DialogPartsButton(replaceSymbol, "CancelButton");
+
+            var conflictingSymbols = modalDialogs.Child("ConflictingSymbolsDialog", typeof(Image), typeof(ToggleGroup), typeof(ConflictingSymbolsDialog));
+            conflictingSymbols.Child("Text", typeof(Text));
+            DialogToggle(conflictingSymbols, "ReplaceToggle", typeof(ToggleParts));
+            DialogToggle(conflictingSymbols, "KeepToggle", typeof(ToggleParts));
+            DialogToggle(conflictingSymbols, "RenameToggle", typeof(ToggleParts));
+            DialogPartsButton(conflictingSymbols, "YesButton");
+            DialogPartsButton(conflictingSymbols, "CancelButton");
+
+            var saveChanges = modalDialogs.Child("SaveChangesDialog", typeof(Image), typeof(SaveChangesDialog));
+            saveChanges.Child("Text", typeof(Text));
+            DialogPartsButton(saveChanges, "YesButton");
+            DialogPartsButton(saveChanges, "DontSaveButton");
+            DialogPartsButton(saveChanges, "CancelButton");
+
+            var loading = modalDialogs.Child("LoadingDialog", typeof(Image), typeof(LoadingDialog));
+            loading.Child("Text", typeof(Text));
+            DialogPartsButton(loading, "CancelButton");
+
+            BuildImportDialog(modalDialogs, "ImportFromSketchDialog", typeof(ImportFromSketchDialog), typeof(SketchProgressView));
+            BuildImportDialog(modalDialogs, "ImportFromXDDialog", typeof(ImportFromXDDialog), typeof(XDProgressView));
+            BuildImportFromFigmaDialog(modalDialogs);
+
+            var updateInstalled = modalDialogs.Child("UpdateInstalledDialog", typeof(Image), typeof(UpdateInstalledDialog));
+            updateInstalled.Child("TitleText", typeof(Text));
+            updateInstalled.Child("UpdateDetailsText", typeof(Text));
+            DialogButton(updateInstalled, "PreviousButton", "Previous");
+            DialogButton(updateInstalled, "NextButton", "Next");
+            DialogPartsButton(updateInstalled, "CancelButton");
+
+            BuildPublishOnlineDialog(modalDialogs);
+            BuildExportVideoDialog(modalDialogs);
+
+            var settings = modalDialogs.Child("SettingsDialog", typeof(Image), typeof(SettingsDialog));
+            settings.Child("Title", typeof(Text)).GetComponent<Text>().text = "Settings";
+            DialogInput(settings, "InterfaceScale");
+            DialogInput(settings, "MaxVideoResolution");
+            DialogPartsButton(settings, "CancelButton");
+        }
+
+        // The Sketch and the Adobe XD import dialogs: a view stack of the options and the progress.
+        private static void BuildImportDialog(GameObject modalDialogs, string name, System.Type dialog, System.Type progressView)
+        {
+            var importDialog = modalDialogs.Child(name, typeof(Image), dialog);
+            var viewStack = importDialog.Child("ViewStack", typeof(ViewStack));
+            var importView = viewStack.Child("ImportView", typeof(ImportFromSketchView));
+            DialogComboBox(importView, "ScaleFactorCombobox");
+            DialogToggle(importView, "OnlySelectedArtboardsToggle", typeof(ToggleParts));
+            DialogToggle(importView, "RasterizeTextsToggle", typeof(ToggleParts));
+            DialogToggle(importView, "ResizeArtboardsToggle", typeof(ToggleParts));
+            var progress = viewStack.Child("ProgressView", progressView).Inactive();
+            DialogLoadingBar(progress, "LoadingBar");
+            progress.Child("Text", typeof(Text));
+            var buttons = importDialog.Child("ButtonsBackground", typeof(Image));
+            DialogButton(buttons, "SyncButton", "Sync");
+            DialogPartsButton(buttons, "CancelButton");
+        }
+
+        private static void BuildImportFromFigmaDialog(GameObject modalDialogs)
+        {
+            var figma = modalDialogs.Child("ImportFromFigmaDialog", typeof(Image), typeof(ImportFromFigmaDialog));
+            var authenticator = figma.Child("FigmaBrowserAuthenticator", typeof(FigmaBrowserAuthenticator));
+            authenticator.Child("MessageLabel", typeof(Text), typeof(ErrorText));
+            DialogButton(authenticator, "AuthenticateButton", "Sign in to Figma");
+            DialogButton(authenticator, "CancelButton", "Cancel");
+            var importView = figma.Child("FigmaImportView", typeof(FigmaImportView));
+            DialogInput(importView, "FileUrlInputField");
+            DialogButton(importView, "PasteButton", "Paste");
+            DialogComboBox(importView, "ScaleFactorCombobox");
+            DialogToggle(importView, "ResizeArtboardsToggle");
+            importView.Child("MessageText", typeof(Text));
+            importView.Child("ErrorText", typeof(Text));
+            DialogLoadingBar(importView, "LoadingBar");
+            DialogButton(importView, "SignOutButton", "Sign out");
+            DialogButton(importView, "ImportButton", "Import");
+            DialogButton(importView, "CancelButton", "Cancel");
+            // The dialog's own cancel button (the cancel key's) stands apart from those of its two views.
+            DialogPartsButton(figma, "CancelButton").Inactive();
+        }
+
+        private static void BuildPublishOnlineDialog(GameObject modalDialogs)
+        {
+            var publish = modalDialogs.Child("PublishOnlineDialog", typeof(Image), typeof(PublishOnlineDialog));
+            var upload = publish.Child("UploadView");
+            upload.Child("ShareMessage", typeof(Text));
+            upload.Child("ErrorMessage", typeof(Text)).GetComponent<Text>().text = "The prototype could not be uploaded. Please try again.";
+            DialogToggle(upload, "RasterizeTextsToggle").GetComponentInChildren<Text>().text = "Rasterize texts";
+            DialogLoadingBar(upload, "LoadingBar");
+            DialogButton(upload, "ShareButton", "Share");
+            var uploaded = publish.Child("PrototypeUploaded").Inactive();
+            DialogInput(uploaded, "ShareUrlInputField");
+            DialogButton(uploaded, "CopyButton", "Copy");
+            DialogPartsButton(publish, "CancelButton");
+        }
+
+        // The video export: the recording shown in a device template (TemplateView), the template toggles, the
+        // format and size settings, and the camera that renders the template into the saved video.
+        private static void BuildExportVideoDialog(GameObject modalDialogs)
+        {
+            var export = modalDialogs.Child("ExportVideoDialog", typeof(Image), typeof(ExportVideoDialog), typeof(ExportVideoTemplateSelector), typeof(TemplateRenderer));
+
+            var templateView = export.Child("TemplateView");
+            templateView.Child("TemplateShadow", typeof(Image));
+            var container = templateView.Child("TemplateContainer", typeof(Canvas), typeof(VideoPlayer), typeof(TemplateImages), typeof(FitCoordsProcessor), typeof(TopWidthFitting), typeof(TemplateContainer));
+            container.Child("Background", typeof(RawImage)).Stretched();
+            container.Child("Screen", typeof(Image), typeof(TemplateMeshModifier), typeof(BackgroundScreen)).Stretched();
+            container.Child("Prototype", typeof(RawImage), typeof(Homography), typeof(TemplateMeshModifier), typeof(HomographyObject)).Stretched();
+            container.Child("Foreground", typeof(RawImage)).Stretched();
+            container.Child("MadeWithBrabedex", typeof(Image));
+
+            var toggles = export.Child("TemplateToggles", typeof(ToggleGroup));
+            var group = toggles.GetComponent<ToggleGroup>();
+            DialogToggle(toggles, "Toggle", typeof(TemplateToggle)).Serialized<Toggle>("_group", group);
+            DialogToggle(toggles, "CustomTemplateToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", group)
+                .GetComponentInChildren<Text>().text = "Custom";
+            DialogButton(toggles, "LoadCustomTemplateButton", "Load template...");
+
+            var settings = export.Child("Settings", typeof(ActiveToggleGroup), typeof(ExportVideoSettings));
+            DialogToggle(settings, "GifToggle", typeof(ToggleParts), typeof(VideoFormatBehaviour))
+                .Serialized<VideoFormatBehaviour>(nameof(VideoFormatBehaviour.Format), "gif")
+                .GetComponentInChildren<Text>().text = "GIF";
+            var mp4 = DialogToggle(settings, "MP4Toggle", typeof(ToggleParts), typeof(VideoFormatBehaviour))
+                .Serialized<VideoFormatBehaviour>(nameof(VideoFormatBehaviour.Format), "mp4");
+            mp4.GetComponentInChildren<Text>().text = "MP4";
+            mp4.GetComponent<Toggle>().isOn = true;
+            foreach (var side in new[] { "Width", "Height" })
+            {
+                var size = settings.Child(side);
+                size.Child("Label", typeof(Text)).GetComponent<Text>().text = side;
+                var stepper = size.Child("NumericStepper", typeof(NumericStepper));
+                DialogInput(stepper, "InputField");
+                stepper.Child("UpButton", typeof(Image), typeof(Button));
+                stepper.Child("DownButton", typeof(Image), typeof(Button));
+            }
+
+            export.Child("Message", typeof(Text), typeof(Button));
+            export.Child("ErrorMessage", typeof(Text));
+            DialogLoadingBar(export, "LoadingBar");
+            DialogButton(export, "SaveButton", "Save");
+            DialogPartsButton(export, "CancelButton");
+            export.Child("CaptureCamera", typeof(Camera), typeof(TemplateCamera), typeof(NatCorderCapture));
+        }
+
+        // A button with its label.
+        private static GameObject DialogButton(GameObject parent, string name, string label = null)
+        {
+            var button = parent.Child(name, typeof(Image), typeof(Button));
+            button.Child("Text", typeof(Text)).GetComponent<Text>().text = label;
+            return button;
+        }
+
+        // A button whose label the dialog sets, through ButtonParts: its yes, don't save and cancel buttons.
+        private static GameObject DialogPartsButton(GameObject parent, string name)
+        {
+            return DialogButton(parent, name).With(typeof(ButtonParts));
+        }
+
+        private static GameObject DialogToggle(GameObject parent, string name, params System.Type[] parts)
+        {
+            var toggle = parent.Child(name, typeof(Toggle)).With(parts);
+            toggle.Child("Background", typeof(Image)).Child("Checkmark", typeof(Image));
+            toggle.Child("Label", typeof(Text));
+            toggle.GetComponent<Toggle>().graphic = toggle.transform.Find("Background/Checkmark").GetComponent<Image>();
+            return toggle;
+        }
+
+        private static GameObject DialogInput(GameObject parent, string name)
+        {
+            var input = parent.Child(name, typeof(Image), typeof(InputField));
+            input.GetComponent<InputField>().textComponent = input.Child("Text", typeof(Text)).GetComponent<Text>();
+            return input;
+        }
+
+        // A loading bar: Thumb shows the progress, InfiniteThumb that work goes on (as it starts).
+        private static GameObject DialogLoadingBar(GameObject parent, string name)
+        {
+            var bar = parent.Child(name, typeof(Image), typeof(LoadingBar));
+            bar.Child("Thumb", typeof(Image)).Inactive();
+            bar.Child("InfiniteThumb", typeof(Image));
+            return bar;
+        }
+
+        // A button showing the selected item, and the drop-down list of the items that it toggles.
+        private static GameObject DialogComboBox(GameObject parent, string name)
+        {
+            var comboBox = parent.Child(name, typeof(ButtonComboBox));
+            var button = comboBox.Child("Button", typeof(Image), typeof(Button));
+            button.Child("Text", typeof(Text));
+            var list = comboBox.Child("Combobox", typeof(Combobox)).Child("ListView", typeof(ListView));
+            list.Child("Item", typeof(Image), typeof(ListViewStringComponent)).Child("Text", typeof(Text));
+            comboBox.transform.Find("Combobox").GetComponent<Combobox>().ToggleButton = button.GetComponent<Button>();
+            return comboBox;
         }
     }
 }

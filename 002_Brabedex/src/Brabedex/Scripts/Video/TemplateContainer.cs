@@ -101,7 +101,11 @@ namespace Brabedex.Scripts.Video
 		public bool IsWatermarkVisible
 		{
 			get { return _madeWithBrabedex.gameObject.activeSelf; }
-			set { _madeWithBrabedex.gameObject.SetActive(value); }
+			set
+			{
+				Initialize();
+				_madeWithBrabedex.gameObject.SetActive(value);
+			}
 		}
 
 		private RawImage Image

@@ -13,8 +13,8 @@ namespace Assets.Brabedex.Scripts.UI.Controls
         protected Text Label { get; private set; }
         public bool Interactable
         {
-            get { return Button.interactable; }
-            set { Button.interactable = value; }
+            get { Initialize(); return Button.interactable; }
+            set { Initialize(); Button.interactable = value; }
         }
         private int _selectedIndex = -1;
         private string _selectedItem;
@@ -69,6 +69,13 @@ namespace Assets.Brabedex.Scripts.UI.Controls
         protected override void Awake()
         {
             base.Awake();
+            Initialize();
+        }
+
+        // Also run by a parent that sets the combo box up before it wakes.
+        protected override void DoInitialize()
+        {
+            base.DoInitialize();
 
             Button = GetComponentInChildren<Button>();
             Combobox = GetComponentInChildren<Combobox>();
