@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.IO;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UI.Controls.TextControls;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
@@ -22,8 +24,29 @@ namespace Brabedex.Player.Scenes
 {
     public static partial class EditorScenes
     {
+        // The files of StreamingAssets that the video export loads. The device templates' art is not to be had:
+        // each template folder gets a blank placeholder image and the data of a screen inset in it. The ffmpeg
+        // that the application ships is the machine's, where it has one.
         private static void RegisterDialogsAssets()
         {
+            foreach (var template in ExportTemplates.Templates)
+            {
+                if (template.Path == null || Directory.Exists(template.Folder))
+                {
+                    continue;
+                }
+                Directory.CreateDirectory(template.Folder);
+                File.WriteAllBytes(Path.Combine(template.Folder, string.Format(TemplateImages.BackgroundFileFormat, string.Empty)), new Texture2D(480, 960).EncodeToPNG());
+                File.WriteAllText(Path.Combine(template.Folder, "data.json"),
+                    "{\"LeftTop\":\"30,60\",\"RightTop\":\"450,60\",\"LeftBottom\":\"30,900\",\"RightBottom\":\"450,900\",\"AspectRatio\":\"1x2\",\"CornerRadius\":24}");
+            }
+            const string machineFFmpeg = "/usr/bin/ffmpeg";
+            if (!File.Exists(CaptureConstants.FFMpegPath) && File.Exists(machineFFmpeg))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(CaptureConstants.FFMpegPath));
+                File.WriteAllText(CaptureConstants.FFMpegPath, "#!/bin/sh\nexec " + machineFFmpeg + " \"$@\"\n");
+                Process.Start("chmod", "+x \"" + CaptureConstants.FFMpegPath + "\"").WaitForExit();
+            }
         }
 
         // The modal dialogs: ModalDialogs shows one of its children at a time. A dialog's message Text comes
@@ -49,16 +72,16 @@ namespace Brabedex.Player.Scenes
 
             var replaceSymbol = modalDialogs.Child("ReplaceSymbolDialog", typeof(Image), typeof(ToggleGroup), typeof(ReplaceSymbolDialog));
             replaceSymbol.Child("Text", typeof(Text));
-            DialogToggle(replaceSymbol, "ReplaceToggle", typeof(ToggleParts));
-            DialogToggle(replaceSymbol, "DeleteToggle", typeof(ToggleParts));
+            DialogToggle(replaceSymbol, "ReplaceToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", replaceSymbol.GetComponent<ToggleGroup>());
+            DialogToggle(replaceSymbol, "DeleteToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", replaceSymbol.GetComponent<ToggleGroup>());
             DialogPartsButton(replaceSymbol, "YesButton");
             DialogPartsButton(replaceSymbol, "CancelButton");
 
             var conflictingSymbols = modalDialogs.Child("ConflictingSymbolsDialog", typeof(Image), typeof(ToggleGroup), typeof(ConflictingSymbolsDialog));
             conflictingSymbols.Child("Text", typeof(Text));
-            DialogToggle(conflictingSymbols, "ReplaceToggle", typeof(ToggleParts));
-            DialogToggle(conflictingSymbols, "KeepToggle", typeof(ToggleParts));
-            DialogToggle(conflictingSymbols, "RenameToggle", typeof(ToggleParts));
+            DialogToggle(conflictingSymbols, "ReplaceToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
+            DialogToggle(conflictingSymbols, "KeepToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
+            DialogToggle(conflictingSymbols, "RenameToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
             DialogPartsButton(conflictingSymbols, "YesButton");
             DialogPartsButton(conflictingSymbols, "CancelButton");
 

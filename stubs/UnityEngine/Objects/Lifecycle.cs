@@ -100,6 +100,29 @@ namespace UnityEngine
             return false;
         }
 
+        // An engine message with its arguments: the method of that name taking that many parameters.
+        internal static void CallWith(Component component, string name, params object[] arguments)
+        {
+            for (Type t = component.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            {
+                foreach (MethodInfo method in t.GetMethods(InstanceMembers))
+                {
+                    if (method.Name == name && method.GetParameters().Length == arguments.Length && !method.IsGenericMethodDefinition)
+                    {
+                        try
+                        {
+                            method.Invoke(component, arguments);
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            Debug.LogException(e.InnerException ?? e, component);
+                        }
+                        return;
+                    }
+                }
+            }
+        }
+
         // A component was just attached by AddComponent.
         internal static void Added(Component component)
         {

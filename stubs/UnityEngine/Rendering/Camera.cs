@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Camera. It projects between world, viewport and screen
-// (Screen's size, or the target texture's); Render draws nothing but calls the camera scripts' OnPreRender
-// and OnPostRender, and each EngineLoop step renders the enabled cameras after LateUpdate.
+// (Screen's size, or the target texture's); Render draws nothing but calls the camera scripts' OnPreRender,
+// OnPostRender and OnRenderImage, and each EngineLoop step renders the enabled cameras after LateUpdate.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,20 +67,22 @@ namespace UnityEngine
             }
         }
 
-        // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame.
+        // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame, then
+        // OnRenderImage with the frame (in the target texture) on its way to the target.
         public void Render()
         {
             SendToScripts("OnPreRender");
             SendToScripts("OnPostRender");
+            SendToScripts("OnRenderImage", targetTexture, targetTexture);
         }
 
-        private void SendToScripts(string message)
+        private void SendToScripts(string message, params object[] arguments)
         {
             foreach (MonoBehaviour script in gameObject.GetComponents<MonoBehaviour>())
             {
                 if (script.isActiveAndEnabled)
                 {
-                    Lifecycle.Call(script, message);
+                    Lifecycle.CallWith(script, message, arguments);
                 }
             }
         }
