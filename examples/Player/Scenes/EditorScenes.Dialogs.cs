@@ -175,9 +175,10 @@ namespace Brabedex.Player.Scenes
         // format and size settings, and the camera that renders the template into the saved video.
         private static void BuildExportVideoDialog(GameObject modalDialogs)
         {
-            var export = modalDialogs.Child("ExportVideoDialog", typeof(Image), typeof(ExportVideoDialog), typeof(ExportVideoTemplateSelector), typeof(TemplateRenderer));
+            var export = modalDialogs.Child("ExportVideoDialog", typeof(Image), typeof(ExportVideoDialog), typeof(ExportVideoTemplateSelector), typeof(TemplateRenderer)).Sized(900, 600);
 
-            var templateView = export.Child("TemplateView");
+            // The template is fitted into the view's rect.
+            var templateView = export.Child("TemplateView").Sized(480, 480);
             templateView.Child("TemplateShadow", typeof(Image));
             var container = templateView.Child("TemplateContainer", typeof(Canvas), typeof(VideoPlayer), typeof(TemplateImages), typeof(FitCoordsProcessor), typeof(TopWidthFitting), typeof(TemplateContainer));
             container.Child("Background", typeof(RawImage)).Stretched();
