@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using Assets.Brabedex.Scripts.UI.Controls;
 using Assets.Brabedex.Scripts.UI.Controls.TextControls;
@@ -24,9 +23,8 @@ namespace Brabedex.Player.Scenes
 {
     public static partial class EditorScenes
     {
-        // The files of StreamingAssets that the video export loads. The device templates' art is not to be had:
-        // each template folder gets a blank placeholder image and the data of a screen inset in it. The ffmpeg
-        // that the application ships is the machine's, where it has one.
+        // The device templates of the video export, in StreamingAssets. Their art is not to be had: each
+        // template folder gets a blank placeholder image and the data of a screen inset in it.
         private static void RegisterDialogsAssets()
         {
             foreach (var template in ExportTemplates.Templates)
@@ -39,13 +37,6 @@ namespace Brabedex.Player.Scenes
                 File.WriteAllBytes(Path.Combine(template.Folder, string.Format(TemplateImages.BackgroundFileFormat, string.Empty)), new Texture2D(480, 960).EncodeToPNG());
                 File.WriteAllText(Path.Combine(template.Folder, "data.json"),
                     "{\"LeftTop\":\"30,60\",\"RightTop\":\"450,60\",\"LeftBottom\":\"30,900\",\"RightBottom\":\"450,900\",\"AspectRatio\":\"1x2\",\"CornerRadius\":24}");
-            }
-            const string machineFFmpeg = "/usr/bin/ffmpeg";
-            if (!File.Exists(CaptureConstants.FFMpegPath) && File.Exists(machineFFmpeg))
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(CaptureConstants.FFMpegPath));
-                File.WriteAllText(CaptureConstants.FFMpegPath, "#!/bin/sh\nexec " + machineFFmpeg + " \"$@\"\n");
-                Process.Start("chmod", "+x \"" + CaptureConstants.FFMpegPath + "\"").WaitForExit();
             }
         }
 

@@ -34,6 +34,8 @@ namespace UnityEngine
 
         public RenderTexture targetTexture { get; set; }
 
+        private RenderTexture _renderedImage;
+
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         private float TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
@@ -68,12 +70,17 @@ namespace UnityEngine
         }
 
         // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame, then
-        // OnRenderImage with the frame (in the target texture) on its way to the target.
+        // OnRenderImage with the rendered image (a texture of the target's size that the camera holds, left as
+        // it is) as source and the target texture as destination.
         public void Render()
         {
             SendToScripts("OnPreRender");
             SendToScripts("OnPostRender");
-            SendToScripts("OnRenderImage", targetTexture, targetTexture);
+            if (_renderedImage == null || _renderedImage.width != (int)TargetWidth || _renderedImage.height != (int)TargetHeight)
+            {
+                _renderedImage = new RenderTexture((int)TargetWidth, (int)TargetHeight, 24);
+            }
+            SendToScripts("OnRenderImage", _renderedImage, targetTexture);
         }
 
         private void SendToScripts(string message, params object[] arguments)
@@ -82,7 +89,7 @@ namespace UnityEngine
             {
                 if (script.isActiveAndEnabled)
                 {
-                    Lifecycle.CallWith(script, message, arguments);
+                    Lifecycle.Call(script, message, arguments);
                 }
             }
         }
