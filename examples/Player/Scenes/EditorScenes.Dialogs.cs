@@ -63,16 +63,19 @@ namespace Brabedex.Player.Scenes
 
             var replaceSymbol = modalDialogs.Child("ReplaceSymbolDialog", typeof(Image), typeof(ToggleGroup), typeof(ReplaceSymbolDialog));
             replaceSymbol.Child("Text", typeof(Text));
-            DialogToggle(replaceSymbol, "ReplaceToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", replaceSymbol.GetComponent<ToggleGroup>());
-            DialogToggle(replaceSymbol, "DeleteToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", replaceSymbol.GetComponent<ToggleGroup>());
+            foreach (var choice in new[] { "ReplaceToggle", "DeleteToggle" })
+            {
+                DialogToggle(replaceSymbol, choice, typeof(ToggleParts)).Serialized<Toggle>("_group", replaceSymbol.GetComponent<ToggleGroup>());
+            }
             DialogPartsButton(replaceSymbol, "YesButton");
             DialogPartsButton(replaceSymbol, "CancelButton");
 
             var conflictingSymbols = modalDialogs.Child("ConflictingSymbolsDialog", typeof(Image), typeof(ToggleGroup), typeof(ConflictingSymbolsDialog));
             conflictingSymbols.Child("Text", typeof(Text));
-            DialogToggle(conflictingSymbols, "ReplaceToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
-            DialogToggle(conflictingSymbols, "KeepToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
-            DialogToggle(conflictingSymbols, "RenameToggle", typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
+            foreach (var choice in new[] { "ReplaceToggle", "KeepToggle", "RenameToggle" })
+            {
+                DialogToggle(conflictingSymbols, choice, typeof(ToggleParts)).Serialized<Toggle>("_group", conflictingSymbols.GetComponent<ToggleGroup>());
+            }
             DialogPartsButton(conflictingSymbols, "YesButton");
             DialogPartsButton(conflictingSymbols, "CancelButton");
 
