@@ -36,6 +36,19 @@ namespace Brabedex.Tests
             task.GetAwaiter().GetResult();
         }
 
+        // Steps the frames, a frame's time apart, until the condition holds or ten seconds pass: for the
+        // program's waits on timers and outside services.
+        protected static bool StepUntil(System.Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < 10)
+            {
+                System.Threading.Thread.Sleep(5);
+                EngineLoop.Step(Frame);
+            }
+            return condition();
+        }
+
         protected static void Step(int frames = 1)
         {
             for (var i = 0; i < frames; i++)

@@ -7,7 +7,8 @@ using UnityEngine;
 namespace Brabedex.Tests
 {
     /// <summary>
-    /// The engine's part for the tests: the program's folders lie under a new temporary folder, and the
+    /// The engine's part for the tests: the program's folders and the user's local data lie under a new
+    /// temporary folder, and the
     /// outside services are looked for on this machine, where a test that needs one starts it.
     /// </summary>
     public abstract class EngineHost
@@ -15,6 +16,8 @@ namespace Brabedex.Tests
         static EngineHost()
         {
             Application.RootFolder = Path.Combine(Path.GetTempPath(), "BrabedexTests-" + Guid.NewGuid().ToString("N"));
+            // The user's local data folder, where the Adobe XD plugin writes its export.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Application.RootFolder, "LocalData"));
             DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
             PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
         }
