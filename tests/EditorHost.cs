@@ -22,11 +22,17 @@ namespace Brabedex.Tests
 
         protected EditorHost()
         {
+            BeforeStart();
             Scenes.Install();
             SceneManager.LoadSceneAsync(Scenes.MainStartup, LoadSceneMode.Single);
             EngineLoop.Step(Frame);
             Run(Object.FindObjectOfType<SplashFilesView>().NewFileButton.SimulateAreaClick());
             Assert.True(EngineLoop.StepUntil(() => (Workspace = Object.FindObjectOfType<Workspace>())?.Current != null, Frame, 100));
+        }
+
+        // What a test puts in place before the editor starts (a last run's settings, a served outside service).
+        protected virtual void BeforeStart()
+        {
         }
 
         // Steps the frames until the program's task ends, and rethrows what it failed with.

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Amazon.CognitoIdentity;
+using Amazon.Runtime;
 using Brabedex.Scripts.Database.Common;
 using Brabedex.Scripts.MirrorWeb.Publish;
 using UnityEngine;
@@ -8,7 +10,8 @@ namespace Brabedex.Tests
 {
     /// <summary>
     /// The engine's part for the tests: the program's folders lie under a new temporary folder, and the
-    /// outside services are looked for on this machine, where a test that needs one starts it.
+    /// outside services are looked for on this machine, where a test that needs one starts it; Cognito hands out
+    /// guest credentials.
     /// </summary>
     public abstract class EngineHost
     {
@@ -16,6 +19,7 @@ namespace Brabedex.Tests
         {
             Application.RootFolder = Path.Combine(Path.GetTempPath(), "BrabedexTests-" + Guid.NewGuid().ToString("N"));
             DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
+            CognitoAWSCredentials.GuestCredentials = new ImmutableCredentials("guest", "guest", null);
             PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
         }
     }

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Amazon.CognitoIdentity;
+using Amazon.Runtime;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Database.Common;
 using Brabedex.Scripts.FigmaImport;
@@ -19,7 +21,7 @@ namespace Brabedex.Player
     ///   mono Player.exe web "http://host/page?id=..."                           the web player
     /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before. The outside
     /// services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on 4568, and
-    /// Figma's web API on 4569.
+    /// Figma's web API on 4569; Cognito hands out guest credentials.
     /// </summary>
     internal static class Program
     {
@@ -46,6 +48,7 @@ namespace Brabedex.Player
                     break;
             }
             DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
+            CognitoAWSCredentials.GuestCredentials = new ImmutableCredentials("guest", "guest", null);
             PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
             FigmaDataProviderBase.BaseUrl = "http://127.0.0.1:4569/v1/";
             FigmaConstants.TokenBaseUrl = "http://127.0.0.1:4569/api/oauth/token";
