@@ -37,6 +37,7 @@ namespace Brabedex.Tests.Publish
         [Fact]
         public void UploadErrorShowsTheErrorText()
         {
+            // No S3 is served.
             var dialog = Share();
 
             Assert.True(dialog.transform.Find("UploadView/ErrorMessage").gameObject.activeInHierarchy);
