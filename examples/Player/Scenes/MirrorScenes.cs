@@ -1,3 +1,21 @@
+using System.Linq;
+using Assets.Brabedex.Scripts.Preview;
+using Assets.Brabedex.Scripts.UI.Controls;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UI.Containers;
+using Brabedex.Scripts.MirrorApp.FilesList;
+using Brabedex.Scripts.MirrorApp.FilesList.Dialogs;
+using Brabedex.Scripts.Notification;
+using Brabedex.Scripts.PreviewApp;
+using Brabedex.Scripts.PreviewApp.FileSystem;
+using Brabedex.Scripts.PreviewApp.FilesList;
+using Brabedex.Scripts.PreviewApp.Platforms.IOS;
+using Brabedex.Scripts.UI.Gestures;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
 namespace Brabedex.Player.Scenes
 {
     /// <summary>
@@ -7,12 +25,73 @@ namespace Brabedex.Player.Scenes
     {
         public static void BuildMirrorFiles()
         {
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
+            var search = files.Child("Header").Child("Search", typeof(MirrorFilesSearch));
+            search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
+            search.Child("Input", typeof(InputField));
+            var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
+            var viewport = list.Child("Viewport").Stretched();
+            var content = viewport.Child("Content").Sized(0, 0);
+            list.Serialized<ScrollRectEx>("_viewport", viewport.transform).Serialized<ScrollRectEx>("_content", content.transform);
+            list.GetComponent<ScrollRectEx>().horizontal = false;
+            var item = content.Child("MirrorFileComponent", typeof(MirrorFileComponent)).Sized(1080, 160);
+            var row = item.Child("Item", typeof(Image), typeof(Button), typeof(SlideDelete)).Stretched();
+            row.Child("FileName", typeof(Text));
+            row.Child("CreationTime", typeof(Text));
+            row.Child("LastOpenTime", typeof(Text));
+            item.Child("Loading");
+            item.Child("DeleteButton", typeof(Image), typeof(Button)).Sized(200, 160);
+            list.Child("Loader", typeof(ScrollRectLoader)).Child("Icon");
+            LoadingBar(files);
+            files.Child("Content").Child("NoFilesFound", typeof(Image), typeof(Button));
+            var error = files.Child("ModalCover", typeof(MirrorDialogs)).Stretched().Child("ErrorDialog", typeof(MirrorErrorDialog));
+            error.Child("Text", typeof(Text));
+            error.Child("CancelButton", typeof(Image), typeof(Button), typeof(ButtonParts)).Child("Text", typeof(Text));
+            SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
         public static void BuildMirror()
         {
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(MirrorApplication));
+            var panel = canvas.Child("MirrorApplicationPanel", typeof(MirrorApplicationPanel), typeof(MirrorWorkspace)).Stretched();
+            var artboard = panel.Child("ArtboardPreview", typeof(Image), typeof(RectMask2D), typeof(ArtboardPreview));
+            artboard.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
+            artboard.Child("Children").Stretched();
+            var loading = canvas.Child("MirrorLoading", typeof(MirrorLoading)).Stretched();
+            loading.Child("LoadingText", typeof(Text));
+            LoadingBar(loading);
+            canvas.Child("NotificationView", typeof(CanvasGroup), typeof(NotificationView)).Child("Text", typeof(Text));
         }
 
-        public static string Shows() => string.Empty;
+        private static void LoadingBar(GameObject parent)
+        {
+            var bar = parent.Child("LoadingBar", typeof(LoadingBar));
+            bar.Child("Thumb", typeof(Image));
+            bar.Child("InfiniteThumb", typeof(Image));
+        }
+
+        // The files list while it shows, else the played artboard with its items, and the error shown.
+        public static string Shows()
+        {
+            var shown = string.Empty;
+            var files = Object.FindObjectOfType<MirrorFilesView>();
+            if (files != null && files.IsVisible)
+            {
+                shown = "Files: " + string.Join(", ", files.ListView.DataSource.Select(f => f == MirrorFile.Loading ? "..." : f.FileNameWithoutExtension));
+            }
+            var panel = Object.FindObjectOfType<MirrorApplicationPanel>();
+            if (panel != null && panel.Artboard.IsVisible && panel.Artboard.ItemName != null)
+            {
+                var items = panel.Artboard.Where(i => i != panel.Artboard).Select(i => i.ItemName);
+                shown = $"Playing {panel.Artboard.ItemName}: {string.Join(", ", items)}";
+            }
+            var error = Object.FindObjectOfType<MirrorErrorDialog>();
+            if (error != null && error.IsVisible)
+            {
+                shown += "; error: " + error.GetComponentInChildren<Text>().text;
+            }
+            return shown;
+        }
     }
 }

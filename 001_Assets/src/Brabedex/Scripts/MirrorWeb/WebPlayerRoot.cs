@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Brabedex.Scripts.PreviewApp;
+using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityTools.UnityExtensions;
 using Externals.Mokus.UnityUtils.Extensions;
@@ -25,6 +26,7 @@ namespace Brabedex.Scripts.MirrorWeb
 			base.Awake();
 			_errorText = this.GetComponent<Text>("Canvas/ErrorText");
 			_errorText.gameObject.SetActive(false);
+			CanvasUtil.Initialize(this.GetComponent<Canvas>("Canvas"));
 		}
 
 		protected override async void Start()

@@ -98,7 +98,7 @@ namespace Assets.Brabedex.Scripts.Preview
             set { _opacityValue = value; }
         }
 
-        [ItemProperty(bindingType: BindingType.Discrete)]
+        [ItemProperty(false, bindingType: BindingType.Discrete)]
         public override bool Interactable
         {
             get { return base.Interactable; }

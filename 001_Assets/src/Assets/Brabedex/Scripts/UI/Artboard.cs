@@ -235,7 +235,7 @@ namespace Assets.Brabedex.Scripts.UI
             }
         }
 
-        [ItemProperty(bindingType: BindingType.NoBinding)]
+        [ItemProperty(false, bindingType: BindingType.NoBinding)]
         public bool MaskChildren
         {
             get { return _maskChildren; }
@@ -250,7 +250,7 @@ namespace Assets.Brabedex.Scripts.UI
             }
         }
 
-        [ItemProperty(bindingType: BindingType.NoBinding)]
+        [ItemProperty(false, bindingType: BindingType.NoBinding)]
         public bool IsHome
         {
             get { return _isHome; }

@@ -37,6 +37,8 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return default(T);
         }
 
+        // The first component of the type, in sibling order, on the component's own object or on an object
+        // beside it or below that object.
         public static T GetComponentInSibling<T>(this Component component, bool includeInactive = true)
         {
             var parent = component.transform.parent;
@@ -46,11 +48,9 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             }
             foreach (Transform sibling in parent)
             {
-                if (sibling == component.transform)
-                {
-                    continue;
-                }
-                var result = sibling.GetComponentInChildren<T>(includeInactive);
+                var result = sibling == component.transform
+                    ? sibling.GetComponent<T>()
+                    : sibling.GetComponentInChildren<T>(includeInactive);
                 if (result != null)
                 {
                     return result;

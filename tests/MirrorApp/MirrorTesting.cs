@@ -1,0 +1,51 @@
+using System;
+using System.Threading;
+using Assets.Brabedex.Scripts.Serialization;
+using Assets.Brabedex.Scripts.Serialization.Json;
+using Assets.Brabedex.Scripts.UI.ActionsParts;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Brabedex.Scripts.Serialization.Symbols;
+using Brabedex.Player.Scenes;
+using Brabedex.Scripts.PreviewApp;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+
+namespace Brabedex.Tests.MirrorApp
+{
+    public static class MirrorTesting
+    {
+        // Steps frames until the condition holds, giving the work on other threads (unzipping, downloads)
+        // real time to finish.
+        public static bool StepUntil(Func<bool> condition, int maxFrames = 300)
+        {
+            for (var frame = 0; frame < maxFrames && !condition(); frame++)
+            {
+                EngineLoop.Step(1f / 30);
+                Thread.Sleep(10);
+            }
+            return condition();
+        }
+
+        // A .brabedex file written by the project's serialization and packed as the editor packs it: two
+        // artboards, and on the first a rectangle named "Button" whose click goes to the second.
+        public static string SaveDocument(string path)
+        {
+            Scenes.Install();
+            var workspace = new GameObject("Workspace").AddComponent<MirrorWorkspace>();
+            var root = new SymbolData();
+            root.Initialize(workspace);
+            var symbol = root.GetSymbol();
+            var home = symbol.CreateAndAddArtboard();
+            var next = symbol.CreateAndAddArtboard();
+            var button = Rectangle.Instantiate(workspace);
+            home.AddChild(button);
+            button.ItemName = "Button";
+            new ToArtboardItemAction(new ActionId(ActionType.Click), button, next).Add();
+            BrabedexJsonUtil.Serialize(new WorkspaceData { Root = symbol.Serialize() }, workspace.BasicFileManager.DataFilePath);
+            new FastZip().CreateZip(path, workspace.MediaManager.ResourcesPath, true, null);
+            symbol.Destroy();
+            UnityEngine.Object.DestroyImmediate(workspace.gameObject);
+            return path;
+        }
+    }
+}
