@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Brabedex.Player.Scenes;
+using Brabedex.Scripts.MirrorWeb;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -12,7 +13,8 @@ namespace Brabedex.Player
     /// code loads, passes its command line on, steps the frames and prints what the program shows.
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
-    ///   mono Player.exe web "http://host/page?id=..."                           the web player
+    ///   mono Player.exe web "http://host/page?id=..." ["http://host/{0}.brabedex"]  the web player, with the
+    ///                                                                           prototypes' address
     /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before.
     /// </summary>
     internal static class Program
@@ -31,6 +33,7 @@ namespace Brabedex.Player
                     break;
                 case "web":
                     Application.absoluteURL = args.ElementAtOrDefault(1) ?? string.Empty;
+                    WebPlayerRoot.PrototypeUrlFormat = args.ElementAtOrDefault(2) ?? WebPlayerRoot.PrototypeUrlFormat;
                     firstScene = Scenes.Scenes.WebPlayer;
                     shows = WebPlayerScene.Shows;
                     break;

@@ -5,6 +5,7 @@ using Brabedex.Player.Scenes;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.PreviewApp;
 using Brabedex.Scripts.PreviewApp.FileSystem;
+using Brabedex.Scripts.PreviewApp.Platforms.IOS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -22,14 +23,11 @@ namespace Brabedex.Tests.MirrorApp
     {
         private const float Frame = 1f / 30;
 
-        private static MirrorApplicationPanel Panel => Object.FindObjectOfType<MirrorApplicationPanel>();
-
-        private static bool IsPlaying(string artboard) => Panel != null && Panel.Artboard.IsVisible && Panel.Artboard.ItemName == artboard;
+        private static bool IsPlaying(params string[] items) => MirrorTesting.Played().SequenceEqual(items);
 
         [Fact]
         public void FileFromTheListPlaysFollowsAClickAndExitsToTheList()
         {
-            Directory.CreateDirectory(Application.persistentDataPath);
             var path = MirrorTesting.SaveDocument(Path.Combine(Application.persistentDataPath, "Shop.brabedex"));
             var known = new MirrorFiles();
             known.Add(path);
@@ -39,15 +37,29 @@ namespace Brabedex.Tests.MirrorApp
             var file = Object.FindObjectsOfType<MirrorFileComponent>().Single(c => c.Data?.FilePath == path);
 
             file.GetComponentInChildren<Button>().onClick.Invoke();
-            Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard")));
-            var button = Panel.Artboard.Single(i => i.ItemName == "Button");
+            Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard", "Button")));
+            var button = Object.FindObjectOfType<MirrorApplicationPanel>().Artboard.Single(i => i.ItemName == "Button");
             ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard1")));
             Input.SetKey(KeyCode.Escape, true);
             EngineLoop.Step(Frame);
             Input.SetKey(KeyCode.Escape, false);
 
-            Assert.True(MirrorTesting.StepUntil(() => Panel == null && file.isActiveAndEnabled));
+            Assert.True(MirrorTesting.StepUntil(() => Object.FindObjectOfType<MirrorApplicationPanel>() == null && file.isActiveAndEnabled));
+        }
+
+        [Fact]
+        public void FileOpenedInTheAppFromAnotherIsMovedToItsFolderAndPlays()
+        {
+            var inbox = MirrorTesting.SaveDocument(Path.Combine(Application.persistentDataPath, "Inbox", "Mail.brabedex"));
+            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
+            EngineLoop.Step(Frame);
+
+            Object.FindObjectOfType<ExternalFileLoaderIOS>().OnOpenWithUrl("file:///private" + inbox);
+
+            Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard", "Button")));
+            Assert.False(File.Exists(inbox));
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Mail.brabedex")));
         }
     }
 }

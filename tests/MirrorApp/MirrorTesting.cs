@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using Assets.Brabedex.Scripts.Serialization;
 using Assets.Brabedex.Scripts.Serialization.Json;
@@ -26,11 +28,19 @@ namespace Brabedex.Tests.MirrorApp
             return condition();
         }
 
+        // The artboard that the Mirror's panel plays and its items' names, after the artboard's own.
+        public static string[] Played()
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<MirrorApplicationPanel>();
+            return panel != null && panel.Artboard.IsVisible ? panel.Artboard.Select(i => i.ItemName).ToArray() : new string[0];
+        }
+
         // A .brabedex file written by the project's serialization and packed as the editor packs it: two
         // artboards, and on the first a rectangle named "Button" whose click goes to the second.
         public static string SaveDocument(string path)
         {
             Scenes.Install();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             var workspace = new GameObject("Workspace").AddComponent<MirrorWorkspace>();
             var root = new SymbolData();
             root.Initialize(workspace);

@@ -71,27 +71,33 @@ namespace Brabedex.Player.Scenes
             bar.Child("InfiniteThumb", typeof(Image));
         }
 
-        // The files list while it shows, else the played artboard with its items, and the error shown.
+        // The files list while it shows, else the played file (see Playing), and the error shown.
         public static string Shows()
         {
-            var shown = string.Empty;
             var files = Object.FindObjectOfType<MirrorFilesView>();
-            if (files != null && files.IsVisible)
-            {
-                shown = "Files: " + string.Join(", ", files.ListView.DataSource.Select(f => f == MirrorFile.Loading ? "..." : f.FileNameWithoutExtension));
-            }
-            var panel = Object.FindObjectOfType<MirrorApplicationPanel>();
-            if (panel != null && panel.Artboard.IsVisible && panel.Artboard.ItemName != null)
-            {
-                var items = panel.Artboard.Where(i => i != panel.Artboard).Select(i => i.ItemName);
-                shown = $"Playing {panel.Artboard.ItemName}: {string.Join(", ", items)}";
-            }
+            var shown = Playing() ?? (files != null && files.IsVisible
+                ? "Files: " + string.Join(", ", files.ListView.DataSource.Select(f => f == MirrorFile.Loading ? "..." : f.FileNameWithoutExtension))
+                : string.Empty);
             var error = Object.FindObjectOfType<MirrorErrorDialog>();
-            if (error != null && error.IsVisible)
+            return error != null && error.IsVisible ? shown + "; error: " + error.GetComponentInChildren<Text>().text : shown;
+        }
+
+        // The Mirror scene's loading text while it loads, then the played artboard with its items; null
+        // when the scene is not loaded.
+        public static string Playing()
+        {
+            var panel = Object.FindObjectOfType<MirrorApplicationPanel>();
+            if (panel == null)
             {
-                shown += "; error: " + error.GetComponentInChildren<Text>().text;
+                return null;
             }
-            return shown;
+            var loading = panel.transform.parent.GetComponentInChildren<MirrorLoading>(true);
+            if (loading.IsVisible)
+            {
+                return loading.LoadingText.gameObject.activeSelf ? loading.LoadingText.text : "Loading";
+            }
+            var items = panel.Artboard.Where(i => i != panel.Artboard).Select(i => i.ItemName);
+            return $"Playing {panel.Artboard.ItemName}: {string.Join(", ", items)}";
         }
     }
 }

@@ -1,6 +1,4 @@
-using System.Linq;
 using Brabedex.Scripts.MirrorWeb;
-using Brabedex.Scripts.PreviewApp;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -19,21 +17,13 @@ namespace Brabedex.Player.Scenes
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
-        // The played artboard with its items, or the error text.
+        // The error text when it shows, else the played prototype (MirrorScenes.Playing).
         public static string Shows()
         {
             var error = Object.FindObjectOfType<WebPlayerRoot>()?.transform.Find("Canvas/ErrorText");
-            if (error != null && error.gameObject.activeSelf)
-            {
-                return "Error: " + error.GetComponent<Text>().text;
-            }
-            var panel = Object.FindObjectOfType<MirrorApplicationPanel>();
-            if (panel != null && panel.Artboard.IsVisible && panel.Artboard.ItemName != null)
-            {
-                var items = panel.Artboard.Where(i => i != panel.Artboard).Select(i => i.ItemName);
-                return $"Playing {panel.Artboard.ItemName}: {string.Join(", ", items)}";
-            }
-            return string.Empty;
+            return error != null && error.gameObject.activeSelf
+                ? "Error: " + error.GetComponent<Text>().text
+                : MirrorScenes.Playing() ?? string.Empty;
         }
     }
 }
