@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
 using Brabedex.Player.Scenes;
+using Brabedex.Scripts.Database.Common;
+using Brabedex.Scripts.FigmaImport;
+using Brabedex.Scripts.FigmaImport.Data;
 using Brabedex.Scripts.MirrorWeb;
+using Brabedex.Scripts.MirrorWeb.Publish;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,9 +17,10 @@ namespace Brabedex.Player
     /// code loads, passes its command line on, steps the frames and prints what the program shows.
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
-    ///   mono Player.exe web "http://host/page?id=..." ["http://host/{0}.brabedex"]  the web player, with the
-    ///                                                                           prototypes' address
-    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before.
+    ///   mono Player.exe web "http://host/page?id=..."                           the web player
+    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before. The outside
+    /// services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on 4568, where
+    /// the web player finds the published prototypes too, and Figma's web API on 4569.
     /// </summary>
     internal static class Program
     {
@@ -33,7 +38,6 @@ namespace Brabedex.Player
                     break;
                 case "web":
                     Application.absoluteURL = args.ElementAtOrDefault(1) ?? string.Empty;
-                    WebPlayerRoot.PrototypeUrlFormat = args.ElementAtOrDefault(2) ?? WebPlayerRoot.PrototypeUrlFormat;
                     firstScene = Scenes.Scenes.WebPlayer;
                     shows = WebPlayerScene.Shows;
                     break;
@@ -42,6 +46,11 @@ namespace Brabedex.Player
                     shows = EditorScenes.Shows;
                     break;
             }
+            DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
+            PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
+            WebPlayerRoot.PrototypeUrlFormat = "http://127.0.0.1:4568/prototype-bucket/prototypes/{0}.brabedex";
+            FigmaDataProviderBase.BaseUrl = "http://127.0.0.1:4569/v1/";
+            FigmaConstants.TokenBaseUrl = "http://127.0.0.1:4569/api/oauth/token";
             var frames = int.TryParse(Environment.GetEnvironmentVariable("PLAYER_FRAMES"), out var count) ? count : 600;
             var quit = false;
             Application.quitting += () => quit = true;

@@ -22,6 +22,9 @@ namespace Brabedex.Player.Scenes
     /// </summary>
     public static partial class EditorScenes
     {
+        // The build ships ffmpeg in StreamingAssets; here the machine's own is copied there.
+        private const string MachineFFMpeg = "/usr/bin/ffmpeg";
+
         // The prefabs and settings assets that the editor's code loads through Resources, and the files of
         // StreamingAssets. The licence file is not to be had: an empty one stands in, so it stays refused.
         public static void RegisterAssets()
@@ -31,12 +34,31 @@ namespace Brabedex.Player.Scenes
             {
                 File.WriteAllBytes(licence, new byte[0]);
             }
+            if (!File.Exists(CaptureConstants.FFMpegPath) && File.Exists(MachineFFMpeg))
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(CaptureConstants.FFMpegPath));
+                File.Copy(MachineFFMpeg, CaptureConstants.FFMpegPath);
+            }
+            foreach (var cursor in Cursors)
+            {
+                Resources.Add("Cursors/" + cursor, new Texture2D(32, 32) { name = cursor });
+            }
             RegisterItemAssets();
             RegisterWorkspaceAssets();
             RegisterPanelsAssets();
             RegisterSideAssets();
             RegisterDialogsAssets();
         }
+
+        // The cursor images under Resources/Cursors: blank, as nothing is drawn.
+        private static readonly string[] Cursors =
+        {
+            "DragValue", "LockCursor", "RotateCursor", "MoveHandCursor", "Pipette", "PreviewArrowCursor", "PreviewArrowCursorPressed",
+            "PreviewTouchCursor", "PreviewTouchCursorPressed", "ResizeHandleIconDiagRightWhite", "ResizeHandleIconDiagLeftWhite",
+            "ResizeHandleIconVertWhite", "ResizeHandleIconHorWhite", "RotateHandleIconTopWhite", "RotateHandleIconBottomWhite",
+            "RotateHandleIconLeftWhite", "RotateHandleIconRightWhite", "RotateHandleIconBottomRightWhite", "RotateHandleIconTopRightWhite",
+            "RotateHandleIconBottomLeftWhite", "RotateHandleIconTopLeftWhite", "CreateRectangleCursor", "CreateTextCursor", "HandCursor"
+        };
 
         public static void BuildMainStartup()
         {
@@ -60,6 +82,7 @@ namespace Brabedex.Player.Scenes
             BuildBindingsView(ui);
             BuildHierarchyView(ui);
             BuildLibraryView(ui);
+            BuildPropertiesView(ui);
             BuildSymbolPopup(ui);
             BuildNotificationPanel(ui);
             BuildPopupsView(ui);
