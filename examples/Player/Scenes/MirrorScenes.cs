@@ -32,10 +32,10 @@ namespace Brabedex.Player.Scenes
             search.Child("Input", typeof(InputField));
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
             var viewport = list.Child("Viewport").Stretched();
-            var content = viewport.Child("Content").Sized(0, 0);
+            var content = AtTop(viewport.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_viewport", viewport.transform).Serialized<ScrollRectEx>("_content", content.transform);
             list.GetComponent<ScrollRectEx>().horizontal = false;
-            var item = content.Child("MirrorFileComponent", typeof(MirrorFileComponent)).Sized(1080, 160);
+            var item = AtTop(content.Child("MirrorFileComponent", typeof(MirrorFileComponent)), 160);
             var row = item.Child("Item", typeof(Image), typeof(Button), typeof(SlideDelete)).Stretched();
             row.Child("FileName", typeof(Text));
             row.Child("CreationTime", typeof(Text));
@@ -62,6 +62,17 @@ namespace Brabedex.Player.Scenes
             loading.Child("LoadingText", typeof(Text));
             LoadingBar(loading);
             canvas.Child("NotificationView", typeof(CanvasGroup), typeof(NotificationView)).Child("Text", typeof(Text));
+        }
+
+        // Stretched across its parent's top, growing down: a vertical list's content and rows.
+        private static GameObject AtTop(GameObject gameObject, float height)
+        {
+            var rect = (RectTransform)gameObject.transform;
+            rect.anchorMin = new Vector2(0, 1);
+            rect.anchorMax = Vector2.one;
+            rect.pivot = new Vector2(0.5f, 1);
+            rect.sizeDelta = new Vector2(0, height);
+            return gameObject;
         }
 
         private static void LoadingBar(GameObject parent)

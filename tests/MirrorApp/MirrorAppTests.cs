@@ -2,9 +2,11 @@ using System.IO;
 using System.Linq;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Player.Scenes;
+using Assets.Telriren.UnityUtils.UI.Containers;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.PreviewApp;
 using Brabedex.Scripts.PreviewApp.FileSystem;
+using Brabedex.Scripts.PreviewApp.FilesList;
 using Brabedex.Scripts.PreviewApp.Platforms.IOS;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,10 +18,10 @@ namespace Brabedex.Tests.MirrorApp
 {
     /// <summary>
     /// The Mirror app through its scenes: the files list plays a file, the file's click interaction changes
-    /// the artboard, and the exit gesture goes back to the list.
+    /// the artboard, and the exit gesture goes back to the list; pulling the list down searches again.
     /// </summary>
     [Collection("Engine")]
-    public class MirrorPlayTests : EngineHost
+    public class MirrorAppTests : EngineHost
     {
         private const float Frame = 1f / 30;
 
@@ -60,6 +62,28 @@ namespace Brabedex.Tests.MirrorApp
             Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard", "Button")));
             Assert.False(File.Exists(inbox));
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Mail.brabedex")));
+        }
+
+        [Fact]
+        public void PullingTheListDownPastItsTopSearchesAgain()
+        {
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
+            EngineLoop.Step(Frame);
+            var files = Object.FindObjectOfType<MirrorFilesView>();
+            bool Searching() => files.ListView.DataSource.Contains(MirrorFile.Loading);
+            MirrorTesting.StepUntil(Searching);
+            Assert.True(MirrorTesting.StepUntil(() => !Searching(), 600));
+            var list = files.GetComponentInChildren<ScrollRectEx>().gameObject;
+            var pointer = new PointerEventData(EventSystem.current) { position = new Vector2(500, 500) };
+
+            ExecuteEvents.Execute(list, pointer, ExecuteEvents.beginDragHandler);
+            pointer.position = new Vector2(500, 300);
+            ExecuteEvents.Execute(list, pointer, ExecuteEvents.dragHandler);
+            EngineLoop.Step(Frame);
+            ExecuteEvents.Execute(list, pointer, ExecuteEvents.endDragHandler);
+
+            Assert.True(MirrorTesting.StepUntil(Searching, 30));
         }
     }
 }
