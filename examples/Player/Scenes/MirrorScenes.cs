@@ -25,15 +25,14 @@ namespace Brabedex.Player.Scenes
     {
         public static void BuildMirrorFiles()
         {
-            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
             var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
             var search = files.Child("Header").Child("Search", typeof(MirrorFilesSearch));
             search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
             search.Child("Input", typeof(InputField));
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
-            var viewport = list.Child("Viewport").Stretched();
-            var content = AtTop(viewport.Child("Content"), 0);
-            list.Serialized<ScrollRectEx>("_viewport", viewport.transform).Serialized<ScrollRectEx>("_content", content.transform);
+            var content = AtTop(list.Child("Content"), 0);
+            list.Serialized<ScrollRectEx>("_content", content.transform);
             list.GetComponent<ScrollRectEx>().horizontal = false;
             var item = AtTop(content.Child("MirrorFileComponent", typeof(MirrorFileComponent)), 160);
             var row = item.Child("Item", typeof(Image), typeof(Button), typeof(SlideDelete)).Stretched();
@@ -41,19 +40,19 @@ namespace Brabedex.Player.Scenes
             row.Child("CreationTime", typeof(Text));
             row.Child("LastOpenTime", typeof(Text));
             item.Child("Loading");
-            item.Child("DeleteButton", typeof(Image), typeof(Button)).Sized(200, 160);
+            item.Child("DeleteButton", typeof(Button)).Sized(200, 160);
             list.Child("Loader", typeof(ScrollRectLoader)).Child("Icon");
             LoadingBar(files);
-            files.Child("Content").Child("NoFilesFound", typeof(Image), typeof(Button));
+            files.Child("Content").Child("NoFilesFound", typeof(Button));
             var error = files.Child("ModalCover", typeof(MirrorDialogs)).Stretched().Child("ErrorDialog", typeof(MirrorErrorDialog));
             error.Child("Text", typeof(Text));
-            error.Child("CancelButton", typeof(Image), typeof(Button), typeof(ButtonParts)).Child("Text", typeof(Text));
+            error.Child("CancelButton", typeof(Button), typeof(ButtonParts)).Child("Text", typeof(Text));
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
         public static void BuildMirror()
         {
-            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(MirrorApplication));
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster), typeof(MirrorApplication));
             var panel = canvas.Child("MirrorApplicationPanel", typeof(MirrorApplicationPanel), typeof(MirrorWorkspace)).Stretched();
             var artboard = panel.Child("ArtboardPreview", typeof(Image), typeof(RectMask2D), typeof(ArtboardPreview));
             artboard.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
@@ -78,8 +77,8 @@ namespace Brabedex.Player.Scenes
         private static void LoadingBar(GameObject parent)
         {
             var bar = parent.Child("LoadingBar", typeof(LoadingBar));
-            bar.Child("Thumb", typeof(Image));
-            bar.Child("InfiniteThumb", typeof(Image));
+            bar.Child("Thumb");
+            bar.Child("InfiniteThumb");
         }
 
         // The files list while it shows, else the played file (see Playing), and the error shown.

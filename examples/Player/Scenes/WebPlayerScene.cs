@@ -13,7 +13,7 @@ namespace Brabedex.Player.Scenes
         public static void Build()
         {
             var root = SceneBuilder.Root("WebPlayer", typeof(WebPlayerRoot));
-            root.Child("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster)).Child("ErrorText", typeof(Text));
+            root.Child("Canvas", typeof(Canvas), typeof(GraphicRaycaster)).Child("ErrorText", typeof(Text));
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
