@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Threading;
 using System.Linq;
 using Amazon.CognitoIdentity;
 using Amazon.Runtime;
@@ -20,10 +22,10 @@ namespace Brabedex.Player
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
     ///   mono Player.exe web "http://host/page?id=..."                           the web player
-    /// PLAYER_FRAMES sets how many frames run (default 600), unless the program quits before. The outside
-    /// services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on 4568, where
-    /// the web player finds the published prototypes too, and Figma's web API on 4569; Cognito hands out
-    /// guest credentials.
+    /// PLAYER_FRAMES sets how many frames run, at 30 a second (default 600), unless the program quits before.
+    /// The outside services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on
+    /// 4568, where the web player finds the published prototypes too, and Figma's web API on 4569; Cognito
+    /// hands out guest credentials.
     /// </summary>
     internal static class Program
     {
@@ -62,8 +64,15 @@ namespace Brabedex.Player
             EngineLoop.Initialize();
             SceneManager.LoadSceneAsync(firstScene, LoadSceneMode.Single);
             string shown = null;
+            var clock = Stopwatch.StartNew();
             for (var frame = 0; frame < frames && !quit; frame++)
             {
+                // A frame takes its real time, as in the player, so downloads and unzipping have it too.
+                var rest = (frame + 1) * FrameTime - clock.Elapsed.TotalSeconds;
+                if (rest > 0)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(rest));
+                }
                 EngineLoop.Step(FrameTime);
                 var now = shows();
                 if (now != shown)
