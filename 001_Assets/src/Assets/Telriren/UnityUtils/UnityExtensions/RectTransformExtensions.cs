@@ -153,9 +153,11 @@ namespace Assets.Telriren.UnityUtils.UnityExtensions
             return BoundsOf(Corners);
         }
 
+        // The size of the screen that the rect transform is shown on: its camera's, or the whole screen's.
         public static Vector2 ScreenSize(this RectTransform rectTransform)
         {
-            return rectTransform.GetScreenBounds().size;
+            var camera = GetCamera(rectTransform);
+            return camera != null ? camera.pixelRect.size : new Vector2(Screen.width, Screen.height);
         }
 
         public static Vector2 ScreenPointToLocal(this RectTransform rectTransform, Vector2 screenPoint, Camera camera = null)
