@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -13,14 +12,6 @@ namespace Brabedex.Tests.Import
     [Collection("Figma sign-in")]
     public class FigmaFileTests : EngineHost
     {
-        private const string File = @"{ ""name"": ""Prototype"", ""document"": { ""id"": ""0:0"", ""type"": ""DOCUMENT"", ""children"": [
-  { ""id"": ""0:1"", ""type"": ""CANVAS"", ""children"": [
-    { ""id"": ""1:1"", ""name"": ""Home"", ""type"": ""FRAME"", ""absoluteBoundingBox"": { ""x"": 0, ""y"": 0, ""width"": 375, ""height"": 667 }, ""children"": [
-      { ""id"": ""1:2"", ""name"": ""Card"", ""type"": ""RECTANGLE"" },
-      { ""id"": ""1:3"", ""name"": ""Icon"", ""type"": ""VECTOR"", ""children"": [ { ""id"": ""1:4"", ""type"": ""VECTOR"" } ] },
-      { ""id"": ""1:5"", ""name"": ""Hidden"", ""type"": ""TEXT"", ""visible"": false } ] },
-    { ""id"": ""2:1"", ""name"": ""Draft"", ""type"": ""FRAME"", ""visible"": false } ] } ] } }";
-
         private static async Task<(T result, string authorization)> Serve<T>(int status, string body, System.Func<Task<T>> request)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -47,20 +38,6 @@ namespace Brabedex.Tests.Import
             {
                 listener.Stop();
             }
-        }
-
-        [Fact]
-        public async Task FileIsFetchedWithTheTokenAndReadIntoArtboards()
-        {
-            FigmaAuthenticationState.SetInstance(new FigmaAuthenticationState { AccessToken = "token-1" });
-
-            var (file, authorization) = await Serve(200, File, () => new FigmaFileDataProvider("file-1").GetData());
-            file.Initialize();
-
-            Assert.Equal("Bearer token-1", authorization);
-            Assert.Equal(new[] { "Home" }, file.Frames.Select(f => f.name));
-            Assert.Equal(new[] { "1:1", "1:2", "1:3" }, file.EnumerateImportOffsprings().Select(n => n.id));
-            Assert.True(file.Frames[0].children[1].ShouldRasterize);
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace Brabedex.Scripts.FigmaImport
 
         private void OnSignOut()
         {
-            FigmaAuthenticationState.NewState();
+            _authenticator.SignOut();
             ShowCurrentView();
         }
 
