@@ -93,8 +93,16 @@ namespace Assets.Brabedex.Scripts.Import
                 }
                 if (PsdImport.IsFileAcceptable(file))
                 {
-                    var itemsResult = await PsdImport.Import(_workspace, _importContainer, file, cancelation);
-                    result.AddRange(itemsResult);
+                    try
+                    {
+                        var itemsResult = await PsdImport.Import(_workspace, _importContainer, file, cancelation);
+                        result.AddRange(itemsResult);
+                    }
+                    catch (Exception)
+                    {
+                        // A PSD that can't be read is reported with the other files that can't be opened.
+                        errorFiles.Add(file);
+                    }
                 }
                 else
                 {
