@@ -18,7 +18,7 @@ namespace Brabedex.Tests
     {
         protected const float Frame = 1f / 30f;
 
-        protected Workspace Workspace { get; private set; }
+        protected Workspace Workspace { get; set; }
 
         protected EditorHost()
         {

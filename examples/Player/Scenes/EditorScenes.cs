@@ -66,6 +66,9 @@ namespace Brabedex.Player.Scenes
             var splash = canvas.Child("Splash", typeof(SplashView)).Stretched();
             var files = splash.Child("SplashFilesView", typeof(SplashFilesView));
             files.Child("NewFileButton", typeof(Image), typeof(Button));
+            // The example buttons, wired in the scene to the start's OpenExample with the example's name.
+            var example = files.Child("BasicExampleButton", typeof(Image), typeof(Button)).GetComponent<Button>();
+            example.onClick.AddListener(() => canvas.GetComponent<Startup>().OpenExample("Basic"));
             canvas.Child("PaymentView", typeof(PaymentView)).Stretched();
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
