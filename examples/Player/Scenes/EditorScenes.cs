@@ -75,7 +75,7 @@ namespace Brabedex.Player.Scenes
 
         public static void BuildMain()
         {
-            var root = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(BackgroundFPSSwitcher), typeof(Root));
+            var root = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(BrabedexDPIAdjuster), typeof(GraphicRaycaster), typeof(BackgroundFPSSwitcher), typeof(Root));
             var ui = root.Child("UI").Stretched();
             BuildWorkspace(ui);
             BuildDocumentPath(ui);
