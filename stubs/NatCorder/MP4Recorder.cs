@@ -1,11 +1,12 @@
 /*
  * Stand-in for NatCorder's MP4Recorder, the video recorder (an MP4 encoder that can't be had here).
- * It encodes nothing: each committed frame is read back from its render texture and appended,
- * uncompressed, to a YUV4MPEG2 file at the recorder's frame rate, repeated or dropped to follow
- * the frame timestamps (nanoseconds). Disposing the recorder closes the file and hands its path to
- * the recording callback.
+ * Each committed frame is read back from its render texture and appended, uncompressed, to a
+ * YUV4MPEG2 file at the recorder's frame rate, repeated or dropped to follow the frame timestamps
+ * (nanoseconds). Disposing the recorder has the machine's ffmpeg encode that file into an H.264 MP4
+ * file, as NatCorder records, and hands the MP4 file's path to the recording callback.
  */
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 
@@ -109,7 +110,19 @@ namespace NatCorder
         public void Dispose()
         {
             _stream.Dispose();
-            _recordingCallback?.Invoke(_path);
+            var mp4 = Path.ChangeExtension(_path, "mp4");
+            // Lossless, so that the recording keeps the frames as they were shown; H.264 wants even sizes.
+            var encode = new ProcessStartInfo("ffmpeg",
+                $"-v error -i \"{_path}\" -vf pad=ceil(iw/2)*2:ceil(ih/2)*2 -c:v libx264 -qp 0 -pix_fmt yuv420p -y \"{mp4}\"")
+            {
+                UseShellExecute = false
+            };
+            using (var process = Process.Start(encode))
+            {
+                process.WaitForExit();
+            }
+            File.Delete(_path);
+            _recordingCallback?.Invoke(mp4);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Brabedex.Scripts.CameraControl;
@@ -38,16 +39,30 @@ namespace Brabedex.Tests.Video
             }
             capture.StopCapture();
 
-            var bytes = File.ReadAllBytes(recording);
-            var header = "YUV4MPEG2 W4 H2 F30:1 Ip A1:1 C444\n";
-            const int frameSize = 6 + 4 * 2 * 3;
-            Assert.Equal(header.Length + reds.Length * frameSize, bytes.Length);
+            // The recording decoded to its planes: 4x2 luma, then 2x1 of each chroma.
+            const int frameSize = 4 * 2 + 2 * 2 * 1;
+            var bytes = Decode(recording);
+            Assert.Equal(reds.Length * frameSize, bytes.Length);
             for (var frame = 0; frame < reds.Length; frame++)
             {
-                var start = header.Length + frame * frameSize;
-                Assert.Equal("FRAME\n", System.Text.Encoding.ASCII.GetString(bytes, start, 6));
                 // The luma plane: 0.299 of the red.
-                Assert.All(bytes.Skip(start + 6).Take(8), y => Assert.Equal((int)System.Math.Round(0.299 * reds[frame]), y));
+                Assert.All(bytes.Skip(frame * frameSize).Take(8), y => Assert.Equal((int)System.Math.Round(0.299 * reds[frame]), y));
+            }
+        }
+
+        private static byte[] Decode(string video)
+        {
+            var start = new ProcessStartInfo("ffmpeg", $"-v error -i \"{video}\" -f rawvideo -pix_fmt yuv420p -")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (var process = Process.Start(start))
+            using (var output = new MemoryStream())
+            {
+                process.StandardOutput.BaseStream.CopyTo(output);
+                process.WaitForExit();
+                return output.ToArray();
             }
         }
     }
