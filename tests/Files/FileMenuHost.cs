@@ -18,11 +18,11 @@ namespace Brabedex.Tests.Files
     /// </summary>
     public abstract class FileMenuHost : EditorHost
     {
-        protected readonly string Folder = Path.Combine(Application.temporaryCachePath, Path.GetRandomFileName());
+        protected readonly string Folder;
 
         protected FileMenuHost()
         {
-            Directory.CreateDirectory(Folder);
+            Folder = Directory.CreateDirectory(Path.Combine(Application.temporaryCachePath, Path.GetRandomFileName())).FullName;
         }
 
         // The artboards of the shown document with their sizes, and its name as the document path shows it.

@@ -15,11 +15,11 @@ namespace Brabedex.Tests.Video
     /// </summary>
     public class ExportVideoTests : EditorHost
     {
-        private readonly string _folder = Path.Combine(Application.temporaryCachePath, Path.GetRandomFileName());
+        private string _folder;
 
         private ExportVideoDialog Record()
         {
-            Directory.CreateDirectory(_folder);
+            _folder = Directory.CreateDirectory(Path.Combine(Application.temporaryCachePath, Path.GetRandomFileName())).FullName;
             var capture = Workspace.Preview.Header.CaptureButton;
             Run(capture.SimulateAreaClick());
             Step(10);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
@@ -27,8 +28,17 @@ namespace Brabedex.Player.Scenes
 
         // The prefabs and settings assets that the editor's code loads through Resources, and the files of
         // StreamingAssets. The licence file is not to be had: an empty one stands in, so it stays refused.
+        // The build's program is Brabedex.exe, which the editor starts for another window: this host's own.
         public static void RegisterAssets()
         {
+            var host = typeof(EditorScenes).Assembly.Location;
+            foreach (var suffix in new[] { string.Empty, ".config" })
+            {
+                if (!File.Exists(PlatformSettings.AppFileName + suffix) && File.Exists(host + suffix))
+                {
+                    File.Copy(host + suffix, PlatformSettings.AppFileName + suffix);
+                }
+            }
             var licence = Path.Combine(Application.streamingAssetsPath, "Aspose.Imaging.lic");
             if (!File.Exists(licence))
             {
