@@ -74,6 +74,21 @@ namespace Brabedex.Tests.Files
         }
 
         [Fact]
+        public void ExampleOfTheFileMenuOpensBesideAChangedDocumentWhichKeepsItsFile()
+        {
+            ClickTopPanel("ArtboardButton");
+            FileBrowser.SaveFileAnswer = Path.Combine(Folder, "Mine.brabedex");
+            Run(ClickFileMenu("Save as..."));
+
+            // The example opens in a window of its own, which stops at once here.
+            System.Environment.SetEnvironmentVariable("PLAYER_FRAMES", "1");
+            Run(ClickFileMenu("Examples", "Basic.brabedex"));
+            Step(3);
+
+            Assert.Equal("Mine.brabedex", DocumentName);
+        }
+
+        [Fact]
         public void CancelledNameOfTheQuitGuardsSaveKeepsTheProgramOpenAndTheChanges()
         {
             var quit = false;

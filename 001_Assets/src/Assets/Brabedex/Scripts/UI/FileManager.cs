@@ -220,7 +220,9 @@ namespace Assets.Brabedex.Scripts.UI
             string fileOnly = Path.ChangeExtension(example, BrabedexFileConstants.BrabedexFileExtension);
             var file = Path.Combine(exampleDir.FullName, fileOnly);
             await DoOpenFile(file);
-            CurrentFile = null;
+            // An example opened in this window is a new document; one opened in another window leaves this one's file.
+            if (CurrentFile == file)
+                CurrentFile = null;
         }
 
         public async Task OpenFile(string file)
