@@ -47,10 +47,10 @@ namespace Brabedex.Tests.Files
             ClickTopPanel("ArtboardButton");
             Assert.Equal("Phone.brabedex*", DocumentName);
             FileBrowser.SaveFileAnswer = null;
-            var saved = File.GetLastWriteTimeUtc(file);
+            var saved = new FileInfo(file).Length;
             Run(ClickFileMenu("Save"));
             Assert.Equal("Phone.brabedex", DocumentName);
-            Assert.NotEqual(saved, File.GetLastWriteTimeUtc(file));
+            Assert.True(new FileInfo(file).Length > saved);
 
             Run(ClickFileMenu("Open Recent"));
             Assert.Contains("Phone.brabedex", Workspace.TopPanel.GetComponentsInChildren<ContextMenuItem>().Select(i => i.Data.Name));
