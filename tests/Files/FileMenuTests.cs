@@ -84,6 +84,7 @@ namespace Brabedex.Tests.Files
             System.Environment.SetEnvironmentVariable("PLAYER_FRAMES", "1");
             Run(ClickFileMenu("Examples", "Basic.brabedex"));
             Step(3);
+            System.Environment.SetEnvironmentVariable("PLAYER_FRAMES", null);
 
             Assert.Equal("Mine.brabedex", DocumentName);
         }
