@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Externals.Telriren.UnityUtils.Dialogs;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
@@ -27,8 +28,17 @@ namespace Brabedex.Player.Scenes
 
         // The prefabs and settings assets that the editor's code loads through Resources, and the files of
         // StreamingAssets. The licence file is not to be had: an empty one stands in, so it stays refused.
+        // The build's program is Brabedex.exe, which the editor starts for another window: this host's own.
         public static void RegisterAssets()
         {
+            var host = typeof(EditorScenes).Assembly.Location;
+            foreach (var suffix in new[] { string.Empty, ".config" })
+            {
+                if (!File.Exists(PlatformSettings.AppFileName + suffix) && File.Exists(host + suffix))
+                {
+                    File.Copy(host + suffix, PlatformSettings.AppFileName + suffix);
+                }
+            }
             var licence = Path.Combine(Application.streamingAssetsPath, "Aspose.Imaging.lic");
             if (!File.Exists(licence))
             {
@@ -66,13 +76,16 @@ namespace Brabedex.Player.Scenes
             var splash = canvas.Child("Splash", typeof(SplashView)).Stretched();
             var files = splash.Child("SplashFilesView", typeof(SplashFilesView));
             files.Child("NewFileButton", typeof(Image), typeof(Button));
+            // The example buttons, wired in the scene to the start's OpenExample with the example's name.
+            var example = files.Child("BasicExampleButton", typeof(Image), typeof(Button)).GetComponent<Button>();
+            example.onClick.AddListener(() => canvas.GetComponent<Startup>().OpenExample("Basic"));
             canvas.Child("PaymentView", typeof(PaymentView)).Stretched();
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
         public static void BuildMain()
         {
-            var root = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(BackgroundFPSSwitcher), typeof(Root));
+            var root = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(BrabedexDPIAdjuster), typeof(GraphicRaycaster), typeof(BackgroundFPSSwitcher), typeof(Root));
             var ui = root.Child("UI").Stretched();
             BuildWorkspace(ui);
             BuildDocumentPath(ui);
