@@ -75,10 +75,14 @@ namespace Brabedex.Player.Scenes
             SceneBuilder.Prefab("Prefabs/UI/ItemFocusView", "ItemFocusView", Resizer, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
             SceneBuilder.Prefab("Prefabs/UI/ArtboardFocusView", "ArtboardFocusView", focus =>
             {
-                var name = focus.Child("ArtboardName", typeof(Image), typeof(InputField), typeof(ArtboardName));
-                name.GetComponent<InputField>().textComponent = name.Child("Text", typeof(Text)).GetComponent<Text>();
-                name.Child("Icon", typeof(Image));
-                name.Child("HomeIcon", typeof(Image));
+                // The name stands above the artboard's top left corner, its icons at its left.
+                var name = focus.Child("ArtboardName", typeof(Image), typeof(InputField), typeof(ArtboardName)).Sized(100, 20);
+                var nameRect = (RectTransform)name.transform;
+                nameRect.anchorMin = nameRect.anchorMax = nameRect.pivot = new Vector2(0, 1);
+                nameRect.anchoredPosition = new Vector2(0, 20);
+                name.GetComponent<InputField>().textComponent = name.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
+                name.Child("Icon", typeof(Image)).Sized(16, 16);
+                name.Child("HomeIcon", typeof(Image)).Sized(16, 16);
                 Resizer(focus);
             }, typeof(Image), typeof(ArtboardFocusView));
             SceneBuilder.Prefab("Prefabs/Snapping/SnapLine", "SnapLine", null, typeof(Image), typeof(SnapLine));
@@ -128,10 +132,9 @@ namespace Brabedex.Player.Scenes
             content.Child("ArtboardsContainer", typeof(CanvasGroup), typeof(ArtboardsContainer));
             content.Child("Foreground");
             workspace.Child("ArtboardSelection", typeof(ArtboardSelection));
-            var measurement = workspace.Child("MeasurementGuides", typeof(MeasurementGuides)).Stretched();
+            var measurement = workspace.Child("MeasurementGuides", typeof(MeasurementGuides), typeof(GuideLines)).Stretched();
             measurement.Child("HorizontalText", typeof(Text));
             measurement.Child("VerticalText", typeof(Text));
-            workspace.Child("GuideLines", typeof(GuideLines)).Stretched();
             workspace.Child("TransitionsContainerView", typeof(CanvasGroup), typeof(TransitionsContainerView)).Stretched();
             workspace.Child("CreateExternalActionView", typeof(CreateExternalActionView));
             var actions = workspace.Child("Actions", typeof(CanvasGroup), typeof(Actions));

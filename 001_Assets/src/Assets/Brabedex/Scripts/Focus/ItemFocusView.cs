@@ -1,14 +1,17 @@
 /*
- * The focus view of an item in an artboard: it also carries the item's drag and drop.
+ * The focus view of an item in an artboard: it also carries the item's drag and drop. A press on it
+ * goes on to the workspace, which selects the focused item, as a press on an artboard's name does.
  */
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;
 using Assets.Telriren.UnityUtils.Architecture;
+using Assets.Telriren.UnityUtils.UnityExtensions;
+using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.Focus
 {
     [ResourcesPath("Prefabs/UI/ItemFocusView")]
-    public class ItemFocusView : FocusView
+    public class ItemFocusView : FocusView, IPointerDownHandler
     {
         public static ItemFocusView Instantiate(Workspace workspace, ItemEditContainer container)
         {
@@ -24,6 +27,11 @@ namespace Assets.Brabedex.Scripts.Focus
             DragAndDropper = GetComponent<ItemDragAndDropper>();
             base.Initialize(workspace, container.Item);
             return this;
+        }
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            this.ExecuteParentHierarchy(eventData, ExecuteEvents.pointerDownHandler);
         }
     }
 }

@@ -2,8 +2,8 @@ namespace Assets.Brabedex.Scripts.Preview
 {
     public enum PreviewState
     {
-        Hidden,
         Window,
+        Hidden,
         FullScreen
     }
 }

@@ -2,7 +2,6 @@ namespace Assets.Brabedex.Scripts.UI.Animations
 {
     public enum AnimationType
     {
-        None,
         Animate,
         DefaultDuration,
         NoCorrespondingObject,

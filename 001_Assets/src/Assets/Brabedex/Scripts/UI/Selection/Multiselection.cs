@@ -1,7 +1,9 @@
 /*
  * Selects items by dragging a frame over the workspace background. The items of an artboard that
  * the frame touches are selected; an artboard that the frame covers whole, or touches where none
- * of its items is, is selected itself.
+ * of its items is, is selected itself. The frame follows the pointer from the press while the main
+ * button is held: no drag handler sits on the workspace, whose children (the items' focus views) take
+ * their own presses and drags.
  */
 using System;
 using System.Collections.Generic;
@@ -9,12 +11,13 @@ using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
+using Assets.Telriren.UnityUtils.UnityConstants;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.UI.Selection
 {
-    public class Multiselection : BehaviourBase, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class Multiselection : BehaviourBase, IPointerDownHandler
     {
         private Workspace _workspace;
         private Vector3 _startWorld;
@@ -42,7 +45,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
             _workspace = GetComponent<Workspace>();
         }
 
-        public void OnBeginDrag(PointerEventData eventData)
+        public void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != (PointerEventData.InputButton) ControlsConstants.MainButton
                 || _workspace.IsSelectionDisabled
@@ -55,26 +58,18 @@ namespace Assets.Brabedex.Scripts.UI.Selection
             IsSelecting = true;
         }
 
-        public void OnDrag(PointerEventData eventData)
+        public void Update()
         {
             if (IsSelecting)
             {
-                SelectArea(eventData);
+                SelectArea(Input.mousePosition);
+                IsSelecting = ControlsConstants.MainButton.IsPressed();
             }
         }
 
-        public void OnEndDrag(PointerEventData eventData)
+        private void SelectArea(Vector2 pointer)
         {
-            if (IsSelecting)
-            {
-                SelectArea(eventData);
-                IsSelecting = false;
-            }
-        }
-
-        private void SelectArea(PointerEventData eventData)
-        {
-            Vector3 end = ToWorld(eventData.position);
+            Vector3 end = ToWorld(pointer);
             var area = Rect.MinMaxRect(Mathf.Min(_startWorld.x, end.x), Mathf.Min(_startWorld.y, end.y),
                 Mathf.Max(_startWorld.x, end.x), Mathf.Max(_startWorld.y, end.y));
             _workspace.Selection.SelectItems(GetItemsIn(area));

@@ -41,7 +41,7 @@ namespace Brabedex.Scripts.UI.Animations.AnimationsList
 				if (_animationType != value)
 				{
 					_animationType = value;
-					var isNormal = _animationType == AnimationType.None || _animationType == AnimationType.DefaultDuration;
+					var isNormal = _animationType == AnimationType.Animate || _animationType == AnimationType.DefaultDuration;
 					_line.gameObject.SetActive(isNormal);
 					_text.gameObject.SetActive(!isNormal);
 					if (!isNormal)

@@ -1,0 +1,49 @@
+using System.Linq;
+using Assets.Brabedex.Scripts.UI.Controls.Menu;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Testing;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using Externals.Mokus.UnityUtils.Testing.Util;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Brabedex.Tests.Editor
+{
+    /// <summary>
+    /// The editor's canvas as a user works it: the pointer comes over a screen point and presses what the
+    /// event system finds there.
+    /// </summary>
+    public abstract class CanvasHost : EditorHost
+    {
+        // A rectangle made at once (Alt and the top panel's button) on the selected artboard, and selected.
+        protected Rectangle AddRectangle()
+        {
+            using (new TestsKeyPress(KeyCode.LeftAlt))
+            {
+                Run(Workspace.TopPanel.Get<Button>(b => b.name == "RectangleButton").SimulateAreaClick());
+            }
+            return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+        }
+
+        protected static Vector2 At(Component component) => component.gameObject.GetClickPosition();
+
+        protected static void Click(Vector2 point, MouseButton? button = null, int clicks = 1)
+        {
+            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
+            Step(2);
+            var target = MouseSimulation.ObjectAt(point);
+            Run(new TestClicker { Button = button ?? MouseButton.Left, ClickCount = clicks, Offset = point - target.GetClickPosition() }.SimulateClick(target));
+        }
+
+        protected static void Drag(Vector2 from, Vector2 offset)
+        {
+            Run(from.SimulateDragTo(from + offset));
+        }
+
+        protected void ClickMenu(string entry)
+        {
+            Run(Workspace.ContextMenu.Get<ContextMenuItem>(i => i.isActiveAndEnabled && i.Data?.Name == entry).SimulateAreaClick());
+        }
+    }
+}
