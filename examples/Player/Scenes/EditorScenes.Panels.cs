@@ -266,13 +266,14 @@ namespace Brabedex.Player.Scenes
             return gameObject;
         }
 
-        // A list's row template at the top of its list's content; rows follow one under another.
+        // A list's row template at the top of its list's content; rows follow one under another. Its
+        // origin is its left side, where the timelines start.
         private static GameObject PanelRow(GameObject gameObject, float height)
         {
             var rect = (RectTransform)gameObject.transform;
             rect.anchorMin = new Vector2(0, 1);
             rect.anchorMax = new Vector2(1, 1);
-            rect.pivot = new Vector2(0.5f, 1);
+            rect.pivot = new Vector2(0, 1);
             rect.sizeDelta = new Vector2(0, height);
             return gameObject;
         }

@@ -11,9 +11,10 @@ namespace Assets.Brabedex.Scripts.UI.Controls.DistanceScaleControl
     {
         private Text _distanceText;
 
-        protected override void Awake()
+        // Found when the first data comes, which may be while the scale is hidden and the item not awake.
+        protected override void DoInitialize()
         {
-            base.Awake();
+            base.DoInitialize();
             _distanceText = GetComponentInChildren<Text>(true);
         }
 
