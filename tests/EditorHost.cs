@@ -18,10 +18,11 @@ namespace Brabedex.Tests
     {
         protected const float Frame = 1f / 30f;
 
-        protected Workspace Workspace { get; private set; }
+        protected Workspace Workspace { get; set; }
 
         protected EditorHost()
         {
+            BeforeStart();
             Scenes.Install();
             SceneManager.LoadSceneAsync(Scenes.MainStartup, LoadSceneMode.Single);
             EngineLoop.Step(Frame);
@@ -29,11 +30,29 @@ namespace Brabedex.Tests
             Assert.True(EngineLoop.StepUntil(() => (Workspace = Object.FindObjectOfType<Workspace>())?.Current != null, Frame, 100));
         }
 
+        // What a test puts in place before the editor starts (a last run's settings, a served outside service).
+        protected virtual void BeforeStart()
+        {
+        }
+
         // Steps the frames until the program's task ends, and rethrows what it failed with.
         protected static void Run(Task task, int maxFrames = 300)
         {
             Assert.True(EngineLoop.StepUntil(() => task.IsCompleted, Frame, maxFrames), "The task did not end.");
             task.GetAwaiter().GetResult();
+        }
+
+        // Steps the frames, a frame's time apart, until the condition holds or ten seconds pass: for the
+        // program's waits on timers and outside services.
+        protected static bool StepUntil(System.Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < 10)
+            {
+                System.Threading.Thread.Sleep(5);
+                EngineLoop.Step(Frame);
+            }
+            return condition();
         }
 
         protected static void Step(int frames = 1)

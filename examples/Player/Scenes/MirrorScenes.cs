@@ -1,3 +1,21 @@
+using System.Linq;
+using Assets.Brabedex.Scripts.Preview;
+using Assets.Brabedex.Scripts.UI.Controls;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UI.Containers;
+using Brabedex.Scripts.MirrorApp.FilesList;
+using Brabedex.Scripts.MirrorApp.FilesList.Dialogs;
+using Brabedex.Scripts.Notification;
+using Brabedex.Scripts.PreviewApp;
+using Brabedex.Scripts.PreviewApp.FileSystem;
+using Brabedex.Scripts.PreviewApp.FilesList;
+using Brabedex.Scripts.PreviewApp.Platforms.IOS;
+using Brabedex.Scripts.UI.Gestures;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
 namespace Brabedex.Player.Scenes
 {
     /// <summary>
@@ -7,12 +25,89 @@ namespace Brabedex.Player.Scenes
     {
         public static void BuildMirrorFiles()
         {
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
+            var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
+            var search = files.Child("Header").Child("Search", typeof(MirrorFilesSearch));
+            search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
+            search.Child("Input", typeof(InputField));
+            var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
+            var content = AtTop(list.Child("Content"), 0);
+            list.Serialized<ScrollRectEx>("_content", content.transform);
+            list.GetComponent<ScrollRectEx>().horizontal = false;
+            var item = AtTop(content.Child("MirrorFileComponent", typeof(MirrorFileComponent)), 160);
+            var row = item.Child("Item", typeof(Image), typeof(Button), typeof(SlideDelete)).Stretched();
+            row.Child("FileName", typeof(Text));
+            row.Child("CreationTime", typeof(Text));
+            row.Child("LastOpenTime", typeof(Text));
+            item.Child("Loading");
+            item.Child("DeleteButton", typeof(Button)).Sized(200, 160);
+            list.Child("Loader", typeof(ScrollRectLoader)).Child("Icon");
+            LoadingBar(files);
+            files.Child("Content").Child("NoFilesFound", typeof(Button));
+            var error = files.Child("ModalCover", typeof(MirrorDialogs)).Stretched().Child("ErrorDialog", typeof(MirrorErrorDialog));
+            error.Child("Text", typeof(Text));
+            error.Child("CancelButton", typeof(Button), typeof(ButtonParts)).Child("Text", typeof(Text));
+            SceneBuilder.Root("EventSystem", typeof(EventSystem));
         }
 
         public static void BuildMirror()
         {
+            var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster), typeof(MirrorApplication));
+            var panel = canvas.Child("MirrorApplicationPanel", typeof(MirrorApplicationPanel), typeof(MirrorWorkspace)).Stretched();
+            var artboard = panel.Child("ArtboardPreview", typeof(Image), typeof(RectMask2D), typeof(ArtboardPreview));
+            artboard.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
+            artboard.Child("Children").Stretched();
+            var loading = canvas.Child("MirrorLoading", typeof(MirrorLoading)).Stretched();
+            loading.Child("LoadingText", typeof(Text));
+            LoadingBar(loading);
+            canvas.Child("NotificationView", typeof(CanvasGroup), typeof(NotificationView)).Child("Text", typeof(Text));
         }
 
-        public static string Shows() => string.Empty;
+        // Stretched across its parent's top, growing down: a vertical list's content and rows.
+        private static GameObject AtTop(GameObject gameObject, float height)
+        {
+            var rect = (RectTransform)gameObject.transform;
+            rect.anchorMin = new Vector2(0, 1);
+            rect.anchorMax = Vector2.one;
+            rect.pivot = new Vector2(0.5f, 1);
+            rect.sizeDelta = new Vector2(0, height);
+            return gameObject;
+        }
+
+        private static void LoadingBar(GameObject parent)
+        {
+            var bar = parent.Child("LoadingBar", typeof(LoadingBar));
+            bar.Child("Thumb");
+            bar.Child("InfiniteThumb");
+        }
+
+        // The files list while it shows, else the played file (see Playing), and the error shown.
+        public static string Shows()
+        {
+            var files = Object.FindObjectOfType<MirrorFilesView>();
+            var shown = Playing() ?? (files != null && files.IsVisible
+                ? "Files: " + string.Join(", ", files.ListView.DataSource.Select(f => f == MirrorFile.Loading ? "..." : f.FileNameWithoutExtension))
+                : string.Empty);
+            var error = Object.FindObjectOfType<MirrorErrorDialog>();
+            return error != null && error.IsVisible ? shown + "; error: " + error.GetComponentInChildren<Text>().text : shown;
+        }
+
+        // The Mirror scene's loading text while it loads, then the played artboard with its items; null
+        // when the scene is not loaded.
+        public static string Playing()
+        {
+            var panel = Object.FindObjectOfType<MirrorApplicationPanel>();
+            if (panel == null)
+            {
+                return null;
+            }
+            var loading = panel.transform.parent.GetComponentInChildren<MirrorLoading>(true);
+            if (loading.IsVisible)
+            {
+                return loading.LoadingText.gameObject.activeSelf ? loading.LoadingText.text : "Loading";
+            }
+            var items = panel.Artboard.Where(i => i != panel.Artboard).Select(i => i.ItemName);
+            return $"Playing {panel.Artboard.ItemName}: {string.Join(", ", items)}";
+        }
     }
 }
