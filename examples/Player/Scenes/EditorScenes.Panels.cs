@@ -51,7 +51,8 @@ namespace Brabedex.Player.Scenes
         private static void BuildTopPanel(GameObject ui)
         {
             var topPanel = PanelTop(ui.Child("TopPanel", typeof(Image), typeof(TopPanel)), 0, TopPanelHeight);
-            var x = 0f;
+            // The tools start beside the left panel.
+            var x = PanelWidth;
             foreach (var name in new[] { "ArtboardButton", "RectangleButton", "TextButton", "UndoButton", "RedoButton", "CreateSymbolButton", "UpButton", "DownButton" })
             {
                 PanelButton(topPanel, name, 32, 32).PanelAt(x += 36, 0);
@@ -90,7 +91,7 @@ namespace Brabedex.Player.Scenes
             capture.Child("IconCapture", typeof(Image), typeof(Animator)).Stretched();
             capture.Child("Text", typeof(Text)).Stretched();
             PanelButton(header, "ZoomButton", 24, 24).PanelAt(70, 0);
-            PanelStepper(header, "NumericStepper", typeof(NumericStepper), typeof(CanvasGroup)).PanelAt(130, 0);
+            PanelStepper(header, "PercentsNumericStepper", typeof(PercentsNumericStepper), typeof(CanvasGroup)).PanelAt(130, 0);
             var cursorSwitcher = PanelToggle(header, "PreviewCursorSwitcher", typeof(PreviewCursorSwitcher)).Sized(40, 24).PanelAt(200, 0);
             PanelIcon(cursorSwitcher, "Icon");
             cursorSwitcher.Child("Text", typeof(Text)).Stretched();
@@ -217,7 +218,10 @@ namespace Brabedex.Player.Scenes
             ruller.Child("MaxBound", typeof(Image), typeof(BindingsLimit)).Sized(2, 0);
             ruller.Child("MinBound", typeof(Image), typeof(BindingsLimit)).Sized(2, 0);
 
-            PanelBottom(bindings.Child("Scrollbar", typeof(Image), typeof(Scrollbar), typeof(BindingsScrollbar)), 10);
+            var scrollbar = (RectTransform)bindings.Child("Scrollbar", typeof(Image), typeof(Scrollbar), typeof(BindingsScrollbar)).transform;
+            scrollbar.anchorMin = scrollbar.pivot = Vector2.zero;
+            scrollbar.anchorMax = new Vector2(1, 0);
+            scrollbar.sizeDelta = new Vector2(0, 10);
             bindings.Child("BindingTools", typeof(BindingTools));
 
             var propertiesList = PanelSide(bindings.Child("BindingPropertiesListView", typeof(BindingPropertiesListView)), 0, 200, PanelRowHeight);
@@ -243,13 +247,14 @@ namespace Brabedex.Player.Scenes
             return gameObject;
         }
 
+        // Along the bottom of the UI, between the side panels.
         private static GameObject PanelBottom(GameObject gameObject, float height)
         {
             var rect = (RectTransform)gameObject.transform;
             rect.anchorMin = new Vector2(0, 0);
             rect.anchorMax = new Vector2(1, 0);
             rect.pivot = new Vector2(0.5f, 0);
-            rect.sizeDelta = new Vector2(0, height);
+            rect.sizeDelta = new Vector2(-2 * PanelWidth, height);
             return gameObject;
         }
 
