@@ -43,7 +43,9 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
         {
             MoveCursor(position);
             Input.SetMouseButton((int)button, true);
-            var raycast = new RaycastResult { gameObject = target, screenPosition = position };
+            // The pointer lands on the front-most part of the object there, as the event system's raycast finds it.
+            GameObject front = ObjectAt(position);
+            var raycast = new RaycastResult { gameObject = front != null && front.transform.IsChildOf(target.transform) ? front : target, screenPosition = position };
             var data = new PointerEventData(EventSystem.current)
             {
                 pointerId = -1 - (int)button,
