@@ -40,7 +40,10 @@ namespace Brabedex.Player.Scenes
         private static void ItemContent(GameObject item)
         {
             item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
-            item.Child("Children").Stretched();
+            // The children's origin is the item's top left corner (ItemBase.DefaultChildrenOffset).
+            var children = (RectTransform)item.Child("Children").transform;
+            children.anchorMin = children.anchorMax = new Vector2(0, 1);
+            children.sizeDelta = Vector2.zero;
         }
     }
 }

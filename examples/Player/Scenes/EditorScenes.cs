@@ -89,13 +89,14 @@ namespace Brabedex.Player.Scenes
             var ui = root.Child("UI").Stretched();
             BuildWorkspace(ui);
             BuildDocumentPath(ui);
-            BuildPreviewPanel(ui);
-            BuildTopPanel(ui);
             BuildAnimationsPanel(ui);
             BuildBindingsView(ui);
             BuildHierarchyView(ui);
             BuildLibraryView(ui);
             BuildPropertiesView(ui);
+            // The preview window floats over the side panels.
+            BuildPreviewPanel(ui);
+            BuildTopPanel(ui);
             BuildSymbolPopup(ui);
             BuildNotificationPanel(ui);
             BuildPopupsView(ui);
