@@ -1,4 +1,5 @@
 using Assets.Brabedex.Scripts.Bindings;
+using Assets.Brabedex.Scripts.Controls;
 using Assets.Brabedex.Scripts.Bindings.Properties;
 using Assets.Brabedex.Scripts.Bindings.UI;
 using Assets.Brabedex.Scripts.Easing;
@@ -119,7 +120,7 @@ namespace Brabedex.Player.Scenes
 
         private static void BuildWorkspace(GameObject ui)
         {
-            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport)).Stretched();
+            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys)).Stretched();
             workspace.Child("MouseDragger", typeof(MouseDragger)).Stretched();
             workspace.Child("WorkspaceBackground", typeof(Image), typeof(WorkspaceBackground)).Stretched();
             var scrollableContainer = workspace.Child("ScrollableContainer", typeof(InvertibleScrollRect), typeof(ScrollableContainer)).Stretched();

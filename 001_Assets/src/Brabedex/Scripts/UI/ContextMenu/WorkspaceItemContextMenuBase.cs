@@ -28,7 +28,7 @@ namespace Brabedex.Scripts.UI.ContextMenu
 			}
 			else
 			{
-				mousePosition = Externals.Mokus.UnityUtils.Utils.CameraUtil.Main.ScreenToWorldPoint(eventData.position);
+				mousePosition = Assets.Externals.Telriren.UnityUtils.Utils.CanvasUtil.ScreenToCanvas(eventData.position);
 			}
 
 			Workspace.ContextMenu.SetData(Item, mousePosition);

@@ -147,8 +147,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
 
         public static Task MoveMouseToCenter(this Component component)
         {
-            MouseSimulation.MoveCursor(component.gameObject.GetClickPosition());
-            return TestBehaviour.Wait();
+            return component.MoveMouseToPosition();
         }
 
         // The screen position of the centre of the object's rect.

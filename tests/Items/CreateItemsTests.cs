@@ -1,0 +1,66 @@
+using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.Texts;
+using Assets.Brabedex.Scripts.TextWorkspaceItem;
+using Assets.Brabedex.Scripts.UI.Controls.Menu;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Testing;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using Assets.Telriren.UnityUtils.UnityExtensions;
+using Externals.Mokus.UnityUtils.Testing.Util;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Brabedex.Tests.Items
+{
+    public class CreateItemsTests : EditorHost
+    {
+        private void Click(string button)
+        {
+            Run(Workspace.TopPanel.Get<Button>(b => b.name == button).SimulateAreaClick());
+        }
+
+        [Fact]
+        public void TheArtboardButtonAddsAnArtboard()
+        {
+            Click("ArtboardButton");
+
+            Assert.Equal(2, Workspace.Current.ArtboardsCount);
+            Assert.Equal(Workspace.Current.Root.Last(), Workspace.SelectedArtboard);
+        }
+
+        [Fact]
+        public void TheRectangleButtonThenAClickOnTheArtboardAddsARectangle()
+        {
+            Click("RectangleButton");
+            Run(Workspace.SelectedArtboard.SimulateAreaClick());
+
+            Assert.IsType<Rectangle>(Workspace.SelectedArtboard.Node.Children.Single().Item);
+        }
+
+        [Fact]
+        public void TheTextHotkeyAddsAText()
+        {
+            Input.SetKey(ControlsConstants.CreateText, true);
+            Step(2);
+            Input.SetKey(ControlsConstants.CreateText, false);
+
+            Assert.IsType<TextItem>(Workspace.SelectedArtboard.Node.Children.Single().Item);
+        }
+
+        [Fact]
+        public void InsertHereInTheContextMenuAddsARectangleWhereTheMenuOpened()
+        {
+            Run(new TestClicker { Button = MouseButton.Right, Offset = new Vector2(30, 20) }.SimulateClick(Workspace.SelectedArtboard));
+            var position = Workspace.SelectedArtboard.RectTransform.GetLocalMousePosition();
+            Assert.True(Workspace.ContextMenu.IsVisible);
+            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == Messages.ContextMenu.Insert).MoveMouseToCenter());
+            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == Messages.ContextMenu.Rectangle).SimulateAreaClick());
+
+            var rectangle = Assert.IsType<Rectangle>(Workspace.SelectedArtboard.Node.Children.Single().Item);
+            Assert.True((rectangle.PositionInArtboard - position).magnitude < 5, rectangle.PositionInArtboard + " " + position);
+        }
+    }
+}
