@@ -6,22 +6,17 @@ using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Brabedex.Tests.Items
 {
-    public class CreateItemsTests : EditorHost
+    public class CreateItemsTests : ItemsHost
     {
-        private void Click(string button)
-        {
-            Run(Workspace.TopPanel.Get<Button>(b => b.name == button).SimulateAreaClick());
-        }
-
         [Fact]
         public void TheArtboardButtonAddsAnArtboard()
         {
@@ -43,9 +38,7 @@ namespace Brabedex.Tests.Items
         [Fact]
         public void TheTextHotkeyAddsAText()
         {
-            Input.SetKey(ControlsConstants.CreateText, true);
-            Step(2);
-            Input.SetKey(ControlsConstants.CreateText, false);
+            Press(new KeyCombination(ControlsConstants.CreateText));
 
             Assert.IsType<TextItem>(Workspace.SelectedArtboard.Node.Children.Single().Item);
         }
