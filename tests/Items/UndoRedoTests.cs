@@ -1,0 +1,54 @@
+using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.InputProcessing;
+using Xunit;
+
+namespace Brabedex.Tests.Items
+{
+    public class UndoRedoTests : ItemsHost
+    {
+        private ItemBase[] Layers => Workspace.SelectedArtboard.Node.Children.Select(n => n.Item).ToArray();
+
+        [Fact]
+        public void TheButtonsUndoAndRedoAGroupAndALayerMove()
+        {
+            var first = AddRectangle();
+            var second = AddRectangle();
+            Workspace.Selection.SelectAll();
+            Press(ControlsConstants.Group);
+            var group = Layers.Single();
+            Run(Layer(second).SimulateAreaClick());
+            Click("DownButton");
+
+            Click("UndoButton");
+            Assert.True(group.Node.Children.Select(n => n.Item).SequenceEqual(new ItemBase[] { first, second }));
+            Click("UndoButton");
+            Assert.True(Layers.SequenceEqual(new ItemBase[] { first, second }));
+            Click("RedoButton");
+            Click("RedoButton");
+            Assert.True(group.Node.Children.Select(n => n.Item).SequenceEqual(new ItemBase[] { second, first }));
+            Assert.False(Workspace.TopPanel.RedoButton.interactable);
+        }
+
+        [Fact]
+        public void TheHotkeysUndoAndRedoADeleteAndAHide()
+        {
+            var rectangle = AddRectangle();
+            Press(new KeyCombination(ControlsConstants.DeleteKeys.First()));
+
+            Press(ControlsConstants.Undo);
+            Assert.True(Layers.SequenceEqual(new ItemBase[] { rectangle }));
+            Press(ControlsConstants.Redo[0]);
+            Assert.Empty(Layers);
+            Press(ControlsConstants.Undo);
+            Run(Layer(rectangle).MoveMouseToCenter());
+            Run(Layer(rectangle).HiddenToggle.Toggle.SimulateAreaClick());
+            Press(ControlsConstants.Undo);
+            Assert.False(rectangle.IsHidden);
+            Press(ControlsConstants.Redo[1]);
+            Assert.True(rectangle.IsHidden);
+        }
+    }
+}
