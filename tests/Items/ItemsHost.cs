@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Brabedex.Scripts.Hierarchy;
+using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.InputProcessing;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +19,9 @@ namespace Brabedex.Tests.Items
     public abstract class ItemsHost : EditorHost
     {
         protected IEnumerable<ItemBase> Selected => Workspace.Selection.SelectedItems.Select(s => s.Item);
+
+        // The items of the selected artboard, bottom first.
+        protected ItemBase[] Layers => Workspace.SelectedArtboard.Node.Children.Select(n => n.Item).ToArray();
 
         protected void Click(string topPanelButton)
         {
@@ -44,6 +50,15 @@ namespace Brabedex.Tests.Items
                 Click("RectangleButton");
             }
             return (Rectangle)Selected.Single();
+        }
+
+        // A right click on what is under the pointer, at the offset from the target's centre, then the menu's entry.
+        protected void ContextMenu(Component target, Vector2 offset, string entry)
+        {
+            var point = target.gameObject.GetClickPosition() + offset;
+            var under = MouseSimulation.ObjectAt(point);
+            Run(new TestClicker { Button = MouseButton.Right, Offset = point - under.GetClickPosition() }.SimulateClick(under));
+            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == entry).SimulateAreaClick());
         }
 
         // The item's row in the layers panel.

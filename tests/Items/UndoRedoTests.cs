@@ -9,8 +9,6 @@ namespace Brabedex.Tests.Items
 {
     public class UndoRedoTests : ItemsHost
     {
-        private ItemBase[] Layers => Workspace.SelectedArtboard.Node.Children.Select(n => n.Item).ToArray();
-
         [Fact]
         public void TheButtonsUndoAndRedoAGroupAndALayerMove()
         {
