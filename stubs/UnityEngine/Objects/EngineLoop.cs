@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine: the player loop. There is no engine here to drive frames, so a host calls
 //     UnityEngine.EngineLoop.Step(float deltaTime)
-// once per frame, on the main thread. A step: advances Time; completes finished AsyncOperations;
+// once per frame, on the main thread. A step: advances Time; runs work posted to the main thread's
+// SynchronizationContext (installed, as Unity does for async/await, by the first step or by
+// EngineLoop.Initialize, which a host calls before it starts scripts); completes finished AsyncOperations;
 // runs Start once for each new script, then Update, the coroutines (null, nested IEnumerator/Coroutine,
-// AsyncOperation), the work posted to the main thread's SynchronizationContext (installed, as Unity does
-// for async/await, by the first step or by EngineLoop.Initialize, which a host calls before it starts
-// scripts), LateUpdate, renders the enabled cameras; then destroys the Objects passed to Destroy and ends
-// the input frame.
+// AsyncOperation), LateUpdate, renders the enabled cameras; then destroys the Objects passed to Destroy
+// and ends the input frame. The frame count goes up at the end of a step: what a host or test does between
+// steps (a simulated click, say) happens at the start of the frame that follows, as the engine's input does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,7 @@ namespace UnityEngine
                 Initialize();
             }
             Time.Advance(deltaTime);
+            Context.RunPending();
             foreach (AsyncOperation operation in Operations.ToArray())
             {
                 if (operation.TryComplete())
@@ -52,7 +54,6 @@ namespace UnityEngine
             BeforeUpdate?.Invoke();
             ForEachLive(b => b.Started, "Update");
             RunCoroutines();
-            Context.RunPending();
             ForEachLive(b => b.Started, "LateUpdate");
             AfterLateUpdate?.Invoke();
             foreach (Camera camera in Camera.Cameras.ToArray())
@@ -64,6 +65,7 @@ namespace UnityEngine
             }
             ProcessDestroys();
             Input.EndFrame();
+            Time.frameCount++;
         }
 
         // Steps frames of the given length until the condition holds or the frame budget runs out.

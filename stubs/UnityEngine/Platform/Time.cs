@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Time. EngineLoop.Step advances it; a host or test may also
-// set the values directly.
+// Stand-in for the Unity engine: UnityEngine.Time. EngineLoop.Step advances it (the frame count at the
+// step's end); a host or test may also set the values directly.
 namespace UnityEngine
 {
     public static class Time
@@ -16,7 +16,6 @@ namespace UnityEngine
 
         internal static void Advance(float unscaledDelta)
         {
-            frameCount++;
             unscaledDeltaTime = unscaledDelta;
             unscaledTime += unscaledDelta;
             deltaTime = unscaledDelta;
