@@ -85,9 +85,10 @@ namespace Brabedex.Player.Scenes
             var libraryView = Below(panel.Child("LibraryView", typeof(LibraryView)), RowHeight);
             var list = libraryView.Child("SymbolsListView", typeof(SymbolsListView)).Stretched();
             var row = Row(ScrollList(list).Child("SymbolListViewItem", typeof(Image), typeof(SymbolListViewItem), typeof(SymbolContextMenu)), RowHeight);
-            row.Child("Icon", typeof(Image), typeof(ButtonIcon), typeof(SymbolListViewItemEventsForwarder)).Sized(16, 16)
+            row.Child("Icon", typeof(Image), typeof(ButtonIcon)).Sized(16, 16)
                 .Serialized<ButtonIcon>("_sprites", BlankSprites(6));
-            TextInput(row, "Name");
+            // The name's field hands its clicks and drags on to the row.
+            TextInput(row, "Name", typeof(SymbolListViewItemEventsForwarder));
         }
 
         private static void BuildSymbolPopup(GameObject ui)
