@@ -1,12 +1,17 @@
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Library;
+using Assets.Brabedex.Scripts.Texts;
+using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.InputProcessing;
+using Assets.Telriren.UnityUtils.UnityConstants;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Brabedex.Tests.Items
@@ -19,7 +24,7 @@ namespace Brabedex.Tests.Items
             Click("CreateSymbolButton");
             var dialog = Workspace.Dialogs.CreateSymbol;
             Assert.True(dialog.IsVisible);
-            dialog.Get<UnityEngine.UI.InputField>().text = name;
+            dialog.Get<InputField>().text = name;
             Run(dialog.CreateButton.SimulateAreaClick());
             return (SymbolItem)Selected.Single();
         }
@@ -48,7 +53,7 @@ namespace Brabedex.Tests.Items
             AddRectangle();
 
             Press(ControlsConstants.CreateSymbol);
-            Workspace.Dialogs.CreateSymbol.Get<UnityEngine.UI.InputField>().text = "Card";
+            Workspace.Dialogs.CreateSymbol.Get<InputField>().text = "Card";
             Press(new KeyCombination(ControlsConstants.YesKey));
 
             Assert.Equal("Card", ((SymbolItem)Layers.Single()).SymbolData.Name);
@@ -79,6 +84,41 @@ namespace Brabedex.Tests.Items
             Assert.Equal("Button", group.ItemName);
             Assert.Equal(rectangle.ItemName, group.Node.Children.Single().Item.ItemName);
             Assert.Equal(rectangle.SizeAbs, group.SizeAbs);
+        }
+
+        // The library row's context menu entry.
+        private void RowMenu(SymbolListViewItem row, string entry)
+        {
+            Run(new TestClicker { Button = MouseButton.Right }.SimulateClick(row));
+            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == entry).SimulateAreaClick());
+        }
+
+        [Fact]
+        public void TheLibrarysMenuRenamesDuplicatesAndDeletesASymbol()
+        {
+            AddRectangle();
+            var symbol = CreateSymbol("Button");
+
+            var row = LibraryRows().Single();
+            RowMenu(row, Messages.ContextMenu.Rename);
+            var name = row.Get<InputField>();
+            Assert.True(name.isFocused);
+            name.text = "Card";
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
+            Step();
+            Assert.Equal("Card", symbol.SymbolData.Name);
+
+            RowMenu(row, Messages.ContextMenu.Duplicate);
+            Workspace.Dialogs.CreateSymbol.Get<InputField>().text = "Tile";
+            Run(Workspace.Dialogs.CreateSymbol.CreateButton.SimulateAreaClick());
+            Assert.Equal(new[] { "Card", "Tile" }, LibraryRows().Select(r => r.Text.text));
+
+            RowMenu(row, Messages.ContextMenu.Delete);
+            Assert.Equal(new[] { "Tile" }, LibraryRows().Select(r => r.Text.text));
+            Assert.Empty(Layers);
+            Press(ControlsConstants.Undo);
+            Assert.Equal(new[] { "Card", "Tile" }, LibraryRows().Select(r => r.Text.text).OrderBy(n => n));
+            Assert.Equal("Card", ((SymbolItem)Layers.Single()).SymbolData.Name);
         }
     }
 }
