@@ -27,10 +27,13 @@ namespace Brabedex.Tests.Items
         }
 
         [Fact]
-        public void TheRectangleButtonThenAClickOnTheArtboardAddsARectangle()
+        public void TheRectangleButtonShowsItsCursorAndAClickOnTheArtboardAddsARectangle()
         {
             Click("RectangleButton");
+            Assert.Equal("CreateRectangleCursor", Cursor.CurrentTexture?.name);
             Run(Workspace.SelectedArtboard.SimulateAreaClick());
+
+            Assert.Null(Cursor.CurrentTexture);
 
             Assert.IsType<Rectangle>(Workspace.SelectedArtboard.Node.Children.Single().Item);
         }

@@ -7,6 +7,7 @@ using Assets.Brabedex.Scripts.Focus;
 using Assets.Brabedex.Scripts.Import;
 using Assets.Brabedex.Scripts.Library;
 using Assets.Brabedex.Scripts.Measurement;
+using Assets.Brabedex.Scripts.MouseCursors;
 using Assets.Brabedex.Scripts.Preview;
 using Assets.Brabedex.Scripts.Properties.Editing;
 using Assets.Brabedex.Scripts.Properties.Media;
@@ -120,12 +121,11 @@ namespace Brabedex.Player.Scenes
 
         private static void BuildWorkspace(GameObject ui)
         {
-            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys)).Stretched();
-            workspace.Child("MouseDragger", typeof(MouseDragger)).Stretched();
+            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys), typeof(HandCursorChanger)).Stretched();
             workspace.Child("WorkspaceBackground", typeof(Image), typeof(WorkspaceBackground)).Stretched();
             var scrollableContainer = workspace.Child("ScrollableContainer", typeof(InvertibleScrollRect), typeof(ScrollableContainer)).Stretched();
-            scrollableContainer.Child("MouseDragger", typeof(MouseDragger)).Stretched();
-            var content = scrollableContainer.Child("Content", typeof(Canvas), typeof(GraphicRaycaster));
+            // The workspace and its scrollable container both drag the content with the mouse.
+            var content = scrollableContainer.Child("Content", typeof(Canvas), typeof(GraphicRaycaster), typeof(MouseDragger));
             content.Child("ArtboardsContainer", typeof(CanvasGroup), typeof(ArtboardsContainer));
             content.Child("Foreground");
             workspace.Child("ArtboardSelection", typeof(ArtboardSelection));

@@ -377,7 +377,7 @@ namespace Assets.Brabedex.Scripts.UI
 
         public void FitToScreen()
         {
-            var bounds = Workspace.Current.Root.GetChildrenBoundsIn(Content);
+            var bounds = Workspace.Current.Root.GetChildrenBoundsIn(Content, false);
             FitToBounds(bounds);
         }
 
