@@ -1,9 +1,9 @@
 // Stands in for the New UI Widgets package (not to be had): ListViewBase, the selection of a list
 // view by index. Select and Deselect raise OnSelect/OnDeselect (with the item's component, when it
 // is shown) and OnSelectObject/OnDeselectObject. Without Multiple, selecting an index first
-// deselects the others. An index that is no row of the list's data (as an unused row component
-// left from longer data still holds) is not selected. SelectedIndex is the last selected index, or
-// -1; setting -1 deselects all.
+// deselects the others, also when it is selected already. An index that is no row of the list's
+// data (as an unused row component left from longer data still holds) is not selected.
+// SelectedIndex is the last selected index, or -1; setting -1 deselects all.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -110,7 +110,7 @@ namespace UIWidgets
 
         public void Select(int index)
         {
-            if (IsSelected(index) || !HasItem(index))
+            if (!HasItem(index))
             {
                 return;
             }
@@ -118,8 +118,15 @@ namespace UIWidgets
             {
                 foreach (int selected in SelectedIndicies)
                 {
-                    Deselect(selected);
+                    if (selected != index)
+                    {
+                        Deselect(selected);
+                    }
                 }
+            }
+            if (IsSelected(index))
+            {
+                return;
             }
             _selectedIndices.Add(index);
             SelectionChanged(index);

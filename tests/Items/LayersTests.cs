@@ -82,5 +82,20 @@ namespace Brabedex.Tests.Items
             Assert.False(rectangle.gameObject.activeSelf);
             Assert.True(rectangle.IsLocked);
         }
+
+        // The layers tree is rebuilt shorter than before; rows that it leaves unused hold their old items.
+        [Fact]
+        public void TheLayersPanelSelectsOneLayerAfterAGroupIsUndone()
+        {
+            AddRectangle();
+            var second = AddRectangle();
+            Workspace.Selection.SelectAll();
+            Press(ControlsConstants.Group);
+            Press(ControlsConstants.Undo);
+
+            Run(Layer(second).SimulateAreaClick());
+
+            Assert.True(Selected.SequenceEqual(new ItemBase[] { second }));
+        }
     }
 }
