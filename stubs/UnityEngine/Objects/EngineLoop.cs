@@ -5,7 +5,8 @@
 // EngineLoop.Initialize, which a host calls before it starts scripts); completes finished AsyncOperations;
 // runs Start once for each new script, then Update, the coroutines (null, nested IEnumerator/Coroutine,
 // AsyncOperation), LateUpdate, renders the enabled cameras; then destroys the Objects passed to Destroy
-// and ends the input frame.
+// and ends the input frame. The frame count goes up at the end of a step: what a host or test does between
+// steps (a simulated click, say) happens at the start of the frame that follows, as the engine's input does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,6 +65,7 @@ namespace UnityEngine
             }
             ProcessDestroys();
             Input.EndFrame();
+            Time.frameCount++;
         }
 
         // Steps frames of the given length until the condition holds or the frame budget runs out.
