@@ -10,6 +10,8 @@ namespace Brabedex.Tests.Editor
     {
         private string Shown => string.Join(", ", UnityEngine.Object.FindObjectOfType<PropertiesView>().GetAll<EditorView>(e => e.IsVisible).Select(e => e.EditorType));
 
+        private static string Field(string property) => UnityEngine.Object.FindObjectOfType<PropertiesView>().Get<FloatEditorView>(v => v.name == property).GetComponentInChildren<UnityEngine.UI.InputField>().text;
+
         [Fact]
         public void ArtboardAndThenRectangleShowTheirEditors()
         {
@@ -21,6 +23,9 @@ namespace Brabedex.Tests.Editor
             // On a selected artboard, a double click selects its item.
             Click(At(rectangle), clicks: 2);
             Assert.Equal("Item, Rectangle", Shown);
+            // Made in the middle of the 200x300 artboard, 100 wide and high; its place is counted from the
+            // artboard's top left corner, down.
+            Assert.Equal("50 100", Field("XProperty") + " " + Field("YProperty"));
         }
     }
 }

@@ -191,7 +191,7 @@ namespace Brabedex.Player.Scenes
 
             var item = EditorView(properties, "ItemEditorView", EditorType.Item, typeof(EditorView));
             FloatProperty(item, "XProperty", ItemProperty.X, typeof(FloatEditorView));
-            FloatProperty(item, "YProperty", ItemProperty.Y, typeof(FloatEditorView));
+            FloatProperty(item, "YProperty", ItemProperty.Y, typeof(InvertedFloatEditorView));
             FloatProperty(item, "WidthProperty", ItemProperty.Width, typeof(ProportionalFloatEditor));
             FloatProperty(item, "HeightProperty", ItemProperty.Height, typeof(ProportionalFloatEditor));
             BoolProperty(item, "ProportionLock", ItemProperty.IsProportionsLocked, typeof(ProportionLock));
