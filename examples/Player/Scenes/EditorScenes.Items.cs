@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Media.SVG;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using SVGImporter;
@@ -22,7 +23,7 @@ namespace Brabedex.Player.Scenes
             {
                 ItemContent(artboard);
                 artboard.Child("TargetSelection", typeof(Image)).Stretched().Inactive();
-            }, typeof(Image), typeof(Artboard));
+            }, typeof(Image), typeof(Artboard), typeof(ArtboardTarget));
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/Rectangle", "Rectangle", ItemContent, typeof(Image), typeof(Rectangle));
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/TextItem", "TextItem", text =>
             {

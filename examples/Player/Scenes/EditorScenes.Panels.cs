@@ -199,6 +199,8 @@ namespace Brabedex.Player.Scenes
             var ruller = PanelSide(bindings.Child("BindingsRuller", typeof(Image), typeof(BindingsRuller), typeof(BindingsLimits)), 200, 0, PanelRowHeight);
             var scale = PanelTop(ruller.Child("UnlimitedScale", typeof(UnlimitedScale)), 0, PanelRowHeight);
             var scaleItem = PanelScroll(scale, "ScrollRect", true, false).Child("DistanceScaleItem", typeof(DistanceScaleItem)).Sized(BindingsRuller.ItemPixelsWidth, PanelRowHeight);
+            // The scale has no ends: its scroll is unrestricted.
+            scale.GetComponentInChildren<ScrollRect>().movementType = ScrollRect.MovementType.Unrestricted;
             scaleItem.Child("Text", typeof(Text)).Stretched();
             scale.Serialized<UnlimitedScale>(nameof(UnlimitedScale.DefaultItem), scaleItem.GetComponent<DistanceScaleItem>());
             var keyframes = PanelSide(ruller.Child("KeyframesView", typeof(KeyframesView)), 0, 0, PanelRowHeight);

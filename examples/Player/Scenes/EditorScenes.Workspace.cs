@@ -99,7 +99,10 @@ namespace Brabedex.Player.Scenes
             workspace.Child("CreateExternalActionView", typeof(CreateExternalActionView));
             var actions = workspace.Child("Actions", typeof(CanvasGroup), typeof(Actions));
             var actionsPanel = actions.Child("ActionsPanel", typeof(CanvasGroup), typeof(ActionsPanel));
-            actionsPanel.Child("ActionToggle", typeof(Toggle), typeof(ActionToggle)).Child("Text", typeof(Text));
+            var actionToggle = actionsPanel.Child("ActionToggle", typeof(Toggle), typeof(ActionToggle)).Sized(100, 20);
+            actionToggle.GetComponent<Toggle>().targetGraphic = actionToggle.Child("Background", typeof(Image)).Stretched().GetComponent<Image>();
+            actionToggle.GetComponent<Toggle>().graphic = actionToggle.Child("Checkmark", typeof(Image)).Sized(10, 10).GetComponent<Image>();
+            actionToggle.Child("Text", typeof(Text)).Stretched();
             actionsPanel.Child("Spacer");
             actionsPanel.Child("SeparatorContainer");
             actions.Child("ActionsIcon");

@@ -2,9 +2,9 @@
 // Moves its content inside the viewport by drag and scroll, clamped to the content's edges; after a
 // drag the content glides on with the drag's velocity, slowing down. With movementType Elastic (the
 // default) a drag moves the content past its edges too, and content past them while no drag holds it
-// springs back within about elasticity seconds. After a frame in which the content moved or changed
-// size, LateUpdate raises onValueChanged with the normalized position and updates the vertical
-// scrollbar. Screen points are taken as world points (an overlay canvas).
+// springs back within about elasticity seconds; with Unrestricted it is never held to its edges.
+// After a frame in which the content moved or changed size, LateUpdate raises onValueChanged with the
+// normalized position and updates the vertical scrollbar. Screen points are taken as world points (an overlay canvas).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -23,6 +23,7 @@ namespace UnityEngine.UI
 
         public enum MovementType
         {
+            Unrestricted,
             Elastic,
             Clamped
         }
@@ -230,7 +231,7 @@ namespace UnityEngine.UI
             {
                 move.y = 0f;
             }
-            Vector2 clamped = pastEdges ? move : move + GetClampOffset(move);
+            Vector2 clamped = pastEdges || movementType == MovementType.Unrestricted ? move : move + GetClampOffset(move);
             if (!horizontal)
             {
                 clamped.x = 0f;

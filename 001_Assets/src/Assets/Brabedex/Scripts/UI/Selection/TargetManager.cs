@@ -1,10 +1,12 @@
 /*
  * While enabled, follows the artboard under the mouse pointer (found through its ArtboardTarget)
  * as the target of a drag, a paste or a new action. Over no other artboard, the target is the
- * default one given to Enable; the ignored artboard is never a target.
+ * default one given to Enable; the ignored artboard is never a target. The target artboard shows its
+ * target frame while it is the target.
  */
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UI;
+using Brabedex.Scripts.UI.ArtboardParts;
 
 namespace Assets.Brabedex.Scripts.UI.Selection
 {
@@ -14,7 +16,26 @@ namespace Assets.Brabedex.Scripts.UI.Selection
         private Artboard _ignoredArtboard;
         private bool _isEnabled;
 
-        public Artboard TargetArtboard { get; private set; }
+        private Artboard _targetArtboard;
+
+        public Artboard TargetArtboard
+        {
+            get { return _targetArtboard; }
+            private set
+            {
+                ShowTarget(false);
+                _targetArtboard = value;
+                ShowTarget(true);
+            }
+        }
+
+        private void ShowTarget(bool isTarget)
+        {
+            if (_targetArtboard != null && _targetArtboard.Container() != null)
+            {
+                _targetArtboard.Container().IsCurrentTarget = isTarget;
+            }
+        }
 
         public void Enable(Artboard defaultArtboard, Artboard ignoredArtboard = null)
         {

@@ -11,9 +11,10 @@ namespace Assets.Brabedex.Scripts.UI.Controls.DistanceScaleControl
     {
         private Text _distanceText;
 
-        protected override void Awake()
+        // Run before the first data is set, which may come while the scale is hidden and not yet awake.
+        protected override void DoInitialize()
         {
-            base.Awake();
+            base.DoInitialize();
             _distanceText = GetComponentInChildren<Text>(true);
         }
 
