@@ -11,7 +11,7 @@ namespace Assets.Brabedex.Scripts.UI.Controls.DistanceScaleControl
     {
         private Text _distanceText;
 
-        // Run before the first data is set, which may come while the scale is hidden and not yet awake.
+        // Found when the first data comes, which may be while the scale is hidden and the item not awake.
         protected override void DoInitialize()
         {
             base.DoInitialize();
