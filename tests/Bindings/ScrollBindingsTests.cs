@@ -80,6 +80,27 @@ namespace Brabedex.Tests.Bindings
         }
 
         [Fact]
+        public void AKeyframeDraggedAlongTheRulerMovesItsScrollPosition()
+        {
+            var x = BindX();
+
+            Run(Keyframe(20).SimulateDrag(-10 * BindingsRuller.ItemPixelsWidth / BindingsRuller.ItemUnitsWidth, 0));
+
+            Assert.Equal($"0 {x} Static, 10 {x + 100} Dynamic", KeyframesOf("X"));
+        }
+
+        [Fact]
+        public void AKeyframeDraggedToTheStartBecomesTheStaticValue()
+        {
+            var x = BindX();
+
+            Run(Keyframe(20).SimulateDrag(-20 * BindingsRuller.ItemPixelsWidth / BindingsRuller.ItemUnitsWidth, 0));
+
+            Assert.Equal($"0 {x + 100} Static", KeyframesOf("X"));
+            Assert.Equal(x + 100, Bound.X);
+        }
+
+        [Fact]
         public void ASelectedKeyframeIsDeletedAndComesBackOnUndo()
         {
             var x = BindX();

@@ -48,6 +48,15 @@ namespace Brabedex.Tests.Interactions
         }
 
         [Fact]
+        public void AnAutoActionIsTheArtboards()
+        {
+            DragAction(new ActionId(ActionType.Auto), _second);
+
+            Assert.Empty(_rectangle.Actions);
+            Assert.Equal(ActionType.Auto, _rectangle.ParentArtboard.Actions.Single().ActionId.Type);
+        }
+
+        [Fact]
         public void ASelectedTransitionIsDeletedAndComesBackOnUndo()
         {
             Run(Actions.ActionsIcon.gameObject.SimulateDrag(_second.gameObject));

@@ -212,8 +212,17 @@ namespace Brabedex.Player.Scenes
             keyframesItem.Child("Background", typeof(Image)).Stretched();
             keyframesItem.Child("NewKeyframeArea", typeof(Image), typeof(NewKeyframeArea)).Stretched();
             keyframesItem.Child("TempKeyframe", typeof(Image), typeof(TempKeyframe)).Sized(10, 10).Child("Line", typeof(Image)).Sized(1, 0);
-            keyframesItem.Child("Connections");
-            keyframesItem.Child("Keyframes");
+            foreach (var name in new[] { "Connections", "Keyframes" })
+            {
+                // The keyframes stand at their scroll positions from the row's left side, the ruler's zero.
+                var container = (RectTransform)keyframesItem.Child(name).transform;
+                container.anchorMin = container.anchorMax = new Vector2(0, 0.5f);
+            }
+            // The ruler's zero lies at the left of its scrolls' views, as the thumb's positions do.
+            foreach (var viewport in new[] { scaleItem.transform.parent.parent, keyframesContent.transform.parent })
+            {
+                ((RectTransform)viewport).pivot = new Vector2(0, 1);
+            }
             var thumb = ruller.Child("PositionThumb", typeof(Image), typeof(BindingsPositionThumb)).Sized(40, PanelRowHeight);
             thumb.Child("Text", typeof(Text)).Stretched();
             thumb.Child("DragPanel", typeof(Image)).Stretched();
