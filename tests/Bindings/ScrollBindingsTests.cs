@@ -64,6 +64,19 @@ namespace Brabedex.Tests.Bindings
         }
 
         [Fact]
+        public void AClickOnAPropertysRowAddsAKeyframeThereWithTheValueBetween()
+        {
+            var x = BindX();
+            var area = Bindings.GetComponentsInChildren<NewKeyframeArea>().Single(a => a.GetComponentInParent<KeyframesListViewItem>().Data.PropertyName == "X");
+            var point = new Vector2(area.RectTransform.rect.xMin + 10 * BindingsRuller.ItemPixelsWidth / BindingsRuller.ItemUnitsWidth, 0);
+
+            Run(area.MoveMouseToPosition(point));
+            Run(new TestClicker { Offset = area.GetScreenPosition(point) - area.gameObject.GetClickPosition() }.SimulateClick(area));
+
+            Assert.Equal($"0 {x} Static, 10 {x + 50} Dynamic, 20 {x + 100} Dynamic", KeyframesOf("X"));
+        }
+
+        [Fact]
         public void AClickedKeyframeTakesTheThumbAndTheBoundItemsNewValue()
         {
             var x = BindX();
