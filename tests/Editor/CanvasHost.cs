@@ -1,4 +1,6 @@
 using System.Linq;
+using Assets.Brabedex.Scripts.UI.ActionsParts;
+using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
@@ -24,6 +26,24 @@ namespace Brabedex.Tests.Editor
                 Run(Workspace.TopPanel.Get<Button>(b => b.name == "RectangleButton").SimulateAreaClick());
             }
             return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+        }
+
+        // Two artboards with a rectangle each, the second one's moved right; a Click interaction from the
+        // rectangle on the artboard named to the other, dragged from the actions control. The first
+        // artboard is the home one.
+        protected ArtboardTransition AddClickInteraction(bool fromSecond, out Rectangle moved)
+        {
+            var first = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            Run(Workspace.TopPanel.Get<Button>(b => b.name == "ArtboardButton").SimulateAreaClick());
+            var second = Workspace.SelectedArtboard;
+            moved = AddRectangle();
+            Drag(At(moved), new Vector2(60, 0));
+            var source = fromSecond ? moved : rectangle;
+            Click(At(source));
+            Run(Workspace.Actions.ActionsIcon.SimulateAreaClick());
+            Run(Workspace.Actions.Get<ActionToggle>(t => t.isActiveAndEnabled && t.ActionId.Type == ActionType.Click).SimulateDrag(fromSecond ? first : second));
+            return (ArtboardTransition)((ToArtboardItemAction)source.Actions.Single()).GetTransition();
         }
 
         protected static Vector2 At(Component component) => component.gameObject.GetClickPosition();

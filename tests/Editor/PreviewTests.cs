@@ -19,5 +19,24 @@ namespace Brabedex.Tests.Editor
             Assert.Equal(size, preview.RectTransform.rect.size);
             Assert.Equal(UnityEngine.Vector3.one, preview.transform.localScale);
         }
+
+        [Fact]
+        public void ClickInteractionPlaysIntoTheHomeArtboard()
+        {
+            var transition = AddClickInteraction(true, out var moved);
+            Assert.True(transition.Target.IsHome);
+            var preview = Workspace.Preview.Artboard;
+            Step(5);
+            Assert.Equal(moved.ParentArtboard.ItemName, preview.ItemName);
+            var item = preview.GetCorrespondingItem(moved);
+            var start = item.LocalPosition;
+            var end = transition.Target.GetCorrespondingItem(moved).LocalPosition;
+
+            Click(At(item));
+            Assert.Equal(transition.Target.ItemName, preview.ItemName);
+            Assert.InRange(item.LocalPosition.x, end.x + 1, start.x - 1);
+            Step(20);
+            Assert.Equal(end, item.LocalPosition);
+        }
     }
 }

@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,10 +33,11 @@ namespace Brabedex.Tests.Interactions
             return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
         }
 
-        // A click off the selection, then the pointer over the item and a click on it.
+        // A click off the selection (on the background beside the artboard, which stands in the middle), then the
+        // pointer over the item and a click on it.
         protected void Select(Component item)
         {
-            Run(Workspace.Background.SimulateAreaClick());
+            Run(new TestClicker { Offset = new Vector2(-400, 0) }.SimulateClick(Workspace.Background));
             Run(item.MoveMouseToCenter());
             Run(item.SimulateAreaClick());
         }

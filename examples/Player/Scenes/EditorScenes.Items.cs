@@ -42,8 +42,9 @@ namespace Brabedex.Player.Scenes
 
         private static void ItemContent(GameObject item)
         {
-            item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
-            // The children's origin is the item's top left corner (ItemBase.DefaultChildrenOffset).
+            // The origin of the content and of the children is the item's top left corner, as an item's own is
+            // (WorkspaceConstants.DefaultAnchor, ItemBase.DefaultChildrenOffset); a preview's scroll lies there.
+            ((RectTransform)item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched().transform).pivot = new Vector2(0, 1);
             var children = (RectTransform)item.Child("Children").transform;
             children.anchorMin = children.anchorMax = new Vector2(0, 1);
             children.sizeDelta = Vector2.zero;
