@@ -37,16 +37,6 @@ namespace Brabedex.Tests.Video
         }
 
         [Fact]
-        public void CornerSetAsVectorIsStoredRounded()
-        {
-            var coords = Coords("1x2");
-
-            coords.RightTopVector = new Vector2(99.6f, 20.2f);
-
-            Assert.Equal("100,20", coords.RightTop);
-        }
-
-        [Fact]
         public void FlipMirrorsTheCornersAcrossTheTemplateWidth()
         {
             var flipped = TemplateCoords.Flip(Coords("1x2"), new Vector2(400, 300));

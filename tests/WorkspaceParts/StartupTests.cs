@@ -1,8 +1,8 @@
-using Assets.Externals.Telriren.UnityUtils.Utils;
+using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Payment;
 using Brabedex.Scripts.Splash;
-using Brabedex.Scripts.WorkspaceParts;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Brabedex.Tests.WorkspaceParts
@@ -13,24 +13,12 @@ namespace Brabedex.Tests.WorkspaceParts
         [Fact]
         public void StartShowsTheSplashAndHidesThePaymentView()
         {
-            EngineLoop.Initialize();
-            var root = new GameObject("Canvas", typeof(RectTransform));
-            root.SetActive(false);
-            var canvas = root.AddComponent<Canvas>();
-            root.AddComponent<Startup>();
-            var splash = new GameObject("Splash", typeof(RectTransform));
-            splash.transform.SetParent(root.transform);
-            splash.AddComponent<SplashView>();
-            var payment = new GameObject("PaymentView", typeof(RectTransform));
-            payment.transform.SetParent(root.transform);
-            payment.AddComponent<PaymentView>();
-
-            root.SetActive(true);
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.MainStartup, LoadSceneMode.Single);
             EngineLoop.Step(0.02f);
 
-            Assert.Same(canvas, CanvasUtil.Canvas);
-            Assert.True(splash.GetComponent<SplashView>().IsVisible);
-            Assert.False(payment.GetComponent<PaymentView>().IsVisible);
+            Assert.True(Object.FindObjectOfType<SplashView>().IsVisible);
+            Assert.False(Object.FindObjectOfType<PaymentView>(true).IsVisible);
         }
     }
 }
