@@ -59,17 +59,11 @@ namespace Brabedex.Tests.Files
         [Fact]
         public void ExampleOfTheSplashOpensAsANewDocument()
         {
-            // The examples that the build ships in StreamingAssets: one saved here by the editor.
-            Run(ClickFileMenu("New from Template", IPhone.Label));
-            FileBrowser.SaveFileAnswer = Path.Combine(Application.streamingAssetsPath, BrabedexFileConstants.ExamplesFolder, "Basic.brabedex");
-            Directory.CreateDirectory(Path.GetDirectoryName(FileBrowser.SaveFileAnswer));
-            Run(ClickFileMenu("Save as..."));
-
             SceneManager.LoadSceneAsync(Scenes.MainStartup, LoadSceneMode.Single);
             Step();
             var example = Object.FindObjectOfType<SplashFilesView>().GetComponentsInChildren<Button>().First(b => b.name == "BasicExampleButton");
             Run(example.SimulateAreaClick());
-            Assert.True(EngineLoop.StepUntil(() => (Workspace = Object.FindObjectOfType<Workspace>())?.Current != null && Document == "375x667", Frame, 100));
+            Assert.True(EngineLoop.StepUntil(() => (Workspace = Object.FindObjectOfType<Workspace>())?.Current != null && Document == "375x667, 375x667", Frame, 100));
             Assert.Equal(Messages.FileManager.Untitled, DocumentName);
         }
 

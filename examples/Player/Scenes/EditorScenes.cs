@@ -27,8 +27,8 @@ namespace Brabedex.Player.Scenes
         private const string MachineFFMpeg = "/usr/bin/ffmpeg";
 
         // The prefabs and settings assets that the editor's code loads through Resources, and the files of
-        // StreamingAssets. The licence file is not to be had: an empty one stands in, so it stays refused.
-        // The build's program is Brabedex.exe, which the editor starts for another window: this host's own.
+        // StreamingAssets (an example document beside this host). The licence file is not to be had: an empty
+        // one stands in, so it stays refused. The build's program is Brabedex.exe, which the editor starts for another window: this host's own.
         public static void RegisterAssets()
         {
             var host = typeof(EditorScenes).Assembly.Location;
@@ -43,6 +43,13 @@ namespace Brabedex.Player.Scenes
             if (!File.Exists(licence))
             {
                 File.WriteAllBytes(licence, new byte[0]);
+            }
+            var shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
+            foreach (var file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(Application.streamingAssetsPath, file.Substring(shipped.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
             }
             if (!File.Exists(CaptureConstants.FFMpegPath) && File.Exists(MachineFFMpeg))
             {
