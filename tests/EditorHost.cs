@@ -1,10 +1,14 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Splash;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Brabedex.Tests
@@ -53,6 +57,33 @@ namespace Brabedex.Tests
                 EngineLoop.Step(Frame);
             }
             return condition();
+        }
+
+        // A click on one of the top panel's buttons, by its name.
+        protected void ClickTopPanel(string button)
+        {
+            Run(Workspace.TopPanel.Get<Button>(b => b.name == button).SimulateAreaClick());
+        }
+
+        // A rectangle made at once on the selected artboard, as the top panel's button does with Alt held; it
+        // is selected.
+        protected Rectangle AddRectangle()
+        {
+            using (new TestsKeyPress(KeyCode.LeftAlt))
+            {
+                ClickTopPanel("RectangleButton");
+            }
+            return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+        }
+
+        // Keys held down for a frame, then let go.
+        protected static void Press(params KeyCode[] keys)
+        {
+            using (new TestsKeyPress(keys))
+            {
+                Step();
+            }
+            Step();
         }
 
         protected static void Step(int frames = 1)

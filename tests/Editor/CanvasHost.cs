@@ -8,7 +8,6 @@ using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Brabedex.Tests.Editor
 {
@@ -18,16 +17,6 @@ namespace Brabedex.Tests.Editor
     /// </summary>
     public abstract class CanvasHost : EditorHost
     {
-        // A rectangle made at once (Alt and the top panel's button) on the selected artboard, and selected.
-        protected Rectangle AddRectangle()
-        {
-            using (new TestsKeyPress(KeyCode.LeftAlt))
-            {
-                Run(Workspace.TopPanel.Get<Button>(b => b.name == "RectangleButton").SimulateAreaClick());
-            }
-            return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
-        }
-
         // Two artboards with a rectangle each, the second one's moved right; a Click interaction from the
         // rectangle on the artboard named to the other, dragged from the actions control. The first
         // artboard is the home one.
@@ -35,7 +24,7 @@ namespace Brabedex.Tests.Editor
         {
             var first = Workspace.SelectedArtboard;
             var rectangle = AddRectangle();
-            Run(Workspace.TopPanel.Get<Button>(b => b.name == "ArtboardButton").SimulateAreaClick());
+            ClickTopPanel("ArtboardButton");
             var second = Workspace.SelectedArtboard;
             moved = AddRectangle();
             Drag(At(moved), new Vector2(60, 0));

@@ -44,7 +44,7 @@ namespace Brabedex.Tests.Editor
         public void SymbolInstanceMenuEditsTheSymbol()
         {
             AddRectangle();
-            Run(Workspace.TopPanel.Get<Button>(b => b.name == "CreateSymbolButton").SimulateAreaClick());
+            ClickTopPanel("CreateSymbolButton");
             var dialog = Object.FindObjectOfType<CreateSymbolDialog>();
             dialog.SetSymbolName("Card");
             Run(dialog.CreateButton.SimulateAreaClick());

@@ -41,10 +41,5 @@ namespace Brabedex.Tests.Files
                 await menu.GetComponentsInChildren<ContextMenuItem>().Last(i => i.Data?.Name == entry).SimulateAreaClick();
             }
         }
-
-        protected void ClickTopPanel(string button)
-        {
-            Run(Workspace.TopPanel.GetComponentsInChildren<Button>().First(b => b.name == button).SimulateAreaClick());
-        }
     }
 }

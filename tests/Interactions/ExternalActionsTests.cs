@@ -17,7 +17,7 @@ namespace Brabedex.Tests.Interactions
         public void AnActionDroppedOnTheExternalTargetInASymbolIsOfferedByTheSymbolsItem()
         {
             AddRectangle();
-            Run(Click("CreateSymbolButton"));
+            ClickTopPanel("CreateSymbolButton");
             var dialog = Workspace.Dialogs.GetComponentInChildren<CreateSymbolDialog>();
             dialog.GetComponentInChildren<InputField>().text = "Button";
             Run(dialog.CreateButton.SimulateAreaClick());
@@ -30,7 +30,7 @@ namespace Brabedex.Tests.Interactions
             var external = (ExternalAction)inner.Actions.Single();
             Assert.NotNull(Workspace.Transitions.GetComponentInChildren<ArtboardExternalTransitionView>());
             Run(Workspace.GetComponentInParent<Canvas>().GetComponentInChildren<DocumentPathPart>().SimulateAreaClick());
-            Run(Click("ArtboardButton"));
+            ClickTopPanel("ArtboardButton");
             var second = Workspace.SelectedArtboard;
             Select(symbolItem);
             DragAction(new ActionId(symbolItem.SymbolData.GetSymbol().Events.GetTransition(external)), second);

@@ -22,7 +22,7 @@ namespace Brabedex.Tests.Interactions
         public TransitionsTests()
         {
             _rectangle = AddRectangle();
-            Run(Click("ArtboardButton"));
+            ClickTopPanel("ArtboardButton");
             _second = Workspace.SelectedArtboard;
             Select(_rectangle);
         }

@@ -20,7 +20,7 @@ namespace Brabedex.Tests.Items
         [Fact]
         public void TheArtboardButtonAddsAnArtboard()
         {
-            Click("ArtboardButton");
+            ClickTopPanel("ArtboardButton");
 
             Assert.Equal(2, Workspace.Current.ArtboardsCount);
             Assert.Equal(Workspace.Current.Root.Last(), Workspace.SelectedArtboard);
@@ -29,7 +29,7 @@ namespace Brabedex.Tests.Items
         [Fact]
         public void TheRectangleButtonShowsItsCursorAndAClickOnTheArtboardAddsARectangle()
         {
-            Click("RectangleButton");
+            ClickTopPanel("RectangleButton");
             Assert.Equal("CreateRectangleCursor", Cursor.CurrentTexture?.name);
             Run(Workspace.SelectedArtboard.SimulateAreaClick());
 

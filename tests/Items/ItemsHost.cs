@@ -9,7 +9,6 @@ using Assets.Telriren.UnityUtils.InputProcessing;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Brabedex.Tests.Items
 {
@@ -23,11 +22,6 @@ namespace Brabedex.Tests.Items
         // The items of the selected artboard, bottom first.
         protected ItemBase[] Layers => Workspace.SelectedArtboard.Node.Children.Select(n => n.Item).ToArray();
 
-        protected void Click(string topPanelButton)
-        {
-            Run(Workspace.TopPanel.Get<Button>(b => b.name == topPanelButton).SimulateAreaClick());
-        }
-
         // The combination's keys held for a frame, then let go.
         protected static void Press(KeyCombination keys)
         {
@@ -35,21 +29,7 @@ namespace Brabedex.Tests.Items
             if (keys.Ctrl == KeyState.On) held.Add(KeyCode.LeftControl);
             if (keys.Shift == KeyState.On) held.Add(KeyCode.LeftShift);
             if (keys.Alt == KeyState.On) held.Add(KeyCode.LeftAlt);
-            using (new TestsKeyPress(held.ToArray()))
-            {
-                Step();
-            }
-            Step();
-        }
-
-        // A rectangle made at once, as the rectangle button does with Alt held; it is selected.
-        protected Rectangle AddRectangle()
-        {
-            using (new TestsKeyPress(KeyCode.LeftAlt))
-            {
-                Click("RectangleButton");
-            }
-            return (Rectangle)Selected.Single();
+            Press(held.ToArray());
         }
 
         // A right click on what is under the pointer, at the offset from the target's centre, then the menu's entry.

@@ -33,13 +33,13 @@ namespace Brabedex.Tests.Items
             AddRectangle();
             Run(Layer(bottom).SimulateAreaClick());
 
-            Click("UpButton");
+            ClickTopPanel("UpButton");
             Assert.Equal(1, bottom.Index);
-            Click("DownButton");
+            ClickTopPanel("DownButton");
             Assert.Equal(0, bottom.Index);
             using (new TestsKeyPress(KeyCode.LeftAlt))
             {
-                Click("UpButton");
+                ClickTopPanel("UpButton");
             }
             Assert.Equal(2, bottom.Index);
         }

@@ -21,7 +21,7 @@ namespace Brabedex.Tests.Items
         // The selection made a symbol through the top panel's button and the dialog's name.
         private SymbolItem CreateSymbol(string name)
         {
-            Click("CreateSymbolButton");
+            ClickTopPanel("CreateSymbolButton");
             var dialog = Workspace.Dialogs.CreateSymbol;
             Assert.True(dialog.IsVisible);
             dialog.Get<InputField>().text = name;

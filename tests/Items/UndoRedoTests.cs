@@ -18,14 +18,14 @@ namespace Brabedex.Tests.Items
             Press(ControlsConstants.Group);
             var group = Layers.Single();
             Run(Layer(second).SimulateAreaClick());
-            Click("DownButton");
+            ClickTopPanel("DownButton");
 
-            Click("UndoButton");
+            ClickTopPanel("UndoButton");
             Assert.True(group.Node.Children.Select(n => n.Item).SequenceEqual(new ItemBase[] { first, second }));
-            Click("UndoButton");
+            ClickTopPanel("UndoButton");
             Assert.True(Layers.SequenceEqual(new ItemBase[] { first, second }));
-            Click("RedoButton");
-            Click("RedoButton");
+            ClickTopPanel("RedoButton");
+            ClickTopPanel("RedoButton");
             Assert.True(group.Node.Children.Select(n => n.Item).SequenceEqual(new ItemBase[] { second, first }));
             Assert.False(Workspace.TopPanel.RedoButton.interactable);
         }
