@@ -39,15 +39,22 @@ namespace Brabedex.Tests.Editor
 
         protected static void Click(Vector2 point, MouseButton? button = null, int clicks = 1)
         {
-            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
-            Step(2);
+            MoveOver(point);
             var target = MouseSimulation.ObjectAt(point);
             Run(new TestClicker { Button = button ?? MouseButton.Left, ClickCount = clicks, Offset = point - target.GetClickPosition() }.SimulateClick(target));
         }
 
         protected static void Drag(Vector2 from, Vector2 offset)
         {
+            MoveOver(from);
             Run(from.SimulateDragTo(from + offset));
+        }
+
+        // The pointer comes over the point, and the program sees what lies under it.
+        private static void MoveOver(Vector2 point)
+        {
+            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
+            Step(2);
         }
 
         protected void ClickMenu(string entry)

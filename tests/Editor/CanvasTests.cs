@@ -1,8 +1,10 @@
 using System.Linq;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.Transformations;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
+using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using UnityEngine;
@@ -26,6 +28,18 @@ namespace Brabedex.Tests.Editor
             Drag(At(rectangle), new Vector2(30, -20));
 
             Assert.Equal(start + new Vector2(30, -20), rectangle.PositionInArtboard);
+        }
+
+        [Fact]
+        public void TwoSelectedRectanglesAreDraggedTogether()
+        {
+            var (first, second) = SelectTwoRectangles();
+            var starts = new[] { first.PositionInArtboard, second.PositionInArtboard };
+            var offset = new Vector2(20, -30);
+
+            Drag(At(second), offset);
+
+            Assert.Equal(new[] { starts[0] + offset, starts[1] + offset }, new[] { first.PositionInArtboard, second.PositionInArtboard });
         }
 
         [Fact]
@@ -54,6 +68,19 @@ namespace Brabedex.Tests.Editor
             ClickMenu(Messages.ContextMenu.EditSymbol);
 
             Assert.Equal("Card", Workspace.Current.Name);
+        }
+
+        // A rectangle moved left, a second one made beside it, both selected by Shift and a click.
+        private (Rectangle, Rectangle) SelectTwoRectangles()
+        {
+            var first = AddRectangle();
+            Drag(At(first), new Vector2(-150, 0));
+            var second = AddRectangle();
+            using (new TestsKeyPress(KeyCode.LeftShift))
+            {
+                Click(At(first));
+            }
+            return (first, second);
         }
     }
 }

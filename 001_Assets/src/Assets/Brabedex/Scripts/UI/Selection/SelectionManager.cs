@@ -1,7 +1,7 @@
 /*
  * Holds the workspace's selected items and its selected transition. Selecting changes the items'
  * IsSelected flags and raises the change events; a held multiselect key adds to or removes from
- * the selection instead of replacing it.
+ * the selection instead of replacing it, and an item already selected keeps the selection as it is.
  */
 using System;
 using System.Collections.Generic;
@@ -78,7 +78,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
                 }
                 SelectItems(items);
             }
-            else
+            else if (!SelectedItems.Contains(selectable))
             {
                 SelectItems(new List<ISelectable> { selectable });
             }
