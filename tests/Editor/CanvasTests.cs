@@ -43,6 +43,18 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void MenuOfTwoSelectedRectanglesGroupsBoth()
+        {
+            var (first, second) = SelectTwoRectangles();
+
+            Click(At(second), MouseButton.Right);
+            ClickMenu(Messages.ContextMenu.Group);
+
+            var group = Workspace.SelectedArtboard.EnumerateChildren().Single();
+            Assert.True(first.Parent == group && second.Parent == group);
+        }
+
+        [Fact]
         public void HandleOfASelectedItemResizesIt()
         {
             var rectangle = AddRectangle();

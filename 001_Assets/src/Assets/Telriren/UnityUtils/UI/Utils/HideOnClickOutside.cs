@@ -9,6 +9,15 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
         // The frame of the last hiding: the click that hid the object must not show it again.
         protected int HideFrame { get; private set; } = -1;
 
+        // The frame of the last showing: the press that showed the object must not hide it.
+        private int _showFrame = -1;
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            _showFrame = Time.frameCount;
+        }
+
         public void Hide()
         {
             IsVisible = false;
@@ -17,7 +26,7 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
 
         private void Update()
         {
-            if (InputUtil.AnyMouseButtonDown() && !UIUtil.RaycastMousePointer(gameObject))
+            if (Time.frameCount != _showFrame && InputUtil.AnyMouseButtonDown() && !UIUtil.RaycastMousePointer(gameObject))
             {
                 Hide();
             }
