@@ -1,5 +1,7 @@
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
+using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.Transformations;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
@@ -69,17 +71,30 @@ namespace Brabedex.Tests.Editor
         [Fact]
         public void SymbolInstanceMenuEditsTheSymbol()
         {
-            AddRectangle();
-            ClickTopPanel("CreateSymbolButton");
-            var dialog = Object.FindObjectOfType<CreateSymbolDialog>();
-            dialog.SetSymbolName("Card");
-            Run(dialog.CreateButton.SimulateAreaClick());
-            var instance = (SymbolItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
-
-            Click(At(instance), MouseButton.Right);
+            Click(At(AddSymbolInstance()), MouseButton.Right);
             ClickMenu(Messages.ContextMenu.EditSymbol);
 
             Assert.Equal("Card", Workspace.Current.Name);
+        }
+
+        [Fact]
+        public void DoubleClickOnASymbolInstanceEntersTheSymbol()
+        {
+            Click(At(AddSymbolInstance()), clicks: 2);
+
+            Assert.Equal("Card", Workspace.Current.Name);
+        }
+
+        [Fact]
+        public void DoubleClickOnATextEditsIt()
+        {
+            AddRectangle();
+            Press(ControlsConstants.CreateText);
+            var text = (TextItem)Workspace.Selection.SelectedItems.Single().Item;
+
+            Click(At(text), clicks: 2);
+
+            Assert.Same(text, Workspace.EditingText);
         }
 
         // A rectangle moved left, a second one made beside it, both selected by Shift and a click.
@@ -93,6 +108,17 @@ namespace Brabedex.Tests.Editor
                 Click(At(first));
             }
             return (first, second);
+        }
+
+        // A rectangle made a symbol named Card, from the top panel; its instance.
+        private SymbolItem AddSymbolInstance()
+        {
+            AddRectangle();
+            ClickTopPanel("CreateSymbolButton");
+            var dialog = Object.FindObjectOfType<CreateSymbolDialog>();
+            dialog.SetSymbolName("Card");
+            Run(dialog.CreateButton.SimulateAreaClick());
+            return (SymbolItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
         }
     }
 }

@@ -1,6 +1,7 @@
 /*
  * The focus view of an item in an artboard: it also carries the item's drag and drop. A press on it
- * goes on to the workspace, which selects the focused item, as a press on an artboard's name does.
+ * goes on to the workspace, which selects the focused item, as a press on an artboard's name does;
+ * a click goes on to the item's container (a double click enters a symbol or edits a text).
  */
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ArtboardParts;
@@ -11,7 +12,7 @@ using UnityEngine.EventSystems;
 namespace Assets.Brabedex.Scripts.Focus
 {
     [ResourcesPath("Prefabs/UI/ItemFocusView")]
-    public class ItemFocusView : FocusView, IPointerDownHandler
+    public class ItemFocusView : FocusView, IPointerDownHandler, IPointerClickHandler
     {
         public static ItemFocusView Instantiate(Workspace workspace, ItemEditContainer container)
         {
@@ -32,6 +33,11 @@ namespace Assets.Brabedex.Scripts.Focus
         public void OnPointerDown(PointerEventData eventData)
         {
             this.ExecuteParentHierarchy(eventData, ExecuteEvents.pointerDownHandler);
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            ExecuteEvents.Execute(ItemContainer.gameObject, eventData, ExecuteEvents.pointerClickHandler);
         }
     }
 }
