@@ -1,22 +1,23 @@
 using System;
 using System.IO;
 using System.Linq;
-using Assets.Telriren.UnityUtils.UI;
-using Assets.Telriren.UnityUtils.UI.Containers;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Brabedex.Player.Scenes;
 using Brabedex.Scripts.MirrorApp.FilesList;
-using Brabedex.Scripts.MirrorApp.FilesList.Dialogs;
 using Brabedex.Scripts.MirrorApp.FilesList.Sorting;
 using Brabedex.Scripts.PreviewApp.FileSystem;
 using Brabedex.Scripts.PreviewApp.FilesList;
-using UIWidgets;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Brabedex.Tests.MirrorApp
 {
     /// <summary>
-    /// The Mirror app's file list as its scene holds it, before its start searches the disk.
+    /// The Mirror app's file list as its scene loads it, with three files that the app knows from before:
+    /// b changed in 2020 and used in January, a changed in 2022 and never used, c changed in 2021 and used in
+    /// February; the list is shown once the app's search of the disk ends.
     /// </summary>
     [Collection("Engine")]
     public class MirrorFilesSearchTests : EngineHost
@@ -27,39 +28,29 @@ namespace Brabedex.Tests.MirrorApp
 
         public MirrorFilesSearchTests()
         {
-            var root = new GameObject("Files", typeof(RectTransform));
-            root.SetActive(false);
-            _view = root.AddComponent<MirrorFilesView>();
-            var search = Child("Search", Child("Header", root), typeof(MirrorFilesSearch));
-            Child("Checkmark", Child("SearchToggle", search, typeof(Toggle)));
-            Child("Input", search, typeof(InputField));
-            Child("Loader", Child("List", root, typeof(ScrollRectEx), typeof(MirrorFilesListView)), typeof(ScrollRectLoader));
-            Child("NoFilesFound", Child("Content", root), typeof(Button));
-            var error = Child("ErrorDialog", Child("ModalCover", root, typeof(MirrorDialogs)), typeof(MirrorErrorDialog));
-            Child("Text", error, typeof(Text));
-            Child("Text", Child("CancelButton", error, typeof(Button), typeof(ButtonParts)), typeof(Text));
-            root.SetActive(true);
-            _search = search.GetComponent<MirrorFilesSearch>();
             Directory.CreateDirectory(_folder);
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.Delete(Path.Combine(Application.persistentDataPath, ".files.data"));
+            var known = new MirrorFiles();
+            known.Add(NewFile("b", 2020)).LastUsed = new DateTime(2026, 1, 1);
+            known.Add(NewFile("a", 2022));
+            known.Add(NewFile("c", 2021)).LastUsed = new DateTime(2026, 2, 1);
+            known.Save();
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
+            EngineLoop.Step(1f / 30);
+            _view = UnityEngine.Object.FindObjectOfType<MirrorFilesView>();
+            _search = _view.GetComponentInChildren<MirrorFilesSearch>();
+            MirrorTesting.StepUntil(() => _view.ListView.DataSource.Contains(MirrorFile.Loading));
+            Assert.True(MirrorTesting.StepUntil(() => !_view.ListView.DataSource.Contains(MirrorFile.Loading), 600));
         }
 
-        private static GameObject Child(string name, GameObject parent, params Type[] components)
-        {
-            var child = new GameObject(name, typeof(RectTransform));
-            child.transform.SetParent(parent.transform);
-            foreach (var component in components)
-            {
-                child.AddComponent(component);
-            }
-            return child;
-        }
-
-        private MirrorFile File(string name, int changedYear, int? usedMonth = null)
+        private string NewFile(string name, int changedYear)
         {
             var path = Path.Combine(_folder, name + ".brabedex");
-            System.IO.File.WriteAllText(path, name);
-            System.IO.File.SetLastWriteTime(path, new DateTime(changedYear, 1, 1));
-            return new MirrorFile(path) { LastUsed = usedMonth.HasValue ? new DateTime(2026, usedMonth.Value, 1) : (DateTime?)null };
+            File.WriteAllText(path, name);
+            File.SetLastWriteTime(path, new DateTime(changedYear, 1, 1));
+            return path;
         }
 
         private string[] Shown()
@@ -67,35 +58,47 @@ namespace Brabedex.Tests.MirrorApp
             return _view.ListView.DataSource.Select(f => f == MirrorFile.Loading ? "..." : f.FileNameWithoutExtension).ToArray();
         }
 
-        [Fact]
-        public void ListFollowsTheChosenSortingWithTheLoadingRowLast()
+        // The sorting button pressed, then one of its popup's buttons.
+        private void SortBy(string button)
         {
-            _search.DataSource = new ObservableList<MirrorFile> { File("b", 2020, 1), MirrorFile.Loading, File("a", 2022), File("c", 2021, 2) };
+            var sorting = _view.GetComponentInChildren<MirrorSorting>();
+            foreach (var name in new[] { "SortingButton", button })
+            {
+                var press = sorting.GetComponentsInChildren<Button>().Single(b => b.name == name).SimulateAreaClick();
+                Assert.True(MirrorTesting.StepUntil(() => press.IsCompleted));
+            }
+            Assert.False(sorting.GetComponentInChildren<SortingPopup>(true).IsVisible);
+        }
 
-            Assert.Equal(new[] { "a", "b", "c", "..." }, Shown());
-            _view.SetSorting(SortingType.LastChanged);
-            Assert.Equal(new[] { "a", "c", "b", "..." }, Shown());
-            _view.SetSorting(SortingType.LastUsed);
-            Assert.Equal(new[] { "c", "b", "a", "..." }, Shown());
-            _search.Add(File("d", 2019, 3));
+        [Fact]
+        public void ListIsSortedByTheButtonsOfTheSortingPopupWithTheLoadingRowLast()
+        {
+            Assert.Equal(new[] { "a", "b", "c" }, Shown());
+            SortBy("LastAddedButton");
+            Assert.Equal(new[] { "a", "c", "b" }, Shown());
+            SortBy("LastUsedButton");
+            Assert.Equal(new[] { "c", "b", "a" }, Shown());
+            _search.Add(MirrorFile.Loading);
+            _search.Add(new MirrorFile(NewFile("d", 2019)) { LastUsed = new DateTime(2026, 3, 1) });
             Assert.Equal(new[] { "d", "c", "b", "a", "..." }, Shown());
+            SortBy("ByNameButton");
+            Assert.Equal(new[] { "a", "b", "c", "d", "..." }, Shown());
         }
 
         [Fact]
         public void SearchShowsMatchingNamesUntilItIsTurnedOff()
         {
-            _search.DataSource = new ObservableList<MirrorFile> { File("Login screen", 2020), File("Checkout", 2021), MirrorFile.Loading };
             var toggle = _search.GetComponentInChildren<Toggle>();
             var input = _search.GetComponentInChildren<InputField>(true);
 
             toggle.isOn = true;
-            input.text = "LOG";
+            input.text = "B";
 
             Assert.True(input.gameObject.activeSelf);
-            Assert.Equal(new[] { "Login screen", "..." }, Shown());
+            Assert.Equal(new[] { "b" }, Shown());
             toggle.isOn = false;
             Assert.False(input.gameObject.activeSelf);
-            Assert.Equal(new[] { "Checkout", "Login screen", "..." }, Shown());
+            Assert.Equal(new[] { "a", "b", "c" }, Shown());
         }
     }
 }

@@ -6,6 +6,7 @@ using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UI.Containers;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.MirrorApp.FilesList.Dialogs;
+using Brabedex.Scripts.MirrorApp.FilesList.Sorting;
 using Brabedex.Scripts.Notification;
 using Brabedex.Scripts.PreviewApp;
 using Brabedex.Scripts.PreviewApp.FileSystem;
@@ -27,9 +28,21 @@ namespace Brabedex.Player.Scenes
         {
             var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
             var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
-            var search = files.Child("Header").Child("Search", typeof(MirrorFilesSearch));
+            var header = AtTop(files.Child("Header"), 160);
+            var search = header.Child("Search", typeof(MirrorFilesSearch));
             search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
             search.Child("Input", typeof(InputField));
+            // The sorting button at the header's right end and, below it, its popup with a button a row.
+            var sorting = header.Child("Sorting", typeof(MirrorSorting)).Sized(160, 160);
+            var sortingRect = (RectTransform)sorting.transform;
+            sortingRect.anchorMin = sortingRect.anchorMax = new Vector2(1, 0.5f);
+            sortingRect.anchoredPosition = new Vector2(-80, 0);
+            sorting.Child("SortingButton", typeof(Button)).Stretched();
+            var popup = sorting.Child("SortingPopup", typeof(SortingPopup)).Sized(400, 360);
+            ((RectTransform)popup.transform).anchoredPosition = new Vector2(-120, -260);
+            AtTop(popup.Child("ByNameButton", typeof(Button)), 120);
+            AtTop(popup.Child("LastUsedButton", typeof(Button)), 120, 120);
+            AtTop(popup.Child("LastAddedButton", typeof(Button)), 120, 240);
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
             var content = AtTop(list.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_content", content.transform);
@@ -63,14 +76,15 @@ namespace Brabedex.Player.Scenes
             canvas.Child("NotificationView", typeof(CanvasGroup), typeof(NotificationView)).Child("Text", typeof(Text));
         }
 
-        // Stretched across its parent's top, growing down: a vertical list's content and rows.
-        private static GameObject AtTop(GameObject gameObject, float height)
+        // Stretched across its parent's top (or a row lower by top), growing down: a vertical list's content and rows.
+        private static GameObject AtTop(GameObject gameObject, float height, float top = 0)
         {
             var rect = (RectTransform)gameObject.transform;
             rect.anchorMin = new Vector2(0, 1);
             rect.anchorMax = Vector2.one;
             rect.pivot = new Vector2(0.5f, 1);
             rect.sizeDelta = new Vector2(0, height);
+            rect.anchoredPosition = new Vector2(0, -top);
             return gameObject;
         }
 
