@@ -16,12 +16,13 @@ using UnityEngine.SceneManagement;
 namespace Brabedex.Player
 {
     /// <summary>
-    /// The example host: does the engine's part for one of the three programs on the engine stand-in and no
+    /// The example host: does the engine's part for one of the programs on the engine stand-in and no
     /// more. It builds the objects of each scene as the program loads it, gives Resources the assets that the
     /// code loads, passes its command line on, steps the frames and prints what the program shows.
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
     ///   mono Player.exe web "http://host/page?id=..."                           the web player
+    ///   mono Player.exe keys                                                    the key pair generation
     /// PLAYER_FRAMES sets how many frames run, at 30 a second (default 600), unless the program quits before.
     /// The outside services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on
     /// 4568, where the web player finds the published prototypes too, and Figma's web API on 4569; Cognito
@@ -45,6 +46,10 @@ namespace Brabedex.Player
                     Application.absoluteURL = args.ElementAtOrDefault(1) ?? string.Empty;
                     firstScene = Scenes.Scenes.WebPlayer;
                     shows = WebPlayerScene.Shows;
+                    break;
+                case "keys":
+                    firstScene = Scenes.Scenes.GenerateKeys;
+                    shows = GenerateKeysScene.Shows;
                     break;
                 default:
                     firstScene = Scenes.Scenes.MainStartup;

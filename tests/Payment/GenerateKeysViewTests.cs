@@ -1,7 +1,10 @@
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Payment;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,28 +16,17 @@ namespace Brabedex.Tests.Payment
         [Fact]
         public void ViewShowsAKeyPairWhosePublicKeyVerifiesWhatThePrivateKeySigned()
         {
-            EngineLoop.Initialize();
-            var view = new GameObject("GenerateKeysView", typeof(RectTransform));
-            view.SetActive(false);
-            view.AddComponent<GenerateKeysView>();
-            InputField Field(string name)
-            {
-                var field = new GameObject(name, typeof(RectTransform));
-                field.transform.SetParent(view.transform);
-                return field.AddComponent<InputField>();
-            }
-            var privateKey = Field("PrivateKey");
-            var publicKey = Field("PublicKey");
-
-            view.SetActive(true);
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.GenerateKeys, LoadSceneMode.Single);
             EngineLoop.Step(0.02f);
 
+            var fields = Object.FindObjectOfType<GenerateKeysView>().GetComponentsInChildren<InputField>();
             var data = Encoding.UTF8.GetBytes("A signed message");
             using (var signer = new RSACryptoServiceProvider())
             using (var verifier = new RSACryptoServiceProvider())
             {
-                signer.FromXmlString(privateKey.text);
-                verifier.FromXmlString(publicKey.text);
+                signer.FromXmlString(fields.Single(f => f.name == "PrivateKey").text);
+                verifier.FromXmlString(fields.Single(f => f.name == "PublicKey").text);
                 Assert.True(verifier.PublicOnly);
                 Assert.Equal(PaymentConstants.KeySize, verifier.KeySize);
                 Assert.True(verifier.VerifyData(data, "SHA256", signer.SignData(data, "SHA256")));

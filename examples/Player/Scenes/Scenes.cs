@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 namespace Brabedex.Player.Scenes
 {
     /// <summary>
-    /// The scenes of the three programs, by name, built when the program (or a test) loads them; the
+    /// The scenes of the programs, by name, built when the program (or a test) loads them; the
     /// assets they load through Resources are registered once, before the first scene.
     /// </summary>
     public static class Scenes
@@ -15,6 +15,7 @@ namespace Brabedex.Player.Scenes
         public const string MirrorFiles = "MirrorFiles";
         public const string Mirror = "Mirror";
         public const string WebPlayer = "WebPlayer";
+        public const string GenerateKeys = "GenerateKeys";
 
         private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
         {
@@ -23,6 +24,7 @@ namespace Brabedex.Player.Scenes
             { MirrorFiles, MirrorScenes.BuildMirrorFiles },
             { Mirror, MirrorScenes.BuildMirror },
             { WebPlayer, WebPlayerScene.Build },
+            { GenerateKeys, GenerateKeysScene.Build },
         };
 
         private static bool _installed;
