@@ -28,6 +28,12 @@ namespace Brabedex.Tests
         {
             BeforeStart();
             Scenes.Install();
+            StartWithNewDocument();
+        }
+
+        // MainStartup loads, and New on the splash loads Main with a new document.
+        protected void StartWithNewDocument()
+        {
             SceneManager.LoadSceneAsync(Scenes.MainStartup, LoadSceneMode.Single);
             EngineLoop.Step(Frame);
             Run(Object.FindObjectOfType<SplashFilesView>().NewFileButton.SimulateAreaClick());

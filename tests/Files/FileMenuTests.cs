@@ -68,8 +68,17 @@ namespace Brabedex.Tests.Files
         }
 
         [Fact]
-        public void ExampleOfTheFileMenuOpensBesideAChangedDocumentWhichKeepsItsFile()
+        public void ExamplesOfTheFileMenuOpenAndOneOpensBesideAChangedDocumentWhichKeepsItsFile()
         {
+            // Each example opens in place of the new, empty document, and the editor starts again.
+            foreach (var (example, document) in new[] { ("Basic", "375x667, 375x667"), ("Scroll", "375x667"), ("Page", "375x667, 375x667"), ("SymbolEvents", "375x667, 375x667"), ("Parallax", "375x667") })
+            {
+                Run(ClickFileMenu("Examples", example + ".brabedex"));
+                Assert.True(EngineLoop.StepUntil(() => Document == document, Frame, 100), example);
+                Assert.False(Workspace.Dialogs.ErrorDialog.IsVisible, example);
+                StartWithNewDocument();
+            }
+
             ClickTopPanel("ArtboardButton");
             FileBrowser.SaveFileAnswer = Path.Combine(Folder, "Mine.brabedex");
             Run(ClickFileMenu("Save as..."));
