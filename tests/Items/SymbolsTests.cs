@@ -73,6 +73,20 @@ namespace Brabedex.Tests.Items
         }
 
         [Fact]
+        public void ASymbolEnteredFromTheLibraryShowsItsPathAndUndoLeavesIt()
+        {
+            AddRectangle();
+            CreateSymbol("Button");
+
+            Run(LibraryRows().Single().Icon.SimulateAreaDoubleClick());
+            var path = Workspace.SymbolsContoller.Path;
+            Assert.Equal(new[] { path.DocumentName, "Button" }, path.GetComponentsInChildren<Text>().Select(t => t.text));
+            Press(ControlsConstants.Undo);
+
+            Assert.Equal(Workspace.Root, Workspace.Current);
+        }
+
+        [Fact]
         public void TheBreakHotkeyPutsAGroupOfTheSymbolsContentInItsPlace()
         {
             var rectangle = AddRectangle();

@@ -31,7 +31,7 @@ namespace Assets.Brabedex.Scripts.Library
 
         public void EditSymbol(SymbolData symbol)
         {
-            Workspace.Edit(symbol);
+            Workspace.SymbolsContoller.RunEditSymbolCommand(symbol);
         }
 
         private void Refresh()
