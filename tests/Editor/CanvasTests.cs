@@ -1,10 +1,13 @@
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.Transformations;
+using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
+using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -38,6 +41,22 @@ namespace Brabedex.Tests.Editor
 
             Assert.Equal(new Vector2(140, 130), rectangle.RectTransform.rect.size);
             Assert.Equal(start, rectangle.PositionInArtboard);
+        }
+
+        [Fact]
+        public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var name = artboard.Container().FocusView.ArtboardName.InputField;
+            Click(At(name));
+            name.text = "Home";
+            Click(At(artboard) - new Vector2(200, 0));
+            Assert.Equal("Home", artboard.ItemName);
+
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal("Artboard", artboard.ItemName);
+            Press(ControlsConstants.CreateRectangle);
+            Assert.IsType<Rectangle>(artboard.EnumerateChildren().Single());
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems.EventSystem.
 // Keeps the selected object (sending deselect/select events) and gathers raycasts from the
-// enabled raycasters. There is no input module: the host or a test sends pointer events
-// through ExecuteEvents.
+// enabled raycasters. Of the input module it does one part: a press (a mouse button going down in
+// Input) deselects the selected object unless it lands on it. The host or a test sends the pointer
+// events through ExecuteEvents.
 using System;
 using System.Collections.Generic;
 
@@ -53,6 +54,18 @@ namespace UnityEngine.EventSystems
                 ExecuteEvents.Execute(_currentSelected, pointer, ExecuteEvents.selectHandler);
             }
             _selectionGuard = false;
+        }
+
+        // A press at a screen point deselects the selected object unless the front-most object there, or
+        // the first of its parents that takes a selection, is the selected one.
+        internal void Press(Vector2 position)
+        {
+            var results = new List<RaycastResult>();
+            RaycastAll(new PointerEventData(this) { position = position }, results);
+            if (ExecuteEvents.GetEventHandler<ISelectHandler>(results.Count > 0 ? results[0].gameObject : null) != _currentSelected)
+            {
+                SetSelectedGameObject(null);
+            }
         }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Input. There is no device: a host or test sets the state
-// (SetKey, SetMouseButton, mousePosition, mouseScrollDelta, touches). A key or button that went down since
+// (SetKey, SetMouseButton, mousePosition, mouseScrollDelta, touches); a mouse button going down is a press at
+// mousePosition, which the event system is told of. A key or button that went down since
 // the last EngineLoop.Step reads as GetKeyDown until the end of the next step.
 using System.Collections.Generic;
 
@@ -31,7 +32,14 @@ namespace UnityEngine
             }
         }
 
-        public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
+        public static void SetMouseButton(int button, bool pressed)
+        {
+            if (pressed && !GetMouseButton(button))
+            {
+                EventSystems.EventSystem.current?.Press(mousePosition);
+            }
+            SetKey(KeyCode.Mouse0 + button, pressed);
+        }
 
         // Clears the per-frame state (keys gone down, scroll) at the end of a frame.
         internal static void EndFrame()
