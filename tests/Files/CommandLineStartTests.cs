@@ -23,6 +23,15 @@ namespace Brabedex.Tests.Files
             Assert.Contains("Document: Artboard 200x300, *Artboard1 200x300", Start($"-f \"{FileBrowser.SaveFileAnswer}\""));
         }
 
+        [Fact]
+        public void AnExampleStartedInAnotherWindowIsANewDocument()
+        {
+            // The window that File > Examples starts beside a changed document, with the example that it ships.
+            var example = Path.Combine(Folder, "UnityEngineHost", "Data", "StreamingAssets", "Examples", "Basic.brabedex");
+
+            Assert.Contains("Artboard1 375x667; name: Untitled.brabedex", Start($"-f \"{example}\""));
+        }
+
         private string Start(string arguments)
         {
             var player = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Player.exe");

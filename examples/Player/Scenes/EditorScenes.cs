@@ -122,7 +122,7 @@ namespace Brabedex.Player.Scenes
         }
 
         // The splash while it shows; then the document's artboards with their sizes, the selected one
-        // marked, and the dialog open.
+        // marked, its name as the document path shows it, and the dialog open.
         public static string Shows()
         {
             var workspace = Object.FindObjectOfType<Workspace>();
@@ -133,7 +133,7 @@ namespace Brabedex.Player.Scenes
             }
             var artboards = ((IEnumerable<Artboard>)workspace.Current.Root).Select(a => $"{(a == workspace.SelectedArtboard ? "*" : "")}{a.ItemName} {a.Width}x{a.Height}");
             var dialogs = workspace.Dialogs.GetComponentsInChildren<DialogBase>().Where(d => d.IsVisible).Select(d => d.name);
-            return $"Document: {string.Join(", ", artboards)}" + (dialogs.Any() ? $"; dialog: {string.Join(", ", dialogs)}" : string.Empty);
+            return $"Document: {string.Join(", ", artboards)}; name: {workspace.SymbolsContoller.Path.DocumentName}" + (dialogs.Any() ? $"; dialog: {string.Join(", ", dialogs)}" : string.Empty);
         }
     }
 }

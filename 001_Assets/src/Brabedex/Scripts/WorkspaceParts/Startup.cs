@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Assets.Externals.Telriren.UnityUtils.Utils;
 using Assets.Brabedex.Scripts.Constants;
@@ -54,6 +55,12 @@ namespace Brabedex.Scripts.WorkspaceParts
                     _splash.IsVisible = true;
                     var workspace = await LoadMainScene();
                     workspace.NewProject(arguments.SizeVector);
+                }
+                else if (Path.GetDirectoryName(arguments.FilePath) == FileManager.ExamplesFolder)
+                {
+                    // An example that another window starts (File > Examples) opens as an example: a new document.
+                    _splash.IsVisible = true;
+                    OpenExample(arguments.FilePath);
                 }
                 else
                 {

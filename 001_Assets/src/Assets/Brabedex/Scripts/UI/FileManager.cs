@@ -214,11 +214,12 @@ namespace Assets.Brabedex.Scripts.UI
             }
         }
 
+        public static string ExamplesFolder => new DirectoryInfo(Path.Combine(Application.streamingAssetsPath, BrabedexFileConstants.ExamplesFolder)).FullName;
+
         public async Task OpenExample(string example)
         {
-            DirectoryInfo exampleDir = new DirectoryInfo(Path.Combine(Application.streamingAssetsPath, BrabedexFileConstants.ExamplesFolder));
             string fileOnly = Path.ChangeExtension(example, BrabedexFileConstants.BrabedexFileExtension);
-            var file = Path.Combine(exampleDir.FullName, fileOnly);
+            var file = Path.Combine(ExamplesFolder, fileOnly);
             await DoOpenFile(file);
             // An example opened in this window is a new document; one opened in another window leaves this one's file.
             if (CurrentFile == file)
