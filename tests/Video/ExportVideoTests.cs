@@ -1,5 +1,7 @@
+using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Threading;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.Video;
@@ -33,10 +35,25 @@ namespace Brabedex.Tests.Video
         {
             dialog.TestCaptureFile = file;
             Run(dialog.SaveButton.SimulateAreaClick());
-            Assert.True(EngineLoop.StepUntil(() => dialog.SaveButton.interactable, Frame, 300));
+            // A frame takes its real time, as in the player, where the recorder's clock runs beside the video's.
+            Assert.True(EngineLoop.StepUntil(() => { Thread.Sleep(33); return dialog.SaveButton.interactable; }, Frame, 300));
         }
 
         private static string Head(string file, int start, int count) => Encoding.ASCII.GetString(File.ReadAllBytes(file), start, count);
+
+        // The frames of a video file, as ffprobe counts them.
+        private static int Frames(string file)
+        {
+            var start = new ProcessStartInfo("ffprobe", $"-v error -select_streams v:0 -count_packets -show_entries stream=nb_read_packets -of csv=p=0 \"{file}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (var process = Process.Start(start))
+            {
+                return int.Parse(process.StandardOutput.ReadToEnd().Trim());
+            }
+        }
 
         [Fact]
         public void RecordingSavesAsMp4()
@@ -47,6 +64,18 @@ namespace Brabedex.Tests.Video
 
             Assert.Equal(Messages.Dialogs.VideoHasBeenSaved, dialog.transform.Find("Message").GetComponent<Text>().text);
             Assert.Equal("ftyp", Head(file, 4, 4));
+        }
+
+        [Fact]
+        public void TemplateExportHoldsTheRecordedFrames()
+        {
+            var dialog = Record();
+            var recorded = Frames(dialog.GetComponentInChildren<UnityEngine.Video.VideoPlayer>().url);
+            Run(dialog.Get<TemplateToggle>(t => t.Data.Name == "iPhone X").Toggle.SimulateAreaClick());
+            var file = Path.Combine(_folder, "clip.mp4");
+            Save(dialog, file);
+
+            Assert.True(Frames(file) >= recorded, $"{Frames(file)} of {recorded} frames");
         }
 
         [Fact]

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine: UnityEngine.Video.VideoPlayer. There is no decoder: the player runs its
-// clock over the frames that VideoPlayer.FrameCountOf reports for the url (a host may set it; by default
-// a video has no frames), raising started, seekCompleted and loopPointReached at EngineLoop steps.
+// clock over the frames of the clip at its url, whose frame count and frame rate the machine's ffprobe
+// reads from the file, raising started, seekCompleted and loopPointReached at EngineLoop steps.
 // Nothing is drawn into the target texture.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 
 namespace UnityEngine.Video
 {
@@ -32,8 +34,9 @@ namespace UnityEngine.Video
             Players.Add(this);
         }
 
-        // The number of frames of the video at a url.
-        public static Func<string, ulong> FrameCountOf { get; set; } = url => 0;
+        private string _url;
+        private ulong _frameCount;
+        private float _frameRate = 30f;
 
         public event EventHandler started;
 
@@ -41,7 +44,15 @@ namespace UnityEngine.Video
 
         public event EventHandler seekCompleted;
 
-        public string url { get; set; }
+        public string url
+        {
+            get => _url;
+            set
+            {
+                _url = value;
+                Probe();
+            }
+        }
 
         public VideoSource source { get; set; } = VideoSource.VideoClip;
 
@@ -49,9 +60,9 @@ namespace UnityEngine.Video
 
         public bool isPlaying { get; private set; }
 
-        public float frameRate { get; set; } = 30f;
+        public float frameRate => _frameRate;
 
-        public ulong frameCount => source == VideoSource.Url && url != null ? FrameCountOf(url) : 0;
+        public ulong frameCount => source == VideoSource.Url && url != null ? _frameCount : 0;
 
         public long frame
         {
@@ -86,6 +97,27 @@ namespace UnityEngine.Video
             isPlaying = false;
             _time = 0;
             _startPending = false;
+        }
+
+        // The clip's frame count and rate as ffprobe reads them from the file; a file it can't read has no frames.
+        private void Probe()
+        {
+            _frameCount = 0;
+            var start = new ProcessStartInfo("ffprobe", $"-v error -select_streams v:0 -count_packets -show_entries stream=nb_read_packets,r_frame_rate -of csv=p=0 \"{_url}\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            using (var process = Process.Start(start))
+            {
+                var fields = process.StandardOutput.ReadToEnd().Trim().Split(',', '/');
+                process.WaitForExit();
+                if (fields.Length == 3)
+                {
+                    _frameRate = float.Parse(fields[0], CultureInfo.InvariantCulture) / float.Parse(fields[1], CultureInfo.InvariantCulture);
+                    _frameCount = ulong.Parse(fields[2], CultureInfo.InvariantCulture);
+                }
+            }
         }
 
         private void Tick()
