@@ -3,6 +3,7 @@ using System.IO;
 using Amazon.CognitoIdentity;
 using Amazon.Runtime;
 using Brabedex.Scripts.Database.Common;
+using Brabedex.Scripts.MirrorWeb;
 using Brabedex.Scripts.MirrorWeb.Publish;
 using UnityEngine;
 
@@ -23,6 +24,14 @@ namespace Brabedex.Tests
             DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
             CognitoAWSCredentials.GuestCredentials = new ImmutableCredentials("guest", "guest", null);
             PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
+            PublishOnlineDialog.TargetURLFormat = "http://localhost/player/?id={0}&width={1}&height={2}";
+        }
+
+        // The web player reads the published prototypes where publishing puts them (its own test serves
+        // others).
+        protected EngineHost()
+        {
+            WebPlayerRoot.PrototypeUrlFormat = "http://127.0.0.1:4568/prototype-bucket/prototypes/{0}.brabedex";
         }
     }
 }

@@ -54,6 +54,7 @@ namespace Brabedex.Player
             DatabaseConstants.DynamoServiceUrl = "http://127.0.0.1:4567";
             CognitoAWSCredentials.GuestCredentials = new ImmutableCredentials("guest", "guest", null);
             PublishOnlineDialog.StorageServiceURL = "http://127.0.0.1:4568";
+            PublishOnlineDialog.TargetURLFormat = "http://localhost/player/?id={0}&width={1}&height={2}";
             WebPlayerRoot.PrototypeUrlFormat = "http://127.0.0.1:4568/prototype-bucket/prototypes/{0}.brabedex";
             FigmaDataProviderBase.BaseUrl = "http://127.0.0.1:4569/v1/";
             FigmaConstants.TokenBaseUrl = "http://127.0.0.1:4569/api/oauth/token";

@@ -8,9 +8,12 @@ using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Brabedex.Player.Scenes;
+using Brabedex.Scripts.MirrorWeb;
 using Brabedex.Scripts.PreviewApp;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Brabedex.Tests.MirrorApp
 {
@@ -26,6 +29,16 @@ namespace Brabedex.Tests.MirrorApp
                 Thread.Sleep(10);
             }
             return condition();
+        }
+
+        // The web player started on a page's link, as the player's page is opened; its error text.
+        public static Text PlayOnWeb(string link)
+        {
+            Scenes.Install();
+            Application.absoluteURL = link;
+            SceneManager.LoadSceneAsync(Scenes.WebPlayer, LoadSceneMode.Single);
+            EngineLoop.Step(1f / 30);
+            return UnityEngine.Object.FindObjectOfType<WebPlayerRoot>().GetComponentInChildren<Text>(true);
         }
 
         // The artboard that the Mirror's panel plays and its items' names, after the artboard's own.

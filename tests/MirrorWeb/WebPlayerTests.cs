@@ -50,14 +50,7 @@ namespace Brabedex.Tests.MirrorWeb
             _listener.Close();
         }
 
-        private static Text Play(string id)
-        {
-            Scenes.Install();
-            Application.absoluteURL = "http://localhost/player/index.html?id=" + id;
-            SceneManager.LoadSceneAsync(Scenes.WebPlayer, LoadSceneMode.Single);
-            EngineLoop.Step(1f / 30);
-            return Object.FindObjectOfType<WebPlayerRoot>().GetComponentInChildren<Text>(true);
-        }
+        private static Text Play(string id) => MirrorTesting.PlayOnWeb("http://localhost/player/index.html?id=" + id);
 
         [Fact]
         public void ParameterIsReadDecodedFromThePageQuery()
