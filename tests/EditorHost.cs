@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
@@ -74,6 +75,20 @@ namespace Brabedex.Tests
                 ClickTopPanel("RectangleButton");
             }
             return (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+        }
+
+        protected static PropertiesView Properties => Object.FindObjectOfType<PropertiesView>();
+
+        // A property's field of the properties panel.
+        protected static InputField Field(string property) => Properties.GetComponentsInChildren<FloatEditorView>().Single(v => v.name == property).GetComponentInChildren<InputField>();
+
+        // A value typed into a property's field of the properties panel, then Return.
+        protected static void Type(string property, string value)
+        {
+            var input = Field(property);
+            Run(input.SimulateAreaClick());
+            input.text = value;
+            Press(KeyCode.Return);
         }
 
         // Keys held down for a frame, then let go.

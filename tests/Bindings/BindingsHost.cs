@@ -35,8 +35,6 @@ namespace Brabedex.Tests.Bindings
 
         protected BindingsView Bindings => Workspace.Bindings;
 
-        protected PropertiesView Properties => Object.FindObjectOfType<PropertiesView>();
-
         protected BindingsRuller Ruller => Bindings.Ruller;
 
         // The selected item's vertical movement, chosen from the drop-down list of the properties panel.
@@ -45,15 +43,6 @@ namespace Brabedex.Tests.Bindings
             var vertical = Properties.Get<DragPropertyView>(v => v.name == "DragVerticalProperty");
             Run(vertical.ComboBox.Button.SimulateAreaClick());
             Run(vertical.ComboBox.ListView.GetComponentsInChildren<ListViewStringComponent>().First(c => c.Text.text == movement).SimulateAreaClick());
-        }
-
-        // A value typed into a property's field of the properties panel, then Return.
-        protected void Type(string property, string value)
-        {
-            var input = Properties.GetComponentsInChildren<FloatEditorView>().Single(v => v.name == property).GetComponentInChildren<InputField>();
-            Run(input.SimulateAreaClick());
-            input.text = value;
-            Press(KeyCode.Return);
         }
 
         // The ruler's thumb dragged to a scroll position (the ruler shows 2.5 pixels a unit).

@@ -2,18 +2,17 @@ using System.Linq;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
+using UnityEngine;
 using Xunit;
 
 namespace Brabedex.Tests.Editor
 {
     public class PropertiesPanelTests : CanvasHost
     {
-        private string Shown => string.Join(", ", UnityEngine.Object.FindObjectOfType<PropertiesView>().GetAll<EditorView>(e => e.IsVisible).Select(e => e.EditorType));
-
-        private static string Field(string property) => UnityEngine.Object.FindObjectOfType<PropertiesView>().Get<FloatEditorView>(v => v.name == property).GetComponentInChildren<UnityEngine.UI.InputField>().text;
+        private string Shown => string.Join(", ", Properties.GetAll<EditorView>(e => e.IsVisible).Select(e => e.EditorType));
 
         [Fact]
-        public void ArtboardAndThenRectangleShowTheirEditors()
+        public void ArtboardAndThenRectangleShowTheirEditorsAndEditIt()
         {
             var rectangle = AddRectangle();
             var artboard = Workspace.SelectedArtboard;
@@ -25,7 +24,17 @@ namespace Brabedex.Tests.Editor
             Assert.Equal("Item, Rectangle", Shown);
             // Made in the middle of the 200x300 artboard, 100 wide and high; its place is counted from the
             // artboard's top left corner, down.
-            Assert.Equal("50 100", Field("XProperty") + " " + Field("YProperty"));
+            Assert.Equal("50 100", Field("XProperty").text + " " + Field("YProperty").text);
+
+            // A typed width changes the item, and undo brings it back; letters are refused.
+            Type("WidthProperty", "140");
+            Assert.Equal(140, rectangle.SizeAbs.x);
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal(100, rectangle.SizeAbs.x);
+            Assert.Equal("100", Field("WidthProperty").text);
+            Type("WidthProperty", "abc");
+            Assert.Equal(100, rectangle.SizeAbs.x);
+            Assert.Equal("100", Field("WidthProperty").text);
         }
     }
 }
