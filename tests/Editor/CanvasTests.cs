@@ -41,6 +41,17 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void ArrowKeysMoveTheSelectedItemByTenWithShift()
+        {
+            var rectangle = AddRectangle();
+            var start = rectangle.PositionInArtboard;
+            Press(KeyCode.RightArrow);
+            Press(KeyCode.LeftShift, KeyCode.DownArrow);
+
+            Assert.Equal(start + new Vector2(1, -10), rectangle.PositionInArtboard);
+        }
+
+        [Fact]
         public void SymbolInstanceMenuEditsTheSymbol()
         {
             AddRectangle();

@@ -45,6 +45,20 @@ namespace Brabedex.Tests.Items
         }
 
         [Fact]
+        public void TheWheelScrollsTheWorkspace()
+        {
+            var before = ContentPosition;
+
+            // What the event system's input module sends for the wheel, to the object under the pointer.
+            MouseSimulation.MoveCursor(Empty);
+            Input.mouseScrollDelta = new Vector2(0, 2);
+            ExecuteEvents.ExecuteHierarchy(MouseSimulation.ObjectAt(Empty), new PointerEventData(EventSystem.current) { position = Empty, scrollDelta = Input.mouseScrollDelta }, ExecuteEvents.scrollHandler);
+            Step();
+
+            Assert.Equal(before + new Vector2(0, -2 * ControlsConstants.ScrollSensitivity), ContentPosition);
+        }
+
+        [Fact]
         public void ThePercentTypedInTheZoomStepperZooms()
         {
             var stepper = Workspace.TopPanel.Get<PercentsNumericStepper>();

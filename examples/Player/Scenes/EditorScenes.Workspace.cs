@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.Focus;
 using Assets.Brabedex.Scripts.Import;
 using Assets.Brabedex.Scripts.Measurement;
 using Assets.Brabedex.Scripts.MouseCursors;
+using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.Snapping;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
@@ -88,11 +89,14 @@ namespace Brabedex.Player.Scenes
 
         private static void BuildWorkspace(GameObject ui)
         {
-            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys), typeof(HandCursorChanger)).Stretched();
+            var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys), typeof(HandCursorChanger), typeof(KeyboardMovement)).Stretched();
             workspace.Child("WorkspaceBackground", typeof(Image), typeof(WorkspaceBackground)).Stretched();
             var scrollableContainer = workspace.Child("ScrollableContainer", typeof(InvertibleScrollRect), typeof(ScrollableContainer)).Stretched();
             // The workspace and its scrollable container both drag the content with the mouse.
             var content = scrollableContainer.Child("Content", typeof(Canvas), typeof(GraphicRaycaster), typeof(MouseDragger));
+            var scrollRect = scrollableContainer.GetComponent<InvertibleScrollRect>();
+            scrollRect.content = (RectTransform)content.transform;
+            scrollRect.movementType = ScrollRect.MovementType.Unrestricted;
             content.Child("ArtboardsContainer", typeof(CanvasGroup), typeof(ArtboardsContainer));
             content.Child("Foreground");
             workspace.Child("ArtboardSelection", typeof(ArtboardSelection));
