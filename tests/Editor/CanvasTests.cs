@@ -1,10 +1,13 @@
 using System.Linq;
 using Assets.Brabedex.Scripts.Texts;
-using Assets.Brabedex.Scripts.Transformations;
+using Assets.Brabedex.Scripts.Transformations.Rotate;
+using Assets.Brabedex.Scripts.UI.ArtboardParts;
+using Assets.Brabedex.Scripts.UI.Sizing;
 using Assets.Externals.Telriren.UnityUtils.Symbols;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -29,15 +32,32 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
-        public void HandleOfASelectedItemResizesIt()
+        public void HandleOfASelectedItemResizesItWithTheResizeCursor()
         {
             var rectangle = AddRectangle();
             var start = rectangle.PositionInArtboard;
             Step();
-            Drag(At(Workspace.SizingElements.Get<TransformationPoint>(p => p.name == "RightBottom")), new Vector2(40, -30));
+            var dragger = new TestDragger(Workspace.SizingElements.Get<SizingRect>(p => p.Direction == new Vector2(1, -1)), new Vector2(40, -30));
+            Run(dragger.StartDrag());
+            Run(dragger.DoDrag());
+            Assert.Equal("ResizeHandleIconDiagLeftWhite", Cursor.CurrentTexture?.name);
+            Run(dragger.EndDrag());
 
             Assert.Equal(new Vector2(140, 130), rectangle.RectTransform.rect.size);
             Assert.Equal(start, rectangle.PositionInArtboard);
+        }
+
+        [Fact]
+        public void RotateHandleOfASelectedItemRotatesIt()
+        {
+            var rectangle = AddRectangle();
+            Step();
+            var handle = rectangle.GetComponent<ItemEditContainer>().FocusView.Get<RotaterPoint>(r => r.Direction == Vector2.one);
+            // A quarter turn around the item's pivot.
+            var arm = At(handle) - (Vector2)rectangle.RectTransform.position;
+            Drag(At(handle), new Vector2(-arm.y, arm.x) - arm);
+
+            Assert.Equal(90, rectangle.Rotation, 1);
         }
 
         [Fact]

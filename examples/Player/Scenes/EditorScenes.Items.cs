@@ -21,8 +21,9 @@ namespace Brabedex.Player.Scenes
                 .Serialized<BrabedexConfig>(nameof(BrabedexConfig.RectanglesShader), Shader.Find("Brabedex/RoundedRectangle"));
             SceneBuilder.Prefab("Prefabs/UI/Artboard/Artboard", "Artboard", artboard =>
             {
-                // Its origin is its top left corner, as its children's is.
-                ((RectTransform)artboard.transform).pivot = new Vector2(0, 1);
+                // Its origin is its top left corner, as its children's is, and it stays at its container's.
+                var rect = (RectTransform)artboard.transform;
+                rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(0, 1);
                 ItemContent(artboard);
                 artboard.Child("TargetSelection", typeof(Image)).Stretched().Inactive();
             }, typeof(Image), typeof(Artboard), typeof(ArtboardTarget));

@@ -6,6 +6,7 @@ using Assets.Brabedex.Scripts.Measurement;
 using Assets.Brabedex.Scripts.MouseCursors;
 using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.Snapping;
+using Assets.Brabedex.Scripts.Transformations.Rotate;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views;
@@ -37,8 +38,13 @@ namespace Brabedex.Player.Scenes
     {
         private static void RegisterWorkspaceAssets()
         {
-            SceneBuilder.Prefab("Prefabs/UI/Artboard/ArtboardContainer", "ArtboardContainer", null, typeof(CanvasGroup), typeof(ArtboardViewContainer), typeof(ArtboardDragger));
-            SceneBuilder.Prefab("Prefabs/UI/ItemFocusView", "ItemFocusView", Resizer, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
+            // Its origin is its artboard's top left corner, as the artboard's is, so that its rect is the artboard's.
+            SceneBuilder.Prefab("Prefabs/UI/Artboard/ArtboardContainer", "ArtboardContainer", container => ((RectTransform)container.transform).pivot = new Vector2(0, 1), typeof(CanvasGroup), typeof(ArtboardViewContainer), typeof(ArtboardDragger));
+            SceneBuilder.Prefab("Prefabs/UI/ItemFocusView", "ItemFocusView", focus =>
+            {
+                Rotaters(focus);
+                Resizer(focus);
+            }, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
             SceneBuilder.Prefab("Prefabs/UI/ArtboardFocusView", "ArtboardFocusView", focus =>
             {
                 // The name stands above the artboard's top left corner, its icons at its left.
@@ -83,7 +89,19 @@ namespace Brabedex.Player.Scenes
             var resizer = focus.Child("Resizer", typeof(Resizer)).Stretched();
             foreach (var handle in new[] { "Left", "Right", "Bottom", "Top", "LeftBottom", "RightBottom", "LeftTop", "RightTop" })
             {
-                resizer.Child(handle, typeof(Image)).Sized(8, 8);
+                resizer.Child(handle, typeof(Image), typeof(SizingRect), typeof(ResizerCursorItem)).Sized(8, 8);
+            }
+        }
+
+        // The rotate handles of an item's focus view: just beyond its four corners, behind the resize handles.
+        private static void Rotaters(GameObject focus)
+        {
+            foreach (var direction in new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(-1, 1), Vector2.one })
+            {
+                var rotater = focus.Child("Rotater", typeof(Image), typeof(RotaterPoint)).Sized(16, 16).Serialized<RotaterPoint>(nameof(RotaterPoint.Direction), direction);
+                var rect = (RectTransform)rotater.transform;
+                rect.anchorMin = rect.anchorMax = (direction + Vector2.one) / 2;
+                rect.pivot = (Vector2.one - direction) / 2;
             }
         }
 

@@ -13,7 +13,7 @@ using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.Transformations.Rotate
 {
-    public class RotaterPoint : RectTransformBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class RotaterPoint : RectTransformBehaviour, IPointerDownHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         private const float SnapAngle = 45;
 
@@ -28,6 +28,11 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
         {
             base.Awake();
             _focusView = GetComponentInParent<FocusView>();
+        }
+
+        // Taken here, the press doesn't go on to the focus view's drag and drop, which would move the item.
+        public void OnPointerDown(PointerEventData eventData)
+        {
         }
 
         public void OnBeginDrag(PointerEventData eventData)
