@@ -82,9 +82,10 @@ namespace Brabedex.Player.Scenes
             var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster), typeof(Startup));
             var splash = canvas.Child("Splash", typeof(SplashView)).Stretched();
             var files = splash.Child("SplashFilesView", typeof(SplashFilesView));
-            files.Child("NewFileButton", typeof(Image), typeof(Button));
+            // New and the example side by side.
+            files.Child("NewFileButton", typeof(Image), typeof(Button)).Sized(120, 40).At(-70, 0);
             // The example buttons, wired in the scene to the start's OpenExample with the example's name.
-            var example = files.Child("BasicExampleButton", typeof(Image), typeof(Button)).GetComponent<Button>();
+            var example = files.Child("BasicExampleButton", typeof(Image), typeof(Button)).Sized(120, 40).At(70, 0).GetComponent<Button>();
             example.onClick.AddListener(() => canvas.GetComponent<Startup>().OpenExample("Basic"));
             canvas.Child("PaymentView", typeof(PaymentView)).Stretched();
             SceneBuilder.Root("EventSystem", typeof(EventSystem));
