@@ -2,6 +2,7 @@ using System.Linq;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
+using UnityEngine;
 using Xunit;
 
 namespace Brabedex.Tests.Editor
@@ -10,7 +11,9 @@ namespace Brabedex.Tests.Editor
     {
         private string Shown => string.Join(", ", UnityEngine.Object.FindObjectOfType<PropertiesView>().GetAll<EditorView>(e => e.IsVisible).Select(e => e.EditorType));
 
-        private static string Field(string property) => UnityEngine.Object.FindObjectOfType<PropertiesView>().Get<FloatEditorView>(v => v.name == property).GetComponentInChildren<UnityEngine.UI.InputField>().text;
+        private static UnityEngine.UI.InputField Input(string property) => UnityEngine.Object.FindObjectOfType<PropertiesView>().Get<FloatEditorView>(v => v.isActiveAndEnabled && v.name == property).GetComponentInChildren<UnityEngine.UI.InputField>();
+
+        private static string Field(string property) => Input(property).text;
 
         [Fact]
         public void ArtboardAndThenRectangleShowTheirEditors()
@@ -26,6 +29,23 @@ namespace Brabedex.Tests.Editor
             // Made in the middle of the 200x300 artboard, 100 wide and high; its place is counted from the
             // artboard's top left corner, down.
             Assert.Equal("50 100", Field("XProperty") + " " + Field("YProperty"));
+        }
+
+        [Fact]
+        public void ARectanglesXIsTypedInItsRowBelowTheTopPanel()
+        {
+            var rectangle = AddRectangle();
+
+            Type("XProperty", "20");
+            Assert.Equal(20, rectangle.X);
+        }
+
+        // A click on the property's field, a value typed, then Return.
+        private static void Type(string property, string value)
+        {
+            Click(At(Input(property)));
+            Input(property).text = value;
+            Press(KeyCode.Return);
         }
     }
 }

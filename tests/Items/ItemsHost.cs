@@ -32,13 +32,14 @@ namespace Brabedex.Tests.Items
             Press(held.ToArray());
         }
 
-        // A right click on what is under the pointer, at the offset from the target's centre, then the menu's entry.
+        // A right click on what is under the pointer, at the offset from the target's centre, then a click on what
+        // is at the menu's entry.
         protected void ContextMenu(Component target, Vector2 offset, string entry)
         {
             var point = target.gameObject.GetClickPosition() + offset;
             var under = MouseSimulation.ObjectAt(point);
             Run(new TestClicker { Button = MouseButton.Right, Offset = point - under.GetClickPosition() }.SimulateClick(under));
-            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == entry).SimulateAreaClick());
+            Run(MouseSimulation.ObjectAt(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == entry).gameObject.GetClickPosition()).SimulateAreaClick());
         }
 
         // The item's row in the layers panel.

@@ -69,7 +69,7 @@ namespace Brabedex.Player.Scenes
 
             // The menu wakes when the top panel shows it; its page shows when the menu opens.
             var fileMenu = topPanel.Child("FileMenu", typeof(FileContextMenu)).Inactive();
-            var page = fileMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage)).Sized(200, 0).Inactive();
+            var page = fileMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage), typeof(VerticalLayoutGroup)).Sized(200, 0).Inactive();
             var item = page.Child("ContextMenuItem", typeof(Image), typeof(BrabedexContextMenuItem), typeof(ContextMenuItem)).Sized(200, PanelRowHeight);
             item.Child("Text", typeof(Text)).Stretched();
             page.Child("Separator", typeof(Image)).Sized(200, 1);

@@ -164,22 +164,24 @@ namespace Brabedex.Player.Scenes
         }
 
         // The menu stretches over the UI, so that a screen point places its page; only the page takes the pointer.
+        // The page's layout group lists its entries one below the other.
         private static void BuildWorkspaceContextMenu(GameObject ui)
         {
             var workspaceContextMenu = ui.Child("WorkspaceContextMenu", typeof(WorkspaceContextMenu)).Stretched();
-            var page = workspaceContextMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage)).Sized(200, 0);
+            var page = workspaceContextMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage), typeof(VerticalLayoutGroup)).Sized(200, 0);
             page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
             TextButton(page, "ContextMenuItem", typeof(ContextMenuItem));
             page.Child("Separator", typeof(Image)).Sized(200, 1);
         }
 
-        // The properties panel, on the right of the UI: one editor view for each kind of item, shown while the
-        // selected items are of that kind, with an editor for each property.
+        // The properties panel, on the right of the UI below the top panel: one editor view for each kind of item,
+        // shown while the selected items are of that kind, with an editor for each property. The shown views
+        // stand one below the other, each as high as its editors, which stand one below the other.
         private static void BuildPropertiesView(GameObject ui)
         {
             var panel = ui.Child("PropertiesPanel", typeof(Image));
             Docked(panel, 1, PanelWidth);
-            var properties = panel.Child("PropertiesView", typeof(PropertiesView)).Stretched();
+            var properties = Below(panel.Child("PropertiesView", typeof(PropertiesView), typeof(VerticalLayoutGroup)), TopPanelHeight);
 
             var artboard = EditorView(properties, "ArtboardEditorView", EditorType.Artboard, typeof(ArtboardEditorView));
             FloatProperty(artboard, "WidthProperty", ItemProperty.Width, typeof(ArtboardSizeEditorView));
@@ -246,8 +248,9 @@ namespace Brabedex.Player.Scenes
 
         private static GameObject EditorView(GameObject properties, string name, EditorType type, System.Type view)
         {
-            var editorView = properties.Child(name, view).Stretched();
+            var editorView = properties.Child(name, view, typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).Stretched();
             editorView.GetComponent<EditorView>().EditorType = type;
+            editorView.GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
             return editorView;
         }
 
@@ -260,14 +263,14 @@ namespace Brabedex.Player.Scenes
             return editor;
         }
 
-        // A number's editor: its stepper, and the label dragged to change it.
+        // A number's editor: its stepper (the field, its arrows at its right end), and the label dragged to change it.
         private static GameObject FloatProperty(GameObject view, string name, ItemProperty property, System.Type editor)
         {
             var floatEditor = Property(view, name, property, editor);
             var stepper = floatEditor.Child("NumericStepper", typeof(NumericStepper)).Sized(100, 20).At(50, 0);
-            TextInput(stepper, "InputField");
-            stepper.Child("UpButton", typeof(Image), typeof(Button)).Sized(10, 10);
-            stepper.Child("DownButton", typeof(Image), typeof(Button)).Sized(10, 10);
+            TextInput(stepper, "InputField").Sized(90, 20).At(-5, 0);
+            stepper.Child("UpButton", typeof(Image), typeof(Button)).Sized(10, 10).At(45, 5);
+            stepper.Child("DownButton", typeof(Image), typeof(Button)).Sized(10, 10).At(45, -5);
             floatEditor.Child("DragValueChanger", typeof(Image), typeof(DragValueChanger)).Sized(80, 20).At(-70, 0);
             return floatEditor;
         }
