@@ -1,5 +1,7 @@
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Properties;
+using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
@@ -29,6 +31,19 @@ namespace Brabedex.Tests.Editor
             // Made in the middle of the 200x300 artboard, 100 wide and high; its place is counted from the
             // artboard's top left corner, down.
             Assert.Equal("50 100", Field("XProperty") + " " + Field("YProperty"));
+        }
+
+        [Fact]
+        public void APressOnATextSelectsItAndItsFontSizeIsTypedInItsRow()
+        {
+            Press(ControlsConstants.CreateText);
+            var text = (TextItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
+            Click(At(Workspace.SelectedArtboard) - new Vector2(200, 0));
+            Click(At(text));
+            Assert.Equal("Item, Text", Shown);
+
+            Type("FontSizeProperty", "30");
+            Assert.Equal(30, text.FontSize);
         }
 
         [Fact]

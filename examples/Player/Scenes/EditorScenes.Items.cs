@@ -27,11 +27,13 @@ namespace Brabedex.Player.Scenes
                 artboard.Child("TargetSelection", typeof(Image)).Stretched().Inactive();
             }, typeof(Image), typeof(Artboard), typeof(ArtboardTarget));
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/Rectangle", "Rectangle", ItemContent, typeof(Image), typeof(Rectangle));
+            // Its root catches the pointer; its text takes it only while it is edited (TextEditContainer).
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/TextItem", "TextItem", text =>
             {
                 var input = text.Child("TextItemInputField", typeof(TextItemInputField)).Stretched();
                 input.GetComponent<InputField>().textComponent = input.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
-            }, typeof(TextItem));
+                input.GetComponent<InputField>().textComponent.raycastTarget = false;
+            }, typeof(Image), typeof(TextItem));
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/SymbolItem", "SymbolItem", symbol =>
             {
                 var preview = symbol.Child("SymbolItemArtboardPreview", typeof(Image), typeof(RectMask2D), typeof(SymbolItemArtboardPreview)).Stretched();
