@@ -5,8 +5,10 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Assets.Telriren.UnityUtils.UnityConstants;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Splash;
+using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -91,10 +93,25 @@ namespace Brabedex.Tests
         // A value typed into a property's field of the properties panel, then Return.
         protected static void Type(string property, string value)
         {
-            var input = Field(property);
-            Run(input.SimulateAreaClick());
-            input.text = value;
+            Click(At(Field(property)));
+            Field(property).text = value;
             Press(KeyCode.Return);
+        }
+
+        protected static Vector2 At(Component component) => component.gameObject.GetClickPosition();
+
+        protected static void Click(Vector2 point, MouseButton? button = null, int clicks = 1)
+        {
+            MoveOver(point);
+            var target = MouseSimulation.ObjectAt(point);
+            Run(new TestClicker { Button = button ?? MouseButton.Left, ClickCount = clicks, Offset = point - target.GetClickPosition() }.SimulateClick(target));
+        }
+
+        // The pointer comes over the point, and the program sees what lies under it.
+        protected static void MoveOver(Vector2 point)
+        {
+            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
+            Step(2);
         }
 
         // Keys held down for a frame, then let go.

@@ -3,10 +3,7 @@ using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Telriren.UnityUtils.UnityConstants;
-using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 
 namespace Brabedex.Tests.Editor
@@ -35,26 +32,10 @@ namespace Brabedex.Tests.Editor
             return (ArtboardTransition)((ToArtboardItemAction)source.Actions.Single()).GetTransition();
         }
 
-        protected static Vector2 At(Component component) => component.gameObject.GetClickPosition();
-
-        protected static void Click(Vector2 point, MouseButton? button = null, int clicks = 1)
-        {
-            MoveOver(point);
-            var target = MouseSimulation.ObjectAt(point);
-            Run(new TestClicker { Button = button ?? MouseButton.Left, ClickCount = clicks, Offset = point - target.GetClickPosition() }.SimulateClick(target));
-        }
-
         protected static void Drag(Vector2 from, Vector2 offset)
         {
             MoveOver(from);
             Run(from.SimulateDragTo(from + offset));
-        }
-
-        // The pointer comes over the point, and the program sees what lies under it.
-        private static void MoveOver(Vector2 point)
-        {
-            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
-            Step(2);
         }
 
         protected void ClickMenu(string entry)

@@ -1,5 +1,7 @@
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Properties;
+using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
@@ -35,6 +37,28 @@ namespace Brabedex.Tests.Editor
             Type("WidthProperty", "abc");
             Assert.Equal(100, rectangle.SizeAbs.x);
             Assert.Equal("100", Field("WidthProperty").text);
+        }
+
+        [Fact]
+        public void APressOnATextSelectsItAndItsFontSizeIsTypedInItsRow()
+        {
+            Press(ControlsConstants.CreateText);
+            var text = (TextItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
+            Click(At(Workspace.SelectedArtboard) - new Vector2(200, 0));
+            Click(At(text));
+            Assert.Equal("Item, Text", Shown);
+
+            Type("FontSizeProperty", "30");
+            Assert.Equal(30, text.FontSize);
+        }
+
+        [Fact]
+        public void ARectanglesXIsTypedInItsRowBelowTheTopPanel()
+        {
+            var rectangle = AddRectangle();
+
+            Type("XProperty", "20");
+            Assert.Equal(20, rectangle.X);
         }
     }
 }
