@@ -78,6 +78,23 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void CornerHandleOfASelectedArtboardResizesItAndUndoBringsItBack()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            var place = rectangle.RectTransform.position;
+            Click(At(artboard.Container().FocusView.ArtboardName));
+            Drag(At(artboard.Container().FocusView.Get<SizingRect>(p => p.Direction == new Vector2(-1, 1))), new Vector2(-40, 30));
+
+            // The top left corner follows the handle, and the artboard's items with it.
+            Assert.Equal("240 330", Field("WidthProperty").text + " " + Field("HeightProperty").text);
+            Assert.Equal(place + new Vector3(-40, 30), rectangle.RectTransform.position);
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal("200 300", Field("WidthProperty").text + " " + Field("HeightProperty").text);
+            Assert.Equal(place, rectangle.RectTransform.position);
+        }
+
+        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;

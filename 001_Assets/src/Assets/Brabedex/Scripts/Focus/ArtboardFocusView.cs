@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Architecture;
 using Assets.Telriren.UnityUtils.Extensions;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.Containers;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
@@ -91,6 +92,8 @@ namespace Assets.Brabedex.Scripts.Focus
 
         private void OnTransform(TransformationRect obj)
         {
+            Artboard.RectTransform.SetSizeWithCurrentAnchors(Container.ViewContainer.Size);
+            Artboard.ArtboardPosition = Container.ViewContainer.RectTransform.localPosition;
             Artboard.DispatchDimensionChange();
             Artboard.DispatchBoundsChanged();
             Container.UpdateTransitionPositions();
