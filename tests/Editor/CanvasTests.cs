@@ -118,7 +118,13 @@ namespace Brabedex.Tests.Editor
             var handle = rectangle.GetComponent<ItemEditContainer>().FocusView.Get<RotaterPoint>(r => r.Direction == Vector2.one);
             // A quarter turn around the item's pivot.
             var arm = At(handle) - (Vector2)rectangle.RectTransform.position;
-            Drag(At(handle), new Vector2(-arm.y, arm.x) - arm);
+            var dragger = new TestDragger(handle, new Vector2(-arm.y, arm.x) - arm);
+            Run(dragger.StartDrag());
+            Assert.Equal("RotateHandleIconTopRightWhite", Cursor.CurrentTexture?.name);
+            Run(dragger.DoDrag());
+            // The cursor turns with the handle.
+            Assert.Equal("RotateHandleIconTopLeftWhite", Cursor.CurrentTexture?.name);
+            Run(dragger.EndDrag());
 
             Assert.Equal(90, rectangle.Rotation, 1);
         }

@@ -98,7 +98,7 @@ namespace Brabedex.Player.Scenes
         {
             foreach (var direction in new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(-1, 1), Vector2.one })
             {
-                var rotater = focus.Child("Rotater", typeof(Image), typeof(RotaterPoint)).Sized(16, 16).Serialized<RotaterPoint>(nameof(RotaterPoint.Direction), direction);
+                var rotater = focus.Child("Rotater", typeof(Image), typeof(RotaterPoint), typeof(RotaterCursorItem)).Sized(16, 16).Serialized<RotaterPoint>(nameof(RotaterPoint.Direction), direction);
                 var rect = (RectTransform)rotater.transform;
                 rect.anchorMin = rect.anchorMax = (direction + Vector2.one) / 2;
                 rect.pivot = (Vector2.one - direction) / 2;

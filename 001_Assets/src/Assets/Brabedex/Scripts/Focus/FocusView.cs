@@ -93,6 +93,11 @@ namespace Assets.Brabedex.Scripts.Focus
         {
             base.DoInitialize();
             Resizer = GetComponentInChildren<Resizer>(true);
+            // The rotaters, outside the resizer's object, are its points too, in the directions they hold.
+            foreach (var rotater in GetComponentsInChildren<RotaterPoint>(true))
+            {
+                rotater.Initialize(Resizer, rotater.Direction);
+            }
         }
 
         protected FocusView Initialize(Workspace workspace, ItemBase item)

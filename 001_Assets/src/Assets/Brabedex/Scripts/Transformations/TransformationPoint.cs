@@ -9,7 +9,7 @@ namespace Assets.Brabedex.Scripts.Transformations
 {
     public class TransformationPoint : RectTransformBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public Vector2 Direction { get; private set; }
+        public Vector2 Direction;
         public TransformationRect TransformationRect { get; private set; }
 
         public void Initialize(TransformationRect transformationRect, Vector2 direction)
@@ -18,18 +18,18 @@ namespace Assets.Brabedex.Scripts.Transformations
             Direction = direction;
         }
 
-        public void OnBeginDrag(PointerEventData eventData)
+        public virtual void OnBeginDrag(PointerEventData eventData)
         {
             TransformationRect.StartTransformation(eventData.pressPosition);
             TransformationRect.Transformation(this, eventData.position);
         }
 
-        public void OnDrag(PointerEventData eventData)
+        public virtual void OnDrag(PointerEventData eventData)
         {
             TransformationRect.Transformation(this, eventData.position);
         }
 
-        public void OnEndDrag(PointerEventData eventData)
+        public virtual void OnEndDrag(PointerEventData eventData)
         {
             TransformationRect.EndTransformation();
         }

@@ -6,18 +6,15 @@
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Focus;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Telriren.UnityUtils.UI;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.Transformations.Rotate
 {
-    public class RotaterPoint : RectTransformBehaviour, IPointerDownHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class RotaterPoint : TransformationPoint, IPointerDownHandler
     {
         private const float SnapAngle = 45;
-
-        public Vector2 Direction;
 
         private FocusView _focusView;
         private Item _item;
@@ -35,7 +32,7 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
         {
         }
 
-        public void OnBeginDrag(PointerEventData eventData)
+        public override void OnBeginDrag(PointerEventData eventData)
         {
             _item = (Item) _focusView.ItemBase;
             _initialRotation = _item.Rotation;
@@ -44,7 +41,7 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
             OnDrag(eventData);
         }
 
-        public void OnDrag(PointerEventData eventData)
+        public override void OnDrag(PointerEventData eventData)
         {
             float rotation = _initialRotation + GetPointerAngle(eventData.position) - _initialAngle;
             if (ControlsConstants.LockToAxis.IsAnyKey())
@@ -54,7 +51,7 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
             _item.Rotation = rotation;
         }
 
-        public void OnEndDrag(PointerEventData eventData)
+        public override void OnEndDrag(PointerEventData eventData)
         {
             _focusView.Resizer.EndTransformation();
         }
