@@ -78,6 +78,23 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void CornerHandleOfASelectedArtboardResizesItAndUndoBringsItBack()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            var place = rectangle.RectTransform.position;
+            Click(At(artboard.Container().FocusView.ArtboardName));
+            Drag(At(artboard.Container().FocusView.Get<SizingRect>(p => p.Direction == new Vector2(-1, 1))), new Vector2(-40, 30));
+
+            // The top left corner follows the handle, and the artboard's items with it.
+            Assert.Equal("240 330", Field("WidthProperty").text + " " + Field("HeightProperty").text);
+            Assert.Equal(place + new Vector3(-40, 30), rectangle.RectTransform.position);
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal("200 300", Field("WidthProperty").text + " " + Field("HeightProperty").text);
+            Assert.Equal(place, rectangle.RectTransform.position);
+        }
+
+        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;
@@ -101,7 +118,13 @@ namespace Brabedex.Tests.Editor
             var handle = rectangle.GetComponent<ItemEditContainer>().FocusView.Get<RotaterPoint>(r => r.Direction == Vector2.one);
             // A quarter turn around the item's pivot.
             var arm = At(handle) - (Vector2)rectangle.RectTransform.position;
-            Drag(At(handle), new Vector2(-arm.y, arm.x) - arm);
+            var dragger = new TestDragger(handle, new Vector2(-arm.y, arm.x) - arm);
+            Run(dragger.StartDrag());
+            Assert.Equal("RotateHandleIconTopRightWhite", Cursor.CurrentTexture?.name);
+            Run(dragger.DoDrag());
+            // The cursor turns with the handle.
+            Assert.Equal("RotateHandleIconTopLeftWhite", Cursor.CurrentTexture?.name);
+            Run(dragger.EndDrag());
 
             Assert.Equal(90, rectangle.Rotation, 1);
         }
