@@ -22,6 +22,7 @@ namespace Brabedex.Player
     ///   mono Player.exe [-s "W|H"] [-f "file"] [file.brabedex] [sign-in link]   the editor
     ///   mono Player.exe mirror                                                  the Mirror app
     ///   mono Player.exe web "http://host/page?id=..."                           the web player
+    ///   mono Player.exe test SuiteName                                          one of the editor's in-engine suites
     /// PLAYER_FRAMES sets how many frames run, at 30 a second (default 600), unless the program quits before.
     /// The outside services are looked for on this machine: DynamoDB (dynalite) on port 4567, S3 (s3rver) on
     /// 4568, where the web player finds the published prototypes too, and Figma's web API on 4569; Cognito
@@ -46,6 +47,11 @@ namespace Brabedex.Player
                     firstScene = Scenes.Scenes.WebPlayer;
                     shows = WebPlayerScene.Shows;
                     break;
+                case "test":
+                    TestScene.Suite = args.ElementAtOrDefault(1);
+                    firstScene = Scenes.Scenes.Test;
+                    shows = TestScene.Shows;
+                    break;
                 default:
                     firstScene = Scenes.Scenes.MainStartup;
                     shows = EditorScenes.Shows;
@@ -65,7 +71,7 @@ namespace Brabedex.Player
             SceneManager.LoadSceneAsync(firstScene, LoadSceneMode.Single);
             string shown = null;
             var clock = Stopwatch.StartNew();
-            for (var frame = 0; frame < frames && !quit; frame++)
+            for (var frame = 0; frame < frames && !quit && !TestScene.Ended; frame++)
             {
                 // A frame takes its real time, as in the player, so downloads and unzipping have it too.
                 var rest = (frame + 1) * FrameTime - clock.Elapsed.TotalSeconds;
@@ -81,7 +87,7 @@ namespace Brabedex.Player
                     shown = now;
                 }
             }
-            Console.WriteLine(quit ? "The program quit." : $"Stopped after {frames} frames.");
+            Console.WriteLine(quit ? "The program quit." : TestScene.Ended ? "The suite ended." : $"Stopped after {frames} frames.");
             return 0;
         }
     }

@@ -5,8 +5,9 @@ using UnityEngine.SceneManagement;
 namespace Brabedex.Player.Scenes
 {
     /// <summary>
-    /// The scenes of the three programs, by name, built when the program (or a test) loads them; the
-    /// assets they load through Resources are registered once, before the first scene.
+    /// The scenes of the three programs and the test scene of the editor's suites, by name, built when the
+    /// program (or a test) loads them; the assets they load through Resources are registered once, before the
+    /// first scene.
     /// </summary>
     public static class Scenes
     {
@@ -15,6 +16,7 @@ namespace Brabedex.Player.Scenes
         public const string MirrorFiles = "MirrorFiles";
         public const string Mirror = "Mirror";
         public const string WebPlayer = "WebPlayer";
+        public const string Test = "Test";
 
         private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
         {
@@ -23,6 +25,7 @@ namespace Brabedex.Player.Scenes
             { MirrorFiles, MirrorScenes.BuildMirrorFiles },
             { Mirror, MirrorScenes.BuildMirror },
             { WebPlayer, WebPlayerScene.Build },
+            { Test, TestScene.Build },
         };
 
         private static bool _installed;

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine: UnityEngine.Application. Its folders lie under Application.RootFolder,
 // which a host sets (default: "UnityEngineHost" under the system temp folder). OpenURL opens nothing but
-// keeps the last address in LastOpenedURL, for a host to follow; Quit asks wantsToQuit, sends
-// OnApplicationQuit and raises quitting, and ends nothing itself: a host that runs the frames stops on
-// quitting (so CancelQuit has nothing to stop).
+// keeps the last address in LastOpenedURL, for a host to follow; logMessageReceived hands on Debug's
+// messages; Quit asks wantsToQuit, sends OnApplicationQuit and raises quitting, and ends nothing itself:
+// a host that runs the frames stops on quitting (so CancelQuit has nothing to stop).
 using System;
 using System.IO;
 
@@ -15,6 +15,14 @@ namespace UnityEngine
         public static event Func<bool> wantsToQuit;
 
         public static event Action quitting;
+
+        // Raised with each message that Debug logs, as a host's console shows it.
+        public static event LogCallback logMessageReceived;
+
+        internal static void ReceiveLog(string condition, string stackTrace, LogType type)
+        {
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
 
         public static string RootFolder
         {
@@ -122,6 +130,8 @@ namespace UnityEngine
             LastOpenedURL = url;
         }
     }
+
+    public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
     public enum RuntimePlatform
     {

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Debug. Messages go to Console.Error. Drawing calls draw
-// nothing.
+// Stand-in for the Unity engine: UnityEngine.Debug. Messages go to Console.Error and to
+// Application.logMessageReceived. Drawing calls draw nothing.
 using System;
 
 namespace UnityEngine
@@ -12,6 +12,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             Console.Error.WriteLine("[" + type + "] " + text);
+            Application.ReceiveLog(text, string.Empty, type);
         }
 
         public static void Log(object message) => Write(LogType.Log, message, null);
