@@ -8,7 +8,8 @@ using UnityEngine.EventSystems;
 namespace Externals.Mokus.UnityUtils.Testing.Util
 {
     // Clicks an object: Offset (screen pixels) from the centre of its rect, with Button, ClickCount
-    // clicks in a row, each held down for WaitTime seconds (a frame when zero).
+    // clicks in a row, each held down for WaitTime seconds (a frame when zero), the pointer over it a
+    // frame before.
     public class TestClicker
     {
         public Vector2 Offset { get; set; }
@@ -27,6 +28,7 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
         public async Task SimulateClick(GameObject target)
         {
             Vector2 position = target.GetClickPosition() + Offset;
+            await MoveOver(target, position);
             for (var click = 1; click <= ClickCount; click++)
             {
                 PointerEventData data = MouseSimulation.Press(target, position, Button, click);
@@ -40,8 +42,18 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
         // Presses the button on the object and leaves it down.
         public async Task SimulatePress(GameObject target)
         {
-            MouseSimulation.Press(target, target.GetClickPosition() + Offset, Button, 1);
+            Vector2 position = target.GetClickPosition() + Offset;
+            await MoveOver(target, position);
+            MouseSimulation.Press(target, position, Button, 1);
             await Hold();
+        }
+
+        // The pointer comes over the object a frame before it presses, as a user's does, so the scene
+        // sees what lies under it.
+        public static Task MoveOver(GameObject target, Vector2 position)
+        {
+            MouseSimulation.MoveOver(target, position);
+            return TestBehaviour.NextFrame();
         }
 
         private Task Hold()

@@ -56,6 +56,7 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
                 _position = _source.GetClickPosition();
             }
             _over = _source != null ? _source : MouseSimulation.ObjectAt(_position);
+            await TestClicker.MoveOver(_over, _position);
             _data = MouseSimulation.Press(_over, _position, Button, 1);
             await Step();
         }
