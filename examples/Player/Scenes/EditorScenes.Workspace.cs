@@ -50,9 +50,10 @@ namespace Brabedex.Player.Scenes
                 name.Child("HomeIcon", typeof(Image)).Sized(16, 16);
                 Resizer(focus);
             }, typeof(Image), typeof(ArtboardFocusView));
-            SceneBuilder.Prefab("Prefabs/Snapping/SnapLine", "SnapLine", null, typeof(Image), typeof(SnapLine));
-            SceneBuilder.Prefab("Prefabs/Lines/MeasureLine", "MeasureLine", null, typeof(Image), typeof(MeasureLine));
-            SceneBuilder.Prefab("Prefabs/Lines/DashedLine", "DashedLine", null, typeof(Image), typeof(DashedLine));
+            // The guide lines are drawn over the workspace and let the pointer through to what lies under them.
+            SceneBuilder.Prefab("Prefabs/Snapping/SnapLine", "SnapLine", PointerPassesThrough, typeof(Image), typeof(SnapLine));
+            SceneBuilder.Prefab("Prefabs/Lines/MeasureLine", "MeasureLine", PointerPassesThrough, typeof(Image), typeof(MeasureLine));
+            SceneBuilder.Prefab("Prefabs/Lines/DashedLine", "DashedLine", PointerPassesThrough, typeof(Image), typeof(DashedLine));
             SceneBuilder.Prefab("Prefabs/Common/Spacer", "Spacer", null, typeof(Spacer));
             SceneBuilder.Prefab("Prefabs/UI/RectangleFrame", "RectangleFrame", null, typeof(Image), typeof(RectangleFrame));
             SceneBuilder.Prefab("Prefabs/Effects/Shadow", "Shadow", null, typeof(Image), typeof(RectangleShadow));
@@ -74,6 +75,11 @@ namespace Brabedex.Player.Scenes
                 line.Child("GraphicColors", typeof(Image), typeof(GraphicColors));
                 line.Child("ArrowOut", typeof(Image));
             }, typeof(UILine), typeof(ItemToTransitionLine));
+        }
+
+        private static void PointerPassesThrough(GameObject line)
+        {
+            line.GetComponent<Image>().raycastTarget = false;
         }
 
         // The transformation handles of a focus view: the four sides and the four corners.

@@ -1,5 +1,6 @@
 /*
- * Selects items by dragging a frame over the workspace background. The items of an artboard that
+ * Selects items by dragging a frame from the workspace background or from an artboard where no item
+ * is under the pointer. The items of an artboard that
  * the frame touches are selected; an artboard that the frame covers whole, or touches where none
  * of its items is, is selected itself. The frame follows the pointer from the press while the main
  * button is held: no drag handler sits on the workspace, whose children (the items' focus views) take
@@ -47,10 +48,12 @@ namespace Assets.Brabedex.Scripts.UI.Selection
 
         public void OnPointerDown(PointerEventData eventData)
         {
+            GameObject pressed = eventData.pointerPressRaycast.gameObject;
             if (eventData.button != (PointerEventData.InputButton) ControlsConstants.MainButton
                 || _workspace.IsSelectionDisabled
                 || _workspace.Current == null
-                || eventData.pointerPressRaycast.gameObject != _workspace.Background.gameObject)
+                || pressed != _workspace.Background.gameObject
+                    && (_workspace.FocusManager.CurrentFocus != null || pressed.GetComponentInParent<Artboard>() == null))
             {
                 return;
             }
