@@ -45,6 +45,9 @@ namespace Assets.Brabedex.Scripts.TextWorkspaceItem
 
         public override Type ContextMenuType => typeof(TextItemContextMenu);
 
+        // A text holds no items, as a symbol's instance holds none.
+        public override bool CanBeParent(ItemBase item) => false;
+
         public TextItemInputField Input { get; private set; }
 
         public TextResizer Resizer { get; private set; }
