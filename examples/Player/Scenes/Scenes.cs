@@ -5,8 +5,9 @@ using UnityEngine.SceneManagement;
 namespace Brabedex.Player.Scenes
 {
     /// <summary>
-    /// The scenes of the programs, by name, built when the program (or a test) loads them; the
-    /// assets they load through Resources are registered once, before the first scene.
+    /// The scenes of the programs and the test scene of the editor's suites, by name, built when the
+    /// program (or a test) loads them; the assets they load through Resources are registered once, before the
+    /// first scene.
     /// </summary>
     public static class Scenes
     {
@@ -16,6 +17,7 @@ namespace Brabedex.Player.Scenes
         public const string Mirror = "Mirror";
         public const string WebPlayer = "WebPlayer";
         public const string GenerateKeys = "GenerateKeys";
+        public const string Test = "Test";
 
         private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
         {
@@ -25,6 +27,7 @@ namespace Brabedex.Player.Scenes
             { Mirror, MirrorScenes.BuildMirror },
             { WebPlayer, WebPlayerScene.Build },
             { GenerateKeys, GenerateKeysScene.Build },
+            { Test, TestScene.Build },
         };
 
         private static bool _installed;
