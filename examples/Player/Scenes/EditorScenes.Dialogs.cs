@@ -233,6 +233,7 @@ namespace Brabedex.Player.Scenes
             var toggle = parent.Child(name, typeof(Toggle)).With(parts);
             toggle.Child("Background", typeof(Image)).Child("Checkmark", typeof(Image));
             toggle.Child("Label", typeof(Text));
+            toggle.GetComponent<Toggle>().targetGraphic = toggle.transform.Find("Background").GetComponent<Image>();
             toggle.GetComponent<Toggle>().graphic = toggle.transform.Find("Background/Checkmark").GetComponent<Image>();
             return toggle;
         }
