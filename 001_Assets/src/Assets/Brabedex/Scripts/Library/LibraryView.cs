@@ -1,10 +1,13 @@
 /*
- * The library panel: lists the document's symbols and opens a symbol for editing.
+ * The library panel: lists the document's symbols, opens a symbol for editing and deletes the
+ * selected symbols with the delete keys.
  */
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Telriren.UnityUtils.UI;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using UIWidgets;
 
 namespace Assets.Brabedex.Scripts.Library
@@ -27,6 +30,14 @@ namespace Assets.Brabedex.Scripts.Library
             base.Start();
             Workspace.Symbols.ChangedEvent += Refresh;
             Refresh();
+        }
+
+        public void Update()
+        {
+            if (ControlsConstants.DeleteKeys.IsAnyKeyDown() && _list.SelectedIndicies.Count > 0 && !Workspace.Selection.IsHotkeysBlocked)
+            {
+                Workspace.SymbolsContoller.DeleteSymbols(_list.SelectedItems);
+            }
         }
 
         public void EditSymbol(SymbolData symbol)
