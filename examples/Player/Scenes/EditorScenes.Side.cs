@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.Bindings.UI;
 using Assets.Brabedex.Scripts.Easing;
 using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Library;
+using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.ColorPicker;
 using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.SearchList;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.Properties.Editing;
@@ -140,6 +141,7 @@ namespace Brabedex.Player.Scenes
             popupsView.Child("NoBindingObjectPopup", typeof(Image), typeof(NoBindingObjectPopup)).Sized(300, 60);
             var colorPicker = popupsView.Child("ColorPicker", typeof(Image), typeof(ColorPicker), typeof(ColorPickerPipette)).Sized(250, 300);
             TextButton(colorPicker, "PipetteButton");
+            TextInput(colorPicker.Child("ColorPickerHex", typeof(ColorPickerHex)), "InputField");
 
             var chooseMedia = popupsView.Child("ChooseMediaFilePopup", typeof(Image), typeof(ChooseMediaFilePopup)).Sized(250, 300);
             var imageContainer = chooseMedia.Child("ImageContainer", typeof(Image), typeof(Button), typeof(ProportionalImageContainer)).Sized(200, 200);
@@ -242,6 +244,10 @@ namespace Brabedex.Player.Scenes
             symbolName.transform.Find("Label").SetAsLastSibling();
             ButtonComboBox(Property(symbol, "SelectedArtboardProperty", ItemProperty.SelectedArtboardReference, typeof(SelectedArtboardPropertyView)), "ArtboardComboBox");
             BoolProperty(symbol, "InteractableProperty", ItemProperty.Interactable, typeof(SymbolInteractableEditor));
+
+            // The artboard's editor stands after the items' ones: the first colour editor in the panel is the
+            // rectangle's, as the in-engine suites find it.
+            artboard.transform.SetAsLastSibling();
         }
 
         private static GameObject EditorView(GameObject properties, string name, EditorType type, System.Type view)
