@@ -53,7 +53,7 @@ namespace Brabedex.Tests.Bindings
         {
             var x = BindX();
             Assert.Equal($"0 {x} Static, 20 {x + 100} Dynamic", KeyframesOf("X"));
-            Run(Bindings.EndEditButton.SimulateAreaClick());
+            Click(At(Bindings.EndEditButton));
             Assert.False(Workspace.IsEditingBindings);
             Assert.Equal(x, Bound.X);
 
@@ -135,7 +135,7 @@ namespace Brabedex.Tests.Bindings
             Select(Bound);
             Run(Properties.GetComponentsInChildren<BoolEditorView>().Single(v => v.name == "StrokeProperty").GetComponentInChildren<Toggle>().SimulateAreaClick());
             Assert.Equal("20 True Discrete", KeyframesOf("IsStrokeEnabled"));
-            Run(Bindings.EndEditButton.SimulateAreaClick());
+            Click(At(Bindings.EndEditButton));
             Assert.False(BoundInPreview.IsStrokeEnabled);
 
             ScrollInPreview(10);

@@ -27,8 +27,9 @@ namespace Brabedex.Tests.Editor
             Drag(At(moved), new Vector2(60, 0));
             var source = fromSecond ? moved : rectangle;
             Click(At(source));
-            Run(Workspace.Actions.ActionsIcon.SimulateAreaClick());
-            Run(Workspace.Actions.Get<ActionToggle>(t => t.isActiveAndEnabled && t.ActionId.Type == ActionType.Click).SimulateDrag(fromSecond ? first : second));
+            Click(At(Workspace.Actions.ActionsIcon));
+            var toggle = At(Workspace.Actions.Get<ActionToggle>(t => t.isActiveAndEnabled && t.ActionId.Type == ActionType.Click));
+            Drag(toggle, At(fromSecond ? first : second) - toggle);
             return (ArtboardTransition)((ToArtboardItemAction)source.Actions.Single()).GetTransition();
         }
 
@@ -38,9 +39,10 @@ namespace Brabedex.Tests.Editor
             Run(from.SimulateDragTo(from + offset));
         }
 
+        // A click at the open menu's entry.
         protected void ClickMenu(string entry)
         {
-            Run(Workspace.ContextMenu.Get<ContextMenuItem>(i => i.isActiveAndEnabled && i.Data?.Name == entry).SimulateAreaClick());
+            Click(At(Workspace.ContextMenu.Get<ContextMenuItem>(i => i.isActiveAndEnabled && i.Data?.Name == entry)));
         }
     }
 }

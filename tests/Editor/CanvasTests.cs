@@ -166,7 +166,7 @@ namespace Brabedex.Tests.Editor
             ClickTopPanel("CreateSymbolButton");
             var dialog = Object.FindObjectOfType<CreateSymbolDialog>();
             dialog.SetSymbolName("Card");
-            Run(dialog.CreateButton.SimulateAreaClick());
+            Click(At(dialog.CreateButton));
             return (SymbolItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
         }
     }

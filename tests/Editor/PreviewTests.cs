@@ -21,6 +21,17 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void DraggedCornerResizesTheWindow()
+        {
+            var preview = Workspace.Preview;
+            var size = preview.RectTransform.rect.size;
+
+            Drag(At(preview.transform.Find("PreviewResizer/LeftTop")), new UnityEngine.Vector2(-40, 40));
+
+            Assert.Equal(size + new UnityEngine.Vector2(40, 40), preview.RectTransform.rect.size);
+        }
+
+        [Fact]
         public void ClickInteractionPlaysIntoTheHomeArtboard()
         {
             var transition = AddClickInteraction(true, out var moved);

@@ -5,6 +5,7 @@ using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Brabedex.Tests.Editor
@@ -50,6 +51,29 @@ namespace Brabedex.Tests.Editor
 
             Type("FontSizeProperty", "30");
             Assert.Equal(30, text.FontSize);
+        }
+
+        [Fact]
+        public void TheRotationsMinusButtonTurnsTheRectangleByAStep()
+        {
+            var rectangle = AddRectangle();
+
+            Click(At(Properties.Get<Button>(b => b.name == "MinusButton")));
+
+            Assert.Equal(-45, rectangle.Rotation, 1);
+        }
+
+        [Fact]
+        public void ATextsAlignAndStyleTogglesFormatIt()
+        {
+            Press(ControlsConstants.CreateText);
+            var text = (TextItem)Workspace.SelectedArtboard.EnumerateChildren().Single();
+
+            Click(At(Properties.Get<Toggle>(t => t.name == "MiddleToggle")));
+            Click(At(Properties.Get<Toggle>(t => t.name == "BoldToggle")));
+
+            Assert.Equal(TextAnchor.UpperCenter, text.Align);
+            Assert.Equal(FontStyle.Bold, text.FontStyle);
         }
 
         [Fact]

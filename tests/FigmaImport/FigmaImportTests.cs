@@ -88,7 +88,7 @@ namespace Brabedex.Tests.FigmaImport
         {
             ShowDialog();
             Dialog.ImportView.FileUrlInputField.text = FileUrl;
-            Run(Dialog.ImportView.ImportButton.SimulateAreaClick());
+            Click(At(Dialog.ImportView.ImportButton));
         }
 
         [Fact]
@@ -105,8 +105,8 @@ namespace Brabedex.Tests.FigmaImport
             });
 
             ShowDialog();
-            Run(Dialog.ImportView.Get<Button>(b => b.name == "SignOutButton").SimulateAreaClick());
-            Run(Dialog.Get<Button>(b => b.name == "AuthenticateButton").SimulateAreaClick());
+            Click(At(Dialog.ImportView.Get<Button>(b => b.name == "SignOutButton")));
+            Click(At(Dialog.Get<Button>(b => b.name == "AuthenticateButton")));
             var state = HttpUtility.ParseQueryString(new Uri(Application.LastOpenedURL).Query)["state"];
             // The browser sends the user back through the callback link, which a second start of the program saves.
             DeepLinkHandler.TryHandleDeepLink(new[] { "Brabedex.exe", $"{FigmaConstants.ExternalAuthenticationCallbackUrl}?state={state}&code=code-1" });

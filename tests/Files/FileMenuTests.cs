@@ -105,7 +105,7 @@ namespace Brabedex.Tests.Files
                 Assert.True(Workspace.Dialogs.SaveChanges.IsVisible);
 
                 FileBrowser.SaveFileAnswer = null;
-                Run(Workspace.Dialogs.SaveChanges.YesButton.SimulateAreaClick());
+                Click(At(Workspace.Dialogs.SaveChanges.YesButton));
                 Step(3);
 
                 Assert.False(quit);

@@ -87,6 +87,18 @@ namespace Brabedex.Tests.Import
         }
 
         [Fact]
+        public void ImageChosenInTheMediaPropertysPopupFillsTheRectangle()
+        {
+            var rectangle = AddRectangle();
+            Click(At(Properties.Get<Transform>(t => t.name == "MediaProperty").Find("Panel")));
+            FileBrowser.OpenFileAnswer = Image("photo.png", System.Drawing.Imaging.ImageFormat.Png);
+
+            Click(At(Workspace.Popups.ChooseMedia.Get<Button>(b => b.name == "ChooseButton")));
+
+            Assert.NotNull(rectangle.MediaFile);
+        }
+
+        [Fact]
         public void SvgFileBecomesAnImageOfItsSize()
         {
             var file = Path.Combine(Application.RootFolder, "icon.svg");

@@ -2,7 +2,6 @@ using System.IO;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.WorkspaceItems;
-using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.AdobeXDImport;
 using UnityEngine;
 using Xunit;
@@ -44,7 +43,9 @@ namespace Brabedex.Tests.Import
             DebugConstants.SketchImportFolder = ExportFolder(Path.Combine(Application.RootFolder, "sketch"), SketchExport, "s1");
 
             Workspace.TopPanel.SyncWithSketch();
-            Run(Workspace.Dialogs.ImportFromSketch.SyncButton.SimulateAreaClick());
+            // The dialog is laid out by the next frame.
+            Step();
+            Click(At(Workspace.Dialogs.ImportFromSketch.SyncButton));
             StepUntil(() => !Workspace.Dialogs.ImportFromSketch.IsVisible);
 
             AssertSynced();
@@ -56,7 +57,8 @@ namespace Brabedex.Tests.Import
             ExportFolder(XDConstants.XDExportFolder, XDExport, "r1");
 
             Workspace.Dialogs.ImportFromXD.Show();
-            Run(Workspace.Dialogs.ImportFromXD.SyncButton.SimulateAreaClick());
+            Step();
+            Click(At(Workspace.Dialogs.ImportFromXD.SyncButton));
             StepUntil(() => !Workspace.Dialogs.ImportFromXD.IsVisible);
 
             AssertSynced();

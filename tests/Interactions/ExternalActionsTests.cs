@@ -20,7 +20,7 @@ namespace Brabedex.Tests.Interactions
             ClickTopPanel("CreateSymbolButton");
             var dialog = Workspace.Dialogs.GetComponentInChildren<CreateSymbolDialog>();
             dialog.GetComponentInChildren<InputField>().text = "Button";
-            Run(dialog.CreateButton.SimulateAreaClick());
+            Click(At(dialog.CreateButton));
             var symbolItem = (SymbolItem)Workspace.Selection.SelectedItems.Single().Item;
             Run(symbolItem.SimulateAreaDoubleClick());
             var inner = Workspace.SelectedArtboard.Node.Children.Single().Item;
@@ -29,7 +29,7 @@ namespace Brabedex.Tests.Interactions
             DragAction(new ActionId(ActionType.Click), Workspace.ExternalActionView);
             var external = (ExternalAction)inner.Actions.Single();
             Assert.NotNull(Workspace.Transitions.GetComponentInChildren<ArtboardExternalTransitionView>());
-            Run(Workspace.GetComponentInParent<Canvas>().GetComponentInChildren<DocumentPathPart>().SimulateAreaClick());
+            Click(At(Workspace.GetComponentInParent<Canvas>().GetComponentInChildren<DocumentPathPart>()));
             ClickTopPanel("ArtboardButton");
             var second = Workspace.SelectedArtboard;
             Select(symbolItem);

@@ -85,7 +85,7 @@ namespace Brabedex.Tests.Interactions
             Assert.True(popup.IsVisible);
             var items = popup.GetComponentsInChildren<PopupActionItem>();
             Assert.Equal(new[] { "Rectangle:Click", "Rectangle:HoverIn" }, items.Select(i => i.Get<Text>(t => t.name == "Text").text));
-            Run(items[0].Get<Button>().SimulateAreaClick());
+            Click(At(items[0].Get<Button>()));
 
             Assert.Equal(ActionType.HoverIn, _rectangle.Actions.Single().ActionId.Type);
             Assert.Equal("Rectangle:HoverIn", popup.GetComponentsInChildren<PopupActionItem>().Single().Get<Text>(t => t.name == "Text").text);

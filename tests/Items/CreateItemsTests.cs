@@ -52,8 +52,8 @@ namespace Brabedex.Tests.Items
             Run(new TestClicker { Button = MouseButton.Right, Offset = new Vector2(30, 20) }.SimulateClick(Workspace.SelectedArtboard));
             var position = Workspace.SelectedArtboard.RectTransform.GetLocalMousePosition();
             Assert.True(Workspace.ContextMenu.IsVisible);
-            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == Messages.ContextMenu.Insert).MoveMouseToCenter());
-            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == Messages.ContextMenu.Rectangle).SimulateAreaClick());
+            MoveOver(At(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == Messages.ContextMenu.Insert)));
+            Click(At(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.isActiveAndEnabled && c.Data?.Name == Messages.ContextMenu.Rectangle)));
 
             var rectangle = Assert.IsType<Rectangle>(Workspace.SelectedArtboard.Node.Children.Single().Item);
             Assert.True((rectangle.PositionInArtboard - position).magnitude < 5, rectangle.PositionInArtboard + " " + position);

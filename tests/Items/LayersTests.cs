@@ -31,7 +31,7 @@ namespace Brabedex.Tests.Items
             var bottom = AddRectangle();
             AddRectangle();
             AddRectangle();
-            Run(Layer(bottom).SimulateAreaClick());
+            Click(At(Layer(bottom)));
 
             ClickTopPanel("UpButton");
             Assert.Equal(1, bottom.Index);
@@ -50,7 +50,7 @@ namespace Brabedex.Tests.Items
             var bottom = AddRectangle();
             AddRectangle();
             AddRectangle();
-            Run(Layer(bottom).SimulateAreaClick());
+            Click(At(Layer(bottom)));
 
             Press(ControlsConstants.LayerUp);
             Assert.Equal(1, bottom.Index);
@@ -75,8 +75,8 @@ namespace Brabedex.Tests.Items
             var row = Layer(rectangle);
             Run(row.MoveMouseToCenter());
 
-            Run(row.HiddenToggle.Toggle.SimulateAreaClick());
-            Run(row.LockToggle.Toggle.SimulateAreaClick());
+            Click(At(row.HiddenToggle.Toggle));
+            Click(At(row.LockToggle.Toggle));
 
             Assert.True(rectangle.IsHidden);
             Assert.False(rectangle.gameObject.activeSelf);
@@ -93,7 +93,7 @@ namespace Brabedex.Tests.Items
             Press(ControlsConstants.Group);
             Press(ControlsConstants.Undo);
 
-            Run(Layer(second).SimulateAreaClick());
+            Click(At(Layer(second)));
 
             Assert.True(Selected.SequenceEqual(new ItemBase[] { second }));
         }

@@ -2,14 +2,11 @@ using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Library;
 using Assets.Brabedex.Scripts.Texts;
-using Assets.Brabedex.Scripts.UI.Controls.Menu;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols.List;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.InputProcessing;
-using Assets.Telriren.UnityUtils.UnityConstants;
-using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,13 +22,13 @@ namespace Brabedex.Tests.Items
             var dialog = Workspace.Dialogs.CreateSymbol;
             Assert.True(dialog.IsVisible);
             dialog.Get<InputField>().text = name;
-            Run(dialog.CreateButton.SimulateAreaClick());
+            Click(At(dialog.CreateButton));
             return (SymbolItem)Selected.Single();
         }
 
         private SymbolListViewItem[] LibraryRows()
         {
-            Run(Object.FindObjectOfType<HierarchyAndLibrary>().LibraryToggle.SimulateAreaClick());
+            Click(At(Object.FindObjectOfType<HierarchyAndLibrary>().LibraryToggle));
             return Workspace.Library.GetAll<SymbolListViewItem>(i => i.gameObject.activeInHierarchy && i.Data != null).ToArray();
         }
 
@@ -65,9 +62,9 @@ namespace Brabedex.Tests.Items
             AddRectangle();
             CreateSymbol("Button");
 
-            Run(LibraryRows().Single().Icon.SimulateAreaDoubleClick());
+            Click(At(LibraryRows().Single().Icon), clicks: 2);
             Assert.Equal("Button", Workspace.Current.Data.Name);
-            Run(Workspace.SymbolsContoller.Path.GetPathPart(0).SimulateAreaClick());
+            Click(At(Workspace.SymbolsContoller.Path.GetPathPart(0)));
 
             Assert.Equal(Workspace.Root, Workspace.Current);
         }
@@ -78,7 +75,7 @@ namespace Brabedex.Tests.Items
             AddRectangle();
             CreateSymbol("Button");
 
-            Run(LibraryRows().Single().Icon.SimulateAreaDoubleClick());
+            Click(At(LibraryRows().Single().Icon), clicks: 2);
             var path = Workspace.SymbolsContoller.Path;
             Assert.Equal(new[] { path.DocumentName, "Button" }, path.GetComponentsInChildren<Text>().Select(t => t.text));
             Press(ControlsConstants.Undo);
@@ -100,11 +97,10 @@ namespace Brabedex.Tests.Items
             Assert.Equal(rectangle.SizeAbs, group.SizeAbs);
         }
 
-        // The library row's context menu entry.
+        // The library row's context menu entry, pressed at the row's right end, beside its name.
         private void RowMenu(SymbolListViewItem row, string entry)
         {
-            Run(new TestClicker { Button = MouseButton.Right }.SimulateClick(row));
-            Run(Workspace.ContextMenu.Get<ContextMenuItem>(c => c.Data?.Name == entry).SimulateAreaClick());
+            ContextMenu(row, new Vector2(90, 0), entry);
         }
 
         [Fact]
@@ -118,13 +114,13 @@ namespace Brabedex.Tests.Items
             var name = row.Get<InputField>();
             Assert.True(name.isFocused);
             name.text = "Card";
-            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
-            Step();
+            // A press elsewhere, beside the artboard, ends the edit.
+            Click(At(Workspace.SelectedArtboard) - new Vector2(200, 0));
             Assert.Equal("Card", symbol.SymbolData.Name);
 
             RowMenu(row, Messages.ContextMenu.Duplicate);
             Workspace.Dialogs.CreateSymbol.Get<InputField>().text = "Tile";
-            Run(Workspace.Dialogs.CreateSymbol.CreateButton.SimulateAreaClick());
+            Click(At(Workspace.Dialogs.CreateSymbol.CreateButton));
             Assert.Equal(new[] { "Card", "Tile" }, LibraryRows().Select(r => r.Text.text));
 
             RowMenu(row, Messages.ContextMenu.Delete);

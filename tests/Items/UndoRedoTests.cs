@@ -17,7 +17,7 @@ namespace Brabedex.Tests.Items
             Workspace.Selection.SelectAll();
             Press(ControlsConstants.Group);
             var group = Layers.Single();
-            Run(Layer(second).SimulateAreaClick());
+            Click(At(Layer(second)));
             ClickTopPanel("DownButton");
 
             ClickTopPanel("UndoButton");
@@ -42,7 +42,7 @@ namespace Brabedex.Tests.Items
             Assert.Empty(Layers);
             Press(ControlsConstants.Undo);
             Run(Layer(rectangle).MoveMouseToCenter());
-            Run(Layer(rectangle).HiddenToggle.Toggle.SimulateAreaClick());
+            Click(At(Layer(rectangle).HiddenToggle.Toggle));
             Press(ControlsConstants.Undo);
             Assert.False(rectangle.IsHidden);
             Press(ControlsConstants.Redo[1]);

@@ -62,10 +62,10 @@ namespace Brabedex.Tests.Items
         public void ThePercentTypedInTheZoomStepperZooms()
         {
             var stepper = Workspace.TopPanel.Get<PercentsNumericStepper>();
-            Run(stepper.InputField.SimulateAreaClick());
+            Click(At(stepper.InputField));
             stepper.InputField.text = "250%";
-            EventSystem.current.SetSelectedGameObject(null);
-            Step();
+            // A press elsewhere ends the edit.
+            Click(Empty);
 
             Assert.Equal(2.5f, Workspace.ScrollableContainer.Zoom);
             Assert.Equal(2.5f, Workspace.ScrollableContainer.ContentZoom);

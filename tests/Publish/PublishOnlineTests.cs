@@ -18,14 +18,14 @@ namespace Brabedex.Tests.Publish
         private PublishOnlineDialog Open()
         {
             Run(Workspace.TopPanel.ShareButton.SimulateAreaClick());
-            Run(Workspace.Popups.Share.ShareOnlineButton.SimulateAreaClick());
+            Click(At(Workspace.Popups.Share.ShareOnlineButton));
             return Workspace.Dialogs.PublishOnline;
         }
 
         // Share in the dialog, and the frames until the upload ends.
         private static void Share(PublishOnlineDialog dialog)
         {
-            Run(dialog.ShareButton.SimulateAreaClick());
+            Click(At(dialog.ShareButton));
             EngineLoop.StepUntil(() => !dialog.ShareButton.gameObject.activeInHierarchy || dialog.ShareButton.interactable, Frame, 300);
         }
 
@@ -48,7 +48,7 @@ namespace Brabedex.Tests.Publish
             using (LocalService.S3())
             {
                 var dialog = Open();
-                Run(dialog.transform.Find("UploadView/RasterizeTextsToggle").GetComponent<Toggle>().SimulateAreaClick());
+                Click(At(dialog.transform.Find("UploadView/RasterizeTextsToggle")));
                 // The document as the dialog saves it for the upload, read before it is deleted.
                 var before = Directory.GetFiles(Application.temporaryCachePath);
                 byte[] saved = null;

@@ -5,7 +5,6 @@ using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
-using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.Database.Common;
 using Brabedex.Scripts.Database.Updates;
 using Externals.Brabedex.Common.Scripts.Updates;
@@ -59,7 +58,7 @@ namespace Brabedex.Tests.Updates
             var notes = ReleaseNotes();
             Assert.Equal(UpdateDetails.LastEntry().Details, notes.transform.Find("UpdateDetailsText").GetComponent<Text>().text);
 
-            Run(notes.CancelButton.SimulateAreaClick());
+            Click(At(notes.CancelButton));
 
             Assert.True(UpdatePromptFollows());
             Assert.Equal(BrabedexConstants.Version, BrabedexData.Instance.Version);
@@ -70,8 +69,8 @@ namespace Brabedex.Tests.Updates
         {
             var notes = ReleaseNotes();
 
-            Run(notes.transform.Find("PreviousButton").SimulateAreaClick());
-            Run(notes.CancelButton.SimulateAreaClick());
+            Click(At(notes.transform.Find("PreviousButton")));
+            Click(At(notes.CancelButton));
 
             Assert.True(UpdatePromptFollows());
         }

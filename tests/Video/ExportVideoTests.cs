@@ -34,7 +34,7 @@ namespace Brabedex.Tests.Video
         private static void Save(ExportVideoDialog dialog, string file)
         {
             dialog.TestCaptureFile = file;
-            Run(dialog.SaveButton.SimulateAreaClick());
+            Click(At(dialog.SaveButton));
             // A frame takes its real time, as in the player, where the recorder's clock runs beside the video's.
             Assert.True(EngineLoop.StepUntil(() => { Thread.Sleep(33); return dialog.SaveButton.interactable; }, Frame, 300));
         }
@@ -71,7 +71,7 @@ namespace Brabedex.Tests.Video
         {
             var dialog = Record();
             var recorded = Frames(dialog.GetComponentInChildren<UnityEngine.Video.VideoPlayer>().url);
-            Run(dialog.Get<TemplateToggle>(t => t.Data.Name == "iPhone X").Toggle.SimulateAreaClick());
+            Click(At(dialog.Get<TemplateToggle>(t => t.Data.Name == "iPhone X").Toggle));
             var file = Path.Combine(_folder, "clip.mp4");
             Save(dialog, file);
 
@@ -82,7 +82,7 @@ namespace Brabedex.Tests.Video
         public void RecordingSavesAsGifWithoutLeavingItsPalette()
         {
             var dialog = Record();
-            Run(dialog.Settings.GifToggle.Toggle.SimulateAreaClick());
+            Click(At(dialog.Settings.GifToggle.Toggle));
             var file = Path.Combine(_folder, "clip");
             Save(dialog, file);
 
@@ -94,7 +94,7 @@ namespace Brabedex.Tests.Video
         public void FailedConversionShowsTheError()
         {
             var dialog = Record();
-            Run(dialog.Settings.GifToggle.Toggle.SimulateAreaClick());
+            Click(At(dialog.Settings.GifToggle.Toggle));
             Save(dialog, Path.Combine(_folder, "missing", "clip.gif"));
 
             var error = dialog.transform.Find("ErrorMessage");

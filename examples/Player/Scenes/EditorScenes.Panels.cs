@@ -115,10 +115,17 @@ namespace Brabedex.Player.Scenes
             artboardRect.anchoredPosition = new Vector2(0, -PreviewHeaderHeight);
             ItemContent(artboard);
 
+            // The handles along the window's sides and at its corners, 8 wide across the edge.
             var resizer = previewPanel.Child("PreviewResizer", typeof(CanvasGroup), typeof(PreviewResizer)).Stretched();
-            foreach (var handle in new[] { "Left", "Right", "Bottom", "Top", "LeftBottom", "RightBottom", "LeftTop", "RightTop" })
+            var handles = new[] { "Left", "Right", "Bottom", "Top", "LeftBottom", "RightBottom", "LeftTop", "RightTop" };
+            var directions = new[] { Vector2.left, Vector2.right, Vector2.down, Vector2.up, -Vector2.one, new Vector2(1, -1), new Vector2(-1, 1), Vector2.one };
+            for (var i = 0; i < handles.Length; i++)
             {
-                resizer.Child(handle, typeof(Image)).Sized(8, 8);
+                var handle = (RectTransform)resizer.Child(handles[i], typeof(Image)).transform;
+                var side = directions[i];
+                handle.anchorMin = new Vector2(side.x == 0 ? 0 : (side.x + 1) / 2, side.y == 0 ? 0 : (side.y + 1) / 2);
+                handle.anchorMax = new Vector2(side.x == 0 ? 1 : (side.x + 1) / 2, side.y == 0 ? 1 : (side.y + 1) / 2);
+                handle.sizeDelta = new Vector2(side.x == 0 ? 0 : 8, side.y == 0 ? 0 : 8);
             }
             // The camera that records the played artboard wakes when the preview panel does.
             previewPanel.Child("NatCorderCapture", typeof(Camera), typeof(CaptureCamera), typeof(NatCorderCapture)).Inactive();
@@ -137,7 +144,10 @@ namespace Brabedex.Player.Scenes
         {
             var panel = PanelBottom(ui.Child("AnimationsPanel", typeof(Image), typeof(AnimationsPanel)), BottomPanelHeight);
             panel.Child("HelpText", typeof(Text)).Stretched();
-            PanelButton(panel, "CloseButton", 20, 20);
+            // The close button stands on the panel's top left corner, over the workspace.
+            var close = (RectTransform)PanelButton(panel, "CloseButton", 20, 20).transform;
+            close.anchorMin = close.anchorMax = new Vector2(0, 1);
+            close.pivot = Vector2.zero;
 
             var properties = PanelSide(panel.Child("AnimationPropertiesView", typeof(AnimationPropertiesView)), 0, 200, PanelRowHeight);
             var propertiesList = properties.Child("AnimationPropertiesListView", typeof(AnimationPropertiesListView)).Stretched();
@@ -165,14 +175,16 @@ namespace Brabedex.Player.Scenes
             var defaultTime = PanelBar(row.Child("PropertyTransitionHandleDefaultTime", typeof(Image), typeof(PropertyTransitionHandleDefaultTime)));
             PanelBorder(defaultTime, "EasingBorderRight", 1);
 
+            // The transition's header over the properties' column, the time scale over the bars'.
             var transition = PanelTop(panel.Child("TransitionProperties", typeof(CanvasGroup), typeof(TransitionProperties)), 0, PanelRowHeight);
             ((RectTransform)transition.transform).anchorMax = new Vector2(0, 1);
+            ((RectTransform)transition.transform).pivot = new Vector2(0, 1);
             ((RectTransform)transition.transform).sizeDelta = new Vector2(200, PanelRowHeight);
             transition.Child("TransitionName", typeof(Text)).Sized(100, PanelRowHeight).PanelAt(50, 0);
             PanelStepper(transition, "SpeedNumericStepper", typeof(NumericStepper)).PanelAt(150, 0);
             transition.Child("DragValueChanger", typeof(Image), typeof(DragValueChanger)).Sized(20, PanelRowHeight).PanelAt(110, 0);
 
-            var timeScale = PanelTop(panel.Child("TimeScale", typeof(TimeScale)), 200, PanelRowHeight);
+            var timeScale = PanelTop(panel.Child("TimeScale", typeof(TimeScale)), 0, PanelRowHeight, 200);
             var timeItem = PanelScroll(timeScale, "ScrollRect", true, false).Child("TimeScaleItem", typeof(TimeScaleItem)).Sized(100, PanelRowHeight);
             timeItem.Child("TimeText", typeof(Text)).Stretched();
         }
@@ -182,10 +194,12 @@ namespace Brabedex.Player.Scenes
         private static void BuildBindingsView(GameObject ui)
         {
             var bindings = PanelBottom(ui.Child("BindingsView", typeof(Image), typeof(BindingsView)), BottomPanelHeight);
-            bindings.Child("DirectionLabel", typeof(Text)).Sized(100, PanelRowHeight).PanelAt(50, 0);
-            bindings.Child("ItemNameText", typeof(Text)).Sized(100, PanelRowHeight).PanelAt(150, 0);
-            PanelButton(bindings, "EndEditButton", 80, 20).PanelAt(250, 0);
             bindings.Child("HelpText", typeof(Text)).Stretched();
+            // The header row along the top, above the ruler.
+            var header = (BottomPanelHeight - PanelRowHeight) / 2;
+            bindings.Child("DirectionLabel", typeof(Text)).Sized(100, PanelRowHeight).PanelAt(50, header);
+            bindings.Child("ItemNameText", typeof(Text)).Sized(100, PanelRowHeight).PanelAt(150, header);
+            PanelButton(bindings, "EndEditButton", 80, 20).PanelAt(250, header);
 
             var title = PanelTop(bindings.Child("BindingsTitle", typeof(BindingsTitle)), 0, PanelRowHeight);
             var comboBox = title.Child("DirectionCombobox", typeof(ButtonComboBox)).Sized(150, 20).PanelAt(420, 0);
@@ -246,15 +260,15 @@ namespace Brabedex.Player.Scenes
             PanelButton(prepare, "CancelButton", 80, 20);
         }
 
-        // Across the top of its parent, below the given offset.
-        private static GameObject PanelTop(GameObject gameObject, float top, float height)
+        // Across the top of its parent, below the given offset, from the given left offset to its right side.
+        private static GameObject PanelTop(GameObject gameObject, float top, float height, float left = 0)
         {
             var rect = (RectTransform)gameObject.transform;
             rect.anchorMin = new Vector2(0, 1);
             rect.anchorMax = new Vector2(1, 1);
             rect.pivot = new Vector2(0.5f, 1);
-            rect.sizeDelta = new Vector2(0, height);
-            rect.anchoredPosition = new Vector2(0, -top);
+            rect.sizeDelta = new Vector2(-left, height);
+            rect.anchoredPosition = new Vector2(left / 2, -top);
             return gameObject;
         }
 

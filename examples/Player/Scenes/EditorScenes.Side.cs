@@ -41,7 +41,7 @@ namespace Brabedex.Player.Scenes
         {
         }
 
-        // The left panel: its tabs show the layers, the symbols library or the assets.
+        // The left panel, below the top panel: its tabs show the layers, the symbols library or the assets.
         private static void BuildHierarchyView(GameObject ui)
         {
             var panel = ui.Child("HierarchyAndLibrary", typeof(Image), typeof(HierarchyAndLibrary));
@@ -85,10 +85,11 @@ namespace Brabedex.Player.Scenes
             var libraryView = Below(panel.Child("LibraryView", typeof(LibraryView)), RowHeight);
             var list = libraryView.Child("SymbolsListView", typeof(SymbolsListView)).Stretched();
             var row = Row(ScrollList(list).Child("SymbolListViewItem", typeof(Image), typeof(SymbolListViewItem), typeof(SymbolContextMenu)), RowHeight);
-            row.Child("Icon", typeof(Image), typeof(ButtonIcon)).Sized(16, 16)
+            // The icon at the row's left, the name after it; the row's right end is free.
+            row.Child("Icon", typeof(Image), typeof(ButtonIcon)).Sized(16, 16).At(-108, 0)
                 .Serialized<ButtonIcon>("_sprites", BlankSprites(6));
             // The name's field hands its clicks and drags on to the row.
-            TextInput(row, "Name", typeof(SymbolListViewItemEventsForwarder));
+            TextInput(row, "Name", typeof(SymbolListViewItemEventsForwarder)).At(-20, 0);
         }
 
         private static void BuildSymbolPopup(GameObject ui)
@@ -114,53 +115,61 @@ namespace Brabedex.Player.Scenes
             var popupsView = ui.Child("PopupsView", typeof(PopupsView)).Stretched();
 
             var easingPopup = popupsView.Child("EasingPopup", typeof(Image), typeof(EasingPopup)).Sized(300, 200);
-            var curveContainer = easingPopup.Child("CurveContainer").Sized(100, 100);
-            curveContainer.Child("CurveStart");
-            curveContainer.Child("CurveEnd");
+            // The curve on the left, its origin and its start at its bottom left corner, its end at its top right one;
+            // the presets in a column on the right.
+            var curveContainer = easingPopup.Child("CurveContainer").Sized(100, 100).At(-130, -50);
+            ((RectTransform)curveContainer.transform).pivot = Vector2.zero;
+            Corner(curveContainer.Child("CurveStart"), Vector2.zero);
+            Corner(curveContainer.Child("CurveEnd"), Vector2.one);
             curveContainer.Child("CurveControlStart", typeof(Image), typeof(CurveControl)).Sized(8, 8);
             curveContainer.Child("CurveControlEnd", typeof(Image), typeof(CurveControl)).Sized(8, 8);
+            // The curve only shows the shape: the pointer goes to the controls.
             var curve = curveContainer.Child("EasingPopupCurve", typeof(UILine), typeof(EasingPopupCurve)).Stretched().GetComponent<UILine>();
+            curve.raycastTarget = false;
             curve.line.Push(new Point());
             curve.line.Push(new Point());
-            var presets = easingPopup.Child("ToggleGroup", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            var presets = easingPopup.Child("ToggleGroup", typeof(ToggleGroup)).Fitted().Sized(80, 0).At(80, 50).GetComponent<ToggleGroup>();
+            ((RectTransform)presets.transform).pivot = new Vector2(0.5f, 1);
             presets.allowSwitchOff = true;
             foreach (EasingPreset preset in System.Enum.GetValues(typeof(EasingPreset)))
             {
                 var toggle = Toggle(presets.gameObject, preset + "Toggle", typeof(EasingToggle));
                 toggle.GetComponent<EasingToggle>().Preset = preset;
                 toggle.GetComponent<Toggle>().group = presets;
-                toggle.Child("Label", typeof(Text));
+                toggle.Child("Label", typeof(Text)).Stretched();
             }
 
             var shareView = popupsView.Child("ShareView", typeof(Image), typeof(ShareView)).Sized(300, 150);
-            TextButton(shareView, "AndroidButton");
+            TextButton(shareView, "AndroidButton").At(0, 40);
             TextButton(shareView, "IOSButton");
-            TextButton(shareView, "ShareOnlineButton");
+            TextButton(shareView, "ShareOnlineButton").At(0, -40);
 
             popupsView.Child("NoBindingObjectPopup", typeof(Image), typeof(NoBindingObjectPopup)).Sized(300, 60);
             var colorPicker = popupsView.Child("ColorPicker", typeof(Image), typeof(ColorPicker), typeof(ColorPickerPipette)).Sized(250, 300);
             TextButton(colorPicker, "PipetteButton");
 
             var chooseMedia = popupsView.Child("ChooseMediaFilePopup", typeof(Image), typeof(ChooseMediaFilePopup)).Sized(250, 300);
-            var imageContainer = chooseMedia.Child("ImageContainer", typeof(Image), typeof(Button), typeof(ProportionalImageContainer)).Sized(200, 200);
+            // The image at the top with its label below it, then the buttons and the toggle two by two.
+            var imageContainer = chooseMedia.Child("ImageContainer", typeof(Image), typeof(Button), typeof(ProportionalImageContainer)).Sized(200, 200).At(0, 40);
             imageContainer.Child("Image", typeof(Image));
             imageContainer.Child("SVGImage", typeof(SVGImage));
-            chooseMedia.Child("ChooseImageLabel", typeof(Text));
-            TextButton(chooseMedia, "ChooseButton");
-            TextButton(chooseMedia, "RemoveButton");
-            TextButton(chooseMedia, "ClearTintButton");
-            Toggle(chooseMedia, "ImageEnabledToggle").Child("Label", typeof(Text));
+            chooseMedia.Child("ChooseImageLabel", typeof(Text)).Sized(200, 20).At(0, -72);
+            TextButton(chooseMedia, "ChooseButton").At(-62, -100);
+            TextButton(chooseMedia, "RemoveButton").At(62, -100);
+            TextButton(chooseMedia, "ClearTintButton").At(-62, -125);
+            Toggle(chooseMedia, "ImageEnabledToggle").At(62, -125).Child("Label", typeof(Text)).Stretched();
 
-            var transitionActions = popupsView.Child("TransitionActionsPopup", typeof(Image), typeof(TransitionActionsPopup)).Sized(250, 100);
+            // Its rows stand one below the other, and it is as high as they are.
+            var transitionActions = popupsView.Child("TransitionActionsPopup", typeof(Image), typeof(TransitionActionsPopup)).Fitted().Sized(250, 0);
             ActionItem(transitionActions, "ActionItem", typeof(PopupActionItem));
             var external = ActionItem(transitionActions, "ExternalActionPopupItem", typeof(ExternalActionPopupItem));
-            TextInput(external, "NameInputField");
+            TextInput(external, "NameInputField").At(20, 0);
             var internalItem = ActionItem(transitionActions, "InternalActionPopupItem", typeof(InternalActionPopupItem));
-            ButtonComboBox(internalItem, "ButtonComboBox");
+            ButtonComboBox(internalItem, "ButtonComboBox", null, 20);
 
             var helpPopup = popupsView.Child("HelpPopup", typeof(Image), typeof(HelpPopup)).Sized(200, 80);
-            TextButton(helpPopup, "TutorialsButton");
-            TextButton(helpPopup, "SupportButton", typeof(ButtonParts));
+            TextButton(helpPopup, "TutorialsButton").At(0, 15);
+            TextButton(helpPopup, "SupportButton", typeof(ButtonParts)).At(0, -15);
         }
 
         // The menu stretches over the UI, so that a screen point places its page; only the page takes the pointer.
@@ -181,7 +190,7 @@ namespace Brabedex.Player.Scenes
         {
             var panel = ui.Child("PropertiesPanel", typeof(Image));
             Docked(panel, 1, PanelWidth);
-            var properties = Below(panel.Child("PropertiesView", typeof(PropertiesView), typeof(VerticalLayoutGroup)), TopPanelHeight);
+            var properties = panel.Child("PropertiesView", typeof(PropertiesView), typeof(VerticalLayoutGroup)).Stretched();
 
             var artboard = EditorView(properties, "ArtboardEditorView", EditorType.Artboard, typeof(ArtboardEditorView));
             FloatProperty(artboard, "WidthProperty", ItemProperty.Width, typeof(ArtboardSizeEditorView));
@@ -198,8 +207,9 @@ namespace Brabedex.Player.Scenes
             FloatProperty(item, "HeightProperty", ItemProperty.Height, typeof(ProportionalFloatEditor));
             BoolProperty(item, "ProportionLock", ItemProperty.IsProportionsLocked, typeof(ProportionLock));
             var rotation = FloatProperty(item, "RotationProperty", ItemProperty.Rotation, typeof(RotationEditorView));
-            TextButton(rotation, "MinusButton");
-            TextButton(rotation, "PlusButton");
+            // The turns by a step: one between the label and the field, one after the arrows.
+            TextButton(rotation, "MinusButton").Sized(16, 20).At(-20, 0);
+            TextButton(rotation, "PlusButton").Sized(16, 20).At(110, 0);
             FloatProperty(item, "OpacityProperty", ItemProperty.Opacity, typeof(FloatEditorView));
 
             var rectangle = EditorView(properties, "RectanglePropertiesView", EditorType.Rectangle, typeof(RectanglePropertiesView));
@@ -229,13 +239,15 @@ namespace Brabedex.Player.Scenes
             font.Serialized<FontEditorView>("_searchList", search.GetComponent<SearchListView>());
             FloatProperty(text, "FontSizeProperty", ItemProperty.FontSize, typeof(FloatEditorView));
             var align = Property(text, "AlignProperty", ItemProperty.Align, typeof(AlignPropertyView), typeof(ToggleGroup));
+            // The toggles side by side after the label.
+            var x = -35;
             foreach (var name in new[] { "LeftToggle", "MiddleToggle", "RightToggle" })
             {
-                Toggle(align, name).GetComponent<Toggle>().group = align.GetComponent<ToggleGroup>();
+                Toggle(align, name).Sized(30, 20).At(x += 35, 0).GetComponent<Toggle>().group = align.GetComponent<ToggleGroup>();
             }
             var fontStyle = Property(text, "FontStyleProperty", ItemProperty.FontStyle, typeof(FontStylePropertyView));
-            Toggle(fontStyle, "BoldToggle");
-            Toggle(fontStyle, "ItalicToggle");
+            Toggle(fontStyle, "BoldToggle").Sized(30, 20);
+            Toggle(fontStyle, "ItalicToggle").Sized(30, 20).At(35, 0);
             ColorProperty(text);
             TextButton(text, "AdjustSizeButton");
 
@@ -248,9 +260,8 @@ namespace Brabedex.Player.Scenes
 
         private static GameObject EditorView(GameObject properties, string name, EditorType type, System.Type view)
         {
-            var editorView = properties.Child(name, view, typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).Stretched();
+            var editorView = properties.Child(name, view).Fitted().Stretched();
             editorView.GetComponent<EditorView>().EditorType = type;
-            editorView.GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
             return editorView;
         }
 
@@ -286,14 +297,15 @@ namespace Brabedex.Player.Scenes
             color.Child("Image", typeof(Image), typeof(PointerEventsDispatcher)).Sized(40, 20).At(50, 0);
         }
 
-        // A panel along the whole height of the UI, its left edge at x.
+        // A panel along the height of the UI below the top panel, its left edge at x.
         private static GameObject Docked(GameObject panel, float x, float width)
         {
             var rect = (RectTransform)panel.transform;
             rect.anchorMin = new Vector2(x, 0);
             rect.anchorMax = new Vector2(x, 1);
             rect.pivot = new Vector2(x, 0.5f);
-            rect.sizeDelta = new Vector2(width, 0);
+            rect.sizeDelta = new Vector2(width, -TopPanelHeight);
+            rect.anchoredPosition = new Vector2(0, -TopPanelHeight / 2);
             return panel;
         }
 
@@ -358,6 +370,21 @@ namespace Brabedex.Player.Scenes
             Toggle(row, name, typeof(HierarchyToggle)).Sized(16, 16).At(x, 0);
         }
 
+        // A point of its parent: its corner at the given anchor.
+        private static void Corner(GameObject gameObject, Vector2 anchor)
+        {
+            var rect = (RectTransform)gameObject.transform;
+            rect.anchorMin = rect.anchorMax = anchor;
+            rect.sizeDelta = Vector2.zero;
+        }
+
+        // Its layout group stands its active children one below the other, and it is as high as they are.
+        private static GameObject Fitted(this GameObject gameObject)
+        {
+            gameObject.With(typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+            return gameObject;
+        }
+
         private static GameObject At(this GameObject gameObject, float x, float y)
         {
             ((RectTransform)gameObject.transform).anchoredPosition = new Vector2(x, y);
@@ -378,19 +405,19 @@ namespace Brabedex.Player.Scenes
             return input;
         }
 
-        // A row of the transition's actions popup: its text, then its delete button.
+        // A row of the transition's actions popup: its text over the row, then its delete button at its right end.
         private static GameObject ActionItem(GameObject popup, string name, System.Type component)
         {
             var item = popup.Child(name, component).Sized(250, RowHeight);
-            item.Child("Text", typeof(Text));
-            item.Child("Button", typeof(Image), typeof(Button)).Sized(16, 16);
+            item.Child("Text", typeof(Text)).Stretched();
+            item.Child("Button", typeof(Image), typeof(Button)).Sized(16, 16).At(113, 0);
             return item;
         }
 
         // A button that opens the drop-down list of a Combobox.
-        private static void ButtonComboBox(GameObject parent, string name, System.Type type = null)
+        private static void ButtonComboBox(GameObject parent, string name, System.Type type = null, float x = 0)
         {
-            var comboBox = parent.Child(name, type ?? typeof(ButtonComboBox)).Sized(150, 20);
+            var comboBox = parent.Child(name, type ?? typeof(ButtonComboBox)).Sized(150, 20).At(x, 0);
             var button = TextButton(comboBox, "Button");
             var combobox = comboBox.Child("Combobox", typeof(Combobox));
             combobox.GetComponent<Combobox>().ToggleButton = button.GetComponent<Button>();

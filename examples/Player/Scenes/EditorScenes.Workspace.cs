@@ -123,23 +123,31 @@ namespace Brabedex.Player.Scenes
             measurement.Child("VerticalText", typeof(Text));
             workspace.Child("TransitionsContainerView", typeof(CanvasGroup), typeof(TransitionsContainerView)).Stretched();
             workspace.Child("CreateExternalActionView", typeof(CreateExternalActionView));
+            workspace.Child("FocusViews").Stretched();
+            workspace.Child("SizingElements").Stretched();
+            // The actions control stands in front of the focus views and their handles.
             var actions = workspace.Child("Actions", typeof(CanvasGroup), typeof(Actions));
-            var actionsPanel = actions.Child("ActionsPanel", typeof(CanvasGroup), typeof(ActionsPanel));
+            // The panel opens at the icon and stands its toggles one below the other.
+            var actionsPanel = actions.Child("ActionsPanel", typeof(CanvasGroup), typeof(ActionsPanel)).Fitted().Sized(100, 0).At(20, 10);
+            ((RectTransform)actionsPanel.transform).pivot = new Vector2(0, 1);
             var actionToggle = actionsPanel.Child("ActionToggle", typeof(Toggle), typeof(ActionToggle)).Sized(100, 20);
             actionToggle.GetComponent<Toggle>().targetGraphic = actionToggle.Child("Background", typeof(Image)).Stretched().GetComponent<Image>();
             actionToggle.GetComponent<Toggle>().graphic = actionToggle.Child("Checkmark", typeof(Image)).Sized(10, 10).GetComponent<Image>();
             actionToggle.Child("Text", typeof(Text)).Stretched();
             actionsPanel.Child("Spacer");
-            actionsPanel.Child("SeparatorContainer");
-            actions.Child("ActionsIcon");
-            workspace.Child("FocusViews").Stretched();
-            workspace.Child("SizingElements").Stretched();
+            actionsPanel.Child("SeparatorContainer").Sized(100, 6);
+            // The icon stands right of the followed item's top right corner, beyond its rotate handle.
+            actions.Child("ActionsIcon", typeof(Image)).Sized(20, 20).At(30, 0);
         }
 
         private static void BuildDocumentPath(GameObject ui)
         {
-            var path = ui.Child("DocumentPathView", typeof(DocumentPathView));
-            var part = path.Child("DocumentPathPart", typeof(Image), typeof(Toggle), typeof(ToggleParts), typeof(DocumentPathPart));
+            // At the workspace's top left, below the top panel.
+            var path = ui.Child("DocumentPathView", typeof(DocumentPathView)).Sized(400, 24);
+            var pathRect = (RectTransform)path.transform;
+            pathRect.anchorMin = pathRect.anchorMax = pathRect.pivot = new Vector2(0, 1);
+            pathRect.anchoredPosition = new Vector2(PanelWidth + 10, -TopPanelHeight - 10);
+            var part = path.Child("DocumentPathPart", typeof(Image), typeof(Toggle), typeof(ToggleParts), typeof(DocumentPathPart)).Sized(100, 24);
             part.Child("Label", typeof(Text));
             part.Child("Separator", typeof(Image));
         }
