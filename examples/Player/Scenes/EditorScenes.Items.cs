@@ -2,6 +2,7 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Media.SVG;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.UI;
+using Assets.Brabedex.Scripts.UI.ArtboardParts;
 using Assets.Brabedex.Scripts.UI.Selection;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
@@ -27,7 +28,9 @@ namespace Brabedex.Player.Scenes
                 ItemContent(artboard);
                 artboard.Child("TargetSelection", typeof(Image)).Stretched().Inactive();
             }, typeof(Image), typeof(Artboard), typeof(ArtboardTarget));
-            SceneBuilder.Prefab("Prefabs/WorkspaceItems/Rectangle", "Rectangle", ItemContent, typeof(Image), typeof(Rectangle));
+            // Its content answers for the rectangle where a press finds it, also where it is scrolled or dragged away.
+            SceneBuilder.Prefab("Prefabs/WorkspaceItems/Rectangle", "Rectangle", rectangle => ItemContent(rectangle).With(typeof(ItemSelectableProvider)),
+                typeof(Image), typeof(Rectangle));
             // Its root catches the pointer; its text takes it only while it is edited (TextEditContainer).
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/TextItem", "TextItem", text =>
             {
@@ -43,14 +46,16 @@ namespace Brabedex.Player.Scenes
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/SVGContent", "SVGContent", null, typeof(SVGImage), typeof(SVGContent));
         }
 
-        private static void ItemContent(GameObject item)
+        private static GameObject ItemContent(GameObject item)
         {
             // The origin of the content and of the children is the item's top left corner, as an item's own is
             // (WorkspaceConstants.DefaultAnchor, ItemBase.DefaultChildrenOffset); a preview's scroll lies there.
-            ((RectTransform)item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched().transform).pivot = new Vector2(0, 1);
+            var content = item.Child("Content", typeof(Image), typeof(ItemImage)).Stretched();
+            ((RectTransform)content.transform).pivot = new Vector2(0, 1);
             var children = (RectTransform)item.Child("Children").transform;
             children.anchorMin = children.anchorMax = new Vector2(0, 1);
             children.sizeDelta = Vector2.zero;
+            return content;
         }
     }
 }

@@ -428,7 +428,9 @@ namespace Brabedex.Player.Scenes
             var combobox = comboBox.Child("Combobox", typeof(Combobox));
             combobox.GetComponent<Combobox>().ToggleButton = button.GetComponent<Button>();
             var list = combobox.Child("ListView", typeof(Image), typeof(ListView)).Sized(150, 100);
-            ScrollList(list).Child("Item", typeof(Image), typeof(ListViewStringComponent)).Sized(150, 20).Child("Text", typeof(Text));
+            // The row the list copies holds its text, as the scene's does, though it never wakes.
+            var item = ScrollList(list).Child("Item", typeof(Image), typeof(ListViewStringComponent)).Sized(150, 20);
+            item.Serialized<ListViewStringComponent>(nameof(ListViewStringComponent.Text), item.Child("Text", typeof(Text)).Stretched().GetComponent<Text>());
         }
 
         private static Sprite BlankSprite()
