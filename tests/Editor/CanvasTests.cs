@@ -12,6 +12,7 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
@@ -127,6 +128,23 @@ namespace Brabedex.Tests.Editor
             Run(dragger.EndDrag());
 
             Assert.Equal(90, rectangle.Rotation, 1);
+        }
+
+        [Fact]
+        public void PivotHandleDraggedWithControlMovesThePivotAndTheItemStays()
+        {
+            var rectangle = AddRectangle();
+            var corner = rectangle.RectTransform.GetWorldCorner();
+            Step();
+            // Beside the top left resize handle, over the pivot handle; Control keeps the pivot from snapping.
+            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>()) + new Vector2(5, -5);
+            using (new TestsKeyPress(KeyCode.LeftControl))
+            {
+                Drag(handle, new Vector2(30, -20));
+            }
+
+            Assert.Equal("(0.3, 0.8)", ((Vector2)rectangle.Anchor).ToString());
+            Assert.Equal(corner.ToString(), rectangle.RectTransform.GetWorldCorner().ToString());
         }
 
         [Fact]

@@ -43,6 +43,8 @@ namespace Brabedex.Player.Scenes
             SceneBuilder.Prefab("Prefabs/UI/ItemFocusView", "ItemFocusView", focus =>
             {
                 Rotaters(focus);
+                // The pivot handle, which stands at the item's pivot.
+                focus.Child("Anchor", typeof(Image), typeof(AnchorDragAndDropper)).Sized(12, 12);
                 Resizer(focus);
             }, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
             SceneBuilder.Prefab("Prefabs/UI/ArtboardFocusView", "ArtboardFocusView", focus =>

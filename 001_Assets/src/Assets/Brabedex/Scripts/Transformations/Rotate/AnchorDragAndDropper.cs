@@ -10,10 +10,11 @@ using Assets.Brabedex.Scripts.UI.DragAndDrop;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.Transformations.Rotate
 {
-    public class AnchorDragAndDropper : DragAndDropper
+    public class AnchorDragAndDropper : DragAndDropper, IPointerDownHandler
     {
         private const float SnapDistance = 5;
 
@@ -34,6 +35,11 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
             {
                 transform.position = _focusView.ItemBase.RectTransform.position;
             }
+        }
+
+        // Taken here, the press doesn't go on to the focus view, whose workspace would select or move the item.
+        public void OnPointerDown(PointerEventData eventData)
+        {
         }
 
         protected override void StartDrag(Vector2 pressPosition)
