@@ -131,7 +131,7 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
-        public void PivotHandleDraggedWithControlMovesThePivotAndTheItemStays()
+        public void PivotHandleDraggedWithControlMovesThePivotAndTheItemStaysAlsoAfterUndo()
         {
             var rectangle = AddRectangle();
             var corner = rectangle.RectTransform.GetWorldCorner();
@@ -144,6 +144,9 @@ namespace Brabedex.Tests.Editor
             }
 
             Assert.Equal("(0.3, 0.8)", ((Vector2)rectangle.Anchor).ToString());
+            Assert.Equal(corner.ToString(), rectangle.RectTransform.GetWorldCorner().ToString());
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal("(0.0, 1.0)", ((Vector2)rectangle.Anchor).ToString());
             Assert.Equal(corner.ToString(), rectangle.RectTransform.GetWorldCorner().ToString());
         }
 
