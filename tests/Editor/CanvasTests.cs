@@ -79,6 +79,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void SideHandleDraggedPastTheOppositeSideFlipsTheItem()
+        {
+            var rectangle = AddRectangle();
+            var left = rectangle.RectTransform.GetWorldCorner().x;
+            Step();
+            Drag(At(Workspace.SizingElements.Get<SizingRect>(p => p.Direction == Vector2.right)), new Vector2(-150, 0));
+
+            // The right side now lies 50 left of where the left one stays.
+            Assert.Equal(-50, rectangle.Width);
+            Assert.Equal(left - 50, rectangle.RectTransform.GetWorldCorner(RectCorner.TopRight).x);
+            Assert.Equal(left, rectangle.RectTransform.GetWorldCorner().x);
+        }
+
+        [Fact]
         public void CornerHandleOfASelectedArtboardResizesItAndUndoBringsItBack()
         {
             var artboard = Workspace.SelectedArtboard;

@@ -1,7 +1,8 @@
 /*
  * Resizes a RectTransform by its handles (TransformationPoints). A handle's direction says which
  * sides move: (1, 0) the right side, (-1, 1) the left and top sides; the opposite sides stay in
- * place. The new size is kept between MinSize and MaxSize.
+ * place. The new size is kept between MinSize and MaxSize; without a MinSize, a side dragged past
+ * the opposite one flips the object (its size turns negative, as a negative scale).
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace Assets.Brabedex.Scripts.Transformations
         private GameObject _pointsContainer;
         private Matrix4x4 _initialWorldToLocal;
         private Vector2 _initialSize;
+        private Vector3 _initialScale;
         private Vector3 _initialLocalPoint;
 
         public RectTransform TransformingObject { get; private set; }
@@ -78,6 +80,7 @@ namespace Assets.Brabedex.Scripts.Transformations
             IsTransforming = true;
             InitialObjectPosition = TransformingObject.localPosition;
             _initialSize = TransformingObject.rect.size;
+            _initialScale = TransformingObject.localScale;
             _initialWorldToLocal = TransformingObject.worldToLocalMatrix;
             _initialLocalPoint = ToInitialLocal(screenPoint);
             OnTransformationStart();
@@ -98,7 +101,7 @@ namespace Assets.Brabedex.Scripts.Transformations
                 if (direction[axis] != 0)
                 {
                     float change = delta[axis] * Mathf.Sign(direction[axis]) * (isSymmetrical ? 2 : 1);
-                    size[axis] = Mathf.Clamp(_initialSize[axis] + change, MinSize?[axis] ?? 0, MaxSize?[axis] ?? float.MaxValue);
+                    size[axis] = Mathf.Clamp(_initialSize[axis] + change, MinSize?[axis] ?? float.MinValue, MaxSize?[axis] ?? float.MaxValue);
                 }
             }
             if (isProportional)
@@ -131,7 +134,7 @@ namespace Assets.Brabedex.Scripts.Transformations
                     offset[axis] = -(1 - pivot[axis]) * sizeChange[axis];
                 }
             }
-            Vector3 position = InitialObjectPosition + TransformingObject.localRotation * Vector3.Scale(TransformingObject.localScale, offset);
+            Vector3 position = InitialObjectPosition + TransformingObject.localRotation * Vector3.Scale(_initialScale, offset);
             SetSizeAndPosition(size, position);
             UpdatePointsPositions();
             DispatchTransform();
@@ -151,7 +154,7 @@ namespace Assets.Brabedex.Scripts.Transformations
 
         protected virtual void SetSizeAndPosition(Vector2 size, Vector3 localPosition)
         {
-            TransformingObject.SetSizeWithCurrentAnchors(size);
+            TransformingObject.SetSignedSize(Vector2.Scale(size, new Vector2(Mathf.Sign(_initialScale.x), Mathf.Sign(_initialScale.y))));
             TransformingObject.localPosition = localPosition;
         }
 
