@@ -93,6 +93,19 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void CornerHandleOfAGroupResizesItAndItsItemsStay()
+        {
+            var rectangle = AddRectangle();
+            var place = rectangle.RectTransform.position;
+            Press(KeyCode.LeftControl, KeyCode.G);
+            var group = (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+            Drag(At(Workspace.SizingElements.Get<SizingRect>(p => p.isActiveAndEnabled && p.Direction == new Vector2(-1, 1))), new Vector2(-40, 30));
+
+            Assert.Equal(new Vector2(140, 130), group.SizeAbs);
+            Assert.Equal(place, rectangle.RectTransform.position);
+        }
+
+        [Fact]
         public void CornerHandleOfASelectedArtboardResizesItAndUndoBringsItBack()
         {
             var artboard = Workspace.SelectedArtboard;
