@@ -1,7 +1,9 @@
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
+using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
@@ -83,6 +85,23 @@ namespace Brabedex.Tests.Editor
 
             Type("XProperty", "20");
             Assert.Equal(20, rectangle.X);
+        }
+
+        [Fact]
+        public void AlignLeftAlignsTheSelectedItemsOfTwoArtboardsInTheirArtboards()
+        {
+            var first = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            var second = AddRectangle();
+            Drag(At(second), new Vector2(60, 0));
+            using (new TestsKeyPress(KeyCode.LeftShift))
+            {
+                Click(At(first));
+            }
+
+            Click(At(Properties.transform.parent.Get<AlignButton>(b => b.name == "AlignLeft")));
+
+            Assert.Equal(first.PositionInArtboard.x, second.PositionInArtboard.x);
         }
     }
 }

@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.Hierarchy;
 using Assets.Brabedex.Scripts.Library;
 using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.ColorPicker;
 using Assets.Brabedex.Scripts.NewUIWidgetsAdditions.SearchList;
+using Assets.Brabedex.Scripts.Positioning;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.Properties.Editing;
 using Assets.Brabedex.Scripts.Properties.Symbol;
@@ -262,6 +263,31 @@ namespace Brabedex.Player.Scenes
             // The artboard's editor stands after the items' ones: the first colour editor in the panel is the
             // rectangle's, as the in-engine suites find it.
             artboard.transform.SetAsLastSibling();
+            BuildAlignAndDistribute(panel);
+        }
+
+        // Along the bottom of the properties panel: the align buttons, then the distribute ones.
+        private static void BuildAlignAndDistribute(GameObject panel)
+        {
+            var bar = (RectTransform)panel.Child("RepositionObjects").transform;
+            bar.anchorMin = Vector2.zero;
+            bar.anchorMax = Vector2.right;
+            bar.sizeDelta = new Vector2(0, RowHeight);
+            bar.anchoredPosition = new Vector2(0, RowHeight / 2);
+            var align = bar.Child("AlignView", typeof(AlignView)).Stretched();
+            var distribute = bar.Child("DistributeView", typeof(DistributeView)).Stretched();
+            var x = -PanelWidth / 2 - 14;
+            foreach (var (name, horizontal, value) in new[] { ("AlignLeft", true, 0f), ("AlignCenter", true, 0.5f), ("AlignRight", true, 1f), ("AlignBottom", false, 0f), ("AlignMiddle", false, 0.5f), ("AlignTop", false, 1f) })
+            {
+                align.Child(name, typeof(Image), typeof(CanvasGroup), typeof(AlignButton)).Sized(24, 24).At(x += 28, 0)
+                    .Serialized<AlignButton>(horizontal ? nameof(AlignButton.AlignHorizontal) : nameof(AlignButton.AlignVertical), true)
+                    .Serialized<AlignButton>(horizontal ? nameof(AlignButton.HorizontalAlignValue) : nameof(AlignButton.VerticalAlignValue), value);
+            }
+            foreach (DistributeDirection direction in System.Enum.GetValues(typeof(DistributeDirection)))
+            {
+                distribute.Child("Distribute" + direction, typeof(Image), typeof(CanvasGroup), typeof(DistributeButton)).Sized(24, 24).At(x += 28, 0)
+                    .Serialized<DistributeButton>(nameof(DistributeButton.Direction), direction);
+            }
         }
 
         private static GameObject EditorView(GameObject properties, string name, EditorType type, System.Type view)

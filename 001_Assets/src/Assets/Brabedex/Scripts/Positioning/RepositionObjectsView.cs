@@ -1,7 +1,7 @@
 /*
- * The base of the align and distribute panels: repositions the selected items, artboard by
- * artboard, as one undoable command, and enables its buttons (the children whose names start with
- * ButtonNamePrefix) when the selection allows it.
+ * The base of the align and distribute panels: repositions the selected items together, each in
+ * its artboard's coordinates, as one undoable command, and enables its buttons (the children whose
+ * names start with ButtonNamePrefix) when the selection, grouped by artboard, allows it.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -46,10 +46,7 @@ namespace Assets.Brabedex.Scripts.Positioning
         protected void Reposition()
         {
             var result = new List<ItemPositionHolder>();
-            foreach (var group in GetGroups(Workspace.Selection.SelectedItems))
-            {
-                RepositionGroup(group.Select(s => s.Item).ToList(), result);
-            }
+            RepositionGroup(Workspace.Selection.SelectedItems.Select(s => s.Item).ToList(), result);
             if (result.Count > 0)
             {
                 Workspace.ExecuteCommand(new ChangeItemsPropertiesCommand(Workspace, result.ToArray()));
