@@ -12,6 +12,7 @@ using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UnityConstants;
+using Assets.Telriren.UnityUtils.UnityExtensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
@@ -78,6 +79,33 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void SideHandleDraggedPastTheOppositeSideFlipsTheItem()
+        {
+            var rectangle = AddRectangle();
+            var left = rectangle.RectTransform.GetWorldCorner().x;
+            Step();
+            Drag(At(Workspace.SizingElements.Get<SizingRect>(p => p.Direction == Vector2.right)), new Vector2(-150, 0));
+
+            // The right side now lies 50 left of where the left one stays.
+            Assert.Equal(-50, rectangle.Width);
+            Assert.Equal(left - 50, rectangle.RectTransform.GetWorldCorner(RectCorner.TopRight).x);
+            Assert.Equal(left, rectangle.RectTransform.GetWorldCorner().x);
+        }
+
+        [Fact]
+        public void CornerHandleOfAGroupResizesItAndItsItemsStay()
+        {
+            var rectangle = AddRectangle();
+            var place = rectangle.RectTransform.position;
+            Press(KeyCode.LeftControl, KeyCode.G);
+            var group = (Rectangle)Workspace.Selection.SelectedItems.Single().Item;
+            Drag(At(Workspace.SizingElements.Get<SizingRect>(p => p.isActiveAndEnabled && p.Direction == new Vector2(-1, 1))), new Vector2(-40, 30));
+
+            Assert.Equal(new Vector2(140, 130), group.SizeAbs);
+            Assert.Equal(place, rectangle.RectTransform.position);
+        }
+
+        [Fact]
         public void CornerHandleOfASelectedArtboardResizesItAndUndoBringsItBack()
         {
             var artboard = Workspace.SelectedArtboard;
@@ -127,6 +155,26 @@ namespace Brabedex.Tests.Editor
             Run(dragger.EndDrag());
 
             Assert.Equal(90, rectangle.Rotation, 1);
+        }
+
+        [Fact]
+        public void PivotHandleDraggedWithControlMovesThePivotAndTheItemStaysAlsoAfterUndo()
+        {
+            var rectangle = AddRectangle();
+            var corner = rectangle.RectTransform.GetWorldCorner();
+            Step();
+            // Beside the top left resize handle, over the pivot handle; Control keeps the pivot from snapping.
+            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>()) + new Vector2(5, -5);
+            using (new TestsKeyPress(KeyCode.LeftControl))
+            {
+                Drag(handle, new Vector2(30, -20));
+            }
+
+            Assert.Equal("(0.3, 0.8)", ((Vector2)rectangle.Anchor).ToString());
+            Assert.Equal(corner.ToString(), rectangle.RectTransform.GetWorldCorner().ToString());
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal("(0.0, 1.0)", ((Vector2)rectangle.Anchor).ToString());
+            Assert.Equal(corner.ToString(), rectangle.RectTransform.GetWorldCorner().ToString());
         }
 
         [Fact]
