@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,18 @@ namespace Brabedex.Tests.Items
             Press(ControlsConstants.Paste);
 
             Assert.Equal(rectangle.ItemName, Layers.Single().ItemName);
+        }
+
+        [Fact]
+        public void DuplicateHotkeyDuplicatesAnArtboardPickedByItsName()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            Click(At(artboard.Container().FocusView.ArtboardName.InputField));
+
+            Press(ControlsConstants.Duplicate);
+
+            Assert.Equal(2, Workspace.Current.ArtboardsCount);
+            Assert.False(artboard == Selected.Single());
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace Assets.Brabedex.Scripts.UI.Selection
                 var allowDelete = selected.GetComponent<IAllowDelete>();
                 if (allowDelete != null)
                 {
-                    return !allowDelete.IsDeleteAllowed;
+                    return allowDelete.IsDeleteAllowed;
                 }
                 var input = selected.GetComponent<InputField>();
                 return input != null && input.isFocused;
