@@ -38,6 +38,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void APressOnAnItemOfAnotherArtboardMakesThatArtboardTheSelectedOne()
+        {
+            var first = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            Assert.False(first == Workspace.SelectedArtboard);
+
+            Click(At(rectangle));
+
+            Assert.True(first == Workspace.SelectedArtboard);
+            Assert.Equal(first.ItemName, Workspace.Preview.Artboard.ItemName);
+        }
+
+        [Fact]
         public void TwoSelectedRectanglesAreDraggedTogether()
         {
             var (first, second) = SelectTwoRectangles();

@@ -253,7 +253,7 @@ namespace Assets.Brabedex.Scripts.Focus
                 {
                     if (_clickCounter.ClickCount == 1)
                     {
-                        _workspace.Selection.Select(CurrentFocus);
+                        _workspace.Select(CurrentFocus.Item);
                     }
                     else if(CurrentFocus.Item.HasChildren)
                     {
