@@ -52,6 +52,24 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void ARectangleDraggedOntoAnotherArtboardMovesIntoIt()
+        {
+            var rectangle = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            var second = Workspace.SelectedArtboard;
+
+            // The pointer rests over the other artboard before it lets go, and the rectangle lies under it.
+            var dragger = new TestDragger(At(rectangle), At(second) - At(rectangle));
+            MoveOver(At(rectangle));
+            Run(dragger.StartDrag());
+            Run(dragger.DoDrag());
+            Step(2);
+            Run(dragger.EndDrag());
+
+            Assert.True(second == rectangle.ParentArtboard);
+        }
+
+        [Fact]
         public void TwoSelectedRectanglesAreDraggedTogether()
         {
             var (first, second) = SelectTwoRectangles();

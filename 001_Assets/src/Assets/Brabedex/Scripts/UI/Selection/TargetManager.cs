@@ -1,12 +1,15 @@
 /*
  * While enabled, follows the artboard under the mouse pointer (found through its ArtboardTarget)
  * as the target of a drag, a paste or a new action. Over no other artboard, the target is the
- * default one given to Enable; the ignored artboard is never a target. The target artboard shows its
- * target frame while it is the target.
+ * default one given to Enable; the ignored artboard is never a target, and one that lies under it (or
+ * under its dragged items) is. The target artboard shows its target frame while it is the target.
  */
+using System.Collections.Generic;
+using System.Linq;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UI;
 using Brabedex.Scripts.UI.ArtboardParts;
+using UnityEngine.EventSystems;
 
 namespace Assets.Brabedex.Scripts.UI.Selection
 {
@@ -61,11 +64,14 @@ namespace Assets.Brabedex.Scripts.UI.Selection
             }
         }
 
+        // The first artboard under the pointer, beneath what belongs to the ignored one (the dragged items).
         private void RefreshTarget()
         {
-            var target = UIUtil.RaycastFirst<ArtboardTarget>();
-            var artboard = target != null ? target.Artboard : null;
-            TargetArtboard = artboard != null && artboard != _ignoredArtboard ? artboard : _defaultArtboard;
+            var results = new List<RaycastResult>();
+            UIUtil.RaycastMousePointer(results);
+            var artboard = results.Select(r => r.gameObject.GetComponentInParent<ArtboardTarget>()?.Artboard)
+                .FirstOrDefault(a => a != null && a != _ignoredArtboard);
+            TargetArtboard = artboard != null ? artboard : _defaultArtboard;
         }
     }
 }
