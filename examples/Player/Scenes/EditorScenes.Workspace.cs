@@ -115,10 +115,10 @@ namespace Brabedex.Player.Scenes
         {
             var workspace = ui.Child("Workspace", typeof(SymbolsContoller), typeof(Workspace), typeof(Multiselection), typeof(DeleteManager), typeof(FocusManager), typeof(TargetManager), typeof(SymbolTargetManager), typeof(ImportFile), typeof(ItemsCreator), typeof(SketchImport), typeof(XDImport), typeof(BrabedexHotkeys), typeof(HandCursorChanger), typeof(KeyboardMovement)).Stretched();
             workspace.Child("WorkspaceBackground", typeof(Image), typeof(WorkspaceBackground)).Stretched();
-            var scrollableContainer = workspace.Child("ScrollableContainer", typeof(InvertibleScrollRect), typeof(ScrollableContainer)).Stretched();
+            var scrollableContainer = workspace.Child("ScrollableContainer", typeof(WorkspaceScrollRect), typeof(ScrollableContainer)).Stretched();
             // The workspace and its scrollable container both drag the content with the mouse.
             var content = scrollableContainer.Child("Content", typeof(Canvas), typeof(GraphicRaycaster), typeof(MouseDragger));
-            var scrollRect = scrollableContainer.GetComponent<InvertibleScrollRect>();
+            var scrollRect = scrollableContainer.GetComponent<WorkspaceScrollRect>();
             scrollRect.content = (RectTransform)content.transform;
             scrollRect.movementType = ScrollRect.MovementType.Unrestricted;
             content.Child("ArtboardsContainer", typeof(CanvasGroup), typeof(ArtboardsContainer));
