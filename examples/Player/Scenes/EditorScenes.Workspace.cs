@@ -47,11 +47,11 @@ namespace Brabedex.Player.Scenes
             }, typeof(Image), typeof(ItemFocusView), typeof(ItemDragAndDropper));
             SceneBuilder.Prefab("Prefabs/UI/ArtboardFocusView", "ArtboardFocusView", focus =>
             {
-                // The name stands above the artboard's top left corner, its icons at its left.
+                // The name stands a little above the artboard's top left corner, its icons at its left.
                 var name = focus.Child("ArtboardName", typeof(Image), typeof(InputField), typeof(ArtboardName)).Sized(100, 20);
                 var nameRect = (RectTransform)name.transform;
                 nameRect.anchorMin = nameRect.anchorMax = nameRect.pivot = new Vector2(0, 1);
-                nameRect.anchoredPosition = new Vector2(0, 20);
+                nameRect.anchoredPosition = new Vector2(0, 24);
                 name.GetComponent<InputField>().textComponent = name.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
                 name.Child("Icon", typeof(Image)).Sized(16, 16);
                 name.Child("HomeIcon", typeof(Image)).Sized(16, 16);
