@@ -62,6 +62,18 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void AFrameDraggedAroundAnArtboardSelectsItAndItsItems()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+
+            // From the background left of the artboard's name to beyond its bottom right corner.
+            Drag(At(artboard) + new Vector2(-110, 160), new Vector2(220, -320));
+
+            Assert.True(rectangle.Selectable.IsSelected && artboard.Selectable.IsSelected);
+        }
+
+        [Fact]
         public void HandleOfASelectedItemResizesItWithTheResizeCursor()
         {
             var rectangle = AddRectangle();

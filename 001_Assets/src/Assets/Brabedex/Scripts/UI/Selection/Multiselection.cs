@@ -1,16 +1,15 @@
 /*
  * Selects items by dragging a frame from the workspace background or from an artboard where no item
  * is under the pointer. The items of an artboard that
- * the frame touches are selected; an artboard that the frame covers whole, or touches where none
- * of its items is, is selected itself. The frame follows the pointer from the press while the main
- * button is held: no drag handler sits on the workspace, whose children (the items' focus views) take
- * their own presses and drags.
+ * the frame touches are selected; an artboard is selected too when the frame covers it whole, or
+ * touches it while it has no items (IsFullCoverSelect), after its items. The frame follows the
+ * pointer from the press while the main button is held: no drag handler sits on the workspace,
+ * whose children (the items' focus views) take their own presses and drags.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
-using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityTools.Behaviour;
 using Assets.Telriren.UnityUtils.UnityConstants;
 using UnityEngine;
@@ -88,16 +87,11 @@ namespace Assets.Brabedex.Scripts.UI.Selection
                 {
                     continue;
                 }
-                var items = area.Contains(bounds.min) && area.Contains(bounds.max)
-                    ? new List<ItemBase>()
-                    : artboard.GetChildren().Where(i => !i.IsLocked && i.gameObject.activeInHierarchy && area.Overlaps(i.WorldBounds)).ToList();
-                if (items.Count == 0)
+                var items = artboard.GetChildren().Where(i => !i.IsLocked && i.gameObject.activeInHierarchy && area.Overlaps(i.WorldBounds)).ToList();
+                result.AddRange(items.Select(i => i.Selectable));
+                if (!artboard.Selectable.IsFullCoverSelect || area.Contains(bounds.min) && area.Contains(bounds.max))
                 {
                     result.Add(artboard.Selectable);
-                }
-                else
-                {
-                    result.AddRange(items.Select(i => i.Selectable));
                 }
             }
             return result;
