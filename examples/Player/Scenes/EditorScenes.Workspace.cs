@@ -56,6 +56,8 @@ namespace Brabedex.Player.Scenes
                 name.Child("Icon", typeof(Image)).Sized(16, 16);
                 name.Child("HomeIcon", typeof(Image)).Sized(16, 16);
                 Resizer(focus);
+                // Its frame lets the pointer through to the artboard, which takes the presses on it.
+                PointerPassesThrough(focus);
             }, typeof(Image), typeof(ArtboardFocusView));
             // The guide lines are drawn over the workspace and let the pointer through to what lies under them.
             SceneBuilder.Prefab("Prefabs/Snapping/SnapLine", "SnapLine", PointerPassesThrough, typeof(Image), typeof(SnapLine));
