@@ -39,6 +39,14 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
             return results.Count > 0 ? results[0].gameObject : null;
         }
 
+        // What a press at a screen position lands on, as a real pointer's does: the front-most object there,
+        // else the object aimed at.
+        public static GameObject PressedAt(Vector2 screenPosition, GameObject aimed)
+        {
+            GameObject front = ObjectAt(screenPosition);
+            return front != null ? front : aimed;
+        }
+
         public static PointerEventData Press(GameObject target, Vector2 position, MouseButton button, int clickCount)
         {
             MoveCursor(position);

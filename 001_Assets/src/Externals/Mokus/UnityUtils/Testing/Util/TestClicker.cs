@@ -9,7 +9,7 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
 {
     // Clicks an object: Offset (screen pixels) from the centre of its rect, with Button, ClickCount
     // clicks in a row, each held down for WaitTime seconds (a frame when zero), the pointer over it a
-    // frame before.
+    // frame before. The press lands on the front-most object there, as a real pointer's does.
     public class TestClicker
     {
         public Vector2 Offset { get; set; }
@@ -28,7 +28,7 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
         public async Task SimulateClick(GameObject target)
         {
             Vector2 position = target.GetClickPosition() + Offset;
-            await MoveOver(target, position);
+            target = await MoveOver(target, position);
             for (var click = 1; click <= ClickCount; click++)
             {
                 PointerEventData data = MouseSimulation.Press(target, position, Button, click);
@@ -43,17 +43,18 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
         public async Task SimulatePress(GameObject target)
         {
             Vector2 position = target.GetClickPosition() + Offset;
-            await MoveOver(target, position);
+            target = await MoveOver(target, position);
             MouseSimulation.Press(target, position, Button, 1);
             await Hold();
         }
 
         // The pointer comes over the object a frame before it presses, as a user's does, so the scene
-        // sees what lies under it.
-        public static Task MoveOver(GameObject target, Vector2 position)
+        // sees what lies under it (an item's focus view shows); the press lands on what is then front-most.
+        public static async Task<GameObject> MoveOver(GameObject target, Vector2 position)
         {
-            MouseSimulation.MoveOver(target, position);
-            return TestBehaviour.NextFrame();
+            MouseSimulation.MoveOver(MouseSimulation.PressedAt(position, target), position);
+            await TestBehaviour.NextFrame();
+            return MouseSimulation.PressedAt(position, target);
         }
 
         private Task Hold()

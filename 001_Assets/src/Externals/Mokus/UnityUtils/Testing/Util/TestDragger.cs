@@ -7,9 +7,9 @@ using UnityEngine.EventSystems;
 
 namespace Externals.Mokus.UnityUtils.Testing.Util
 {
-    // Drags with the mouse, from the centre of an object or from a screen position: StartDrag presses,
-    // DragBy and DragTo move the pointer in several steps a frame apart, EndDrag releases (a drop on what
-    // is under the pointer). With wait, each step also waits for the scene to settle.
+    // Drags with the mouse, from the centre of an object or from a screen position: StartDrag presses the
+    // front-most object there, DragBy and DragTo move the pointer in several steps a frame apart, EndDrag
+    // releases (a drop on what is under the pointer). With wait, each step also waits for the scene to settle.
     public class TestDragger
     {
         private const int MoveSteps = 5;
@@ -55,8 +55,7 @@ namespace Externals.Mokus.UnityUtils.Testing.Util
             {
                 _position = _source.GetClickPosition();
             }
-            _over = _source != null ? _source : MouseSimulation.ObjectAt(_position);
-            await TestClicker.MoveOver(_over, _position);
+            _over = await TestClicker.MoveOver(_source, _position);
             _data = MouseSimulation.Press(_over, _position, Button, 1);
             await Step();
         }

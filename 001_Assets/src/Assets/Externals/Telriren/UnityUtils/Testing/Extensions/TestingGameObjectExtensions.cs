@@ -135,13 +135,14 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
             await TestBehaviour.Wait();
         }
 
-        // Moves the cursor over a point given in the object's own space, or over its centre.
+        // Moves the cursor over a point given in the object's own space, or over its centre: it comes over
+        // the front-most object there, as a real pointer does.
         public static Task MoveMouseToPosition(this Component component, Vector2? localPosition = null)
         {
             Vector2 position = localPosition.HasValue
                 ? component.GetScreenPosition(localPosition.Value)
                 : component.gameObject.GetClickPosition();
-            MouseSimulation.MoveOver(component.gameObject, position);
+            MouseSimulation.MoveOver(MouseSimulation.PressedAt(position, component.gameObject), position);
             return TestBehaviour.Wait();
         }
 
