@@ -1,7 +1,8 @@
 // Stands in for the New UI Widgets package (not to be had): Combobox, a drop-down list of strings.
 // Its ToggleButton (by default the first Button below it outside the list) shows and hides its
 // ListView (by default the first ListView below it, hidden at start). Selecting an item in the
-// list hides the list and raises OnSelect with the index and the string.
+// list hides the list and raises OnSelect with the index and the string. While shown, the list stands
+// over everything: it is the last child of the root canvas, at its place on screen, until it hides.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -15,6 +16,7 @@ namespace UIWidgets
     public class Combobox : MonoBehaviour
     {
         [SerializeField] private ListView _listView;
+        private Transform _listParent;
         public Button ToggleButton;
         public ComboboxSelectEvent OnSelect = new ComboboxSelectEvent();
 
@@ -53,12 +55,33 @@ namespace UIWidgets
 
         private void ToggleList()
         {
-            ListView.gameObject.SetActive(!ListView.gameObject.activeSelf);
+            ShowList(!ListView.gameObject.activeSelf);
+        }
+
+        private void ShowList(bool show)
+        {
+            Transform list = ListView.transform;
+            if (show && _listParent == null)
+            {
+                _listParent = list.parent;
+                list.SetParent(GetComponentInParent<Canvas>().rootCanvas.transform, true);
+            }
+            else if (!show && _listParent != null)
+            {
+                list.SetParent(_listParent, true);
+                _listParent = null;
+            }
+            ListView.gameObject.SetActive(show);
+        }
+
+        protected virtual void OnDisable()
+        {
+            ShowList(false);
         }
 
         private void OnListSelect(int index, ListViewItem item)
         {
-            ListView.gameObject.SetActive(false);
+            ShowList(false);
             OnSelect.Invoke(index, ListView.DataSource[index]);
         }
     }

@@ -70,6 +70,7 @@ namespace Brabedex.Player.Scenes
             // The menu wakes when the top panel shows it; its page shows when the menu opens.
             var fileMenu = topPanel.Child("FileMenu", typeof(FileContextMenu)).Inactive();
             var page = fileMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage), typeof(VerticalLayoutGroup)).Sized(200, 0).Inactive();
+            page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
             var item = page.Child("ContextMenuItem", typeof(Image), typeof(BrabedexContextMenuItem), typeof(ContextMenuItem)).Sized(200, PanelRowHeight);
             item.Child("Text", typeof(Text)).Stretched();
             page.Child("Separator", typeof(Image)).Sized(200, 1);
@@ -225,7 +226,10 @@ namespace Brabedex.Player.Scenes
             var keyframesItem = PanelRow(keyframesContent.Child("KeyframesListViewItem", typeof(KeyframesListViewItem)), PanelRowHeight);
             keyframesItem.Child("Background", typeof(Image)).Stretched();
             keyframesItem.Child("NewKeyframeArea", typeof(Image), typeof(NewKeyframeArea)).Stretched();
-            keyframesItem.Child("TempKeyframe", typeof(Image), typeof(TempKeyframe)).Sized(10, 10).Child("Line", typeof(Image)).Sized(1, 0);
+            // The marker that follows the pointer over the area lets the pointer through to the area.
+            var tempKeyframe = keyframesItem.Child("TempKeyframe", typeof(Image), typeof(TempKeyframe)).Sized(10, 10);
+            PointerPassesThrough(tempKeyframe);
+            PointerPassesThrough(tempKeyframe.Child("Line", typeof(Image)).Sized(1, 0));
             foreach (var name in new[] { "Connections", "Keyframes" })
             {
                 // The keyframes stand at their scroll positions from the row's left side, the ruler's zero.

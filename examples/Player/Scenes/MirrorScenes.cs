@@ -28,22 +28,10 @@ namespace Brabedex.Player.Scenes
         {
             var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
             var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
-            var header = AtTop(files.Child("Header"), 160);
-            var search = header.Child("Search", typeof(MirrorFilesSearch));
-            search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
-            search.Child("Input", typeof(InputField));
-            // The sorting button at the header's right end and, below it, its popup with a button a row.
-            var sorting = header.Child("Sorting", typeof(MirrorSorting)).Sized(160, 160);
-            var sortingRect = (RectTransform)sorting.transform;
-            sortingRect.anchorMin = sortingRect.anchorMax = new Vector2(1, 0.5f);
-            sortingRect.anchoredPosition = new Vector2(-80, 0);
-            sorting.Child("SortingButton", typeof(Button)).Stretched();
-            var popup = sorting.Child("SortingPopup", typeof(SortingPopup)).Sized(400, 360);
-            ((RectTransform)popup.transform).anchoredPosition = new Vector2(-120, -260);
-            AtTop(popup.Child("ByNameButton", typeof(Button)), 120);
-            AtTop(popup.Child("LastUsedButton", typeof(Button)), 120, 120);
-            AtTop(popup.Child("LastAddedButton", typeof(Button)), 120, 240);
+            // The list stands below the header, which comes after it, so that the header's popup lies over it.
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
+            ((RectTransform)list.transform).sizeDelta = new Vector2(0, -160);
+            ((RectTransform)list.transform).anchoredPosition = new Vector2(0, -80);
             var content = AtTop(list.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_content", content.transform);
             list.GetComponent<ScrollRectEx>().horizontal = false;
@@ -55,6 +43,21 @@ namespace Brabedex.Player.Scenes
             item.Child("Loading");
             item.Child("DeleteButton", typeof(Button)).Sized(200, 160);
             list.Child("Loader", typeof(ScrollRectLoader)).Child("Icon");
+            var header = AtTop(files.Child("Header"), 160);
+            var search = header.Child("Search", typeof(MirrorFilesSearch));
+            search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
+            search.Child("Input", typeof(InputField));
+            // The sorting button at the header's right end and, below it, its popup with a button a row.
+            var sorting = header.Child("Sorting", typeof(MirrorSorting)).Sized(160, 160);
+            var sortingRect = (RectTransform)sorting.transform;
+            sortingRect.anchorMin = sortingRect.anchorMax = new Vector2(1, 0.5f);
+            sortingRect.anchoredPosition = new Vector2(-80, 0);
+            sorting.Child("SortingButton", typeof(Image), typeof(Button)).Stretched();
+            var popup = sorting.Child("SortingPopup", typeof(SortingPopup)).Sized(400, 360);
+            ((RectTransform)popup.transform).anchoredPosition = new Vector2(-120, -260);
+            AtTop(popup.Child("ByNameButton", typeof(Image), typeof(Button)), 120);
+            AtTop(popup.Child("LastUsedButton", typeof(Image), typeof(Button)), 120, 120);
+            AtTop(popup.Child("LastAddedButton", typeof(Image), typeof(Button)), 120, 240);
             LoadingBar(files);
             files.Child("Content").Child("NoFilesFound", typeof(Button));
             var error = files.Child("ModalCover", typeof(MirrorDialogs)).Stretched().Child("ErrorDialog", typeof(MirrorErrorDialog));
