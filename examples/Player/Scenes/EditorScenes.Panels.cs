@@ -227,7 +227,10 @@ namespace Brabedex.Player.Scenes
             var keyframesItem = PanelRow(keyframesContent.Child("KeyframesListViewItem", typeof(KeyframesListViewItem)), PanelRowHeight);
             keyframesItem.Child("Background", typeof(Image)).Stretched();
             keyframesItem.Child("NewKeyframeArea", typeof(Image), typeof(NewKeyframeArea)).Stretched();
-            keyframesItem.Child("TempKeyframe", typeof(Image), typeof(TempKeyframe)).Sized(10, 10).Child("Line", typeof(Image)).Sized(1, 0);
+            // The keyframe that follows the pointer over a row shows where a press adds one: the pointer goes to the row.
+            var tempKeyframe = keyframesItem.Child("TempKeyframe", typeof(Image), typeof(TempKeyframe)).Sized(10, 10);
+            PointerPassesThrough(tempKeyframe);
+            PointerPassesThrough(tempKeyframe.Child("Line", typeof(Image)).Sized(1, 0));
             foreach (var name in new[] { "Connections", "Keyframes" })
             {
                 // The keyframes stand at their scroll positions from the row's left side, the ruler's zero.
