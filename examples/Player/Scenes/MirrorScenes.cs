@@ -37,12 +37,12 @@ namespace Brabedex.Player.Scenes
             var sortingRect = (RectTransform)sorting.transform;
             sortingRect.anchorMin = sortingRect.anchorMax = new Vector2(1, 0.5f);
             sortingRect.anchoredPosition = new Vector2(-80, 0);
-            sorting.Child("SortingButton", typeof(Button)).Stretched();
+            sorting.Child("SortingButton", typeof(Image), typeof(Button)).Stretched();
             var popup = sorting.Child("SortingPopup", typeof(SortingPopup)).Sized(400, 360);
             ((RectTransform)popup.transform).anchoredPosition = new Vector2(-120, -260);
-            AtTop(popup.Child("ByNameButton", typeof(Button)), 120);
-            AtTop(popup.Child("LastUsedButton", typeof(Button)), 120, 120);
-            AtTop(popup.Child("LastAddedButton", typeof(Button)), 120, 240);
+            AtTop(popup.Child("ByNameButton", typeof(Image), typeof(Button)), 120);
+            AtTop(popup.Child("LastUsedButton", typeof(Image), typeof(Button)), 120, 120);
+            AtTop(popup.Child("LastAddedButton", typeof(Image), typeof(Button)), 120, 240);
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
             var content = AtTop(list.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_content", content.transform);
@@ -55,6 +55,8 @@ namespace Brabedex.Player.Scenes
             item.Child("Loading");
             item.Child("DeleteButton", typeof(Button)).Sized(200, 160);
             list.Child("Loader", typeof(ScrollRectLoader)).Child("Icon");
+            // The header lies in front of the list: its sorting popup drops over the rows.
+            header.transform.SetAsLastSibling();
             LoadingBar(files);
             files.Child("Content").Child("NoFilesFound", typeof(Button));
             var error = files.Child("ModalCover", typeof(MirrorDialogs)).Stretched().Child("ErrorDialog", typeof(MirrorErrorDialog));
