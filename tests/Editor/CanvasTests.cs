@@ -167,6 +167,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void AClickInTheSelectedArtboardLeavesItInPlace()
+        {
+            ClickTopPanel("ArtboardButton");
+            var second = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            var place = second.RectTransform.position;
+            Click(At(second.Container().FocusView.ArtboardName));
+
+            Click(At(rectangle));
+
+            Assert.Equal(place, second.RectTransform.position);
+        }
+
+        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;

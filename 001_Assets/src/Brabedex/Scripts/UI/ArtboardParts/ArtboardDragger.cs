@@ -25,6 +25,7 @@ namespace Brabedex.Scripts.UI.ArtboardParts
 			{
 				Artboard = artboard;
 				InitialPosition = artboard.ArtboardPosition;
+				TargetPosition = InitialPosition;
 			}
 
 			public void ApplyOffset(Vector2 offset)
