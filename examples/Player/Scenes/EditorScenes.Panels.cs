@@ -169,7 +169,9 @@ namespace Brabedex.Player.Scenes
             handle.Child("Text", typeof(Text)).Stretched();
             var leftBorder = PanelBorder(handle, "EasingBorderLeft", -1, typeof(EasingBorderMask));
             leftBorder.Child("Mask", typeof(RectMask2D)).Stretched();
-            PanelBorder(handle, "EasingBorderRight", 1);
+            // The end's side stands at the bar's end, so it keeps its place as the bar's width follows it.
+            var rightBorder = (RectTransform)PanelBorder(handle, "EasingBorderRight", 1).transform;
+            rightBorder.anchorMin = rightBorder.anchorMax = new Vector2(1, 0.5f);
             handle.Child("Separator", typeof(Image)).Sized(2, PanelRowHeight);
             handle.Child("BorderInfinite", typeof(Image)).Sized(8, PanelRowHeight);
             var defaultTime = PanelBar(row.Child("PropertyTransitionHandleDefaultTime", typeof(Image), typeof(PropertyTransitionHandleDefaultTime)));
