@@ -200,6 +200,8 @@ namespace Brabedex.Player.Scenes
             FloatProperty(artboard, "HeightProperty", ItemProperty.Height, typeof(ArtboardSizeEditorView));
             BoolProperty(artboard, "ProportionLock", ItemProperty.IsProportionsLocked, typeof(ProportionLock));
             ColorProperty(artboard);
+            BoolProperty(artboard, "StrokeProperty", ItemProperty.IsStrokeEnabled, typeof(BoolEditorView));
+            FloatProperty(artboard, "StrokeWidthProperty", ItemProperty.StrokeWidth, typeof(FloatEditorView));
             var home = Property(artboard, "DefaultProperty", ItemProperty.IsHome, typeof(ArtboardHomeEditorView));
             Toggle(home, "Toggle", typeof(CanvasGroup));
 
@@ -318,9 +320,10 @@ namespace Brabedex.Player.Scenes
             return floatEditor;
         }
 
+        // The toggle spans its row: a press anywhere on it turns it.
         private static void BoolProperty(GameObject view, string name, ItemProperty property, System.Type editor)
         {
-            Toggle(Property(view, name, property, editor), "Toggle").At(50, 0);
+            Toggle(Property(view, name, property, editor), "Toggle").Stretched();
         }
 
         private static void ColorProperty(GameObject view)
