@@ -167,6 +167,18 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void ArtboardDraggedByItsNameMovesAndUndoBringsItBack()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var place = artboard.ArtboardPosition;
+            Drag(At(artboard.Container().FocusView.ArtboardName), new Vector2(100, 0));
+
+            Assert.Equal(place + new Vector2(100, 0), artboard.ArtboardPosition);
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal(place, artboard.ArtboardPosition);
+        }
+
+        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;

@@ -55,6 +55,8 @@ namespace Brabedex.Player.Scenes
                 nameRect.anchorMin = nameRect.anchorMax = nameRect.pivot = new Vector2(0, 1);
                 nameRect.anchoredPosition = new Vector2(0, 24);
                 name.GetComponent<InputField>().textComponent = name.Child("Text", typeof(Text)).Stretched().GetComponent<Text>();
+                // A press doesn't select it (the arrow keys move the items): a click edits it, a drag moves the artboard.
+                name.GetComponent<InputField>().navigation = new Navigation { mode = Navigation.Mode.None };
                 name.Child("Icon", typeof(Image)).Sized(16, 16);
                 name.Child("HomeIcon", typeof(Image)).Sized(16, 16);
                 Resizer(focus);

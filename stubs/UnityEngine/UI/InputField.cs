@@ -1,14 +1,15 @@
 // Stand-in for the Unity engine: UnityEngine.UI.InputField.
 // Holds the text (shown in textComponent) and raises onValueChanged when it changes; selecting the
 // field focuses it, deselecting it ends the edit and raises onEndEdit. Keys are not read here:
-// the host or a test sets text.
+// the host or a test sets text. A drag that starts on the field is the field's, as it selects text
+// there (no text selection is kept here), so it goes on to no parent.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable, IPointerClickHandler
+    public class InputField : Selectable, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string>
@@ -122,6 +123,18 @@ namespace UnityEngine.UI
                 return;
             }
             ActivateInputField();
+        }
+
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData)
+        {
         }
 
         protected override void OnDisable()
