@@ -219,10 +219,12 @@ namespace Brabedex.Tests.Editor
             var rectangle = AddRectangle();
             var corner = rectangle.RectTransform.GetWorldCorner();
             Step();
-            // Beside the top left resize handle, over the pivot handle; Control keeps the pivot from snapping.
-            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>()) + new Vector2(5, -5);
+            // At the top left corner: while Control is held, the resize handles step aside for the pivot handle;
+            // Control also keeps the pivot from snapping.
+            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>());
             using (new TestsKeyPress(KeyCode.LeftControl))
             {
+                Step();
                 Drag(handle, new Vector2(30, -20));
             }
 

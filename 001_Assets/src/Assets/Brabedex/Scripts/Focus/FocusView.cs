@@ -1,10 +1,11 @@
 /*
  * The frame of a workspace item: it follows the item's rect, shows while the pointer focuses the
  * item, carries the item's context menu, and holds the item's Resizer, whose handles show while the
- * item is selected.
+ * item is selected, unless a rotate key is held: then they step aside for the rotate and pivot handles.
  */
 using System;
 using System.Linq;
+using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Transformations;
 using Assets.Brabedex.Scripts.Transformations.Rotate;
 using Assets.Brabedex.Scripts.UI;
@@ -24,6 +25,7 @@ namespace Assets.Brabedex.Scripts.Focus
         private bool _isFocused;
         private bool _isFocusMuted;
         private bool _isEditingBindings;
+        private bool _isRotateKeyHeld;
 
         public Workspace Workspace { get; private set; }
         public ItemBase ItemBase { get; private set; }
@@ -167,6 +169,15 @@ namespace Assets.Brabedex.Scripts.Focus
             Resizer.transform.SetParent(isEnabled ? Workspace.SizingElements : transform, true);
         }
 
+        public void Update()
+        {
+            if (_isRotateKeyHeld != ControlsConstants.RotateKeys.IsAnyKey())
+            {
+                _isRotateKeyHeld = !_isRotateKeyHeld;
+                Refresh();
+            }
+        }
+
         private void OnFocusChange(ItemNode node)
         {
             _isFocused = node.IsFocused;
@@ -174,7 +185,7 @@ namespace Assets.Brabedex.Scripts.Focus
         }
 
         // The frame shows while the item is selected or focused; the transformation handles (the
-        // resizer, the rotaters and the pivot) while it is selected.
+        // resizer, the rotaters and the pivot) while it is selected; the resizer not while a rotate key is held.
         private void Refresh()
         {
             var frame = GetComponent<Graphic>();
@@ -185,7 +196,7 @@ namespace Assets.Brabedex.Scripts.Focus
             bool isTransformActive = _isEnabled && _isTransformVisible && !_isEditingBindings;
             if (Resizer != null)
             {
-                Resizer.gameObject.SetActive(isTransformActive);
+                Resizer.gameObject.SetActive(isTransformActive && !_isRotateKeyHeld);
             }
             foreach (var rotater in GetComponentsInChildren<RotaterPoint>(true))
             {
