@@ -181,6 +181,18 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void ArtboardDraggedByItsNameMovesAndUndoBringsItBack()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            var place = artboard.ArtboardPosition;
+            Drag(At(artboard.Container().FocusView.ArtboardName), new Vector2(100, 0));
+
+            Assert.Equal(place + new Vector2(100, 0), artboard.ArtboardPosition);
+            Press(KeyCode.LeftControl, KeyCode.Z);
+            Assert.Equal(place, artboard.ArtboardPosition);
+        }
+
+        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;
@@ -221,10 +233,12 @@ namespace Brabedex.Tests.Editor
             var rectangle = AddRectangle();
             var corner = rectangle.RectTransform.GetWorldCorner();
             Step();
-            // Beside the top left resize handle, over the pivot handle; Control keeps the pivot from snapping.
-            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>()) + new Vector2(5, -5);
+            // At the top left corner: while Control is held, the resize handles step aside for the pivot handle;
+            // Control also keeps the pivot from snapping.
+            var handle = At(rectangle.GetComponent<ItemEditContainer>().FocusView.Get<AnchorDragAndDropper>());
             using (new TestsKeyPress(KeyCode.LeftControl))
             {
+                Step();
                 Drag(handle, new Vector2(30, -20));
             }
 
