@@ -3,6 +3,7 @@ using Assets.Brabedex.Scripts.Constants;
 using Assets.Brabedex.Scripts.Texts;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
 using Assets.Brabedex.Scripts.WorkspaceItems;
+using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Brabedex.Scripts.UI.ArtboardParts;
 using UnityEngine;
@@ -61,6 +62,23 @@ namespace Brabedex.Tests.Items
             var copy = Layers.Last();
             Assert.False(rectangle == copy);
             Assert.Equal(rectangle.LocalPosition + new Vector2(80, -70), copy.LocalPosition);
+        }
+
+        [Fact]
+        public void RectangleDraggedWithAltOntoAnotherArtboardLeavesACopyThere()
+        {
+            var rectangle = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            var second = Workspace.SelectedArtboard;
+
+            using (new TestsKeyPress(ControlsConstants.DragDuplicateKeys.First()))
+            {
+                MoveOver(At(rectangle));
+                Run(At(rectangle).SimulateDragTo(At(second)));
+            }
+
+            Assert.True(second == second.GetByName(rectangle.ItemName)?.ParentArtboard);
+            Assert.False(second == rectangle.ParentArtboard);
         }
 
         [Fact]

@@ -83,6 +83,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             }
             IsDragging = false;
             OnEndDrag();
+            EndDragEvent?.Invoke(this);
         }
 
         // Stops following the pointer without ending the drag, as when the drag is handed on.
@@ -91,9 +92,9 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             IsDragging = false;
         }
 
+        // The subclass's end of the drag; EndDragEvent follows once it is done.
         protected virtual void OnEndDrag()
         {
-            EndDragEvent?.Invoke(this);
         }
 
         private Vector2 ScreenToContainer(Vector2 screenPosition)
