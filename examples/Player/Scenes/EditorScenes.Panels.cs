@@ -67,9 +67,11 @@ namespace Brabedex.Player.Scenes
             PanelButton(topPanel, "ShareButton", 32, 32).PanelAt(x += 36, 0);
             PanelStepper(topPanel, "PercentsNumericStepper", typeof(PercentsNumericStepper)).PanelAt(x += 80, 0);
 
-            // The menu wakes when the top panel shows it; its page shows when the menu opens.
+            // The menu wakes when the top panel shows it; its page shows when the menu opens and hangs from its top left
+            // corner, so a submenu opens beside its entry.
             var fileMenu = topPanel.Child("FileMenu", typeof(FileContextMenu)).Inactive();
             var page = fileMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage), typeof(VerticalLayoutGroup)).Sized(200, 0).Inactive();
+            page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
             var item = page.Child("ContextMenuItem", typeof(Image), typeof(BrabedexContextMenuItem), typeof(ContextMenuItem)).Sized(200, PanelRowHeight);
             item.Child("Text", typeof(Text)).Stretched();
             page.Child("Separator", typeof(Image)).Sized(200, 1);
