@@ -32,21 +32,23 @@ namespace Brabedex.Player.Scenes
             var search = header.Child("Search", typeof(MirrorFilesSearch));
             search.Child("SearchToggle", typeof(Toggle)).Child("Checkmark");
             search.Child("Input", typeof(InputField));
-            // The sorting button at the header's right end and, below it, its popup with a button a row.
+            // The sorting button at the header's right end and, below it, its popup with a button a row; the header stands in
+            // front of the list, so the popup drops over the rows.
             var sorting = header.Child("Sorting", typeof(MirrorSorting)).Sized(160, 160);
             var sortingRect = (RectTransform)sorting.transform;
             sortingRect.anchorMin = sortingRect.anchorMax = new Vector2(1, 0.5f);
             sortingRect.anchoredPosition = new Vector2(-80, 0);
-            sorting.Child("SortingButton", typeof(Button)).Stretched();
+            sorting.Child("SortingButton", typeof(Image), typeof(Button)).Stretched();
             var popup = sorting.Child("SortingPopup", typeof(SortingPopup)).Sized(400, 360);
             ((RectTransform)popup.transform).anchoredPosition = new Vector2(-120, -260);
-            AtTop(popup.Child("ByNameButton", typeof(Button)), 120);
-            AtTop(popup.Child("LastUsedButton", typeof(Button)), 120, 120);
-            AtTop(popup.Child("LastAddedButton", typeof(Button)), 120, 240);
+            AtTop(popup.Child("ByNameButton", typeof(Image), typeof(Button)), 120);
+            AtTop(popup.Child("LastUsedButton", typeof(Image), typeof(Button)), 120, 120);
+            AtTop(popup.Child("LastAddedButton", typeof(Image), typeof(Button)), 120, 240);
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
             var content = AtTop(list.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_content", content.transform);
             list.GetComponent<ScrollRectEx>().horizontal = false;
+            header.transform.SetSiblingIndex(list.transform.GetSiblingIndex());
             var item = AtTop(content.Child("MirrorFileComponent", typeof(MirrorFileComponent)), 160);
             var row = item.Child("Item", typeof(Image), typeof(Button), typeof(SlideDelete)).Stretched();
             row.Child("FileName", typeof(Text));
