@@ -67,7 +67,8 @@ namespace Brabedex.Player.Scenes
             PanelButton(topPanel, "ShareButton", 32, 32).PanelAt(x += 36, 0);
             PanelStepper(topPanel, "PercentsNumericStepper", typeof(PercentsNumericStepper)).PanelAt(x += 80, 0);
 
-            // The menu wakes when the top panel shows it; its page shows when the menu opens.
+            // The menu wakes when the top panel shows it; its page shows when the menu opens and hangs from its top left
+            // corner, so a submenu opens beside its entry.
             var fileMenu = topPanel.Child("FileMenu", typeof(FileContextMenu)).Inactive();
             var page = fileMenu.Child("ContextMenuPage", typeof(Image), typeof(ContextMenuPage), typeof(VerticalLayoutGroup)).Sized(200, 0).Inactive();
             page.GetComponent<RectTransform>().pivot = new Vector2(0, 1);
