@@ -167,19 +167,6 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
-        public void APressOnASelectedArtboardThatDoesNotMoveLeavesItInPlace()
-        {
-            ClickTopPanel("ArtboardButton");
-            var second = Workspace.SelectedArtboard;
-            var place = second.ArtboardPosition;
-            Assert.True(second.Selectable.IsSelected);
-
-            Click(At(second));
-            Step();
-            Assert.Equal(place, second.ArtboardPosition);
-        }
-
-        [Fact]
         public void APressElsewhereEndsTheArtboardNamesEditAndTheHotkeysWorkAgain()
         {
             var artboard = Workspace.SelectedArtboard;

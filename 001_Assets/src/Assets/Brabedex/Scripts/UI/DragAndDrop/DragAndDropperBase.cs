@@ -13,6 +13,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
     public abstract class DragAndDropperBase : RectTransformBehaviour, IDragger
     {
         private Vector2 _pressPoint;
+        private Vector2 _lastPointer;
 
         public event Action<DragAndDropperBase> StartDragEvent;
         public event Action<DragAndDropperBase> DragEvent;
@@ -39,16 +40,18 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
         {
             InitialDragPosition = DraggingTransform.localPosition;
             _pressPoint = ScreenToContainer(pressPosition);
+            _lastPointer = pressPosition;
             IsDragging = true;
             StartDragEvent?.Invoke(this);
         }
 
         protected virtual void Drag(Vector2 mousePosition)
         {
-            if (!IsDragging)
+            if (!IsDragging || mousePosition == _lastPointer)
             {
                 return;
             }
+            _lastPointer = mousePosition;
             Vector2 position = (Vector2) InitialDragPosition + ScreenToContainer(mousePosition) - _pressPoint;
             if (!Horizontal)
             {
