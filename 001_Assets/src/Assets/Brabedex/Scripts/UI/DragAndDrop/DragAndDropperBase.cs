@@ -1,7 +1,8 @@
 /*
  * Moves a RectTransform with the pointer: StartDrag keeps the object's start and the press point,
  * and while dragging the object follows the pointer in its parent's plane, on the axes that are
- * allowed. By default it follows the mouse every frame until EndDrag.
+ * allowed. By default it follows the mouse every frame until EndDrag, which raises EndDragEvent once
+ * the dragger has done its own end of the drag (OnEndDrag).
  */
 using System;
 using Assets.Telriren.UnityUtils.UI;
@@ -83,6 +84,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             }
             IsDragging = false;
             OnEndDrag();
+            EndDragEvent?.Invoke(this);
         }
 
         // Stops following the pointer without ending the drag, as when the drag is handed on.
@@ -93,7 +95,6 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
 
         protected virtual void OnEndDrag()
         {
-            EndDragEvent?.Invoke(this);
         }
 
         private Vector2 ScreenToContainer(Vector2 screenPosition)
