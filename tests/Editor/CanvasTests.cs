@@ -218,6 +218,27 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void RotateHandleDraggedAFullCircleTurnsTheItemBy360Degrees()
+        {
+            var rectangle = AddRectangle();
+            Step();
+            var handle = rectangle.GetComponent<ItemEditContainer>().FocusView.Get<RotaterPoint>(r => r.Direction == Vector2.one);
+            var arm = At(handle) - (Vector2)rectangle.RectTransform.position;
+            var dragger = new TestDragger(handle);
+            Run(dragger.StartDrag());
+            // Around the item's pivot, a quarter turn at a time.
+            for (var i = 0; i < 4; i++)
+            {
+                var next = new Vector2(-arm.y, arm.x);
+                Run(dragger.DragBy(next - arm));
+                arm = next;
+            }
+            Run(dragger.EndDrag());
+
+            Assert.Equal(360, rectangle.Rotation, 1);
+        }
+
+        [Fact]
         public void PivotHandleDraggedWithControlMovesThePivotAndTheItemStaysAlsoAfterUndo()
         {
             var rectangle = AddRectangle();

@@ -71,6 +71,8 @@ namespace UnityEngine
         // Critically damped spring, solved with an exponential approximation.
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 
+        public static float DeltaAngle(float current, float target) => Repeat(target - current + 180f, 360f) - 180f;
+
         public static float PingPong(float t, float length)
         {
             t = Repeat(t, length * 2f);

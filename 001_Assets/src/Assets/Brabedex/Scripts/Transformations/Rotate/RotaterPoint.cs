@@ -1,6 +1,7 @@
 /*
  * A corner handle of an item's focus view that rotates the item around its pivot; with the lock
- * to axis key held the angle goes in steps of 45 degrees. The rotation is recorded as one
+ * to axis key held the angle goes in steps of 45 degrees. The angle is the pointer's whole turn, summed
+ * from move to move, so a full circle rotates by 360 degrees. The rotation is recorded as one
  * transformation of the focus view's resizer.
  */
 using Assets.Brabedex.Scripts.Constants;
@@ -19,7 +20,8 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
         private FocusView _focusView;
         private Item _item;
         private float _initialRotation;
-        private float _initialAngle;
+        private float _lastAngle;
+        private float _turn;
 
         protected override void Awake()
         {
@@ -36,14 +38,18 @@ namespace Assets.Brabedex.Scripts.Transformations.Rotate
         {
             _item = (Item) _focusView.ItemBase;
             _initialRotation = _item.Rotation;
-            _initialAngle = GetPointerAngle(eventData.pressPosition);
+            _lastAngle = GetPointerAngle(eventData.pressPosition);
+            _turn = 0;
             _focusView.Resizer.StartTransformation(eventData.pressPosition);
             OnDrag(eventData);
         }
 
         public override void OnDrag(PointerEventData eventData)
         {
-            float rotation = _initialRotation + GetPointerAngle(eventData.position) - _initialAngle;
+            float angle = GetPointerAngle(eventData.position);
+            _turn += Mathf.DeltaAngle(_lastAngle, angle);
+            _lastAngle = angle;
+            float rotation = _initialRotation + _turn;
             if (ControlsConstants.LockToAxis.IsAnyKey())
             {
                 rotation = Mathf.Round(rotation / SnapAngle) * SnapAngle;
