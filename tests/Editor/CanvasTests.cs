@@ -123,6 +123,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void AnItemSelectedWithItsArtboardIsDraggedOntoAnotherArtboard()
+        {
+            var first = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            var second = Workspace.SelectedArtboard;
+            Drag(At(first) + new Vector2(-110, 160), new Vector2(220, -320));
+
+            Drag(At(rectangle), At(second) - At(rectangle));
+
+            Assert.True(second == rectangle.ParentArtboard);
+        }
+
+        [Fact]
         public void HandleOfASelectedItemResizesItWithTheResizeCursor()
         {
             var rectangle = AddRectangle();

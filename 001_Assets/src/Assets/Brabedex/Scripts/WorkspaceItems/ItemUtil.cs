@@ -50,7 +50,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             while (next.ItemType != ItemType.None)
             {
                 next = next.Parent;
-                if (next.ItemType != ItemType.None && next.Selectable.IsSelected)
+                if (next is Item && next.Selectable.IsSelected)
                 {
                     previous = next;
                 }
