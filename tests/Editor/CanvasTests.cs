@@ -39,6 +39,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void AClickWhereADragStartedSelectsTheItemThereAsASingleClick()
+        {
+            var below = AddRectangle();
+            var moved = AddRectangle();
+            var start = At(moved);
+            Drag(start, new Vector2(0, -100));
+
+            // Soon after the drag, as quick as a double click, but the pointer went away in between.
+            Click(start);
+
+            Assert.True(below.Selectable.IsSelected && !moved.Selectable.IsSelected);
+        }
+
+        [Fact]
         public void APressOnAnItemOfAnotherArtboardMakesThatArtboardTheSelectedOne()
         {
             var first = Workspace.SelectedArtboard;

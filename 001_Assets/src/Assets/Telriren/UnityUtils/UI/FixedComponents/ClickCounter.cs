@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Assets.Telriren.UnityUtils.UI.FixedComponents
 {
     // Counts clicks that follow each other within the interval (a double click counts 2). A click
-    // with a position further than MaxDistance from the previous one starts a new count. The owner
-    // calls UpdateWithDeltaTime every frame.
+    // with a position further than MaxDistance from the previous one starts a new count, as does one after
+    // the pointer went further away in between (a drag). The owner calls UpdateWithDeltaTime every frame.
     public class ClickCounter
     {
         private const float MaxDistance = 4;
@@ -42,7 +42,7 @@ namespace Assets.Telriren.UnityUtils.UI.FixedComponents
         public void UpdateWithDeltaTime()
         {
             _timeSinceClick += Time.deltaTime;
-            if (_timeSinceClick > _interval)
+            if (_timeSinceClick > _interval || _position.HasValue && Vector2.Distance(_position.Value, Input.mousePosition) > MaxDistance)
             {
                 Reset();
             }
