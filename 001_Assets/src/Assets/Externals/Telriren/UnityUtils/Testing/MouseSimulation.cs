@@ -135,15 +135,15 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
         }
 
         // Exit for the objects that the pointer leaves, enter for those it comes over, up to the
-        // ancestor that both share.
+        // ancestor that both share; over nothing, it leaves them all.
         private static void Hover(PointerEventData data, GameObject target)
         {
-            if (target == null || target == _hovered)
+            if (target == _hovered)
             {
                 return;
             }
             var targetPath = new HashSet<Transform>();
-            for (Transform t = target.transform; t != null; t = t.parent)
+            for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
             {
                 targetPath.Add(t);
             }
@@ -162,7 +162,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing
             }
             _hovered = target;
             data.pointerEnter = target;
-            for (Transform t = target.transform; t != null && t != common; t = t.parent)
+            for (Transform t = target != null ? target.transform : null; t != null && t != common; t = t.parent)
             {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
             }

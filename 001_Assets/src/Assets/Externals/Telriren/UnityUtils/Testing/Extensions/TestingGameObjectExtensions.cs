@@ -136,13 +136,13 @@ namespace Assets.Externals.Telriren.UnityUtils.Testing.Extensions
         }
 
         // Moves the cursor over a point given in the object's own space, or over its centre: it comes over
-        // the front-most object there, as a real pointer does.
+        // the front-most object there, as a real pointer does (over nothing where nothing lies).
         public static Task MoveMouseToPosition(this Component component, Vector2? localPosition = null)
         {
             Vector2 position = localPosition.HasValue
                 ? component.GetScreenPosition(localPosition.Value)
                 : component.gameObject.GetClickPosition();
-            MouseSimulation.MoveOver(MouseSimulation.PressedAt(position, component.gameObject), position);
+            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(position), position);
             return TestBehaviour.Wait();
         }
 
