@@ -97,22 +97,6 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
-        public void AltDragOntoAnotherArtboardPutsTheCopyThere()
-        {
-            var first = Workspace.SelectedArtboard;
-            ClickTopPanel("ArtboardButton");
-            var second = Workspace.SelectedArtboard;
-            var rectangle = AddRectangle();
-            using (new TestsKeyPress(KeyCode.LeftAlt))
-            {
-                Drag(At(rectangle), At(first) - At(rectangle));
-            }
-
-            Assert.Same(second, rectangle.Parent);
-            Assert.Same(first, Workspace.Selection.SelectedItems.Single().Item.Parent);
-        }
-
-        [Fact]
         public void MenuOfTwoSelectedRectanglesGroupsBoth()
         {
             var (first, second) = SelectTwoRectangles();

@@ -1,8 +1,7 @@
 /*
  * Moves a RectTransform with the pointer: StartDrag keeps the object's start and the press point,
  * and while dragging the object follows the pointer in its parent's plane, on the axes that are
- * allowed. By default it follows the mouse every frame until EndDrag, which raises EndDragEvent once
- * the dragger has done its own end of the drag (OnEndDrag).
+ * allowed. By default it follows the mouse every frame until EndDrag.
  */
 using System;
 using Assets.Telriren.UnityUtils.UI;
@@ -84,7 +83,6 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
             }
             IsDragging = false;
             OnEndDrag();
-            EndDragEvent?.Invoke(this);
         }
 
         // Stops following the pointer without ending the drag, as when the drag is handed on.
@@ -95,6 +93,7 @@ namespace Assets.Brabedex.Scripts.UI.DragAndDrop
 
         protected virtual void OnEndDrag()
         {
+            EndDragEvent?.Invoke(this);
         }
 
         private Vector2 ScreenToContainer(Vector2 screenPosition)
