@@ -39,6 +39,20 @@ namespace Brabedex.Tests.Editor
         }
 
         [Fact]
+        public void AClickWhereADragStartedSelectsTheItemThereAsASingleClick()
+        {
+            var below = AddRectangle();
+            var moved = AddRectangle();
+            var start = At(moved);
+            Drag(start, new Vector2(0, -100));
+
+            // Soon after the drag, as quick as a double click, but the pointer went away in between.
+            Click(start);
+
+            Assert.True(below.Selectable.IsSelected && !moved.Selectable.IsSelected);
+        }
+
+        [Fact]
         public void APressOnAnItemOfAnotherArtboardMakesThatArtboardTheSelectedOne()
         {
             var first = Workspace.SelectedArtboard;
@@ -104,6 +118,20 @@ namespace Brabedex.Tests.Editor
             Drag(At(artboard) + new Vector2(-110, 160), new Vector2(220, -320));
 
             Assert.True(rectangle.Selectable.IsSelected && artboard.Selectable.IsSelected);
+        }
+
+        [Fact]
+        public void AnItemSelectedWithItsArtboardIsDraggedOntoAnotherArtboard()
+        {
+            var first = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+            ClickTopPanel("ArtboardButton");
+            var second = Workspace.SelectedArtboard;
+            Drag(At(first) + new Vector2(-110, 160), new Vector2(220, -320));
+
+            Drag(At(rectangle), At(second) - At(rectangle));
+
+            Assert.True(second == rectangle.ParentArtboard);
         }
 
         [Fact]
@@ -225,6 +253,27 @@ namespace Brabedex.Tests.Editor
             Run(dragger.EndDrag());
 
             Assert.Equal(90, rectangle.Rotation, 1);
+        }
+
+        [Fact]
+        public void RotateHandleDraggedAFullCircleTurnsTheItemBy360Degrees()
+        {
+            var rectangle = AddRectangle();
+            Step();
+            var handle = rectangle.GetComponent<ItemEditContainer>().FocusView.Get<RotaterPoint>(r => r.Direction == Vector2.one);
+            var arm = At(handle) - (Vector2)rectangle.RectTransform.position;
+            var dragger = new TestDragger(handle);
+            Run(dragger.StartDrag());
+            // Around the item's pivot, a quarter turn at a time.
+            for (var i = 0; i < 4; i++)
+            {
+                var next = new Vector2(-arm.y, arm.x);
+                Run(dragger.DragBy(next - arm));
+                arm = next;
+            }
+            Run(dragger.EndDrag());
+
+            Assert.Equal(360, rectangle.Rotation, 1);
         }
 
         [Fact]
