@@ -28,10 +28,8 @@ namespace Brabedex.Player.Scenes
         {
             var canvas = SceneBuilder.Root("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
             var files = canvas.Child("Files", typeof(MirrorFilesView), typeof(ExternalFileLoaderIOS)).Stretched();
-            // The list stands below the header, which comes after it, so that the header's popup lies over it.
+            // The header comes after the list, so that it and its popup lie over the list.
             var list = files.Child("List", typeof(ScrollRectEx), typeof(MirrorFilesListView)).Stretched();
-            ((RectTransform)list.transform).sizeDelta = new Vector2(0, -160);
-            ((RectTransform)list.transform).anchoredPosition = new Vector2(0, -80);
             var content = AtTop(list.Child("Content"), 0);
             list.Serialized<ScrollRectEx>("_content", content.transform);
             list.GetComponent<ScrollRectEx>().horizontal = false;
