@@ -23,8 +23,6 @@ namespace Brabedex.Tests
     [Collection("Engine")]
     public abstract class EditorHost : EngineHost
     {
-        protected const float Frame = 1f / 30f;
-
         protected Workspace Workspace { get; set; }
 
         protected EditorHost()
@@ -46,13 +44,6 @@ namespace Brabedex.Tests
         // What a test puts in place before the editor starts (a last run's settings, a served outside service).
         protected virtual void BeforeStart()
         {
-        }
-
-        // Steps the frames until the program's task ends, and rethrows what it failed with.
-        protected static void Run(Task task, int maxFrames = 300)
-        {
-            Assert.True(EngineLoop.StepUntil(() => task.IsCompleted, Frame, maxFrames), "The task did not end.");
-            task.GetAwaiter().GetResult();
         }
 
         // Steps the frames, a frame's time apart, until the condition holds or ten seconds pass: for the
@@ -98,22 +89,6 @@ namespace Brabedex.Tests
             Press(KeyCode.Return);
         }
 
-        protected static Vector2 At(Component component) => component.gameObject.GetClickPosition();
-
-        protected static void Click(Vector2 point, MouseButton? button = null, int clicks = 1)
-        {
-            MoveOver(point);
-            var target = MouseSimulation.ObjectAt(point);
-            Run(new TestClicker { Button = button ?? MouseButton.Left, ClickCount = clicks, Offset = point - target.GetClickPosition() }.SimulateClick(target));
-        }
-
-        // The pointer comes over the point, and the program sees what lies under it.
-        protected static void MoveOver(Vector2 point)
-        {
-            MouseSimulation.MoveOver(MouseSimulation.ObjectAt(point), point);
-            Step(2);
-        }
-
         // Keys held down for a frame, then let go.
         protected static void Press(params KeyCode[] keys)
         {
@@ -122,14 +97,6 @@ namespace Brabedex.Tests
                 Step();
             }
             Step();
-        }
-
-        protected static void Step(int frames = 1)
-        {
-            for (var i = 0; i < frames; i++)
-            {
-                EngineLoop.Step(Frame);
-            }
         }
     }
 }

@@ -33,12 +33,6 @@ namespace Brabedex.Tests.Editor
             return (ArtboardTransition)((ToArtboardItemAction)source.Actions.Single()).GetTransition();
         }
 
-        protected static void Drag(Vector2 from, Vector2 offset)
-        {
-            MoveOver(from);
-            Run(from.SimulateDragTo(from + offset));
-        }
-
         // A click at the open menu's entry.
         protected void ClickMenu(string entry)
         {

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
-using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Player.Scenes;
+using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.UI.Containers;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.PreviewApp;
@@ -9,7 +9,6 @@ using Brabedex.Scripts.PreviewApp.FileSystem;
 using Brabedex.Scripts.PreviewApp.FilesList;
 using Brabedex.Scripts.PreviewApp.Platforms.IOS;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,31 +16,48 @@ using Xunit;
 namespace Brabedex.Tests.MirrorApp
 {
     /// <summary>
-    /// The Mirror app through its scenes: the files list plays a file, the file's click interaction changes
-    /// the artboard, and the exit gesture goes back to the list; pulling the list down searches again.
+    /// The Mirror app through its scenes, by presses and drags at the places of its objects: the files list
+    /// plays a tapped file, a tap on the file's item follows its click interaction, and the exit gesture goes
+    /// back to the list; pulling the list down, or "No files found", searches again; a row swiped left
+    /// uncovers its delete button.
     /// </summary>
     [Collection("Engine")]
     public class MirrorAppTests : EngineHost
     {
-        private const float Frame = 1f / 30;
-
         private static bool IsPlaying(params string[] items) => MirrorTesting.Played().SequenceEqual(items);
 
-        [Fact]
-        public void FileFromTheListPlaysFollowsAClickAndExitsToTheList()
+        // The files list loaded, once its search of the disk has ended.
+        private static MirrorFilesView LoadFilesList()
         {
-            var path = MirrorTesting.SaveDocument(Path.Combine(Application.persistentDataPath, "Shop.brabedex"));
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
+            EngineLoop.Step(Frame);
+            var files = Object.FindObjectOfType<MirrorFilesView>();
+            MirrorTesting.StepUntil(() => files.ListView.DataSource.Contains(MirrorFile.Loading));
+            Assert.True(MirrorTesting.StepUntil(() => !files.ListView.DataSource.Contains(MirrorFile.Loading), 600));
+            return files;
+        }
+
+        // The row of a file that the app knows from before.
+        private static MirrorFileComponent KnownFileRow(string name, out string path)
+        {
+            path = MirrorTesting.SaveDocument(Path.Combine(Application.persistentDataPath, name + ".brabedex"));
             var known = new MirrorFiles();
             known.Add(path);
             known.Save();
-            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
-            MirrorTesting.StepUntil(() => Object.FindObjectsOfType<MirrorFileComponent>().Any(c => c.Data?.FilePath == path));
-            var file = Object.FindObjectsOfType<MirrorFileComponent>().Single(c => c.Data?.FilePath == path);
+            var file = path;
+            LoadFilesList();
+            return Object.FindObjectsOfType<MirrorFileComponent>().Single(c => c.Data?.FilePath == file);
+        }
 
-            file.GetComponentInChildren<Button>().onClick.Invoke();
+        [Fact]
+        public void FileFromTheListPlaysFollowsATapAndExitsToTheList()
+        {
+            var file = KnownFileRow("Shop", out _);
+
+            Click(At(file));
             Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard", "Button")));
-            var button = Object.FindObjectOfType<MirrorApplicationPanel>().Artboard.Single(i => i.ItemName == "Button");
-            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Click(At(Object.FindObjectOfType<MirrorApplicationPanel>().Artboard.Single(i => i.ItemName == "Button")));
             Assert.True(MirrorTesting.StepUntil(() => IsPlaying("Artboard1")));
             Input.SetKey(KeyCode.Escape, true);
             EngineLoop.Step(Frame);
@@ -65,25 +81,52 @@ namespace Brabedex.Tests.MirrorApp
         }
 
         [Fact]
-        public void PullingTheListDownPastItsTopSearchesAgain()
+        public void PullingTheEmptyAreaOfTheListDownSearchesAgain()
         {
-            Scenes.Install();
-            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
-            EngineLoop.Step(Frame);
-            var files = Object.FindObjectOfType<MirrorFilesView>();
-            bool Searching() => files.ListView.DataSource.Contains(MirrorFile.Loading);
-            MirrorTesting.StepUntil(Searching);
-            Assert.True(MirrorTesting.StepUntil(() => !Searching(), 600));
-            var list = files.GetComponentInChildren<ScrollRectEx>().gameObject;
-            var pointer = new PointerEventData(EventSystem.current) { position = new Vector2(500, 500) };
+            var files = LoadFilesList();
+            var list = (RectTransform)files.GetComponentInChildren<ScrollRectEx>().transform;
 
-            ExecuteEvents.Execute(list, pointer, ExecuteEvents.beginDragHandler);
-            pointer.position = new Vector2(500, 300);
-            ExecuteEvents.Execute(list, pointer, ExecuteEvents.dragHandler);
-            EngineLoop.Step(Frame);
-            ExecuteEvents.Execute(list, pointer, ExecuteEvents.endDragHandler);
+            Drag(list.GetScreenPosition(new Vector2(list.rect.center.x, list.rect.yMin + 300)), new Vector2(0, -200));
 
-            Assert.True(MirrorTesting.StepUntil(Searching, 30));
+            Assert.True(MirrorTesting.StepUntil(() => files.ListView.DataSource.Contains(MirrorFile.Loading), 30));
+        }
+
+        [Fact]
+        public void NoFilesFoundPressedListsTheFilesAddedSince()
+        {
+            File.Delete(Path.Combine(Application.persistentDataPath, ".files.data"));
+            var document = MirrorTesting.SaveDocument(Path.Combine(Application.temporaryCachePath, "Added.brabedex"));
+            var files = LoadFilesList();
+            var noFilesFound = files.transform.Find("Content/NoFilesFound");
+            Assert.True(noFilesFound.gameObject.activeSelf);
+            var added = Path.Combine(Desktop, "Added.brabedex");
+            Directory.CreateDirectory(Desktop);
+            File.Move(document, added);
+
+            try
+            {
+                Click(At(noFilesFound));
+
+                Assert.True(MirrorTesting.StepUntil(() => files.ListView.DataSource.Any(f => f.FilePath == added), 600));
+            }
+            finally
+            {
+                File.Delete(added);
+            }
+        }
+
+        [Fact]
+        public void RowSwipedLeftUncoversTheDeleteButtonThatDeletesTheFile()
+        {
+            var file = KnownFileRow("Old", out var path);
+            var delete = file.transform.Find("DeleteButton").GetComponent<Button>();
+
+            Drag(At(file), new Vector2(-200, 0));
+            Assert.True(MirrorTesting.StepUntil(() => delete.interactable, 30));
+            Click(At(delete));
+
+            Assert.False(File.Exists(path));
+            Assert.DoesNotContain(Object.FindObjectOfType<MirrorFilesView>().ListView.DataSource, f => f.FilePath == path);
         }
     }
 }

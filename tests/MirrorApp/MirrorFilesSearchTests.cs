@@ -91,12 +91,12 @@ namespace Brabedex.Tests.MirrorApp
             var toggle = _search.GetComponentInChildren<Toggle>();
             var input = _search.GetComponentInChildren<InputField>(true);
 
-            toggle.isOn = true;
+            Click(At(toggle));
+            Assert.True(input.gameObject.activeSelf);
             input.text = "B";
 
-            Assert.True(input.gameObject.activeSelf);
             Assert.Equal(new[] { "b" }, Shown());
-            toggle.isOn = false;
+            Click(At(toggle));
             Assert.False(input.gameObject.activeSelf);
             Assert.Equal(new[] { "a", "b", "c" }, Shown());
         }

@@ -49,7 +49,7 @@ namespace Brabedex.Tests.MirrorApp
         }
 
         // A .brabedex file written by the project's serialization and packed as the editor packs it: two
-        // artboards, and on the first a rectangle named "Button" whose click goes to the second.
+        // artboards, and in the middle of the first (200x300) a rectangle named "Button" whose click goes to the second.
         public static string SaveDocument(string path)
         {
             Scenes.Install();
@@ -63,6 +63,7 @@ namespace Brabedex.Tests.MirrorApp
             var button = Rectangle.Instantiate(workspace);
             home.AddChild(button);
             button.ItemName = "Button";
+            button.LocalPosition = new Vector2(50, -100);
             new ToArtboardItemAction(new ActionId(ActionType.Click), button, next).Add();
             BrabedexJsonUtil.Serialize(new WorkspaceData { Root = symbol.Serialize() }, workspace.BasicFileManager.DataFilePath);
             new FastZip().CreateZip(path, workspace.MediaManager.ResourcesPath, true, null);

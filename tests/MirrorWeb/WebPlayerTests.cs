@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.MirrorWeb;
+using Brabedex.Scripts.PreviewApp;
 using Brabedex.Tests.MirrorApp;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,13 +67,15 @@ namespace Brabedex.Tests.MirrorWeb
         }
 
         [Fact]
-        public void PrototypeOfThePageIdIsLoadedAndPlayed()
+        public void PrototypeOfThePageIdPlaysAndFollowsATap()
         {
             MirrorTesting.SaveDocument(Path.Combine(_folder, "shop.brabedex"));
 
             Play("shop");
 
             Assert.True(MirrorTesting.StepUntil(() => MirrorTesting.Played().SequenceEqual(new[] { "Artboard", "Button" })));
+            Click(At(Object.FindObjectOfType<MirrorApplicationPanel>().Artboard.Single(i => i.ItemName == "Button")));
+            Assert.True(MirrorTesting.StepUntil(() => MirrorTesting.Played().SequenceEqual(new[] { "Artboard1" })));
         }
 
         [Fact]

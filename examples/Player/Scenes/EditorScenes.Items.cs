@@ -46,7 +46,7 @@ namespace Brabedex.Player.Scenes
             SceneBuilder.Prefab("Prefabs/WorkspaceItems/SVGContent", "SVGContent", null, typeof(SVGImage), typeof(SVGContent));
         }
 
-        private static GameObject ItemContent(GameObject item)
+        internal static GameObject ItemContent(GameObject item)
         {
             // The origin of the content and of the children is the item's top left corner, as an item's own is
             // (WorkspaceConstants.DefaultAnchor, ItemBase.DefaultChildrenOffset); a preview's scroll lies there.
