@@ -1,14 +1,11 @@
 using System.Linq;
-using System.Threading.Tasks;
 using Assets.Brabedex.Scripts.Properties;
 using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Assets.Telriren.UnityUtils.UnityConstants;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.Splash;
-using Externals.Mokus.UnityUtils.Testing.Util;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

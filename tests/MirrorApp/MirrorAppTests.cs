@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
-using Brabedex.Player.Scenes;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
+using Brabedex.Player.Scenes;
 using Assets.Telriren.UnityUtils.UI.Containers;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.PreviewApp;
@@ -26,18 +26,6 @@ namespace Brabedex.Tests.MirrorApp
     {
         private static bool IsPlaying(params string[] items) => MirrorTesting.Played().SequenceEqual(items);
 
-        // The files list loaded, once its search of the disk has ended.
-        private static MirrorFilesView LoadFilesList()
-        {
-            Scenes.Install();
-            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
-            EngineLoop.Step(Frame);
-            var files = Object.FindObjectOfType<MirrorFilesView>();
-            MirrorTesting.StepUntil(() => files.ListView.DataSource.Contains(MirrorFile.Loading));
-            Assert.True(MirrorTesting.StepUntil(() => !files.ListView.DataSource.Contains(MirrorFile.Loading), 600));
-            return files;
-        }
-
         // The row of a file that the app knows from before.
         private static MirrorFileComponent KnownFileRow(string name, out string path)
         {
@@ -46,7 +34,7 @@ namespace Brabedex.Tests.MirrorApp
             known.Add(path);
             known.Save();
             var file = path;
-            LoadFilesList();
+            MirrorTesting.LoadFilesList();
             return Object.FindObjectsOfType<MirrorFileComponent>().Single(c => c.Data?.FilePath == file);
         }
 
@@ -83,7 +71,7 @@ namespace Brabedex.Tests.MirrorApp
         [Fact]
         public void PullingTheEmptyAreaOfTheListDownSearchesAgain()
         {
-            var files = LoadFilesList();
+            var files = MirrorTesting.LoadFilesList();
             var list = (RectTransform)files.GetComponentInChildren<ScrollRectEx>().transform;
 
             Drag(list.GetScreenPosition(new Vector2(list.rect.center.x, list.rect.yMin + 300)), new Vector2(0, -200));
@@ -96,7 +84,7 @@ namespace Brabedex.Tests.MirrorApp
         {
             File.Delete(Path.Combine(Application.persistentDataPath, ".files.data"));
             var document = MirrorTesting.SaveDocument(Path.Combine(Application.temporaryCachePath, "Added.brabedex"));
-            var files = LoadFilesList();
+            var files = MirrorTesting.LoadFilesList();
             var noFilesFound = files.transform.Find("Content/NoFilesFound");
             Assert.True(noFilesFound.gameObject.activeSelf);
             var added = Path.Combine(Desktop, "Added.brabedex");

@@ -2,13 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
-using Brabedex.Player.Scenes;
 using Brabedex.Scripts.MirrorApp.FilesList;
 using Brabedex.Scripts.MirrorApp.FilesList.Sorting;
 using Brabedex.Scripts.PreviewApp.FileSystem;
 using Brabedex.Scripts.PreviewApp.FilesList;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -36,13 +34,8 @@ namespace Brabedex.Tests.MirrorApp
             known.Add(NewFile("a", 2022));
             known.Add(NewFile("c", 2021)).LastUsed = new DateTime(2026, 2, 1);
             known.Save();
-            Scenes.Install();
-            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
-            EngineLoop.Step(1f / 30);
-            _view = UnityEngine.Object.FindObjectOfType<MirrorFilesView>();
+            _view = MirrorTesting.LoadFilesList();
             _search = _view.GetComponentInChildren<MirrorFilesSearch>();
-            MirrorTesting.StepUntil(() => _view.ListView.DataSource.Contains(MirrorFile.Loading));
-            Assert.True(MirrorTesting.StepUntil(() => !_view.ListView.DataSource.Contains(MirrorFile.Loading), 600));
         }
 
         private string NewFile(string name, int changedYear)

@@ -10,10 +10,13 @@ using Assets.Brabedex.Scripts.Serialization.Symbols;
 using Brabedex.Player.Scenes;
 using Brabedex.Scripts.MirrorWeb;
 using Brabedex.Scripts.PreviewApp;
+using Brabedex.Scripts.PreviewApp.FileSystem;
+using Brabedex.Scripts.PreviewApp.FilesList;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Brabedex.Tests.MirrorApp
 {
@@ -29,6 +32,18 @@ namespace Brabedex.Tests.MirrorApp
                 Thread.Sleep(10);
             }
             return condition();
+        }
+
+        // The Mirror app's files list loaded, once its search of the disk has ended.
+        public static MirrorFilesView LoadFilesList()
+        {
+            Scenes.Install();
+            SceneManager.LoadSceneAsync(Scenes.MirrorFiles, LoadSceneMode.Single);
+            EngineLoop.Step(1f / 30);
+            var files = UnityEngine.Object.FindObjectOfType<MirrorFilesView>();
+            StepUntil(() => files.ListView.DataSource.Contains(MirrorFile.Loading));
+            Assert.True(StepUntil(() => !files.ListView.DataSource.Contains(MirrorFile.Loading), 600));
+            return files;
         }
 
         // The web player started on a page's link, as the player's page is opened; its error text.
@@ -49,7 +64,8 @@ namespace Brabedex.Tests.MirrorApp
         }
 
         // A .brabedex file written by the project's serialization and packed as the editor packs it: two
-        // artboards, and in the middle of the first (200x300) a rectangle named "Button" whose click goes to the second.
+        // artboards, and in the middle of the first (200x300) a rectangle named "Button" whose click goes to
+        // the second.
         public static string SaveDocument(string path)
         {
             Scenes.Install();
