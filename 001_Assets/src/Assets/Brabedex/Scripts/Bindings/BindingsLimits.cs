@@ -41,6 +41,10 @@ namespace Assets.Brabedex.Scripts.Bindings
 			{
 				AddPageSeparators(item, axis);
 			}
+			else
+			{
+				_pageSeparators.HideRedundantItems();
+			}
 
 			RefreshPositions();
 		}
