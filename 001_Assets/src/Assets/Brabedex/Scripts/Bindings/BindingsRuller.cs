@@ -83,7 +83,7 @@ namespace Assets.Brabedex.Scripts.Bindings
                 if (_thumbPosition != value)
                 {
                     _thumbPosition = value.Round();
-                    _positionThumb.PositionValue = value;
+                    _positionThumb.PositionValue = _thumbPosition;
                     RefreshThumbPosition();
 
                     ThumbPositionChangeEvent.Dispatch(this);
