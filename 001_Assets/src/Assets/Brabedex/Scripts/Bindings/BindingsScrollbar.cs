@@ -43,7 +43,7 @@ namespace Assets.Brabedex.Scripts.Bindings
 
         private void OnScrollbarChange(float value)
         {
-            float scale = _bounds.Min + (_bounds.Width - ViewWidth)*value;
+            float scale = _bounds.Min + Mathf.Max(0f, _bounds.Width - ViewWidth)*value;
             _ruller.RullerPosition = scale;
         }
 
@@ -54,7 +54,8 @@ namespace Assets.Brabedex.Scripts.Bindings
 
         private void SyncToRuller()
         {
-            var scrollbarValue = (_ruller.RullerPosition - _bounds.Min)/(_bounds.Width - ViewWidth);
+            var range = _bounds.Width - ViewWidth;
+            var scrollbarValue = range > 0f ? (_ruller.RullerPosition - _bounds.Min)/range : 0f;
             _scrollbar.value = scrollbarValue;
         }
     }
