@@ -122,7 +122,8 @@ namespace Assets.Brabedex.Scripts.Bindings.Data {
     }
 
     public List<string> GetFreeProperties(ItemBase item) {
-      return _keyframes.GetOrCreate(item).FreeProperties().ToList();
+      var itemKeyframes = _keyframes.TryGetValue(item) ?? new ItemKeyframes(this, item);
+      return itemKeyframes.FreeProperties().ToList();
     }
 
     private IEnumerable<PropertyKeyframesBase> PropertyKeyframes() {
