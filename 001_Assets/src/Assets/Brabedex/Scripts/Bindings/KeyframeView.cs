@@ -175,6 +175,12 @@ namespace Assets.Brabedex.Scripts.Bindings
       Bindings.Selection.SelectionChangedEvent += OnSelectionChange;
     }
 
+    protected override void OnDestroy()
+    {
+      base.OnDestroy();
+      if (Bindings != null) Bindings.Selection.SelectionChangedEvent -= OnSelectionChange;
+    }
+
     private void OnSelectionChange()
     {
       RefreshSelection();
