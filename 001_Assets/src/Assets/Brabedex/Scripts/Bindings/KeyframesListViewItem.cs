@@ -70,6 +70,13 @@ namespace Assets.Brabedex.Scripts.Bindings
       Bindings.Ruller.ThumbPositionChangeEvent += OnThumbPositionChange;
     }
 
+    protected override void OnDestroy()
+    {
+      base.OnDestroy();
+      if (Bindings != null)
+        Bindings.Ruller.ThumbPositionChangeEvent -= OnThumbPositionChange;
+    }
+
     public void Update()
     {
       _clickCounter.UpdateWithDeltaTime();
