@@ -13,6 +13,7 @@ namespace Assets.Brabedex.Scripts.Commands.RectangleCommands
 	{
 		private Vector2? _localPositon;
 		private readonly ItemBase _addAfter;
+		private readonly ItemBase _parent;
 
 		public Item Item { get; private set; }
 
@@ -27,6 +28,7 @@ namespace Assets.Brabedex.Scripts.Commands.RectangleCommands
 		public AddRectangleCommand(Workspace workspace, ItemBase parent, ItemBase addAfter, Vector2 position) : base(workspace, parent.ParentArtboard)
 		{
 			Item = Instantiate();
+			_parent = parent;
 			_addAfter = addAfter;
 			_localPositon = position;
 		}
@@ -44,6 +46,10 @@ namespace Assets.Brabedex.Scripts.Commands.RectangleCommands
 			{
 				var index = _addAfter.Parent.IndexOf(_addAfter);
 				_addAfter.Parent.AddChildAt(Item, index + 1, false);
+			}
+			else if (_parent != null)
+			{
+				_parent.AddChild(Item, false);
 			}
 			else
 			{
