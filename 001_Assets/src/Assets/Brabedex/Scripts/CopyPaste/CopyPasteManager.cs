@@ -315,8 +315,11 @@ namespace Assets.Brabedex.Scripts.CopyPaste
 
 		private bool ClipboardContainsImage()
 		{
-			Debug.Log($"Clipboard.GetImage() {System.Windows.Forms.Clipboard.GetImage() == null}");
-			return System.Windows.Forms.Clipboard.GetImage() != null;
+			using (var image = System.Windows.Forms.Clipboard.GetImage())
+			{
+				Debug.Log($"Clipboard.GetImage() {image == null}");
+				return image != null;
+			}
 		}
 
 		private void RefreshPastedMedia()
