@@ -14,6 +14,7 @@ namespace Assets.Brabedex.Scripts.Materials
     public class RandomRadiusImage : BehaviourBase
     {
         private Image _image;
+        private Material _material;
 
         /// <inheritdoc />
         protected override void Awake()
@@ -21,7 +22,17 @@ namespace Assets.Brabedex.Scripts.Materials
             base.Awake();
 
             _image = GetComponent<Image>();
-            _image.material = new Material(_image.material);
+            _material = new Material(_image.material);
+            _image.material = _material;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_material != null)
+            {
+                Destroy(_material);
+            }
         }
     }
 }
