@@ -53,7 +53,7 @@ namespace Assets.Brabedex.Scripts.Media
             {
                 var rect = Texture.Rect();
                 // At 100 pixels per unit, a 200x100 image spans 2x1 world units.
-                _sprite = Sprite.Create(Texture, rect, rect.center, 100f, 0u, SpriteMeshType.FullRect);
+                _sprite = Sprite.Create(Texture, rect, new Vector2(0.5f, 0.5f), 100f, 0u, SpriteMeshType.FullRect);
             }
             return _sprite;
         }
