@@ -126,9 +126,9 @@ public class ItemRuntimePager : Pager, IBeginDragHandler
 
 	protected void LateUpdate()
 	{
-		// While the panel has scrolling off, the drag is ended and neither paging nor the events
-		// tracker is updated.
-		if (!Artboard.Panel.IsScrollEnabled)
+		// Without a panel, or while the panel has scrolling off, the drag is ended and neither
+		// paging nor the events tracker is updated.
+		if (Artboard.Panel == null || !Artboard.Panel.IsScrollEnabled)
 		{
 			if (IsDragging)
 			{
