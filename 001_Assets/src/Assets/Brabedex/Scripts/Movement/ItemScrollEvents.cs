@@ -35,7 +35,7 @@ public class ItemScrollEvents : IUpdatable
 	}
 
 	/// <summary>
-	/// Does nothing until a position change arrives, and waits while the left button is held. After
+	/// Does nothing until a position change arrives, and waits while a mouse button is held. After
 	/// release it sends ScrollRelease once.
 	/// </summary>
 	public void Update(float time)
@@ -45,7 +45,7 @@ public class ItemScrollEvents : IUpdatable
 			return;
 		}
 		
-		if (MouseButton.Left.IsPressed())
+		if (MouseButton.Left.IsPressed() || Input.GetMouseButton(1) || Input.GetMouseButton(2))
 		{
 			return;
 		}
