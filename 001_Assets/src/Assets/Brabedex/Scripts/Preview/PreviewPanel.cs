@@ -382,6 +382,7 @@ namespace Assets.Brabedex.Scripts.Preview
 			Header.IsCapturing = true;
 			if (States.CurrentState == PreviewState.FullScreen)
 			{
+				_shouldStartRecording.Use();
 				StartRecording();
 			}
 			else
