@@ -59,6 +59,17 @@ namespace Assets.Brabedex.Scripts.Properties
 			}
 		}
 
+		public override void OnDestroy()
+		{
+			base.OnDestroy();
+			if (_colorPicker != null) {
+				_colorPicker.OnChange.RemoveListener(OnColorPickerChange);
+			}
+			if (_pipette != null) {
+				_pipette.ColorChangeEvent -= OnPipetteChange;
+			}
+		}
+
 		public void Update()
 		{
 			if (_isEditing && !_root.IsUIBlocked) {
