@@ -25,7 +25,7 @@ namespace Assets.Brabedex.Scripts.Properties
 		}
 		
 		public bool IsChanged {
-			get { return !NewValue.Equals(OldValue); }
+			get { return !object.Equals(NewValue, OldValue); }
 		}
 
 		public void SetOldValue(object value)
