@@ -151,7 +151,7 @@ namespace Assets.Brabedex.Scripts.Properties.Media
             }
             IsImageContainerVisibe = true;
             
-            _removeButton.interactable = true;
+            _removeButton.interactable |= filename != null;
         }
 
         private void OnImageEnabledChange(bool value)
