@@ -4,6 +4,7 @@ using Assets.Brabedex.Scripts.CopyPaste.Items;
 using Assets.Brabedex.Scripts.Serialization.Items;
 using Assets.Brabedex.Scripts.Serialization.Json;
 using Assets.Brabedex.Scripts.TextWorkspaceItem;
+using Assets.Brabedex.Scripts.UI.ActionsParts.Transitions;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Brabedex.Scripts.Serialization;
 using Brabedex.Tests.WorkspaceItems;
@@ -78,6 +79,25 @@ namespace Brabedex.Tests.Serialization
             Assert.Equal(id, target.Id);
             Assert.NotEqual("Saved", target.Text);
             Assert.Equal(22, target.FontSize);
+        }
+
+        [Fact]
+        public void ATransitionComesBackWithItsSpeedAndDefaultDuration()
+        {
+            var home = TestItems.Artboard();
+            var next = TestItems.Artboard();
+            next.ItemName = "Next";
+            var transition = new ArtboardTransition(home, next) { Speed = 2, DefaultDuration = 0.8f };
+
+            var saved = new List<ArtboardTransitionData> { new ArtboardTransitionData(transition) };
+            var data = BrabedexJsonUtil.DeserializeText<List<ArtboardTransitionData>>(BrabedexJsonUtil.SerializeToText(saved)).Single();
+            var config = new DeserializationConfig(new Dictionary<string, ItemBase>());
+            config.AddArtboard("Next", next);
+            var restored = data.Deserialize(home, null, config);
+
+            Assert.Same(next, restored.Target);
+            Assert.Equal(2, restored.Speed);
+            Assert.Equal(0.8f, restored.DefaultDuration);
         }
     }
 }

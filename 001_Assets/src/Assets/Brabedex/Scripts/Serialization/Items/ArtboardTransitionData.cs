@@ -18,6 +18,7 @@ namespace Assets.Brabedex.Scripts.Serialization.Items
 		{
 			TargetName = transition.Target.ItemName;
 			Speed = transition.Speed;
+			DefaultDuration = transition.DefaultDuration;
 			Properties.AddRange(transition.GetExistingTransitions().Values.Select(p => new PropertyTransitionData(p)));
 		}
 
