@@ -49,12 +49,18 @@ namespace Assets.Brabedex.Scripts.Test
 			string fullPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
 				"RasterizedImages/huj.png");
 			byte[] bytes = bigTexture.EncodeToPNG();
-			File.WriteAllBytes(fullPath, bytes);
+			UnityEngine.Object.Destroy(bigTexture);
+			try
+			{
+				File.WriteAllBytes(fullPath, bytes);
+			}
+			finally
+			{
+				_renderCamera.targetTexture = null;
+				RenderTexture.ReleaseTemporary(renderTexture);
 
-			_renderCamera.targetTexture = null;
-			RenderTexture.ReleaseTemporary(renderTexture);
-
-			SetRenderObjectsActive(false);
+				SetRenderObjectsActive(false);
+			}
 		}
 
 		private void SetRenderObjectsActive(bool value)
