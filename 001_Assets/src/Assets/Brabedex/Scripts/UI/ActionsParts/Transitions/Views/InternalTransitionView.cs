@@ -48,6 +48,17 @@ namespace Assets.Brabedex.Scripts.UI.ActionsParts.Transitions.Views
             Colors.Remove(_outThumb);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (SymbolTransition == null)
+                return;
+            if (SymbolTransition.Source != null)
+                SymbolTransition.Source.PropertyChangeEvent -= OnItemPropertyChange;
+            if (SymbolTransition.Target != null)
+                SymbolTransition.Target.PropertyChangeEvent -= OnItemPropertyChange;
+        }
+
         private void OnItemPropertyChange(ItemBase itemBase, ItemPropertyData itemPropertyData)
         {
             if (ItemUtil.IsDimensionProperty(itemPropertyData))
