@@ -30,6 +30,13 @@ namespace Assets.Brabedex.Scripts.UI.Animations.AnimationsList
             ScrollRectToSync.onValueChanged.AddListener(OnSyncedChange);
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (ScrollRectToSync != null)
+                ScrollRectToSync.onValueChanged.RemoveListener(OnSyncedChange);
+        }
+
         private void OnSyncedChange(Vector2 value)
         {
             if (!enabled)
