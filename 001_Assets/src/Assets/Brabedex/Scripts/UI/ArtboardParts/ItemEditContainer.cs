@@ -225,6 +225,9 @@ namespace Assets.Brabedex.Scripts.UI.ArtboardParts
         /// </summary>
         protected override void DoDestroy()
         {
+            Item.PropertyChangeEvent -= OnPropertiesChange;
+            Item.IsLockedChangeEvent -= OnLockedChange;
+            Item.Node.SelectionChangeEvent -= OnSelectionChanged;
             FocusView.Destroy();
             Destroy(this);
         }
