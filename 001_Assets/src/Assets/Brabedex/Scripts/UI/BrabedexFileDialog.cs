@@ -84,7 +84,7 @@ namespace Assets.Brabedex.Scripts.UI
                 BrabedexData.Instance.Save();
             }
 
-            completion.SetResult(canceled ? null : fileName);
+            completion?.SetResult(canceled ? null : fileName);
             EnableFpsSwitcher();
         }
 
