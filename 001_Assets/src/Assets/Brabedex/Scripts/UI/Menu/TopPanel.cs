@@ -287,7 +287,7 @@ namespace Assets.Brabedex.Scripts.UI.Menu
                 }
             }
 
-            TransitionOnChange?.Dispatch(value);
+            TransitionOnChange?.Dispatch(IsTransitionsOn);
         }
     }
 }
