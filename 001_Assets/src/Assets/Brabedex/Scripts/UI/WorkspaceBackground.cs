@@ -24,6 +24,7 @@ namespace Assets.Brabedex.Scripts.UI
                 if (_isEditingBindings != value)
                 {
                     _isEditingBindings = value;
+                    _image.color = value ? _bindingsModeColor : _defaultColor;
                 }
             }
         }
