@@ -1,8 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Brabedex.Scripts.Constants;
+using Assets.Brabedex.Scripts.UI;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Externals.Telriren.UnityUtils.Testing.Extensions;
 using Assets.Telriren.UnityUtils.InputProcessing;
+using Brabedex.Scripts.UI.ArtboardParts;
+using UnityEngine;
 using Xunit;
 
 namespace Brabedex.Tests.Items
@@ -47,6 +51,24 @@ namespace Brabedex.Tests.Items
             Assert.False(rectangle.IsHidden);
             Press(ControlsConstants.Redo[1]);
             Assert.True(rectangle.IsHidden);
+        }
+
+        [Fact]
+        public void RedoneDeleteOfTheLastArtboardBringsBackTheArtboardMadeInItsPlace()
+        {
+            var artboard = Workspace.SelectedArtboard;
+            Click(At(artboard.Container().FocusView.ArtboardName));
+            Press(KeyCode.Delete);
+            var made = Workspace.SelectedArtboard;
+            var rectangle = AddRectangle();
+
+            Press(ControlsConstants.Undo);
+            Press(ControlsConstants.Undo);
+            Press(ControlsConstants.Redo[0]);
+            Press(ControlsConstants.Redo[0]);
+
+            Assert.Same(made, ((IEnumerable<Artboard>)Workspace.Current.Root).Single());
+            Assert.Same(made, rectangle.ParentArtboard);
         }
     }
 }

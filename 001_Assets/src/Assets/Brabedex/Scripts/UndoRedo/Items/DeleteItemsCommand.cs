@@ -34,7 +34,7 @@ namespace Assets.Brabedex.Scripts.UndoRedo.Items
                 item.Execute(Workspace);
             }
 
-            if (!Workspace.Current.Root.HasChildren)
+            if (_createdArtboard == null && !Workspace.Current.Root.HasChildren)
             {
                 _createdArtboard = Workspace.Current.CreateArtboard();
                 if (Workspace.Current != Workspace.Root)
