@@ -220,6 +220,17 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             base.OnEnable();
         }
 
+        protected override void OnDestroy()
+        {
+            if (_strokeMaterial != null)
+            {
+                Destroy(_strokeMaterial);
+                _strokeMaterial = null;
+            }
+
+            base.OnDestroy();
+        }
+
         public virtual void OnResize()
         {
             MeshEffect.Size = RectTransform.GetSize(CoordinateSystem.IgnoreAnchorsAndPivot);
