@@ -135,9 +135,9 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
         public static int GetItemTreeIndex(this ItemBase item)
         {
             var index = -1;
-            GetItemTreeIndex(item, item.Root, ref index);
+            var found = GetItemTreeIndex(item, item.Root, ref index);
 
-            return index;
+            return found ? index : -1;
         }
 
         /// <summary>
