@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Assets.Telriren.UnityUtils.Extensions;
 using Assets.Externals.Telriren.UnityUtils.Symbols.WorkspaceItem;
@@ -302,7 +303,7 @@ namespace Assets.Brabedex.Scripts.WorkspaceItems
             }
             if (source is string)
             {
-                return float.Parse((string) source);
+                return float.Parse((string) source, CultureInfo.InvariantCulture);
             }
             throw new Exception("Can't convert " + source.GetType ().FullName + " to float");
         }
