@@ -62,6 +62,10 @@ namespace Assets.Brabedex.Testing.Util
                         return difference;
                     }
                 }
+                else
+                {
+                    return new ItemDifference(item, null, ItemType);
+                }
             }
 
             return null;
