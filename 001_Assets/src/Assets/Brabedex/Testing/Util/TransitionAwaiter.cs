@@ -33,7 +33,10 @@ namespace Assets.Brabedex.Testing.Util
         private async void Timeout()
         {
             await Task.Delay(TimeSpan.FromSeconds(_timeout));
-            _completion.TrySetException(new TimeoutException());
+            if (_completion.TrySetException(new TimeoutException()))
+            {
+                _preview.Artboard.TransitionEndEvent -= OnTrasitionEndEvent;
+            }
         }
 
         public Task CompletionTask => _completion.Task;
