@@ -19,11 +19,12 @@ namespace Assets.Brabedex.Testing
             await Workspace.Dialogs.PublishOnline.ShareButton.SimulateAreaClick();
             await TaskUtil.WaitUntil(() => Workspace.Dialogs.PublishOnline.ShareUrlInputField.gameObject.activeInHierarchy);
             var url = Workspace.Dialogs.PublishOnline.ShareUrlInputField.text;
-            var fileLoader = UnityWebRequest.Get(url);
-            
-            await fileLoader.SendWebRequest();
-           
-            AssertTrue(fileLoader.downloadedBytes != 0, "Should be non zero length file");
+            using (var fileLoader = UnityWebRequest.Get(url))
+            {
+                await fileLoader.SendWebRequest();
+
+                AssertTrue(fileLoader.downloadedBytes != 0, "Should be non zero length file");
+            }
         }
     }
 }
