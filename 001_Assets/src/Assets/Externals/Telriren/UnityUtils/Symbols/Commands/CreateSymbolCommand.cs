@@ -214,6 +214,9 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.Commands
             {
                 itemData.Dispose();
             }
+
+            _replaceCommand?.Dispose();
+            _enterCommand?.Dispose();
         }
     }
 }
