@@ -88,6 +88,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols.List
 
         private async Task OnInputEndEdit(string text)
         {
+            _inputField.interactable = false;
             if (text == Data.Name)
                 return;
             
