@@ -13,6 +13,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols
     {
       _workspace = workspace;
       _currentData = _workspace.Current.Data;
+      _shouldReloadCurrent = _currentData != null;
     }
 
     public void Dispose()
