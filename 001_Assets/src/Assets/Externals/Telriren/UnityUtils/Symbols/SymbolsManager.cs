@@ -48,6 +48,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols
       if (replaced != null)
       {
         this.Symbols.Remove(replaced);
+        replaced.ChangeEvent -= OnSymbolChange;
       }
 
       this.Symbols.Add(symbol);
@@ -93,6 +94,7 @@ namespace Assets.Externals.Telriren.UnityUtils.Symbols
     {
       CreateContainer();
       this.Symbols.Clear();
+      _symbolNames.Clear();
       this.Symbols.AddRange(data.Symbols);
       foreach (var symbol in data.Symbols)
       {
