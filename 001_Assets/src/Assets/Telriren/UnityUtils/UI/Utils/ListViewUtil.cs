@@ -47,7 +47,7 @@ namespace Assets.Telriren.UnityUtils.UI.Utils
                     last++;
                 }
 
-                list.ScrollTo(last);
+                list.ScrollTo(last - 1);
                 list.ScrollTo(first);
             }
         }
