@@ -26,7 +26,9 @@ namespace Assets.Telriren.UnityUtils.Utils
 
         public static void SaveToFile(RenderTexture texture, string path)
         {
-            var imageBytes = texture.ToTexture2D(TextureFormat).EncodeToPNG();
+            var texture2D = texture.ToTexture2D(TextureFormat);
+            var imageBytes = texture2D.EncodeToPNG();
+            Object.Destroy(texture2D);
             File.WriteAllBytes(path, imageBytes);
         }
     }
