@@ -26,6 +26,10 @@ namespace Brabedex.Scripts.AdobeXDImport
         public async Task Import(SketchContext settings, CancellationTokenSource cancelation)
         {
             await Task.Delay(1000);
+            if (cancelation.IsCancellationRequested)
+            {
+                return;
+            }
             var path = Path.Combine(XDConstants.XDExportFolder, BrabedexFileConstants.SketchXDDataFile);
 
             var deserializationResult = XDSerializer.Serializer.DeserializeFile<XDSceneNode>(path);
