@@ -92,6 +92,7 @@ namespace Brabedex.Scripts.FigmaImport
             _messageLabel.gameObject.SetActive(true);
             _messageLabel.Text.text = Messages.Figma.YouAreNotAuthenticatedInFigma;
 
+            _authenticationAttempt++;
             FigmaAuthenticationState.NewState();
             SetAuthenticationEnabled(true);
         }
@@ -114,10 +115,16 @@ namespace Brabedex.Scripts.FigmaImport
             // Captured before waiting, since after Recreate the instance State is the one that was
             // saved.
             var expectedState = FigmaAuthenticationState.Instance.State;
+            var attempt = ++_authenticationAttempt;
             do
             {
-                // Checks once per frame until the saved file exists.
+                // Checks once per frame until the saved file exists, and stops if a newer attempt
+                // or a sign-out has started since.
                 await NextFrame();
+                if (attempt != _authenticationAttempt)
+                {
+                    return;
+                }
             } while (!FigmaAuthenticationState.FileExists);
 
             FigmaAuthenticationState.Recreate();
@@ -149,5 +156,6 @@ namespace Brabedex.Scripts.FigmaImport
         private Button _authenticateButton;
         private Button _cancelButton;
         private ErrorText _messageLabel;
+        private int _authenticationAttempt;
     }
 }
