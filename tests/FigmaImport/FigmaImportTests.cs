@@ -134,6 +134,8 @@ namespace Brabedex.Tests.FigmaImport
 
             Assert.StartsWith("Unknown error code:", error.text);
             Assert.DoesNotContain("{0}", error.text);
+            // The link can be corrected for another try.
+            Assert.True(Dialog.ImportView.FileUrlInputField.interactable);
         }
     }
 }

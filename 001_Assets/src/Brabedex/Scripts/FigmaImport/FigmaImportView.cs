@@ -116,6 +116,7 @@ namespace Brabedex.Scripts.FigmaImport
             // An error ends the import: controls are re-enabled, the loading bar and progress
             // message are hidden, and only the error stays visible.
             SetImportEnabled(true);
+            FileUrlInputField.interactable = true;
             _errorText.text = text;
             _errorText.gameObject.SetActive(true);
             IsLoadingVisible = false;
