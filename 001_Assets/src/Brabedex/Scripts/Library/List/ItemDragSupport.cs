@@ -24,7 +24,7 @@ namespace Brabedex.Scripts.Library.List
         private RectangleFrame _frame;
         /// <summary>
         /// True while the cursor is over the board background. It changes only through
-        /// RefreshDropEnabled, so the target manager is toggled once per change.
+        /// RefreshDropEnabled after the drag starts, so the target manager is toggled once per change.
         /// </summary>
         private bool _isDropEnabled;
 
@@ -39,6 +39,7 @@ namespace Brabedex.Scripts.Library.List
             Data.transform.SetParent(DragArea, false);
 
             EnableTargetManager();
+            _isDropEnabled = true;
             UpdatePosition();
         }
 
