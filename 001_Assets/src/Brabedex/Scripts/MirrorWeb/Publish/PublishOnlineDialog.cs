@@ -118,9 +118,15 @@ namespace Brabedex.Scripts.MirrorWeb.Publish
 				_shareMessage.gameObject.SetActive(true);
 				_shareMessage.text = Messages.WebPlayer.UploadingPrototype;
 
-				await s3Client.UploadFile(file, BucketName, true, objectKey);
-				// The file is deleted whether or not the dialog was cancelled during the upload.
-				File.Delete(file);
+				try
+				{
+					await s3Client.UploadFile(file, BucketName, true, objectKey);
+				}
+				finally
+				{
+					// The file is deleted whether or not the dialog was cancelled during the upload.
+					File.Delete(file);
+				}
 
 				if (_operationIndex == index)
 				{
