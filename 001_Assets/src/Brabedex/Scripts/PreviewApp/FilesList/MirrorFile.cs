@@ -18,7 +18,12 @@ namespace Brabedex.Scripts.PreviewApp.FilesList {
 
         private MirrorFile() { }
         
-        public DateTime ChangedTime => FileInfo.LastWriteTime;
+        public DateTime ChangedTime {
+            get {
+                FileInfo.Refresh();
+                return FileInfo.LastWriteTime;
+            }
+        }
         
         public FileInfo FileInfo {
             get {
