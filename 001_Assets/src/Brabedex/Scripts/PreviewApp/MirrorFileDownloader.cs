@@ -48,30 +48,33 @@ namespace Brabedex.Scripts.PreviewApp
 
         public async Task LoadFromURL(string url)
         {
-            var fileLoader = UnityWebRequest.Get(url);
-            _request = fileLoader.SendWebRequest();
-
-            await _request;
-
-            _request = null;
-
-            print($"file downloaded length {fileLoader.downloadHandler.data.Length}");
-            
-            if (fileLoader.downloadHandler.data.Length == 0) 
-                throw new WebPlayerException(Mirror.Errors.NoPrototypeWithThisID);
-            
-            _loading.LoadingText.text = Mirror.LoadingDocument;
-            _loading.LoadingText.gameObject.SetActive(true);
-                
-            var ms = new MemoryStream(fileLoader.downloadHandler.data);
-
-            try
+            using (var fileLoader = UnityWebRequest.Get(url))
             {
-                await _application.LoadFile(ms);
-            }
-            catch (ZipException e)
-            { 
-                throw new WebPlayerException(Mirror.Errors.ErrorOpeningThePrototype);
+                _fileSize = null;
+                _request = fileLoader.SendWebRequest();
+
+                await _request;
+
+                _request = null;
+
+                print($"file downloaded length {fileLoader.downloadHandler.data.Length}");
+                
+                if (fileLoader.downloadHandler.data.Length == 0) 
+                    throw new WebPlayerException(Mirror.Errors.NoPrototypeWithThisID);
+                
+                _loading.LoadingText.text = Mirror.LoadingDocument;
+                _loading.LoadingText.gameObject.SetActive(true);
+                    
+                var ms = new MemoryStream(fileLoader.downloadHandler.data);
+
+                try
+                {
+                    await _application.LoadFile(ms);
+                }
+                catch (ZipException e)
+                { 
+                    throw new WebPlayerException(Mirror.Errors.ErrorOpeningThePrototype);
+                }
             }
         }
         #endregion
