@@ -18,7 +18,9 @@ namespace Brabedex.Scripts.Serialization.Converters {
 			if (s == null || !s.StartsWith("#")) {
 				return fsResult.Fail("Color has to start with \"#\"");
 			}
-			uint.TryParse(s.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint parsedHex);
+			if (!uint.TryParse(s.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out uint parsedHex)) {
+				return fsResult.Fail("Color has to be a hexadecimal number after \"#\"");
+			}
 			instance = parsedHex;
 			return fsResult.Success;
 		}
