@@ -78,12 +78,12 @@ namespace Brabedex.Scripts.SketchImport.ItemProcessors {
       _oldTransform.Undo(workspace);
       if (_oldPosition != null) {
         Item.TryRemoveFromParent();
-        Item.ItemName = _oldName;
-        Item.IsHidden = _wasHidden;
-        Item.Color = _oldColor;
-        _oldState?.Restore();
-        _oldPosition.Apply();
       }
+      Item.ItemName = _oldName;
+      Item.IsHidden = _wasHidden;
+      Item.Color = _oldColor;
+      _oldState?.Restore();
+      _oldPosition?.Apply();
       _updateResource?.Undo(Item as Rectangle);
     }
 
