@@ -73,6 +73,15 @@ namespace Brabedex.Scripts.UI.ActionParts.Transitions.Views.Lines
             }
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (Item != null)
+            {
+                Item.PropertyChangeEvent -= OnItemPropertyChange;
+            }
+        }
+
         public void Update()
         {
             TryUpdatePosition();
