@@ -21,6 +21,7 @@ namespace Brabedex.Scripts.UI.Animations.AnimationsList
             _direction = direction;
             _dragHandle = handle;
             _startDuration = handle.Duration;
+            _difference = 0;
             SaveOldData(handle.Data);
         }
 
