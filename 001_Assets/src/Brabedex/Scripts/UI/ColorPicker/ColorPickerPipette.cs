@@ -53,6 +53,15 @@ namespace Brabedex.Scripts.UI.ColorPicker
 			_root.Camera.PostRenderEvent += OnPostRender;
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			if (_root != null)
+			{
+				_root.Camera.PostRenderEvent -= OnPostRender;
+			}
+		}
+
 		private void OnPostRender()
 		{
 			if (_isSelectingColor)
