@@ -48,6 +48,15 @@ namespace Brabedex.Scripts.UI.Gestures
             _deleteButton.onClick.AddListener(OnDeleteClick);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if (_scrollRect != null)
+            {
+                _scrollRect.onValueChanged.RemoveListener(OnScroll);
+            }
+        }
+
         private void OnDeleteClick()
         {
             _deleteButton.interactable = false;
