@@ -35,7 +35,7 @@ namespace Brabedex.Scripts.WorkspaceParts
         /// </summary>
         public void Dispose()
         {
-            if (_selectedArtboard != null && _workspace.SelectedContainer.Artboard == _selectedArtboard)
+            if (_selectedArtboard != null && _workspace.SelectedContainer != null && _workspace.SelectedContainer.Artboard == _selectedArtboard)
             {
                 var oldPosition = (Vector2)_selectedArtboard.RectTransform.position;
                 if (!oldPosition.FuzzyEquals(_position))
