@@ -50,7 +50,10 @@ namespace Assets.Externals.Telriren.UnityUtils.Dialogs
         public Task<TResult> Show()
         {
             DoShow();
+            var previousSource = _completionSource;
             _completionSource = new TaskCompletionSource<TResult>();
+            if (previousSource != null)
+                previousSource.TrySetResult(GetCancelResult());
             return _completionSource.Task;
         }
 
