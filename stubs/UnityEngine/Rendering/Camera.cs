@@ -70,8 +70,8 @@ namespace UnityEngine
         }
 
         // Nothing is drawn; the scripts on the camera get OnPreRender and OnPostRender, as around a frame, then
-        // OnRenderImage with the rendered image (a texture of the target's size that the camera holds, left as
-        // it is) as source and the target texture as destination.
+        // OnRenderImage with the rendered image (a texture of the target's size that the camera holds: what the
+        // target texture holds, as nothing is drawn over it) as source and the target texture as destination.
         public void Render()
         {
             SendToScripts("OnPreRender");
@@ -80,6 +80,7 @@ namespace UnityEngine
             {
                 _renderedImage = new RenderTexture((int)TargetWidth, (int)TargetHeight, 24);
             }
+            Graphics.CopyTexture(targetTexture, _renderedImage);
             SendToScripts("OnRenderImage", _renderedImage, targetTexture);
         }
 

@@ -71,12 +71,13 @@ namespace Brabedex.Scripts.CameraControl
 		}
 
 		private void OnRenderImage(RenderTexture src, RenderTexture dest) {
+			Graphics.Blit(src, dest);
 			if (!IsCapturing) return;
 
 			var frame = _recorder.AcquireFrame();
 
 			long ts = Timestamp ?? _clock.Timestamp;
-			Graphics.Blit(_camera.targetTexture, frame);
+			Graphics.Blit(src, frame);
 			_recorder.CommitFrame(frame, ts);
 		}
 		
