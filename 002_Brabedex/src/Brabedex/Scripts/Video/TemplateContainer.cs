@@ -207,6 +207,7 @@ namespace Brabedex.Scripts.Video
 
 			_madeWithBrabedex.gameObject.SetActive(false);
 
+			_coords = null;
 			_prototype.SetCoords(null);
 			_screen.SetData(null);
 
@@ -241,6 +242,13 @@ namespace Brabedex.Scripts.Video
 		public void RefreshCoords()
 		{
 			Initialize();
+
+			if (_coords == null)
+			{
+				_prototype.SetCoords(null);
+				_screen.SetData(null);
+				return;
+			}
 
 			var coords = _fitCoordsProcessor.ProcessCoords(_coords);
 
