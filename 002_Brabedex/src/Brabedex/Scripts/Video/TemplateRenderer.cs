@@ -83,13 +83,14 @@ namespace Brabedex.Scripts.Video
 
 
 		public async Task<string> RenderTemplate(Vector2 videoResolution) {
-			_completion = new TaskCompletionSource<string>();
+			var completion = _completion = new TaskCompletionSource<string>();
 			TemplateContainer.Player.Stop();
 			TemplateContainer.Player.frame = 0;
 			TemplateContainer.Player.Play();
 			TemplateContainer.Player.Pause();
 
 			await Frames(FramesToWait);
+			if (completion.Task.IsCanceled) return await completion.Task;
 
 			TemplateContainer.Player.Play();
 			_videoResolution = videoResolution;
