@@ -22,7 +22,7 @@ namespace Assets.Brabedex.Scripts.Test
 			_spriteTexture = new Texture2D(_renderCamera.targetTexture.width, _renderCamera.targetTexture.height,
 				TextureFormat.ARGB32, false);
 			var renderTextureRect = _spriteTexture.Rect();
-			_sprite = Sprite.Create(_spriteTexture, renderTextureRect, renderTextureRect.center, 100f, 0,
+			_sprite = Sprite.Create(_spriteTexture, renderTextureRect, new Vector2(0.5f, 0.5f), 100f, 0,
 				SpriteMeshType.FullRect);
 			_renderImage.sprite = _sprite;
 		}
