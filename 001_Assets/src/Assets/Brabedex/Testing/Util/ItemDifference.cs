@@ -33,7 +33,7 @@ namespace Assets.Brabedex.Testing.Util
         
         public object FirstValue => FirstItem.GetPropertyValue(PropertyName);
         
-        public object SecondValue => SecondItem.GetPropertyValue(PropertyName);
+        public object SecondValue => SecondItem?.GetPropertyValue(PropertyName);
     }
     
     public static class TestItemsComparer
