@@ -92,7 +92,7 @@ namespace Assets.Brabedex.Scripts.Properties
         {
             UpdateContainer();
 
-            bool isSVG = Value != null && string.Equals(Path.GetExtension((string)Value), ".svg", System.StringComparison.OrdinalIgnoreCase);
+            bool isSVG = Value != null && string.Equals(Path.GetExtension((string)Value), BrabedexFileConstants.SVGExtension, System.StringComparison.OrdinalIgnoreCase);
 
             foreach (ExternalDisabledEditors editors in _mediaDependentEditors)
             {
