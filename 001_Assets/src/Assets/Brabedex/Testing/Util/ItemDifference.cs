@@ -33,7 +33,7 @@ namespace Assets.Brabedex.Testing.Util
         
         public object FirstValue => FirstItem.GetPropertyValue(PropertyName);
         
-        public object SecondValue => SecondItem.GetPropertyValue(PropertyName);
+        public object SecondValue => SecondItem?.GetPropertyValue(PropertyName);
     }
     
     public static class TestItemsComparer
@@ -61,6 +61,10 @@ namespace Assets.Brabedex.Testing.Util
                     {
                         return difference;
                     }
+                }
+                else
+                {
+                    return new ItemDifference(item, null, ItemType);
                 }
             }
 
