@@ -64,7 +64,7 @@ namespace Brabedex.Scripts.PreviewApp
                 
                 _loading.LoadingText.text = Mirror.LoadingDocument;
                 _loading.LoadingText.gameObject.SetActive(true);
-                    
+
                 var ms = new MemoryStream(fileLoader.downloadHandler.data);
 
                 try

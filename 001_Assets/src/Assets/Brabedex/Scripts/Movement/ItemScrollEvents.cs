@@ -6,7 +6,7 @@
 using Assets.Brabedex.Scripts.UI.ActionsParts;
 using Assets.Brabedex.Scripts.WorkspaceItems;
 using Assets.Telriren.UnityUtils.Extensions;
-using Assets.Telriren.UnityUtils.UnityConstants;
+using Assets.Telriren.UnityUtils.UnityUtils;
 using Assets.Telriren.UnityUtils.UnityExtensions;
 using Mokus.Interfaces;
 using UnityEngine;
@@ -45,7 +45,7 @@ public class ItemScrollEvents : IUpdatable
 			return;
 		}
 		
-		if (MouseButton.Left.IsPressed() || Input.GetMouseButton(1) || Input.GetMouseButton(2))
+		if (InputUtil.AnyMouseButton())
 		{
 			return;
 		}

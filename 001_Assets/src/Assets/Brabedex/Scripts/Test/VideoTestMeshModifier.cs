@@ -131,7 +131,7 @@ namespace Assets.Brabedex.Scripts.Test
             float h = mat[7];
             float i = 1;
 
-            float det = (a * e * i + b * f * g + c * d * h - c * e * g - b * d * i - a * f * h);
+            float det = a * e * i + b * f * g + c * d * h - c * e * g - b * d * i - a * f * h;
 
             float x1 = (e * i - f * h) / det;
             float x2 = (-b * i + c * h) / det;
