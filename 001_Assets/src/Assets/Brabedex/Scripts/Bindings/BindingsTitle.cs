@@ -29,6 +29,7 @@ namespace Assets.Brabedex.Scripts.Bindings
 
         public void Show(Rectangle item, Axis axis)
         {
+            _axis = axis;
             bool showCombobox = item.Horizontal != MovementType.Static && item.Vertical != MovementType.Static;
             _directionCombobox.IsVisible = showCombobox;
             if (showCombobox)
