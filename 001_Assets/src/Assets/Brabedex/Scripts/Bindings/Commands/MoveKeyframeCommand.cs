@@ -28,11 +28,11 @@ namespace Assets.Brabedex.Scripts.Bindings.Commands
 
 		protected override void DoUndo()
 		{
-			Keyframes.SetKeyframe(_initialScrollValue, _bindedValue);
 			if (_replacedValue == null)
 				Keyframes.RemoveKeyframe(_targetScrollValue);
 			else
 				Keyframes.SetKeyframe(_targetScrollValue, _replacedValue);
+			Keyframes.SetKeyframe(_initialScrollValue, _bindedValue);
 			Workspace.Bindings.ApplyCurrentThumbPosition();
 		}
 	}
