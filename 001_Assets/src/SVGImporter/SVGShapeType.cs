@@ -13,6 +13,6 @@ namespace SVGImporter
 		NONE = 0,
 		FILL = 1,
 		STROKE = 2,
-		ANTIALIASING = 3
+		ANTIALIASING = 4
 	}
 }
