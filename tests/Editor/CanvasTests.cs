@@ -338,6 +338,22 @@ namespace Brabedex.Tests.Editor
             Assert.Same(text, Workspace.EditingText);
         }
 
+        [Fact]
+        public void ATextLeftAfterEditingKeepsItsPlaceUnderTheItemsAboveIt()
+        {
+            AddRectangle();
+            Press(ControlsConstants.CreateText);
+            var text = (TextItem)Workspace.Selection.SelectedItems.Single().Item;
+            var above = AddRectangle();
+            Drag(At(above), new Vector2(-150, 0));
+
+            Click(At(text), clicks: 2);
+            Press(KeyCode.Escape);
+
+            Assert.Null(Workspace.EditingText);
+            Assert.True(text.transform.GetSiblingIndex() < above.transform.GetSiblingIndex());
+        }
+
         // A rectangle moved left, a second one made beside it, both selected by Shift and a click.
         private (Rectangle, Rectangle) SelectTwoRectangles()
         {

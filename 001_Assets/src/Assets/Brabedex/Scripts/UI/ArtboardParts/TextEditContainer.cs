@@ -57,11 +57,6 @@ namespace Assets.Brabedex.Scripts.UI.ArtboardParts
                         _siblingIndex = Item.transform.GetSiblingIndex();
                     }
 
-                    if (!value)
-                    {
-                        Item.transform.SetSiblingIndex(_siblingIndex);
-                    }
-
                     Input.interactable = value;
                     Input.textComponent.raycastTarget = value;
                     _textItem.IsResizerEnabled = value;
@@ -71,6 +66,11 @@ namespace Assets.Brabedex.Scripts.UI.ArtboardParts
 
                     Transform newParent = value ? Workspace.ScrollableContainer.Foreground : Item.Parent.ChildrenContainer;
                     Item.transform.SetParent(newParent);
+
+                    if (!value)
+                    {
+                        Item.transform.SetSiblingIndex(_siblingIndex);
+                    }
 
                     if (value)
                     {
